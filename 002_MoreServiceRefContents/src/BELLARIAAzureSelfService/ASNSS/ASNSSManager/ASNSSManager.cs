@@ -1,0 +1,259 @@
+namespace CalneVan
+{
+    using ADLibrary;
+    using SydaVan;
+    using SydaVan.Properties;
+    using GeneralLib;
+    using ISSManager;
+    using SelfServiceComman;
+    using System;
+    using System.DirectoryServices;
+    using System.ServiceModel;
+
+    public partial class ASNSSManager : IHDClient, IAdminClient, IUserClient, ICommonClient
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool ResetPassword(int token, string username, bool isChangeNextlogon, bool enable, bool unlock, string password, AuditType auditType, string data, out string message)
+        {
+            bool result = false;
+            message = string.Empty;
+            try
+            {
+                var tokObj = (TokenManagement)TokenManagement.GetToken(token);
+                if (tokObj.Username != username || tokObj.Status != SSStatus.Verified)
+                {
+                    message = Resources.SSMNoAccessToManagerOnScope;
+                    return false;
+                }
+
+                var scopeObj = (ScopeManagement)TokenManagement.GetScopeInfo(tokObj.Domain);
+                string upn = ServiceHelperUtil.GetUserDn(tokObj.Username, tokObj.Domain, out message);
+                if (scopeObj == null)
+                {
+                    return false;
+                }
+
+                SSStatus status;
+                if (auditType == AuditType.Modify)
+                {
+                    result = ADCommonMethods.ResetPassword(upn, password, scopeObj, isChangeNextlogon ? PasswordChangeOptions.CHANGE_NEXT_LOGON : PasswordChangeOptions.DEFAULT, ref message);
+                    status = result ? SSStatus.Success : SSStatus.Failed;
+                }
+                else
+                {
+                    result = true;
+                    status = SSStatus.Pending;
+                }
+
+                TokenManagement.UpdateToken(token, status, ClientInterface.WEBC, data, null, string.Empty, string.Empty, message);
+                SaveAudit(tokObj.Username, tokObj.ComputerName, DateTime.UtcNow, tokObj.InterfaceType, auditType, SelfServiceComman.SSActions.ResetPassword, status, message, token, tokObj.Domain);
+                if (status == SSStatus.Success)
+                {
+                    RegisterSuccessfulAction(tokObj.Domain);
+                }
+
+                ServiceHelperUtil.SendEmailAndSmsToUser(tokObj.Username, tokObj.ComputerName, tokObj.Domain, auditType == AuditType.Modify ? EmailAction.PasswordReset : EmailAction.PasswordResetRequest, tokObj.InterfaceType, SelfServiceComman.SSActions.ResetPassword, token, auditType == AuditType.Modify, password);
+
+                if (unlock)
+                {
+                    ADCommonMethods.Unlock(upn, scopeObj, ref message);
+                }
+
+                if (enable)
+                {
+                    ADCommonMethods.EnableDisableAcc(upn, enable, scopeObj, ref message);
+                }
+            }
+            catch
+            {
+                //Will avoid showing server internal error
+            }
+            return result;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool Unlock(int token, string username, AuditType auditType, string data, out string message)
+        {
+            bool flag = false;
+            message = string.Empty;
+            try
+            {
+                var tokObj = (TokenManagement)TokenManagement.GetToken(token);
+                if (tokObj.Username != username)
+                {
+                    message = Resources.SSMNoAccessToManagerOnScope;
+                    return false;
+                }
+
+                var scopeObj = (ScopeManagement)TokenManagement.GetScopeInfo(tokObj.Domain);
+                var upn = ServiceHelperUtil.GetUserDn(tokObj.Username, tokObj.Domain, out message);
+                if (scopeObj == null)
+                {
+                    return false;
+                }
+
+                SSStatus status;
+                if (auditType == AuditType.UnlockAccount)
+                {
+                    flag = ADCommonMethods.Unlock(upn, scopeObj, ref message);
+                    status = flag ? SSStatus.Success : SSStatus.Failed;
+                }
+                else
+                {
+                    flag = true;
+                    status = SSStatus.Pending;
+                }
+
+                TokenManagement.UpdateToken(token, status, ClientInterface.WEBC, data, null, string.Empty, string.Empty, message);
+                SaveAudit(tokObj.Username, tokObj.ComputerName, DateTime.UtcNow, tokObj.InterfaceType, auditType, SelfServiceComman.SSActions.Unlock, status, message, token, tokObj.Domain);
+                if (status == SSStatus.Success)
+                {
+                    RegisterSuccessfulAction(tokObj.Domain);
+                }
+
+                ServiceHelperUtil.SendEmailAndSmsToUser(tokObj.Username, tokObj.ComputerName, tokObj.Domain, auditType == AuditType.UnlockAccount ? EmailAction.AccountUnlocked : EmailAction.AccountUnlockRequest, tokObj.InterfaceType, SelfServiceComman.SSActions.Unlock, token, auditType == AuditType.UnlockAccount, string.Empty);
+            }
+            catch
+            {
+            }
+            return flag;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool IsValidAnswer(int token, string username, string domain, string question, string answer, string language, out string message)
+        {
+            message = string.Empty;
+            try
+            {
+                var tokObj = (TokenManagement)TokenManagement.GetToken(token);
+                AccountManagement accObj = (AccountManagement)TokenManagement.GetAccountInfo(domain);
+
+                bool flag2 = string.Equals(GetQuesAnsList(username, domain, question), answer, StringComparison.InvariantCultureIgnoreCase) && (!accObj.ssVerificationObj.isCaseSensitve || GetQuesAnsList(username, domain, question) == answer);
+
+                if (!flag2)
+                {
+                    message = Resources.SSMWrongAnswer;
+                    AuditType aud = TokenManagement.GetNoOfCurrentAttemptToVerify(token) >= (accObj.ssVerificationObj.noofInvAttempt - 1)
+                        ? AuditType.ValidateInformation_SSPAdminCouldNotValidateEmployeeBecauseOfTooMuchWrongAttempts
+                        : AuditType.ValidateInformation_SSPAdminHasVerifiedEmployeeWithAnInvalidAttempt;
+                    SaveAudit(username, tokObj.ComputerName, DateTime.UtcNow, tokObj.InterfaceType, aud, tokObj.ActionName, SSStatus.Failed, message, token, domain);
+                    return false;
+                }
+
+                SaveAudit(username, tokObj.ComputerName, DateTime.UtcNow, tokObj.InterfaceType, AuditType.ValidateInformation_SSPAdminHasVerifiedEmployeeWithASuccessfulAttempt, tokObj.ActionName, SSStatus.Success, string.Empty, token, domain);
+
+                if (GetNoOfCurrentAnswerGiven(token) == accObj.ssVerificationObj.noofAnsNeeded)
+                {
+                    if (!accObj.ssVerificationObj.chkEmail || TokenManagement.IsMailCodeVerified(token))
+                    {
+                        TokenManagement.UpdateToken(token, SSStatus.Verified, ClientInterface.WEBC, string.Empty, null, string.Empty, string.Empty, string.Empty);
+                        TokenManagement.ResetAttemptToVerify(token);
+                    }
+                    else
+                    {
+                        SendMailVerificationCode(token, out message, language);
+                    }
+                }
+                return true;
+            }
+            catch
+            {
+            }
+
+            return false;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool IsValidCode(int token, string code)
+        {
+            try
+            {
+                var tokObj = (TokenManagement)TokenManagement.GetToken(token);
+                if (GetMailCode(token) != code)
+                {
+                    SaveAudit(tokObj.Username, tokObj.ComputerName, DateTime.UtcNow, tokObj.InterfaceType, AuditType.ValidateInformation_VerifyMailCode, tokObj.ActionName, SSStatus.Failed, Resources.SSMCodeMismatch, token, tokObj.Domain);
+                    return false;
+                }
+
+                SaveAudit(tokObj.Username, tokObj.ComputerName, DateTime.UtcNow, tokObj.InterfaceType, AuditType.ValidateInformation_VerifyMailCode, tokObj.ActionName, SSStatus.Success, string.Empty, token, tokObj.Domain);
+
+                AccountManagement accObj = (AccountManagement)TokenManagement.GetAccountInfo(tokObj.Domain);
+                if (!accObj.ssVerificationObj.chkAnsQue)
+                {
+                    TokenManagement.UpdateToken(token, SSStatus.Verified, ClientInterface.WEBC, string.Empty, null, string.Empty, string.Empty, string.Empty);
+                    TokenManagement.ResetAttemptToVerify(token);
+                }
+                else
+                {
+                    int answersNeeded = accObj.ssVerificationObj.chkAnsAllRegQue ? accObj.ssRegObj.noofAnswersToReg : accObj.ssVerificationObj.noofAnsNeeded;
+                    if (GetNoOfCurrentAnswerGiven(token) == answersNeeded)
+                    {
+                        TokenManagement.UpdateToken(token, SSStatus.Verified, ClientInterface.WEBC, string.Empty, null, string.Empty, string.Empty, string.Empty);
+                        TokenManagement.ResetAttemptToVerify(token);
+                    }
+                }
+                return true;
+            }
+            catch
+            {
+            }
+
+            return false;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string GetLanguageSettings()
+        {
+            string str = string.Empty;
+            try
+            {
+                str = ServiceHelperUtil.GetSSLanguageFileFullName();
+            }
+            catch
+            {
+            }
+            return str;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string GetLanguageValue(string key, string language)
+        {
+            string str = string.Empty;
+            try
+            {
+                string sSLanguageFileFullName = ServiceHelperUtil.GetSSLanguageFileFullName();
+                foreach (LanguageSettings settings in LanguageSettings.GetListLanguageSetting(sSLanguageFileFullName))
+                {
+                    if (settings.Language == language)
+                    {
+                        foreach (LKeysValues values in settings.KeysValues)
+                        {
+                            if (values.Key == key)
+                            {
+                                return values.Value;
+                            }
+                        }
+                    }
+                }
+            }
+            catch
+            {
+            }
+            return str;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool SaveAudit(string userName, string computerName, DateTime time, ClientInterface interfaceType, AuditType auditType, SelfServiceComman.SSActions action, SSStatus status, int token, string domainName, string message)
+        {
+            bool flag = false;
+            try
+            {
+                flag = SaveAudit(userName, computerName, time, interfaceType, auditType, action, status, message, token, domainName);
+            }
+            catch
+            {
+            }
+            return flag;
+        }
+    }
+}

@@ -1,0 +1,356 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.NetworkInformation;
+using System.ServiceModel.Description;
+using System.ServiceModel;
+using System.Security.Cryptography;
+using System.Security.Permissions;
+using System.DirectoryServices;
+
+namespace CalneVan
+{
+    public partial class ASNSSManager : ISSManager.IHDClient, ISSManager.IAdminClient, ISSManager.IUserClient, ISSManager.ICommonClient
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool SaveDomainSettings(string scopeManagementString, out string message)
+        {
+            bool result;
+            message = string.Empty;
+            try
+            {
+                GeneralLib.DomainSettings domainSettings = new GeneralLib.DomainSettings();
+                GeneralLib.ScopeManagement scopeManagement = (GeneralLib.ScopeManagement)scopeManagementString.Deserialize();
+                if (!ADLibrary.ADCommonMethods.CheckScopeStatus(scopeManagement, null, out message))
+                {
+                    return false;
+                }
+                domainSettings.Scopes.Add(scopeManagement);
+                result = domainSettings.SaveSettings(SelfServiceComman.SSCommanVariables.DomainSettingsFileName);
+                GeneralLib.DomainSettings.ConfiguredScopes[scopeManagement.Scope] = scopeManagement;
+                DoCopyDefaultSettingsToDomainFolder(scopeManagement.Scope, out message);
+            }
+            catch
+            {
+                result = false;
+            }
+            return result;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool CheckScopeStatusBeforeConfigure(string scopeManagementString, out string message)
+        {
+            bool result;
+            message = string.Empty;
+            try
+            {
+                GeneralLib.ScopeManagement scopeManagement = (GeneralLib.ScopeManagement)scopeManagementString.Deserialize();
+                result = ADLibrary.ADCommonMethods.CheckScopeStatus(scopeManagement, null, out message);
+            }
+            catch
+            {
+                result = false;
+            }
+            return result;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string GetHomeStatistics(string scopeDn, out string message)
+        {
+            message = string.Empty;
+            string result = string.Empty;
+            try
+            {
+                result = SelfServiceComman.StatisticsData.GetXmlString(ServiceHelperUtil.GetAllStatisticsData(scopeDn, out message));
+                SelfServiceComman.SSCommonMethods.SaveToFile(result, scopeDn + SelfServiceComman.SSCommanVariables.StatisticsFile);
+            }
+            catch
+            {
+            }
+            return result;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool FindUserLogonName(string scopeDn, string attrValue, SelfServiceComman.ClientInterface clinetinterface, string computername, string language, out string message)
+        {
+            bool result = false;
+            message = string.Empty;
+            string text = string.Empty;
+            try
+            {
+                string auditText = string.Empty;
+                string text2 = string.Empty;
+                SelfServiceComman.SSStatus status = SelfServiceComman.SSStatus.ATTRIBUTE_NOT_FOUND;
+                string text3 = LoadSettings(scopeDn + SelfServiceComman.SSCommanVariables.AccountManagementFile);
+                if (string.IsNullOrEmpty(text3))
+                {
+                    message = SelfServiceComman.LanguageSettings.GetLanguageValue("CONFIGURATION_LOADING_ERR", language);
+                    return false;
+                }
+                SelfServiceComman.LicStatus licStatus = SydaVan.LicenceUtil.IsValidTrialorLicensedVersion(scopeDn, out message);
+                if (licStatus == SelfServiceComman.LicStatus.ActiveTrialLicense || licStatus == SelfServiceComman.LicStatus.ActiveLicense)
+                {
+                    try
+                    {
+                        SelfServiceComman.AccountManagement accountManagement = ServiceHelperUtil.GetAccountMgmtInstance(scopeDn);
+                        GeneralLib.ScopeManagement scopeMgmtInstance = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
+                        List<string> list = ADLibrary.ADCommonMethods.LogOnName(scopeMgmtInstance, accountManagement.ulogonSettings.ldabAttr, attrValue, out message);
+                        result = list.Count == 1;
+                        if (result)
+                        {
+                            text2 = SydaVan.TokenManagement.ResolveMacros(accountManagement.ulogonSettings.emailattr, string.Empty, 0, list[0], scopeDn, out message);
+                            bool hasSelfService = SydaVan.AuthorizationManager.HasSelfService(list[0], scopeMgmtInstance, out message);
+                            bool hasHelpDesk = SydaVan.AuthorizationManager.HasHelpDesk(list[0], scopeMgmtInstance, out message);
+                            if (!hasSelfService && !hasHelpDesk)
+                            {
+                                text = "AUTH_ERROR";
+                                message = string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue(text, language), new object[0]);
+                            }
+                            else if (!((hasHelpDesk && accountManagement.hdMgrObj.ShowFinLogOnName) || (hasSelfService && accountManagement.ssSelfService.ShowFinLogOnName)))
+                            {
+                                text = "INVALID_USER_INPUT";
+                                message = string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue(text, language), new object[0]);
+                            }
+                            else
+                            {
+                                string subject = SydaVan.TokenManagement.ResolveMacros(accountManagement.ulogonSettings.subject, string.Empty, 0, list[0], scopeDn, out message);
+                                string body = SydaVan.TokenManagement.ResolveMacros(accountManagement.ulogonSettings.content, string.Empty, 0, list[0], scopeDn, out message);
+                                if (string.IsNullOrEmpty(text2))
+                                {
+                                    text = "SELFSERVICENOTENABLE";
+                                    message = SelfServiceComman.LanguageSettings.GetLanguageValue(text, language) + accountManagement.ulogonSettings.emailattr;
+                                }
+                                else
+                                {
+                                    List<string> list2 = new List<string>();
+                                    list2.Add(text2);
+                                    SelfServiceComman.SSCommonMethods.Sendmail(scopeDn, subject, body, list2, out message);
+                                    if (message.Contains("SUCCESS"))
+                                    {
+                                        status = SelfServiceComman.SSStatus.GET_LOGONINFO_SUCCESS;
+                                        auditText = string.Format("{0}={1}", attrValue, list[0]);
+                                        text = "LOGONINFORMATION";
+                                        message = SelfServiceComman.LanguageSettings.GetLanguageValue(text, language) + text2;
+                                    }
+                                }
+                            }
+                        }
+                        else if (list.Count > 1)
+                        {
+                            text = "MULTIPLE_USERS_FOUND";
+                            auditText = string.Format("{0} {1} {2}", attrValue, list[0], list[1]);
+                            message = string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue(text, language), new object[0]);
+                        }
+                        else
+                        {
+                            text = "USER_NOT_FOUND";
+                            message = SelfServiceComman.LanguageSettings.GetLanguageValue(text, language) + attrValue;
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        message = GeneralLib.ExceptionHandlingUtil.GetAsnExceptionMessage(ex);
+                    }
+                    SelfServiceComman.SSCommonMethods.WriteAuditTrail(auditText, computername, ServiceHelperUtil.GetClientIP(), clinetinterface, SelfServiceComman.AuditType.SELFSERVICE, SelfServiceComman.SSActions.GET_LOGON_INFORMATION, status, message, 0, scopeDn);
+                }
+                else
+                {
+                    text = "LICENSE_INVALID";
+                    message = SelfServiceComman.LanguageSettings.GetLanguageValue(text, language);
+                }
+            }
+            catch
+            {
+            }
+            return result;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string SearchLdapName(string domain)
+        {
+            string empty;
+            try
+            {
+                SelfServiceComman.AccountManagement accountManagement = ServiceHelperUtil.GetAccountMgmtInstance(domain);
+                empty = accountManagement.ulogonSettings.displayName;
+            }
+            catch
+            {
+                empty = string.Empty;
+            }
+            return empty;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public List<string> GetEntrollInfo(string username, string scopeDn, string language, out string regMessage)
+        {
+            List<string> list = new List<string>();
+            regMessage = string.Empty;
+            try
+            {
+                bool flag = SydaVan.EnrollManagement.IsRegistered(username, scopeDn);
+                ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
+                SelfServiceComman.AccountManagement accountManagement = SelfServiceComman.AccountManagement.Load(scopeDn);
+                SelfServiceComman.SSRegistration ssRegObj = accountManagement.ssRegObj;
+                regMessage = ((!flag) ? SelfServiceComman.LanguageSettings.GetLanguageValue("NOT_REGISTERED", language) : SelfServiceComman.LanguageSettings.GetLanguageValue("ALREADY_REGISTERED", language));
+                list.Add((ssRegObj.noofUserQuestn <= 0) ? SelfServiceComman.LanguageSettings.GetLanguageValue("NO_OF_QUESTIONS_ENABLED", language) : string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue("NO_OF_QUESTIONS_VALUE_ENABLED", language), ssRegObj.noofUserQuestn));
+                if (ssRegObj.noofCharinQue > 0 && ssRegObj.noofUserQuestn > 0)
+                {
+                    list.Add(string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue("CHARACTER_IN_QUESTIONS_VALUE_ENABLED", language), ssRegObj.noofCharinQue));
+                }
+                if (ssRegObj.minAnsLength > 0)
+                {
+                    list.Add(string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue("ANSWER_MIN_CHARACTER_VALUE_ENABLED", language), ssRegObj.minAnsLength));
+                }
+                if (ssRegObj.ansNotExistinQue)
+                {
+                    list.Add(SelfServiceComman.LanguageSettings.GetLanguageValue("ANSWER_CANNOT_IN_QUESTIONS_ENABLED", language));
+                }
+                if (!ssRegObj.sameAnsForQue)
+                {
+                    list.Add(SelfServiceComman.LanguageSettings.GetLanguageValue("UNIQUE_ANSWER_FOR_QUESTIONS_ENABLED", language));
+                }
+            }
+            catch
+            {
+            }
+            return list;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public SelfServiceComman.SSSelfService GetSelfServiceSettings(string scopeDn)
+        {
+            try
+            {
+                SelfServiceComman.AccountManagement accountMgmtInstance = ServiceHelperUtil.GetAccountMgmtInstance(scopeDn);
+                if (accountMgmtInstance != null)
+                {
+                    return accountMgmtInstance.ssSelfService;
+                }
+            }
+            catch
+            {
+            }
+            return new SelfServiceComman.SSSelfService();
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string GetRandomPassword(int minimumLength)
+        {
+            string result;
+            try
+            {
+                result = SydaVan.TokenManagement.GeneratePassword(minimumLength);
+            }
+            catch
+            {
+                result = string.Empty;
+            }
+            return result;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public SelfServiceComman.SSPasswordResetSettings GetPasswordResetSettings(string userName, string scopeDn, SelfServiceComman.ClientInterface clientInterface, SelfServiceComman.SSActions action, string language, out int pwdMinimumLength, out string message)
+        {
+            pwdMinimumLength = 0;
+            try
+            {
+                SelfServiceComman.AccountManagement accountMgmtInstance = ServiceHelperUtil.GetAccountMgmtInstance(scopeDn);
+                GeneralLib.ScopeManagement scopeMgmtInstance = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
+                bool userType = SydaVan.AuthorizationManager.HasSelfService(userName, scopeMgmtInstance, out message);
+                string userDn = ADLibrary.ADCommonMethods.GetUserDn(userName, ADLibrary.ADCommonMethods.GetDirectoryEntry(scopeMgmtInstance, out message), out message);
+                List<SelfServiceComman.PasswordPolicyInfo> policies = ADLibrary.ADCommonMethods.GetPolicies(scopeMgmtInstance);
+                SelfServiceComman.PasswordPolicyInfo passwordPolicyInfo = null;
+                string policyName = ADLibrary.ADCommonMethods.GetGroupPolicyNameForUser(userDn, scopeMgmtInstance);
+                if (policyName != "NONE" && policies.Count > 0)
+                {
+                    try
+                    {
+                        passwordPolicyInfo = policies.Single((SelfServiceComman.PasswordPolicyInfo policy) => policy.policyName == policyName);
+                        pwdMinimumLength = passwordPolicyInfo.minimumLinght;
+                    }
+                    catch
+                    {
+                        passwordPolicyInfo = null;
+                    }
+                }
+                else
+                {
+                    passwordPolicyInfo = ADLibrary.ADCommonMethods.GetDefaultPolicy(scopeMgmtInstance);
+                    pwdMinimumLength = passwordPolicyInfo.minimumLinght;
+                }
+                message = ((passwordPolicyInfo == null) ? string.Empty : (SelfServiceComman.LanguageSettings.GetLanguageValue("PWD_MIN_POLICY_SETT", language) + passwordPolicyInfo.minimumLinght));
+                if (accountMgmtInstance != null)
+                {
+                    if (userType)
+                    {
+                        return accountMgmtInstance.ssSelfService.ssPasswordResetSettings;
+                    }
+                    return accountMgmtInstance.hdMgrObj.ssPasswordResetSettings;
+                }
+            }
+            catch (Exception ex)
+            {
+                message = GeneralLib.ExceptionHandlingUtil.GetAsnExceptionMessage(ex);
+            }
+            return new SelfServiceComman.SSPasswordResetSettings();
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public SelfServiceComman.HDMgr GetHelpDeskSettings(string username, string scopeDn)
+        {
+            try
+            {
+                SelfServiceComman.AccountManagement accountMgmtInstance = ServiceHelperUtil.GetAccountMgmtInstance(scopeDn);
+                if (accountMgmtInstance != null)
+                {
+                    return accountMgmtInstance.hdMgrObj;
+                }
+            }
+            catch
+            {
+            }
+            return new SelfServiceComman.HDMgr();
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool ActionVisibilty(string scopeDn, SelfServiceComman.SSActions action, string language, out string message)
+        {
+            bool flag = false;
+            try
+            {
+                SelfServiceComman.AccountManagement accountMgmtInstance = ServiceHelperUtil.GetAccountMgmtInstance(scopeDn);
+                SelfServiceComman.LicStatus licStatus = SydaVan.LicenceUtil.IsValidTrialorLicensedVersion(scopeDn, out message);
+                if (licStatus == SelfServiceComman.LicStatus.ActiveTrialLicense || licStatus == SelfServiceComman.LicStatus.ActiveLicense)
+                {
+                    message = SelfServiceComman.LanguageSettings.GetLanguageValue("LICENSE_VALID", language);
+                    if (action == SelfServiceComman.SSActions.GET_UNLOCK_AUTH)
+                    {
+                        flag = (accountMgmtInstance.ssSelfService.ShowUnlock || accountMgmtInstance.hdMgrObj.ShowUnlock);
+                    }
+                    else if (action == SelfServiceComman.SSActions.GET_RESETPASSWORD_AUTH)
+                    {
+                        flag = (accountMgmtInstance.ssSelfService.ShowReset || accountMgmtInstance.hdMgrObj.ShowReset);
+                    }
+                    else if (action == SelfServiceComman.SSActions.GET_LOGON_INFORMATION)
+                    {
+                        flag = (accountMgmtInstance.ssSelfService.ShowFinLogOnName || accountMgmtInstance.hdMgrObj.ShowFinLogOnName);
+                    }
+                    else if (action == SelfServiceComman.SSActions.GET_CHECK_REQUEST_STATUS)
+                    {
+                        flag = accountMgmtInstance.hdMgrObj.ShowCheckRequestStatus;
+                    }
+                }
+                else
+                {
+                    message = SelfServiceComman.LanguageSettings.GetLanguageValue("LICENSE_EXPIRED", language);
+                }
+            }
+            catch (Exception ex)
+            {
+                message = GeneralLib.ExceptionHandlingUtil.GetAsnExceptionMessage(ex);
+            }
+            return flag;
+        }
+    }
+}

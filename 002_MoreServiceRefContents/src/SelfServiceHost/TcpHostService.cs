@@ -1,0 +1,123 @@
+namespace SelfServiceHost
+{
+    using SelfServiceComman;
+    using System;
+    using System.IO;
+    using System.ServiceModel;
+    using System.ServiceModel.Channels;
+    using System.ServiceModel.Description;
+    using System.ServiceProcess;
+
+    internal class TcpHostService : ServiceBase
+    {
+        private ServiceHost HostnoLoggingOn;
+        private ServiceHost HostAnonymousLogon;
+        private ServiceHost HostThisOrganization;
+        private ServiceHost HostCrossOrganizationLogon;
+        private System.ComponentModel.Container components = null;
+
+        public TcpHostService()
+        {
+            this.InitializeComponent();
+        }
+
+        protected override void OnStart(string[] args)
+        {
+            ServiceSetting setting = ServiceSetting.Load(Path.Combine(SSCommanVariables.GetExeDirectory, "ServiceSetting.xml"));
+            this.OpenTcpHost(setting.TcpPort.ToString());
+        }
+
+        protected override void OnStop()
+        {
+            this.CloseHosts();
+        }
+
+        private void CloseHosts()
+        {
+            if (this.HostnoLoggingOn != null)
+            {
+                this.HostnoLoggingOn.Close();
+            }
+            if (this.HostAnonymousLogon != null)
+            {
+                this.HostAnonymousLogon.Close();
+            }
+            if (this.HostThisOrganization != null)
+            {
+                this.HostThisOrganization.Close();
+            }
+            if (this.HostCrossOrganizationLogon != null)
+            {
+                this.HostCrossOrganizationLogon.Close();
+            }
+        }
+
+        public void OpenTcpHost(string port)
+        {
+            foreach (AuthorizationType type in Enum.GetValues(typeof(AuthorizationType)))
+            {
+                Uri[] uriArray = new Uri[] { new Uri(string.Format("net.tcp://localhost:{0}/{1}", port, type)) };
+                ServiceHost myService = new ServiceHost(typeof(NetTcpBackgroundService), uriArray);
+                NetTcpBinding binding = new NetTcpBinding();
+                ServiceThrottlingBehavior throttle = new ServiceThrottlingBehavior();
+                throttle.MaxConcurrentCalls = 0x7fffffff;
+                throttle.MaxConcurrentSessions = 0x7fffffff;
+                throttle.MaxConcurrentInstances = 0x7fffffff;
+                myService.Description.Behaviors.Add(throttle);
+                binding.ReceiveTimeout = TimeSpan.MaxValue;
+                binding.SendTimeout = TimeSpan.MaxValue;
+                binding.MaxReceivedMessageSize = 0x7fffffffL;
+                binding.MaxBufferPoolSize = 0x7fffffffL;
+                binding.ReaderQuotas.MaxDepth = 100;
+                binding.ReaderQuotas.MaxStringContentLength = 0x7fffffff;
+                binding.ReaderQuotas.MaxArrayLength = 0x7fffffff;
+                binding.ReaderQuotas.MaxBytesPerRead = 0x7fffffff;
+                binding.ReliableSession.InactivityTimeout = TimeSpan.MaxValue;
+                binding.ReliableSession.Enabled = true;
+                binding.Security.Transport.ClientCredentialType = TcpClientCredentialType.None;
+                binding.Security.Mode = SecurityMode.None;
+                switch (type)
+                {
+                    case AuthorizationType.NoLoggingOn:
+                        myService.AddServiceEndpoint(typeof(INoLoggingOnService), binding, "");
+                        this.HostnoLoggingOn = myService;
+                        break;
+
+                    case AuthorizationType.AnonymousLogon:
+                        myService.AddServiceEndpoint(typeof(IAnonymousLogonService), binding, "");
+                        this.HostAnonymousLogon = myService;
+                        break;
+
+                    case AuthorizationType.ThisOrganization:
+                        myService.AddServiceEndpoint(typeof(IThisOrganizationService), binding, "");
+                        this.HostThisOrganization = myService;
+                        break;
+
+                    case AuthorizationType.CrossOrganizationLogon:
+                        myService.AddServiceEndpoint(typeof(ICrossOrganizationLogonService), binding, "");
+                        this.HostCrossOrganizationLogon = myService;
+                        break;
+                }
+                myService.OpenTimeout = TimeSpan.FromMinutes(3.0);
+                myService.CloseTimeout = TimeSpan.FromSeconds(3.0);
+                myService.Open();
+            }
+            CalneVan.ServiceHelperUtil.ServiceStartupConfiguration();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && this.components != null)
+            {
+                this.components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            this.ServiceName = "SylaRio";
+        }
+    }
+}

@@ -1,0 +1,272 @@
+using System;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.ServiceModel;
+using System.ServiceModel.Description;
+using ISSManager;
+using GeneralLib;
+using SydaVan;
+using ADLibrary;
+using SelfServiceComman;
+using System.DirectoryServices;
+using StorageUtil;
+
+namespace CalneVan
+{
+    public partial class ASNSSManager : IHDClient, IAdminClient, IUserClient, ICommonClient
+    {
+        #region IHDClient Members
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void BeforeResetOrUnlockInit(string username, string scopeDn, string computerName, ClientInterface interfaceType,
+            SSActions action, out int token, out SelfServiceComman.State state, out bool hasSelfsevice, string language, out string message)
+        {
+            int isLocked = 0;
+            
+            ScopeManagement scopeInfo = null;
+            LicStatus status = LicStatus.None;
+            bool isAdmin = false;
+            AuditType auditType;
+            string questionRes = string.Empty;
+            string registeredQuestion = string.Empty;
+
+            state = SelfServiceComman.State.None;
+            hasSelfsevice = false;
+            message = string.Empty;
+            token = 0;
+
+            try
+            {
+                AccountManagement am = (AccountManagement)ADObjectFactory.GetAccountManagementImpl(scopeDn);
+                ServiceHelperUtil.GetUserDn(username, scopeDn, out message);
+
+                scopeInfo = ScopeManagement.GetScopeInfoFromStoreOrWebConfig(scopeDn);
+                status = LicenceUtil.IsValidTrialorLicensedVersion(scopeDn, ref message);
+                if (status == LicStatus.EXPIRED || status == LicStatus.OVERLIMIT)
+                {
+                    message = Resource.FormatString("LICENSE_" + status.ToString(), language);
+                    AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
+                    TokenManagement.UpdateStatus(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                        interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
+                    state = SelfServiceComman.State.LICENSE_EXCEPTION;
+                    return;
+                }
+
+                if (!AuthorizationManager.IsValidUser(username, scopeInfo, ref message))
+                {
+                    state = SelfServiceComman.State.NO_SELF_SERVICE;
+                    message = Resource.FormatString("MSG_INVALID_USER", language);
+                    AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
+                    TokenManagement.UpdateStatus(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                        interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
+                    return;
+                }
+
+                hasSelfsevice = AuthorizationManager.HasSelfService(username, scopeInfo, out message);
+                isAdmin = AuthorizationManager.HasHelpDesk(username, scopeInfo, ref message);
+
+                if (!hasSelfsevice && !isAdmin)
+                {
+                    state = SelfServiceComman.State.NO_SELF_SERVICE;
+                    message = Resource.FormatString("NO_SELF_SERVICE_FOR_USER", language);
+                    AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
+                    TokenManagement.UpdateStatus(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                        interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
+                    return;
+                }
+
+                bool allow = (isAdmin && (action == SSActions.RESET ? am.hdMgrObj.ShowReset : am.hdMgrObj.ShowUnlock))
+                    || (hasSelfsevice && (action == SSActions.RESET ? am.ssSelfService.ShowReset : am.ssSelfService.ShowUnlock));
+                if (!allow)
+                {
+                    state = SelfServiceComman.State.NO_SELF_SERVICE;
+                    message = Resource.FormatString("MSG_ACTION_NOT_ALLOWED", language);
+                    AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
+                    TokenManagement.UpdateStatus(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                        interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
+                    return;
+                }
+
+                if (TokenManagement.IsLockedUser(username, scopeDn, action.ToString(), ref isLocked))
+                {
+                    state = SelfServiceComman.State.USER_LOCKED;
+                    message = string.Format(Resource.FormatString("MSG_INVALID_USERNO_OF_TIMES", language), isLocked);
+                    AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
+                    TokenManagement.UpdateStatus(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                        interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
+                    return;
+                }
+
+                if (TokenManagement.IsRequestPending(username, scopeDn, action))
+                {
+                    state = SelfServiceComman.State.REQUEST_PENDING;
+                    message = Resource.FormatString("MSG_REQUEST_PENDING", language);
+                    AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
+                    TokenManagement.UpdateStatus(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                        interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
+                    return;
+                }
+
+                if (hasSelfsevice && action == SSActions.RESET)
+                    auditType = AuditType.Reset_Password_Request;
+                else if (hasSelfsevice && action == SSActions.UNLOCK)
+                    auditType = AuditType.Unlock_User_Request;
+                else if (!hasSelfsevice && action == SSActions.RESET)
+                    auditType = AuditType.HelpDesk_Reset_Password;
+                else
+                    auditType = AuditType.HelpDesk_Unlock_User;
+
+                if (!am.ssVerificationObj.chkAnsQue && !am.ssVerificationObj.chkEmail)
+                {
+                    state = SelfServiceComman.State.NO_SELF_SERVICE;
+                    message = Resource.FormatString("MSG_NO_VERIFICATION_CONFIGURED", language);
+                    AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
+                    TokenManagement.UpdateStatus(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                        interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
+                    return;
+                }
+
+                AuditManagement.SaveAudit(AuditManagement.CreateAuditEntry(username, scopeDn, auditType));
+
+                int tokenId = TokenManagement.CreateToken(username, computerName, ServiceHelperUtil.GetIPAddress(), interfaceType, action,
+                    SSStatus.PENDING, ClientInterface.None, null, null, null, null, null, scopeDn);
+                token = Convert.ToInt32(tokenId.ToString());
+
+                if (am.ssVerificationObj.chkAnsQue && am.ssVerificationObj.chkEmail)
+                {
+                    state = am.isMailFirst ? SelfServiceComman.State.EMAIL_CODE_VALIDATION : SelfServiceComman.State.QA_VALIDATION;
+                    if (am.isMailFirst)
+                    {
+                        if (String.IsNullOrEmpty(Convert.ToString(StorageManager.GetValue(scopeDn, "SMTP_SERVER"))))
+                        {
+                            state = SelfServiceComman.State.NO_SELF_SERVICE;
+                            message = Resource.FormatString("MSG_MAIL_NOT_CONFIGURED", language);
+                            return;
+                        }
+                        SendMailVerificationCode(token, out message, language);
+                        return;
+                    }
+
+                    questionRes = EnrollManagement.GetRegisteredQuestins(username, scopeDn, ref message);
+                    if (!TokenManagement.UserAlreadyRegisteredOrignalAnswers(username, scopeDn))
+                    {
+                        state = SelfServiceComman.State.ENROLLMENT_FAILED;
+                        message = Resource.FormatString("MSG_NO_ENROLLMENT_AVAIABLE", language);
+                        return;
+                    }
+
+                    state = am.ssVerificationObj.noofAnsNeeded <= questionRes.Split(new string[] { QVPairList.__CHAR_SEPERATOR.ToString() }, StringSplitOptions.None).ToList().Count ?
+                                      SelfServiceComman.State.QA_VALIDATION : SelfServiceComman.State.INSUFFICIENT_ANSWERS;
+                    message = state == SelfServiceComman.State.INSUFFICIENT_ANSWERS ? Resource.FormatString("MSG_ANSWER_COUNT_MORE_THAN_ACTUAL", language) : questionRes;
+                }
+                else if (am.ssVerificationObj.chkAnsQue)
+                {
+                    registeredQuestion = EnrollManagement.GetRegisteredQuestins(username, scopeDn, ref message);
+                    state = TokenManagement.UserAlreadyRegisteredOrignalAnswers(username, scopeDn) ?
+                                      SelfServiceComman.State.QA_VALIDATION : SelfServiceComman.State.ENROLLMENT_FAILED;
+                    message = state == SelfServiceComman.State.QA_VALIDATION ? registeredQuestion : Resource.FormatString("MSG_NO_ENROLLMENT_AVAIABLE", language);
+
+                    if (am.ssVerificationObj.noofAnsNeeded > registeredQuestion.Split(new string[] { QVPairList.__CHAR_SEPERATOR.ToString() }, StringSplitOptions.None).ToList().Count)
+                    {
+                        state = SelfServiceComman.State.INSUFFICIENT_ANSWERS;
+                        message = Resource.FormatString("MSG_ANSWER_COUNT_MORE_THAN_ACTUAL", language);
+                    }
+                }
+                else
+                {
+                    if (String.IsNullOrEmpty(Convert.ToString(StorageManager.GetValue(scopeDn, "SMTP_SERVER"))))
+                    {
+                        state = SelfServiceComman.State.NO_SELF_SERVICE;
+                        message = Resource.FormatString("MSG_MAIL_NOT_CONFIGURED", language);
+                        return;
+                    }
+                    state = SelfServiceComman.State.EMAIL_CODE_VALIDATION;
+                    SendMailVerificationCode(token, out message, language);
+                }
+            }
+            catch { }
+        }
+
+        /// <summary>
+        /// Gets the Active Directory SS Verification Schema for HD Client to ruler in password reset and unlock wizard
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int GetResetUnlockQuestionSteps(string domain, out SelfServiceComman.State state, out int trytime, out int locktime)
+        {
+            int reqOfSteps = 0;
+            state = SelfServiceComman.State.None;
+            trytime = locktime = 0;
+            try
+            {
+                AccountManagement am = (AccountManagement)ADObjectFactory.GetAccountManagementImpl(domain);
+
+                if (am.ssVerificationObj.chkAnsQue && am.ssVerificationObj.chkEmail)
+                {
+                    state = SelfServiceComman.State.EMAIL_CQ_VALIDATION;
+                }
+                else if (am.ssVerificationObj.chkAnsQue)
+                {
+                    state = SelfServiceComman.State.QA_VALIDATION;
+                }
+                else if (am.ssVerificationObj.chkEmail)
+                {
+                    state = SelfServiceComman.State.EMAIL_CODE_VALIDATION;
+                }
+                trytime = am.ssVerificationObj.isUserBlock ? am.ssVerificationObj.noofInvAttempt : 0;
+                locktime = am.ssVerificationObj.isUserBlock ? am.ssVerificationObj.blocktime : 0;
+
+                reqOfSteps = am.ssVerificationObj.chkAnsAllRegQue ? am.ssRegObj.noofAnswersToReg : am.ssVerificationObj.noofAnsNeeded;
+            }
+            catch { }
+            return (state == SelfServiceComman.State.EMAIL_CQ_VALIDATION || state == SelfServiceComman.State.QA_VALIDATION) ? reqOfSteps : 0;
+        }
+
+        /// <summary>
+        /// Get the domain setting in which LS is registered name will be used to manage
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string GetLocalDomainSetting()
+        {
+            string domain = string.Empty;
+            try
+            {
+                ScopeManagement scopeInfo = new ScopeManagement();
+                if (DomainSettings.UseDefaultScope)
+                    scopeInfo = DomainSettings.CurrentScope;
+                    
+                domain = (string)scopeInfo.NetbiosName;
+            }
+            catch { }
+            return domain;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool CheckScopeStatus(string scopeDn, out string message)
+        {
+            bool status = false;
+            message = string.Empty;
+
+            try
+            {
+                ScopeManagement scope = ScopeManagement.GetScopeInfoFromStoreOrWebConfig(scopeDn);
+                if (scope == null)// For over come the caching issue with scope fail value
+                {
+                    DomainSettings.ConfiguredScopes = null;
+                    scope = ScopeManagement.GetScopeInfoFromStoreOrWebConfig(scopeDn);
+                }
+
+                if (scope == null)
+                {
+                    message = "NO_SCOPE_CONFIGURED";
+                    return false;
+                }
+
+               status = ADCommonMethods.CheckScopeStatus(scope, null, ref message);
+            }
+            catch { }
+            return status;
+        }
+        #endregion
+
+    }
+}

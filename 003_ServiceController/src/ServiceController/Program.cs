@@ -1,0 +1,27 @@
+using SelfServiceComman;
+
+namespace Bootstrap
+{
+    using System;
+    using System.Windows.Forms;
+    using SelfServiceComman;
+    using ValriRix;
+
+    static class Program
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        [System.STAThread()]
+        private static void Main()
+        {
+            Application.EnableVisualStyles();
+
+            Application.SetCompatibleTextRenderingDefault(false);
+
+            InitializerHost.VAyFEUTUAYB5fu7SOt.ldHtrdEzW3Jjq();
+
+            FormBase.FormIco = ServiceController.Properties.Resources.apm;
+
+            Application.Run(new ServiceController.FormInitialize());
+        }
+    }
+}

@@ -1,0 +1,589 @@
+using System;
+using System.Data;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Globalization;
+using StorageUtil;
+using SelfServiceComman;
+
+namespace SydaVan
+{
+    public class TokenManagement
+    {
+        #region PROPERTIES
+
+        string _userName;
+        public string UserName
+        {
+            get { return _userName; }
+            set { _userName = value; }
+        }
+        string _computerName;
+        public string ComputerName
+        {
+            get { return _computerName; }
+            set { _computerName = value; }
+        }
+        DateTime _time;
+        public DateTime Time
+        {
+            get { return _time; }
+            set { _time = value; }
+        }
+        ClientInterface _interface;
+        public ClientInterface Interface
+        {
+            get { return _interface; }
+            set { _interface = value; }
+        }
+        SSActions _action;
+        public SSActions Action
+        {
+            get { return _action; }
+            set { _action = value; }
+        }
+        SSStatus _status;
+        public SSStatus Status
+        {
+            get { return _status; }
+            set { _status = value; }
+        }
+        ClientInterface _approvalInterface;
+        public ClientInterface ApprovalInterface
+        {
+            get { return _approvalInterface; }
+            set { _approvalInterface = value; }
+        }
+        DateTime _approvalTime;
+        public DateTime ApprovalTime
+        {
+            get { return _approvalTime; }
+            set { _approvalTime = value; }
+        }
+        string _approvalComputer;
+        public string ApprovalComputer
+        {
+            get { return _approvalComputer; }
+            set { _approvalComputer = value; }
+        }
+        string _approvalBy;
+        public string ApprovalBy
+        {
+            get { return _approvalBy; }
+            set { _approvalBy = value; }
+        }
+        string _data;
+        public string Data
+        {
+            get { return _data; }
+            set { _data = value; }
+        }
+        string _message;
+        public string Message
+        {
+            get { return _message; }
+            set { _message = value; }
+        }
+        int _token;
+        public int Token
+        {
+            get { return _token; }
+            set { _token = value; }
+        }
+        string _domainName;
+        public string DomainName
+        {
+            get { return _domainName; }
+            set { _domainName = value; }
+        }
+        #endregion
+
+        #region Methods
+
+        private static string SqlValue(string value)
+        {
+            return value == null ? null : value.Replace("'", "''");
+        }
+
+        public static int CreateToken(string userName, string computerName, DateTime time, ClientInterface interfaceType,
+            SSActions action, SSStatus status, ClientInterface approvalInterface, DateTime? approvalTime,
+            string approvalComputer, string approvalBy, string data, string message,string domainName)
+        {
+                Dictionary<string, string> _upOpts;
+                _upOpts = new Dictionary<string, string>();
+                _upOpts[SSCommonMethods.TableNames("TOKENDATA")] = DBVariables.tokenData;
+                _upOpts[DBVariables.UserName] = userName;
+                _upOpts[DBVariables.Message] = message;
+                _upOpts[DBVariables.ComputerName] = computerName == null ? string.Empty : computerName;
+                _upOpts[DBVariables.Time] = time.ToString(CultureInfo.InvariantCulture);
+
+                _upOpts[DBVariables.Interface] = interfaceType == ClientInterface.UNKNOWN ? string.Empty
+                    : interfaceType.ToString();
+                _upOpts[DBVariables.Action] = action == SSActions.UNKNOWN ? string.Empty : action.ToString();
+                _upOpts[DBVariables.Status] = status == SSStatus.UNKNOWN ? string.Empty : status.ToString();
+                if (approvalTime != null)
+                {
+                    _upOpts[DBVariables.ApprovalTime] = ((DateTime)approvalTime).ToString(CultureInfo.InvariantCulture);
+                }
+                _upOpts[DBVariables.ApprovalInterface] = approvalInterface == ClientInterface.UNKNOWN ? string.Empty
+                    : approvalInterface.ToString();
+                _upOpts[DBVariables.ApprovalComp] = approvalComputer == null ? string.Empty : approvalComputer;
+                _upOpts[DBVariables.ApprovalBy] = approvalBy == null ? string.Empty : approvalBy;
+                _upOpts[DBVariables.Data] = data == null ? string.Empty : data;
+                _upOpts[DBVariables.DomainName] = domainName;
+                return int.Parse(DbUtil.InsertAndReturnIdentity(SSCommonMethods.TableNames("TOKENDATA"), _upOpts, ref message).ToString());
+        }
+
+        public static bool UpdateToken(int token, SSStatus status, ClientInterface approvalInterface, string data, DateTime? approvalTime,
+            string approvalComputer, string approvalBy, string message)
+        {
+                Dictionary<string, string> _upOpts;
+                _upOpts = new Dictionary<string, string>();
+                _upOpts[SSCommonMethods.TableNames("TOKENDATA")] = DBVariables.tokenData;
+                _upOpts[DBVariables.Message] = message;
+                if (status != SSStatus.UNKNOWN)
+                {
+                    _upOpts[DBVariables.Status] = status.ToString();
+                }
+                if (approvalTime != null)
+                {
+                    _upOpts[DBVariables.ApprovalTime] = ((DateTime)approvalTime).ToString(CultureInfo.InvariantCulture);
+                }
+                if (approvalInterface != ClientInterface.UNKNOWN)
+                    _upOpts[DBVariables.ApprovalInterface] = approvalInterface.ToString();
+                if (!string.IsNullOrEmpty(approvalComputer))
+                    _upOpts[DBVariables.ApprovalComp] = approvalComputer;
+                _upOpts[DBVariables.ApprovalBy] = approvalBy;
+                if (!string.IsNullOrEmpty(data))
+                    _upOpts[DBVariables.Data] = data;
+                return DbUtil.UpdateCommon(SSCommonMethods.TableNames("TOKENDATA"),
+                    _upOpts, DBVariables.Token, token.ToString(), out message);
+        }
+
+        public static int CloseOpenTokens(string username, string domainname, AuditType auditType)
+        {
+                int rowsAffected = 0;
+                DataTable dt = null;
+                    DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings("DB SETTINGS"));
+                    if (dbMg.Edition != "TEMPORARY")
+                    {
+                        string query;
+                        query = string.Format("select ssToken.* from ssToken inner join "
+                                      + " (select token from ssAudit where action = '{0}' and userName = '{1}' and domainname = '{2}' and status = '{3}') as tbl2 "
+                                      + " on tbl2.token = ssToken.token",
+                                      DBVariables.tokenData, DBVariables.UserName, SqlValue(username), DBVariables.DomainName, SqlValue(domainname),
+                                      DBVariables.Status, SSStatus.SUCCESS.ToString());
+                        dt = DMUtil.GetDataTable(query);
+                    }
+                    else
+                    {
+                        dt = F_TokenManagement.CloseOpenTokens(username, domainname, auditType);
+                    }
+
+                if (dt.Rows.Count > 0)
+                {
+                    TokenManagement tokenObj;
+                    foreach (DataRow dr in dt.Rows)
+                    {
+                        tokenObj = TokenManagement.GetTokenObjectByToken(int.Parse(dr[DBVariables.Token].ToString()));
+                        TokenManagement.UpdateToken(tokenObj.Token,
+                            SSStatus.CLOSED, ClientInterface.UNKNOWN, string.Empty, null, string.Empty, string.Empty, string.Empty);
+                        AuditManagement.CreateLog(tokenObj.UserName, tokenObj.ComputerName,
+                            DateTime.Now, tokenObj.Interface, auditType, tokenObj.Action, tokenObj.Status,
+                            tokenObj.Message, tokenObj.Token, tokenObj.DomainName);
+
+                        rowsAffected = int.Parse(dr[DBVariables.Token].ToString());
+                    }
+                }
+                return rowsAffected;
+        }
+
+        public static DataTable GetAllTokenData()
+        {
+            string query = string.Format(SSCommonMethods.TableNames("SELECTALL"),
+                DBVariables.tokenData);
+            return DMUtil.GetDataTable(query);
+        }
+
+        public static DataTable GetDataByToken(int token)
+        {
+            string query = string.Format(SSCommonMethods.TableNames("SELECTWHERE"),
+                DBVariables.tokenData, DBVariables.Token, token);
+            return DMUtil.GetDataTable(query);
+        }
+
+        public static DataTable GetTokenDataByToken(int token)
+        {
+            string query = string.Format(SSCommonMethods.TableNames("TOKENDATA"),
+                DBVariables.tokenData, DBVariables.Token, token);
+            DataTable dt = DMUtil.GetDataTable(query);
+            return dt;
+        }
+
+        public static TokenManagement GetTokenObjectByToken(int token)
+        {
+            TokenManagement tokenObj;
+            DataTable tokenList;
+            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings("DB SETTINGS"));
+            if (dbMg.Edition == "TEMPORARY")
+            {
+                tokenList = F_TokenManagement.GetTokenObjectByToken(token);
+            }
+            else
+            {
+                string query = string.Format(SSCommonMethods.TableNames("TOKENDATA"),
+                    DBVariables.tokenData, DBVariables.Token, token);
+                tokenList = DMUtil.GetDataTable(query);
+            }
+            if (tokenList.Rows.Count > 0)
+            {
+                tokenObj = new TokenManagement();
+                tokenObj.Token = int.Parse(tokenList.Rows[0][DBVariables.Token].ToString());
+                tokenObj.UserName = tokenList.Rows[0][DBVariables.UserName].ToString();
+                tokenObj.DomainName = tokenList.Rows[0][DBVariables.DomainName].ToString();
+                tokenObj.ComputerName = tokenList.Rows[0][DBVariables.ComputerName].ToString();
+                tokenObj.Data = tokenList.Rows[0][DBVariables.Data].ToString();
+                if (tokenList.Columns.Contains(DBVariables.ApprovalBy))
+                    tokenObj.ApprovalBy = tokenList.Rows[0][DBVariables.ApprovalBy].ToString();
+                if (tokenList.Columns.Contains(DBVariables.ApprovalComp))
+                    tokenObj.ApprovalComputer = tokenList.Rows[0][DBVariables.ApprovalComp].ToString();
+                if (tokenList.Columns.Contains(DBVariables.Interface)
+                    && tokenList.Rows[0][DBVariables.Interface] != DBNull.Value)
+                    tokenObj.Interface = (ClientInterface)Enum.Parse(typeof(ClientInterface), tokenList.Rows[0][DBVariables.Interface].ToString());
+                if (tokenList.Columns.Contains(DBVariables.ApprovalInterface)
+                    && tokenList.Rows[0][DBVariables.ApprovalInterface] != DBNull.Value
+                    && tokenList.Rows[0][DBVariables.ApprovalInterface].ToString() != "")
+                    tokenObj.ApprovalInterface = (ClientInterface)Enum.Parse(typeof(ClientInterface), tokenList.Rows[0][DBVariables.ApprovalInterface].ToString());
+                if (tokenList.Columns.Contains(DBVariables.Time)
+                    && tokenList.Rows[0][DBVariables.Time] != DBNull.Value
+                    && tokenList.Rows[0][DBVariables.Time].ToString() != "")
+                    tokenObj.Time = DateTime.Parse(tokenList.Rows[0][DBVariables.Time].ToString());
+                if (tokenList.Columns.Contains(DBVariables.ApprovalTime)
+                    && tokenList.Rows[0][DBVariables.ApprovalTime] != DBNull.Value
+                    && tokenList.Rows[0][DBVariables.ApprovalTime].ToString() != "")
+                    tokenObj.ApprovalTime = DateTime.Parse(tokenList.Rows[0][DBVariables.ApprovalTime].ToString());
+                if (tokenList.Columns.Contains(DBVariables.Action)
+                    && tokenList.Rows[0][DBVariables.Action] != DBNull.Value
+                    && tokenList.Rows[0][DBVariables.Action].ToString() != "")
+                    tokenObj.Action = (SSActions)Enum.Parse(typeof(SSActions), tokenList.Rows[0][DBVariables.Action].ToString());
+                tokenObj.Message = tokenList.Rows[0][DBVariables.Message].ToString();
+                if (tokenList.Columns.Contains(DBVariables.Status)
+                    && tokenList.Rows[0][DBVariables.Status] != DBNull.Value
+                    && tokenList.Rows[0][DBVariables.Status].ToString() != "")
+                    tokenObj.Status = (SSStatus)Enum.Parse(typeof(SSStatus), tokenList.Rows[0][DBVariables.Status].ToString());
+
+            }
+            else
+            {
+                tokenObj = null;
+            }
+            return tokenObj;
+        }
+
+        public static List<TokenManagement> GetListTokenObjectByToken(DataTable dt)
+        {
+            List<TokenManagement> objList = new List<TokenManagement>();
+            if (dt.Rows.Count > 0)
+            {
+                TokenManagement tokenObj;
+                foreach (DataRow tokenList in dt.Rows)
+                {
+                    tokenObj = new TokenManagement();
+                    tokenObj.Token = int.Parse(tokenList[DBVariables.Token].ToString());
+                    tokenObj.UserName = tokenList[DBVariables.UserName].ToString();
+                    tokenObj.DomainName = tokenList[DBVariables.DomainName].ToString();
+                    tokenObj.ComputerName = tokenList[DBVariables.ComputerName].ToString();
+                    tokenObj.Data = tokenList[DBVariables.Data].ToString();
+                    tokenObj.ApprovalBy = tokenList[DBVariables.ApprovalBy].ToString();
+                    tokenObj.ApprovalComputer = tokenList[DBVariables.ApprovalComp].ToString();
+                    if (tokenList[DBVariables.Interface] != DBNull.Value)
+                        tokenObj.Interface = (ClientInterface)Enum.Parse(typeof(ClientInterface), tokenList[DBVariables.Interface].ToString());
+                    if (tokenList[DBVariables.ApprovalInterface] != DBNull.Value)
+                        tokenObj.ApprovalInterface = (ClientInterface)Enum.Parse(typeof(ClientInterface), tokenList[DBVariables.ApprovalInterface].ToString());
+                    if (tokenList[DBVariables.Time] != DBNull.Value)
+                        tokenObj.Time = DateTime.Parse(tokenList[DBVariables.Time].ToString());
+                    if (tokenList[DBVariables.ApprovalTime] != DBNull.Value)
+                        tokenObj.ApprovalTime = DateTime.Parse(tokenList[DBVariables.ApprovalTime].ToString());
+                    if (tokenList[DBVariables.Action] != DBNull.Value)
+                        tokenObj.Action = (SSActions)Enum.Parse(typeof(SSActions), tokenList[DBVariables.Action].ToString());
+                    tokenObj.Message = tokenList[DBVariables.Message].ToString();
+                    if (tokenList[DBVariables.Status] != DBNull.Value)
+                        tokenObj.Status = (SSStatus)Enum.Parse(typeof(SSStatus), tokenList[DBVariables.Status].ToString());
+                    objList.Add(tokenObj);
+                }
+            }
+            return objList;
+        }
+
+        public static DataTable GetDataByUser(string userName, string domain)
+        {
+            DataTable dtDoamin;
+            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings("DB SETTINGS"));
+            if (dbMg.Edition != "TEMPORARY")
+            {
+                string query = string.Format(SSCommonMethods.TableNames("TOKENSIGNLE"),
+                    DBVariables.tokenData, DBVariables.UserName, SqlValue(userName), DBVariables.DomainName, SqlValue(domain));
+                dtDoamin = DMUtil.GetDataTable(query);
+            }
+            else
+            {
+                dtDoamin = F_TokenManagement.GetDataByUser(userName, domain);
+            }
+            return dtDoamin;
+        }
+        public static DataTable GetDataByDuration(DateTime startDate, DateTime endDate)
+        {
+            string query = string.Format(SSCommonMethods.TableNames("SELECTBETWEEN"),
+                DBVariables.tokenData, DBVariables.Time);
+            return DbUtil.GetDatabetweenDate(query, startDate, endDate);
+        }
+
+        public static DataTable GetPendingRequests(DateTime startDate, DateTime endDate)
+        {
+            string query = string.Format(SSCommonMethods.TableNames("GETPENDINGREQUESTS"),
+                DBVariables.tokenData, DBVariables.Time, DBVariables.Status,
+                SSStatus.OPEN, SSStatus.PENDING);
+            return DbUtil.GetDatabetweenDate(query, startDate, endDate);
+        }
+
+        public static DataTable GetUserDataByDuration(string userName, string domain, DateTime startDate, DateTime endDate)
+        {
+            string query = string.Format(SSCommonMethods.TableNames("SELECTBETWEENUSER"),
+                DBVariables.tokenData, DBVariables.Time, DBVariables.UserName,
+                SqlValue(userName), DBVariables.DomainName, SqlValue(domain));
+            return DbUtil.GetDatabetweenDate(query, startDate, endDate);
+        }
+
+        public static DataTable GetLockedUsers()
+        {
+            string query = string.Format(SSCommonMethods.TableNames("GETLOCKEDUSERS"), DBVariables.tokenData, DBVariables.Action, AuditType.LOCK);
+            return DMUtil.GetDataTable(query);
+        }
+
+        public static bool IsLockedUser(string userName, string domain, string action, out int remMin)
+        {
+            string query;
+            bool isUserLocked = false;
+            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings("DB SETTINGS"));
+            if (dbMg.Edition != "TEMPORARY")
+            {
+                AccountManagement acMg = AccountManagement.Load(domain);
+
+                remMin = 0;
+                isUserLocked = false;
+                if (acMg.ssVerificationObj.isUserBlock)
+                {
+                    query = string.Format(SSCommonMethods.TableNames("GETLOCKEDUSERQUERY"), DBVariables.auditData, DBVariables.AuditType,
+                            (int)AuditType.LOCK, DBVariables.UserName, SqlValue(userName), DBVariables.Action, SqlValue(action));
+                    DataTable dt = DMUtil.GetDataTable(query);
+
+                    if (dt.Rows.Count > 0)
+                    {
+                        DataRow[] dr = dt.Select(string.Format("Time = (Select MAX(Time) from ssAuditdata)", DBVariables.Time));
+
+                        DateTime timeLock = (DateTime)(dr[0][DBVariables.Time]);
+                        TimeSpan timeElapsed = timeLock.AddMinutes(acMg.ssVerificationObj.blocktime) - DateTime.Now;
+                        remMin = timeElapsed.Minutes;
+                        if (timeElapsed.TotalMinutes > 0)
+                        {
+                            isUserLocked = true;
+                        }
+                    }
+                }
+            }
+            else
+            {
+                return F_TokenManagement.IsLockedUser(userName, domain, action, out remMin);
+            }
+
+            return isUserLocked;
+        }
+
+        public static bool HasPendingRequest(string username, string domain, SSActions action)
+        {
+            string query;
+            bool hasRequest;
+            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings("DB SETTINGS"));
+            if (dbMg.Edition != "TEMPORARY")
+            {
+                query = string.Format(SSCommonMethods.TableNames("QUERYFOREXPIREDREQUEST"),
+                    DBVariables.tokenData, DBVariables.Status, SSStatus.OPEN,
+                    DBVariables.UserName, SqlValue(username), DBVariables.Action, action);
+                DataTable dt = DMUtil.GetDataTable(query);
+                if (dt.Rows.Count > 0)
+                {
+                    hasRequest = true;
+                }
+                else
+                {
+                    hasRequest = false;
+                }
+            }
+            else
+            {
+                return F_TokenManagement.HasPendingRequest(username, domain, action);
+            }
+            return hasRequest;
+        }
+
+        public static DataTable GetUserRequests(string userName, DateTime startDate, DateTime endDate, SSActions action, string domain)
+        {
+            string query = string.Empty;
+            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings("DB SETTINGS"));
+            if (dbMg.Edition != "TEMPORARY")
+            {
+                if (SSActions.UNKNOWN == action)
+                {
+                    query = string.Format(SSCommonMethods.TableNames("GETUSERLOCKEDREQUESTS"),
+                        DBVariables.tokenData, DBVariables.Time, DBVariables.UserName,
+                        SqlValue(userName), DBVariables.DomainName, SqlValue(domain), DBVariables.Action, action);
+                }
+                else
+                {
+                    query = string.Format(SSCommonMethods.TableNames("GETUSERREQUESTS"),
+                        DBVariables.tokenData, DBVariables.Time, DBVariables.UserName,
+                        SqlValue(userName), DBVariables.DomainName, SqlValue(domain), DBVariables.Action, action);
+                }
+
+                return DbUtil.GetDatabetweenDate(query, startDate, endDate);
+            }
+            else
+            {
+                return F_TokenManagement.GetUserRequests(userName, startDate, endDate, action, domain);
+            }
+
+        }
+
+        public static string ResolveMacros(string macroVal, string password, int token, string username, string domainName, out string message)
+        {
+            string verCode, pattern, question;
+            TokenManagement tMg;
+            List<int> StartIndex, EndIndex;
+            MatchCollection matches;
+            string outputStr;
+            message = string.Empty;
+            verCode = VerificationManagement.GetVerificationCode(token);
+            tMg = GetTokenObjectByToken(token);
+            outputStr = macroVal;
+            if (macroVal.Contains("<#AUTH") && macroVal.Contains("<#USER-REPLACEMENT-TEXT"))
+            {
+                #region Questions Resolving
+                pattern = "<#AUTH[0-9]+#>";
+                StartIndex = new List<int>();
+                matches = Regex.Matches(macroVal, pattern);
+                foreach (Match m in matches)
+                {
+                    StartIndex.Add(m.Index);
+                }
+                pattern = "<#SSP-USER-REPLACEMENT-TEXT[0-9]+#>";
+                #endregion
+
+                EndIndex = new List<int>();
+                matches = Regex.Matches(macroVal, pattern);
+                foreach (Match m in matches)
+                {
+                    EndIndex.Add(m.Index);
+                }
+
+                if (StartIndex.Count > 0 && StartIndex.Count == EndIndex.Count)
+                {
+                    int i = 0;
+                    string macroCmd, resolvedValue;
+                    foreach (int startIndex in StartIndex)
+                    {
+                        macroCmd = macroVal.Substring(startIndex, EndIndex[i] + 2 - startIndex);
+                        resolvedValue = macroCmd.TrimStart(new char[] { '<' }).TrimEnd(new char[] { '>' });
+                        switch (resolvedValue)
+                        {
+                            case "<#SSP-USER-REPLACEMENT-TEXT_computerName#>":
+                                question = tMg.ComputerName ?? string.Empty;
+                                break;
+                            case "_SSP_DATE":
+                                question = DateTime.Now.ToShortDateString();
+                                break;
+                            case "_SSP_TIME":
+                                DateTime dt = DateTime.Now;
+                                question = dt.ToShortTimeString();
+                                break;
+                            case "_verificationCode":
+                                question = verCode;
+                                break;
+                            case "<#SSP-USER-REPLACEMENT-TEXT_password#>":
+                                question = password;
+                                break;
+                            default:
+                                question = ADLibrary.ADCommonMethods.GetAttributeValue(username, domainName, resolvedValue, out message).ToString();
+                                break;
+                        }
+                        outputStr = outputStr.Replace(macroCmd, question);
+                        i++;
+                    }
+                }
+            }
+            return outputStr;
+        }
+        /// <summary>
+        /// This Method is get the Static data for the HomePage
+        /// </summary>
+        /// <param name="domainName"></param>
+        /// <param name="action"></param>
+        /// <param name="message"></param>
+        /// <returns></returns>
+        public static DataTable GetStaticData(string domainName,string action, out string message)
+        {
+
+            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings("DB SETTINGS"));
+            DateTime fromDate;
+            string joinQuery=string.Empty;
+            DateTime toDate=DateTime.Now;
+            string selectCond;
+            string outString=string.Empty;
+            DataTable tokenList = new DataTable();
+            fromDate = DateTime.Now.AddDays(-10);
+            message = string.Empty;
+
+            if (dbMg.Edition == "TEMPORARY")
+            {
+                return F_TokenManagement.GetStaticData(domainName, action, out message);
+            }
+
+            if (SSCommonClasses.HomeStatisticsHeadings.Keys.ToList()[0].Equals(action) || SSCommonClasses.HomeStatisticsHeadings.Keys.ToList()[1].Equals(action))
+            {
+                selectCond = F_AuditManagement.GetAuditCondition(Features.ACCOUNT, SSActions.UNKNOWN);
+            }
+            else
+            {
+                selectCond = F_AuditManagement.GetAuditCondition(Features.PASSWORD, SSActions.UNKNOWN);
+            }
+            try
+            {
+                message = string.Empty;
+
+                joinQuery = string.Format(SSCommonMethods.TableNames("WITHAUTHONLY"),
+                    DBVariables.Action, SSActions.AUTHENTICATE, SSActions.UNSETUP, SSActions.UPDATE);
+                if (SSCommonClasses.HomeStatisticsHeadings.Keys.ToList()[0].Equals(action) || SSCommonClasses.HomeStatisticsHeadings.Keys.ToList()[1].Equals(action))
+                {
+                    outString = string.Format(SSCommonMethods.TableNames("WITHACTIONSSAUDIT"),
+                     DBVariables.UserName, DBVariables.ComputerName, DBVariables.DomainName, DBVariables.Action, DBVariables.Time, DBVariables.auditData, SqlValue(domainName), selectCond, DBVariables.tokenData, SSActions.PASSWORDCHANGE, joinQuery);
+                }
+                else
+                {
+                    joinQuery = string.Format(SSCommonMethods.TableNames("WITHAUTHONLYSSAUDIT"),
+                        DBVariables.Action, SSActions.AUTHENTICATE, SSActions.UNSETUP, SSActions.UPDATE, SSActions.SETUP);
+                    outString = string.Format(SSCommonMethods.TableNames("WITHAUTHONLY1"),
+                            DBVariables.UserName, DBVariables.ComputerName, DBVariables.DomainName, DBVariables.Action, DBVariables.Time, DBVariables.auditData, SqlValue(domainName), selectCond, joinQuery);
+                }
+                tokenList = DbUtil.GetDatabetweenDate(outString, fromDate, toDate);
+            }
+            catch (Exception ex)
+            {
+                message = ex.Message;
+                return new DataTable("NoRecord");
+            }
+            return tokenList;
+
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,55 @@
+using System.Management;
+using System.Runtime.CompilerServices;
+
+// ReSharper disable once CheckNamespace
+namespace SystemInfo
+{
+    internal class OperatingSystemDetector
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static GeneralLib.OSUtil.OSName DetectOSName()
+        {
+            var osName = GeneralLib.OSUtil.OSName.Unknown;
+            var caption = string.Empty;
+            var searcher = new ManagementObjectSearcher(ResourceStrings.StringTable.akYsV8ApK0(1386));
+            using (var enumerator = searcher.Get().GetEnumerator())
+            {
+                if (enumerator.MoveNext())
+                {
+                    var managementObject = (ManagementObject)enumerator.Current;
+                    caption = managementObject[ResourceStrings.StringTable.akYsV8ApK0(1472)].ToString();
+                }
+            }
+
+            if (caption.Contains(ResourceStrings.StringTable.akYsV8ApK0(1490)))
+            {
+                osName = GeneralLib.OSUtil.OSName.Windows7;
+            }
+            else if (caption.Contains(ResourceStrings.StringTable.akYsV8ApK0(1512)))
+            {
+                osName = GeneralLib.OSUtil.OSName.Windows8;
+            }
+            else if (caption.Contains(ResourceStrings.StringTable.akYsV8ApK0(1534)))
+            {
+                osName = GeneralLib.OSUtil.OSName.WindowsXp;
+            }
+
+            if (caption.Contains(ResourceStrings.StringTable.akYsV8ApK0(1558)))
+            {
+                osName = GeneralLib.OSUtil.OSName.Server2008;
+            }
+
+            if (caption.Contains(ResourceStrings.StringTable.akYsV8ApK0(1600)))
+            {
+                osName = GeneralLib.OSUtil.OSName.Server2003;
+            }
+
+            if (caption.Contains(ResourceStrings.StringTable.akYsV8ApK0(1642)))
+            {
+                osName = GeneralLib.OSUtil.OSName.Vista;
+            }
+
+            return osName;
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.ServiceModel;
+using SelfServiceComman;
+using System.ServiceModel.Channels;
+
+namespace ISSManager
+{
+    public partial class ServiceClient
+    {
+        private CommunicationState communicationState;
+
+        /// <summary>
+        /// Gets whether the service is currently running on the host machine
+        /// </summary>
+        public bool IsServiceRunning
+        {
+            get { return this.communicationState == CommunicationState.Opened; }
+        }
+
+
+        /// <summary>
+        /// Gets a service interface on the service host
+        /// </summary>
+        /// <typeparam name="T">The type of interface</typeparam>
+        /// <param name="domainName"></param>
+        /// <param name="userName"></param>
+        /// <param name="password"></param>
+        /// <returns>Returns an instance of the service interface</returns>
+        public T GetInterface<T>(string domainName, string userName, string password, Uri uri)
+        {
+            T Tinterface;
+
+            NetTcpBinding tcpBinding = new NetTcpBinding();
+            tcpBinding.MaxReceivedMessageSize =
+                    2147483647;
+            tcpBinding.MaxBufferPoolSize =
+                    2147483647;
+            tcpBinding.ReliableSession.Enabled = true;
+            tcpBinding.ReliableSession.InactivityTimeout = TimeSpan.MaxValue;
+            tcpBinding.ReceiveTimeout = TimeSpan.MaxValue;
+            tcpBinding.SendTimeout = TimeSpan.MaxValue;
+
+            tcpBinding.ReaderQuotas.MaxDepth = 100;
+            tcpBinding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
+            tcpBinding.ReaderQuotas.MaxArrayLength = int.MaxValue;
+            tcpBinding.ReaderQuotas.MaxBytesPerRead = int.MaxValue;
+
+
+            tcpBinding.Security.Mode = SecurityMode.None;
+            tcpBinding.Security.Transport.ClientCredentialType = TcpClientCredentialType.None;
+
+            EndpointAddress endPointAddress = new EndpointAddress(uri);
+
+            ChannelFactory<T> channelFactory = new ChannelFactory<T>(tcpBinding, endPointAddress);
+
+            channelFactory.Credentials.SupportInteractive = false;
+
+
+            Tinterface = channelFactory.CreateChannel();
+            
+            try
+            {
+                ((IClientChannel)Tinterface).Open(new System.TimeSpan(0, 0, 0, 10));
+                this.communicationState = CommunicationState.Opened;
+
+            }
+            catch(Exception ex)
+            {
+                this.communicationState = CommunicationState.Faulted;
+                this.message = ex.Message;
+            }
+            ((IContextChannel)Tinterface).OperationTimeout = TimeSpan.MaxValue;
+            return Tinterface;
+
+            
+        }
+    }
+
+}

@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using GeneralLib.Install;
+using GeneralLib.WebServerUtil;
+using Microsoft.Web.Administration;
+using SelfServiceComman;
+
+namespace WebClientLauncher
+{
+    class Program
+    {
+        /// <summary>
+        /// a - admin
+        /// u - user
+        /// h - helpdesk
+        /// </summary>
+        static void Main(string[] args)
+        {
+            try
+            {
+                var settingPath = Path.Combine(SSCommanVariables.GetExeDirectory, "WebserviceSettings.xml");
+                var ws = WebServiceSettings.Load(settingPath);
+                if (ws == null)
+                    return;
+                ws.Save(settingPath);
+
+                string barginInfo = string.Empty;
+                string port = string.Empty;
+                var portal = GetPortal(out barginInfo);
+                var url = string.Format("{0}://{1}", portal, barginInfo);
+
+                if (args.Count() > 0)
+                {
+                    port = args[0];
+                }
+                switch (port)
+                {
+                    case "a":
+                        System.Diagnostics.Process.Start(url + "/admin.aspx");
+                        break;
+                    case "h":
+                        System.Diagnostics.Process.Start(url + "/helpdesk.aspx");
+                        break;
+                    case "u":
+                        System.Diagnostics.Process.Start(url + "/user.aspx");
+                        break;
+                    default:
+                        System.Diagnostics.Process.Start(url + "/admin.aspx");
+                        break;
+                }
+            }
+            catch
+            { }
+        }
+
+        static string GetPortal(out string bindingInfo)
+        {
+            string portal = string.Empty;
+            bindingInfo = string.Empty;
+            ProgramInfo pInfo = ProgramInfo.GetProductInfo("GardaLin Password Manager Web Components");
+            if (!string.IsNullOrEmpty(pInfo.installationPath))
+            {
+                XElement xEle = XElement.Load(Path.Combine(pInfo.installationPath, "WebserviceSettings.xml"));
+                string webPort = (xEle.Element("port") ?? new XElement("port", 8880)).Value;
+                string webSite = (xEle.Element("websitename") ?? new XElement("websitename", "")).Value;
+                if (!string.IsNullOrEmpty(webSite))
+                {
+                    string applicationpool = string.Empty;
+                    int id = IISUtil.GetSiteId(webSite, out applicationpool);
+                    Site site = IISUtil.GetSiteDetail(id.ToString());
+
+                    portal = site.Bindings[0].GetAttributeValue("protocol").ToString();
+                    bindingInfo = site.Bindings[0].GetAttributeValue("bindingInformation").ToString();
+                    var strings = bindingInfo.Split(':').ToArray();
+                    if (strings[0].Equals("*") || string.IsNullOrEmpty(strings[0]))
+                    {
+                        bindingInfo = string.Format("localhost:{0}", strings[1]);
+                    }
+                }
+                else
+                {
+                    MessageBox.Show("Kindly configure website before open.", SSCommanVariables.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                }
+            }
+            return portal;
+        }
+    }
+}
