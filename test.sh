@@ -1,0 +1,7 @@
+#!/usr/bin/env bash
+# Builds everything and runs the tests under Mono; exits non-zero when the build or a test fails.
+set -euo pipefail
+cd "$(dirname "$0")"
+dotnet build Security.sln -nologo -v q
+mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
+  tests/Security.Tests/bin/Debug/net48/Security.Tests.dll -noappdomain "$@"
