@@ -20,6 +20,7 @@ namespace GeneralLib
         public static readonly string ADObjectsCreateTemplateDirName;
         public static readonly string DefaultADObjectsCreateTemplateDirName;
         public static readonly string SearchSettingsFileName;
+        public static readonly string PropertyFileName;
 
         private static Dictionary<ObjectType, string> objectTypesDisplayNames;
 
@@ -103,15 +104,16 @@ namespace GeneralLib
 
         static GeneralVariables()
         {
-            ConfigDirName = "config";
+            ConfigDirName = "ConfigFiles";
             MailServerConfigurationFileName = "mailServerSettings.config";
-            DomainSettingsFileName = "domainSettings.config";
+            DomainSettingsFileName = "DomainSettings.xml";
             GPODirName = "GPOReports";
             PropertyFilesDirName = "PropFiles";
             DefaultPropertyFilesDirName = @"..\..\config\PropFiles";
             ADObjectsCreateTemplateDirName = "CreateTemplates";
             DefaultADObjectsCreateTemplateDirName = @"..\..\config\CreateTemplates";
             SearchSettingsFileName = @"searchSettings.config";
+            PropertyFileName = "Template.PropFile.{0}.Config";
             objectTypesDisplayNames = null;
 
             exeDirectory = string.Empty;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.DirectoryServices;
 using System.Runtime.CompilerServices;
 using GeneralLib;
+using ADUtil = GeneralLib.ADUtil;
 using SelfServiceComman;
 using System.IO;
 

@@ -7,6 +7,7 @@ using System.Diagnostics;
 using System.DirectoryServices;
 
 using GeneralLib;
+using ADUtil = GeneralLib.ADUtil;
 using SydaVan;
 using ADLibrary;
 using ISSManager;

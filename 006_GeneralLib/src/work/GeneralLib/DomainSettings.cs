@@ -28,6 +28,26 @@ namespace GeneralLib
         }
         private static Dictionary<string, ScopeManagement> configuredScopes;
 
+        /// <summary>
+        /// True when a scope is configured that can serve as the default one.
+        /// </summary>
+        public static bool UseDefaultScope
+        {
+            get { return ConfiguredScopes.Count > 0; }
+        }
+
+        /// <summary>
+        /// The default scope: the first one of the domain settings (null when none is configured).
+        /// </summary>
+        public static ScopeManagement CurrentScope
+        {
+            get
+            {
+                List<ScopeManagement> scopes = Load().Scopes;
+                return scopes.Count > 0 ? scopes[0] : null;
+            }
+        }
+
         public List<ScopeManagement> Scopes;
 
         public static DomainSettings ConvertStringToInstance(string strContent)

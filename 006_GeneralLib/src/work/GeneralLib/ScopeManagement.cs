@@ -49,7 +49,7 @@ namespace GeneralLib
             eleScope.Add(new XAttribute(CommonLibMessage.Username, this.Username));
             eleScope.Add(new XAttribute(CommonLibMessage.Password, PasswordUtils.GetEncryptPasswordString(this.Password)));
             eleScope.Add(new XAttribute(CommonLibMessage.DomainName, this.DomainName));
-            eleScope.Add(new XAttribute(CommonLibMessage.DomainControllers, string.Join(CommonLibMessage.DomainControllers, this.DomainControllers.ToArray())));
+            eleScope.Add(new XAttribute(CommonLibMessage.DomainControllers, string.Join(",", this.DomainControllers.ToArray())));
 
             return eleScope.ToString();
         }

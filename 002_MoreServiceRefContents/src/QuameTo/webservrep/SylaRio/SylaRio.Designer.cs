@@ -26,7 +26,7 @@ namespace CalneVan
                     return false;
                 }
                 domainSettings.Scopes.Add(scopeManagement);
-                result = domainSettings.SaveSettings(SelfServiceComman.SSCommanVariables.DomainSettingsFileName);
+                result = domainSettings.Save();
                 GeneralLib.DomainSettings.ConfiguredScopes[scopeManagement.Scope] = scopeManagement;
                 DoCopyDefaultSettingsToDomainFolder(scopeManagement.Scope, out message);
             }

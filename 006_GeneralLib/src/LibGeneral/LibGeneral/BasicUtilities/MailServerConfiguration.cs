@@ -67,6 +67,17 @@ namespace GeneralLib
         /// </summary>
         public bool EnableSSL;
 
+        static MailServerConfiguration()
+        {
+            attrHost = "HostName";
+            attrPort = "Port";
+            attrTimeout = "TimeOut";
+            attrSender = "SenderId";
+            attrUser = "LoginMailId";
+            attrPwd = "LoginPassword";
+            attrSsl = "EnableSSL";
+        }
+
         /// <summary>
         /// Saves the configuration as xml.
         /// </summary>

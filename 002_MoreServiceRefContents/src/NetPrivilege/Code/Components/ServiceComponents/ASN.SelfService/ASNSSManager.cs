@@ -24,7 +24,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                ScopeManagement scope = ScopeManagement.GetAsScopeManagement(tokenManagement.DomainName);
+                ScopeManagement scope = ServiceHelperUtil.GetScopeMgmtInstance(tokenManagement.DomainName);
                 sDn = ServiceHelperUtil.GetUserDn(tokenManagement.UserName, tokenManagement.DomainName, out message);
                 if (scope != null)
                 {
@@ -55,7 +55,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                ScopeManagement scopeObj = ScopeManagement.GetAsScopeManagement(scopeDn);
+                ScopeManagement scopeObj = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 retValue = AuthorizationManager.HavePermission(helpdeskName, userName, scopeObj, ref message);
             }
             catch
@@ -101,7 +101,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                ScopeManagement scope = ScopeManagement.GetAsScopeManagement(scopeDn);
+                ScopeManagement scope = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 string sAccountDn = ADCommonMethods.GetUserDn(username, ADCommonMethods.GetDirectoryEntry(scope, out message), ref message);
                 if (!AuthorizationManager.IsValidUser(username, scope, ref message))
                 {
@@ -141,7 +141,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                ScopeManagement scope = ScopeManagement.GetAsScopeManagement(scopeDn);
+                ScopeManagement scope = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 if (AuthorizationManager.IsValidUser(username, scope, ref message))
                 {
                     if (AuthorizationManager.HavePermission(helpdesk, username, scope, ref message))
@@ -217,7 +217,7 @@ namespace CalneVan
             try
             {
                 // no other helpdesk user validation
-                return ADCommonMethods.GetHelpDeskProcessReports(helpDesk, ScopeManagement.GetAsScopeManagement(scopeDn), SSActions.NotifyHDReports, HDReqData.OnLineNotifications, SSStatus.None, lastNotifyTime, null, out message);
+                return ADCommonMethods.GetHelpDeskProcessReports(helpDesk, ServiceHelperUtil.GetScopeMgmtInstance(scopeDn), SSActions.NotifyHDReports, HDReqData.OnLineNotifications, SSStatus.None, lastNotifyTime, null, out message);
             }
             catch (Exception ex)
             {
@@ -296,7 +296,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                ScopeManagement scope = ScopeManagement.GetAsScopeManagement(scopeDn);
+                ScopeManagement scope = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 if (scope != null && ADCommonMethods.ChangePassword(userName, scope, currentPassword, newPassword, ref message))
                 {
                     retValue = true;

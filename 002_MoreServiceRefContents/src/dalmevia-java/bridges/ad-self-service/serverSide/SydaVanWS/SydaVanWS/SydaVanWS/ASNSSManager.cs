@@ -40,7 +40,7 @@ namespace CalneVan
                 AccountManagement am = (AccountManagement)ADObjectFactory.GetAccountManagementImpl(scopeDn);
                 ServiceHelperUtil.GetUserDn(username, scopeDn, out message);
 
-                scopeInfo = ScopeManagement.GetScopeInfoFromStoreOrWebConfig(scopeDn);
+                scopeInfo = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 status = LicenceUtil.IsValidTrialorLicensedVersion(scopeDn, ref message);
                 if (status == LicStatus.EXPIRED || status == LicStatus.OVERLIMIT)
                 {
@@ -234,7 +234,7 @@ namespace CalneVan
                 if (DomainSettings.UseDefaultScope)
                     scopeInfo = DomainSettings.CurrentScope;
                     
-                domain = (string)scopeInfo.NetbiosName;
+                domain = (string)scopeInfo.DomainName;
             }
             catch { }
             return domain;
@@ -248,11 +248,11 @@ namespace CalneVan
 
             try
             {
-                ScopeManagement scope = ScopeManagement.GetScopeInfoFromStoreOrWebConfig(scopeDn);
+                ScopeManagement scope = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 if (scope == null)// For over come the caching issue with scope fail value
                 {
                     DomainSettings.ConfiguredScopes = null;
-                    scope = ScopeManagement.GetScopeInfoFromStoreOrWebConfig(scopeDn);
+                    scope = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 }
 
                 if (scope == null)

@@ -1,0 +1,11 @@
+namespace GeneralLib.FormUtil
+{
+    /// <summary>
+    /// Shape in which ASNTabControl draws its tabs.
+    /// </summary>
+    public enum TabStyle
+    {
+        VisualStudio,
+        Rounded
+    }
+}

@@ -1,0 +1,10 @@
+namespace WindowInterop
+{
+    /// <summary>
+    /// Mode of NativeWindowHelper.CursorState.
+    /// </summary>
+    internal enum ControlAnchor
+    {
+        ANSI
+    }
+}
