@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using GeneralLib;
 using SelfServiceComman;
 using System.IO;
+using ADUtil = GeneralLib.ADUtil;
 
 namespace ADLibrary
 {

@@ -14,6 +14,7 @@ using System.DirectoryServices;
 using SydaVan;
 using ADLibrary;
 using StorageUtil;
+using ISSManager.HelpdeskLib;
 
 namespace HelpDeskReports
 {
@@ -22,7 +23,7 @@ namespace HelpDeskReports
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static DataTable GetHelpDeskReport(object userName, object scope, SSActions action, HDReqData requestData, SSStatus status, Nullable<System.DateTime> from, Nullable<System.DateTime> to, out string error)
         {
-            ADCommonMethods.GetUserDn((string)userName, ADCommonMethods.GetDirectoryEntry((ScopeManagement)scope, out error), ref error);
+            ADCommonMethods.GetUserDn((string)userName, ADCommonMethods.GetDirectoryEntry((ScopeManagement)scope, out error), out error);
             AccountManagement accountConfig = AccountManagement.Load(((ScopeManagement)scope).Scope);
             error = string.Empty;
             DataTable tabel = new DataTable(ResourceStrings.StringResources.GetString(7326));
@@ -165,7 +166,7 @@ namespace HelpDeskReports
                 bool flag = false;
                 if (!string.IsNullOrEmpty(requestor))
                 {
-                    string reviewerUserDn = ADCommonMethods.GetUserDn(requestor, ADCommonMethods.GetDirectoryEntry((ScopeManagement)CalneVan.ServiceHelperUtil.GetScopeMgmtInstance(scopeMgmt.Scope), out error), ref error);
+                    string reviewerUserDn = ADCommonMethods.GetUserDn(requestor, ADCommonMethods.GetDirectoryEntry((ScopeManagement)CalneVan.ServiceHelperUtil.GetScopeMgmtInstance(scopeMgmt.Scope), out error), out error);
                     possibleReviewerOccurances = possibleReviewerOccurances.ConvertAll(new Converter<string, string>(delegate(string s) { return s.ToLower(); }));
                     flag = possibleReviewerOccurances.Contains(reviewerUserDn.ToLower());
                 }

@@ -349,7 +349,7 @@ namespace ServiceController
             ScopeManagement ADDomainSetting = ScopeManagementSettings.Scopes.Find(x => x.Scope.Equals(ScopeValue, StringComparison.InvariantCultureIgnoreCase));
             if (ADDomainSetting == null)
                 return;
-            else if (!ADCommonMethods.CheckScopeStatus(ADDomainSetting, (ProgressDelegate)null, ref LocalAdmins))
+            else if (!ADCommonMethods.CheckScopeStatus(ADDomainSetting, (ProgressDelegate)null, out LocalAdmins))
                 dgvScopes.Rows[RowIndex].Cells["Message"].Value = LocalAdmins;
             else
                 dgvScopes.Rows[RowIndex].Cells["IsSelected"].Value = false;

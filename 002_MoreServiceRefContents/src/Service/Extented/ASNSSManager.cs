@@ -234,12 +234,12 @@ namespace CalneVan
             try
             {
                 ScopeManagement scope = LoadBasedOnScope(scopeDn);
-                if (ADCommonMethods.CheckScopeStatus(scope, null, ref message))
+                if (ADCommonMethods.CheckScopeStatus(scope, null, out message))
                 {
                     string userDn = null;
                     RoleManagement roleObj;
 
-                    userDn = ADCommonMethods.GetUserDn(userName, ADCommonMethods.GetDirectoryEntry(scope, out message), ref message);
+                    userDn = ADCommonMethods.GetUserDn(userName, ADCommonMethods.GetDirectoryEntry(scope, out message), out message);
 
                     string rolesContent = File.ReadAllText(scopeDn + Properties.Resources.DomainAdminsFile);
                     roleObj = new RoleManagement();

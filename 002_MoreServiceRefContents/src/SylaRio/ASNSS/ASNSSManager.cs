@@ -80,8 +80,8 @@ namespace CalneVan
 
                 tokenInfo = SydaVan.TokenManagement.GetTokenObjectByToken(token);
 
-                userDN = ADCommonMethods.GetUserDn(userName, ADCommonMethods.GetDirectoryEntry(ss, out message), ref message);
-                if (ADCommonMethods.ResetPassword(userDN, password, ss, passwordOption, ref message))
+                userDN = ADCommonMethods.GetUserDn(userName, ADCommonMethods.GetDirectoryEntry(ss, out message), out message);
+                if (ADCommonMethods.ResetPassword(userDN, password, ss, passwordOption, out message))
                 {
                     result = true;
                     PrepareEmailAlertAudit(userName, tokenInfo.ManagerMachine
@@ -102,10 +102,10 @@ namespace CalneVan
                 }
 
                 if (unlock)
-                    ADCommonMethods.Unlock(userDN, ss, ref outMessage);
+                    ADCommonMethods.Unlock(userDN, ss, out outMessage);
 
                 if (enable)
-                    ADCommonMethods.EnableDisableAcc(userDN, enable, ss, ref outMessage);
+                    ADCommonMethods.EnableDisableAcc(userDN, enable, ss, out outMessage);
             }
             catch
             {
@@ -129,7 +129,7 @@ namespace CalneVan
             {
                 ScopeManagement ss = Util.GetScope(scopeDn);
 
-                string hostname = ADCommonMethods.GetConnectedDC(ss, ref message);
+                string hostname = ADCommonMethods.GetConnectedDC(ss, out message);
                 string adPath = string.IsNullOrEmpty(hostname) ? DefaultScope + userDn : "LDAP://" + hostname + "/" + userDn;
                 try
                 {
@@ -248,12 +248,12 @@ namespace CalneVan
 
                 if (SydaVan.AuthorizationManager.IsValidUser(userName, ss, ref message))
                 {
-                    string userDN = ADCommonMethods.GetUserDn(userName, ADCommonMethods.GetDirectoryEntry(ss, out message), ref message);
+                    string userDN = ADCommonMethods.GetUserDn(userName, ADCommonMethods.GetDirectoryEntry(ss, out message), out message);
 
                     List<PasswordPolicyInfo> policyNames = ADCommonMethods.GetPolicies(ss);
                     PasswordPolicyInfo ppi = null;
 
-                    string policyName = GetManagedBy(userDN, ss);
+                    string policyName = ADCommonMethods.GetResolvedPolicy(userDN, ss);
                     if (policyName != Msg.Default && policyNames.Count > 0)
                     {
                         try
@@ -266,7 +266,7 @@ namespace CalneVan
                         }
                     }
                     else
-                        ppi = ADCommonMethods.GetDefaultPolicy(ss);
+                        ppi = ADCommonMethods.GetLocalPasswordPolicy(ss);
 
                     passwordInfo = ppi == null ? string.Empty : Msg.PasswordInfo + ppi.GetDescription();
 
@@ -334,8 +334,8 @@ namespace CalneVan
                 bool isLock = false;
 
                 string userDN = ServiceHelperUtil.GetUserDn(tokenManagement.HelpDeskMachine, tokenManagement.DomainName, out message);
-                result = ADObjectCreationUtil.UpdateObject(userDN, attDict, updateMode, tokenManagement.DomainName, ref isLock
-                        , SelfServiceComman.AuditType.Profile, string.Empty, ref message);
+                result = ADObjectCreationUtil.UpdateObject(userDN, attDict, updateMode, tokenManagement.DomainName, out isLock
+                        , SelfServiceComman.AuditType.Profile, string.Empty, out message);
 
                 SSStatus status = result.StartsWith("error") || result.EndsWith("failed") ? SSStatus.Failed : SSStatus.Success;
                 TokenManagement.UpdateToken(tokenManagement.ID, status
@@ -377,7 +377,7 @@ namespace CalneVan
                 userDN = ServiceHelperUtil.GetUserDn(tokenManagement.HelpDeskMachine, tokenManagement.DomainName, out message);
                 if (ss != null)
                 {
-                    status = ADCommonMethods.ResetPassword(userDN, password, ss, isChangeNextlogon ? PasswordChangeOptions.ChangeNextLogon : PasswordChangeOptions.NoChange, ref message);
+                    status = ADCommonMethods.ResetPassword(userDN, password, ss, isChangeNextlogon ? PasswordChangeOptions.ChangeNextLogon : PasswordChangeOptions.NoChange, out message);
 
                     SSStatus ststus = status ? SSStatus.Success : SSStatus.Failed;
                     SydaVan.TokenManagement.UpdateToken(tokenManagement.ID, ststus, ClientInterface.HelpDesk, tokenManagement.Data
@@ -399,12 +399,12 @@ namespace CalneVan
 
                     if (unlock)
                     {
-                        ADCommonMethods.Unlock(userDN, ss, ref message);
+                        ADCommonMethods.Unlock(userDN, ss, out message);
                     }
 
                     if (enable)
                     {
-                        ADCommonMethods.EnableDisableAcc(userDN, true, ss, ref message);
+                        ADCommonMethods.EnableDisableAcc(userDN, true, ss, out message);
                     }
                 }
             }

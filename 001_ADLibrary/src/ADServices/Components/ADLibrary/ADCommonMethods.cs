@@ -680,6 +680,45 @@ namespace ADLibrary
 
         #endregion
 
+        #region GetADObjProperties
+
+        /// <summary>
+        /// Gets the objects of a type under scope: only the property columns when keyword is null, all objects when empty, else the objects whose name starts with keyword
+        /// </summary>
+        public static DataTable GetADObjProperties(string scope, ObjectType objectType, string keyword, ScopeManagement scopeMgmt)
+        {
+            string[] properties = new string[] { "name", "distinguishedName", "objectGUID" };
+            DataTable result = new DataTable(objectType.ToString());
+            foreach (string property in properties)
+                result.Columns.Add(property);
+            if (keyword == null)
+                return result;
+            string message;
+            string typeQuery = GeneralLib.ADUtil.ReportUtil.GetObjectTypeQuery(objectType);
+            if (string.IsNullOrEmpty(typeQuery))
+                typeQuery = string.Format("(objectCategory={0})", objectType);
+            DirectoryEntry entry = new DirectoryEntry(string.Format("LDAP://{0}/{1}", GetConnectedDC(scopeMgmt, out message), scope), scopeMgmt.Username, scopeMgmt.Password);
+            using (entry)
+            using (DirectorySearcher searcher = new DirectorySearcher(entry, string.Format("(&{0}(name={1}*))", typeQuery, EscapeLdapFilterValue(keyword)), properties))
+            {
+                searcher.PageSize = 1000;
+                using (SearchResultCollection src = searcher.FindAll())
+                {
+                    foreach (SearchResult sr in src)
+                    {
+                        DataRow row = result.NewRow();
+                        foreach (string property in properties)
+                            if (sr.Properties.Contains(property))
+                                row[property] = sr.Properties[property][0] is byte[] ? new Guid((byte[])sr.Properties[property][0]).ToString() : sr.Properties[property][0].ToString();
+                        result.Rows.Add(row);
+                    }
+                }
+            }
+            return result;
+        }
+
+        #endregion
+
         #region Global Catalog
         public static int GetObjectsCount(ObjectType objectType, ScopeManagement scopeManagement)
         {

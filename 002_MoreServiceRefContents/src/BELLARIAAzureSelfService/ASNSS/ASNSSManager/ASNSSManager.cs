@@ -36,7 +36,7 @@ namespace CalneVan
                 SSStatus status;
                 if (auditType == AuditType.Modify)
                 {
-                    result = ADCommonMethods.ResetPassword(upn, password, scopeObj, isChangeNextlogon ? PasswordChangeOptions.CHANGE_NEXT_LOGON : PasswordChangeOptions.DEFAULT, ref message);
+                    result = ADCommonMethods.ResetPassword(upn, password, scopeObj, isChangeNextlogon ? PasswordChangeOptions.CHANGE_NEXT_LOGON : PasswordChangeOptions.DEFAULT, out message);
                     status = result ? SSStatus.Success : SSStatus.Failed;
                 }
                 else
@@ -56,12 +56,12 @@ namespace CalneVan
 
                 if (unlock)
                 {
-                    ADCommonMethods.Unlock(upn, scopeObj, ref message);
+                    ADCommonMethods.Unlock(upn, scopeObj, out message);
                 }
 
                 if (enable)
                 {
-                    ADCommonMethods.EnableDisableAcc(upn, enable, scopeObj, ref message);
+                    ADCommonMethods.EnableDisableAcc(upn, enable, scopeObj, out message);
                 }
             }
             catch
@@ -95,7 +95,7 @@ namespace CalneVan
                 SSStatus status;
                 if (auditType == AuditType.UnlockAccount)
                 {
-                    flag = ADCommonMethods.Unlock(upn, scopeObj, ref message);
+                    flag = ADCommonMethods.Unlock(upn, scopeObj, out message);
                     status = flag ? SSStatus.Success : SSStatus.Failed;
                 }
                 else

@@ -261,7 +261,7 @@ namespace CalneVan
                 string userDn = ADLibrary.ADCommonMethods.GetUserDn(userName, ADLibrary.ADCommonMethods.GetDirectoryEntry(scopeMgmtInstance, out message), out message);
                 List<SelfServiceComman.PasswordPolicyInfo> policies = ADLibrary.ADCommonMethods.GetPolicies(scopeMgmtInstance);
                 SelfServiceComman.PasswordPolicyInfo passwordPolicyInfo = null;
-                string policyName = ADLibrary.ADCommonMethods.GetGroupPolicyNameForUser(userDn, scopeMgmtInstance);
+                string policyName = ADLibrary.ADCommonMethods.GetResolvedPolicy(userDn, scopeMgmtInstance);
                 if (policyName != "NONE" && policies.Count > 0)
                 {
                     try
@@ -276,7 +276,7 @@ namespace CalneVan
                 }
                 else
                 {
-                    passwordPolicyInfo = ADLibrary.ADCommonMethods.GetDefaultPolicy(scopeMgmtInstance);
+                    passwordPolicyInfo = ADLibrary.ADCommonMethods.GetLocalPasswordPolicy(scopeMgmtInstance);
                     pwdMinimumLength = passwordPolicyInfo.minimumLinght;
                 }
                 message = ((passwordPolicyInfo == null) ? string.Empty : (SelfServiceComman.LanguageSettings.GetLanguageValue("PWD_MIN_POLICY_SETT", language) + passwordPolicyInfo.minimumLinght));

@@ -247,7 +247,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                return ADCommonMethods.LoadSchemaAttributes(scope, type, ref message);
+                return ADCommonMethods.LoadSchemaAttributes(scope, type, out message);
             }
             catch
             {
@@ -311,7 +311,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                return ADCommonMethods.GetConnectedDC((ScopeManagement)ServiceHelperUtil.GetScopeMgmtInstance(scopeDn), ref message);
+                return ADCommonMethods.GetConnectedDC((ScopeManagement)ServiceHelperUtil.GetScopeMgmtInstance(scopeDn), out message);
             }
             catch { }
             return string.Empty;

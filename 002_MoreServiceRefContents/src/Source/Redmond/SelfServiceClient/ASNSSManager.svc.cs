@@ -345,7 +345,7 @@ namespace CalneVan
                 GeneralLib.DomainSettings domainSettings = (GeneralLib.DomainSettings)StorageUtil.XmlUtil.Deserialize(StorageUtil.XmlUtil.XmlDeserialize(SSCommanVariables.DomainSettingsFileName));
                 foreach (GeneralLib.ScopeManagement scopeMgmt in domainSettings.Scopes)
                 {
-                    dt.Rows.Add(scopeMgmt.Scope, "ADSelfService Plus", "Standard", GetObjectCount(GeneralLib.DesktopControls.ObjectType.User, scopeMgmt), LicStatus.Valid.ToString());
+                    dt.Rows.Add(scopeMgmt.Scope, "ADSelfService Plus", "Standard", ADCommonMethods.GetObjectsCount(GeneralLib.DesktopControls.ObjectType.User, scopeMgmt), LicStatus.Valid.ToString());
                 }
             }
             catch
@@ -364,7 +364,7 @@ namespace CalneVan
             catch (Exception ex)
             {
                 FormatFault resultfault = new FormatFault();
-                resultfault.FormattedException = ex.ToString();
+                resultfault.AdditionalDetails = ex.ToString();
                 throw new FaultException<FormatFault>(resultfault);
             }
         }
@@ -437,7 +437,7 @@ namespace CalneVan
             try
             {
                 GeneralLib.ScopeManagement scopeMgmt = (GeneralLib.ScopeManagement)StorageUtil.XmlUtil.Deserialize(StorageUtil.XmlUtil.XmlDeserialize(Path.Combine(scopeDn, SSCommanVariables.ScopeSettingsFileName)));
-                string connectedDC = ADCommonMethods.GetConnectedDC(scopeMgmt, ref message);
+                string connectedDC = ADCommonMethods.GetConnectedDC(scopeMgmt, out message);
                 string server = string.IsNullOrEmpty(connectedDC) ? "LDAP://" + compuerDn : "LDAP://" + connectedDC + "/" + compuerDn;
                 using (System.DirectoryServices.DirectoryEntry obDirEntry = new System.DirectoryServices.DirectoryEntry(server, scopeMgmt.Username, scopeMgmt.Password))
                 {

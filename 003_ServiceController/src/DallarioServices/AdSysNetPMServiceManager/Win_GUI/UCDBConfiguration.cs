@@ -111,7 +111,7 @@ namespace ServiceController
                             LoadServerAutoCompleteData();
 
                             ISSManager.ServiceClient serviceClient = new ISSManager.ServiceClient(_oSettings.Host, _oSettings.TcpPort.ToString());
-                            ISSManager.ICommonClient commonClient = serviceClient.GetCommonClient(ref message);
+                            ISSManager.ICommonClient commonClient = serviceClient.GetCommonClient(out message);
                             if (serviceClient.IsServiceRunning)
                             {
                                 commonClient.RefreshDBManagement();

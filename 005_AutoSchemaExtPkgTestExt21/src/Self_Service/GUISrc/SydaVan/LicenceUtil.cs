@@ -92,7 +92,7 @@ namespace SydaVan
 
                         if (scopeMngt != null)
                         {
-                            if (ADCommonMethods.CheckScopeStatus(scopeMngt, null, ref message))
+                            if (ADCommonMethods.CheckScopeStatus(scopeMngt, null, out message))
                             {
                                 iScopeExisits = true;
                                 scopeMngt.ConnectedDC = ADCommonMethods.GetConnectedDC(scopeMngt, out message);

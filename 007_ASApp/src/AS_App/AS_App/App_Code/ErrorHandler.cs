@@ -31,7 +31,7 @@ namespace ISSManager
     /// Service and endpoint behavior that injects the error-handler into the WCF runtime.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class)]
-    public class ErrorHandlerBehavior : Attribute, System.ServiceModel.Description.IEndpointBehavior,
+    public class ErrorHandlerBehaviorAttribute : Attribute, System.ServiceModel.Description.IEndpointBehavior,
         System.ServiceModel.Description.IServiceBehavior
     {
 

@@ -28,7 +28,7 @@ namespace CalneVan
                 sDn = ServiceHelperUtil.GetUserDn(tokenManagement.UserName, tokenManagement.DomainName, out message);
                 if (scope != null)
                 {
-                    retValue = ADCommonMethods.Unlock(sDn, scope, ref message);
+                    retValue = ADCommonMethods.Unlock(sDn, scope, out message);
                     eStatus = retValue ? SSStatus.Success : SSStatus.Failed;
                     TokenManagement.UpdateToken(tokenManagement.Token, eStatus, ClientInterface.Server, tokenManagement.Data, tokenManagement.ApprovalTime, tokenManagement.ApprovalComputerName, tokenManagement.ApprovalBy, message);
                     if (eStatus == SSStatus.Success)
@@ -102,7 +102,7 @@ namespace CalneVan
             try
             {
                 ScopeManagement scope = ScopeManagement.GetAsScopeManagement(scopeDn);
-                string sAccountDn = ADCommonMethods.GetUserDn(username, ADCommonMethods.GetDirectoryEntry(scope, out message), ref message);
+                string sAccountDn = ADCommonMethods.GetUserDn(username, ADCommonMethods.GetDirectoryEntry(scope, out message), out message);
                 if (!AuthorizationManager.IsValidUser(username, scope, ref message))
                 {
                     message = EN.MSG_INVALIDUSER;
@@ -114,7 +114,7 @@ namespace CalneVan
                 else
                 {
                     // Unlock validation
-                    if (ADCommonMethods.Unlock(sAccountDn, scope, ref message))
+                    if (ADCommonMethods.Unlock(sAccountDn, scope, out message))
                     {
                         status = SSStatus.Success;
                         ServiceHelperUtil.MailNotifications(username, computerName, scopeDn, EmailAction.PrivilegedUserUnlock, clientInterface, SSActions.UnlockAccount, token);
@@ -130,7 +130,7 @@ namespace CalneVan
             }
             catch (Exception ex)
             {
-                message = ADCommonMethods.GetErrorMessage(ex);
+                message = ExceptionHandlingUtil.GetAsnExceptionMessage(ex);
             }
             return retValue;
         }
@@ -148,7 +148,7 @@ namespace CalneVan
                     {
                         AccountManagement accountObj = (AccountManagement)ServiceHelperUtil.GetAccountMgmtInstance(scopeDn);
                         ADPropertiesTemplate tempalte = accountObj.propertiesObj;
-                        tempalte = ADCommonMethods.LoadTemplateWithValues(username, scopeDn, tempalte, ref message);
+                        tempalte = ADCommonMethods.LoadTemplateWithValues(username, scopeDn, tempalte, out message);
                         return tempalte.ToString();
                     }
                     else
@@ -177,7 +177,7 @@ namespace CalneVan
             try
             {
                 string sAccountDN = ServiceHelperUtil.GetUserDn(username, domainName, out message);
-                sResult = ADObjectCreationUtil.UpdateObject(sAccountDN, objData, (AttributeUpdationMode)Enum.Parse(typeof(AttributeUpdationMode), updateMode), domainName, ref retValue, AuditType.HelpDeskUpdates, string.Empty, ref message);
+                sResult = ADObjectCreationUtil.UpdateObject(sAccountDN, objData, (AttributeUpdationMode)Enum.Parse(typeof(AttributeUpdationMode), updateMode), domainName, out retValue, AuditType.HelpDeskUpdates, string.Empty, out message);
                 SSStatus status = (sResult == GEN.SUCCESS || sResult.Contains(EN.PROPERTIES_UPDATE_SENT_APPROVER)) ? SSStatus.Success : SSStatus.Failed;
                 token = int.Parse(TokenManagement.CreateToken(username, computerName, DateTime.Now, interfaceType, SSActions.UpdateProperties, status, ClientInterface.Server, DateTime.Now, computerName, helpdesk, ServiceHelperUtil.GetProfileUpdateXmlData(objData, username, domainName), message, domainName).ToString());
                 if (status != SSStatus.Success)
@@ -202,7 +202,7 @@ namespace CalneVan
             try
             {
                 // no other helpdesk user validation
-                return ADCommonMethods.GetHelpDeskProcessReports(helpDesk, ServiceHelperUtil.GetScopeMgmtInstance(scopeDn), action, HDReqData.ProcessReports, status, (from != null ? from.Value : from), to != null ? to.Value : to, out message);
+                return HelpDeskReports.HelpDeskReportFilter.GetHelpDeskReport(helpDesk, ServiceHelperUtil.GetScopeMgmtInstance(scopeDn), action, HDReqData.ProcessReports, status, (from != null ? from.Value : from), to != null ? to.Value : to, out message);
             }
             catch (Exception ex)
             {
@@ -217,11 +217,11 @@ namespace CalneVan
             try
             {
                 // no other helpdesk user validation
-                return ADCommonMethods.GetHelpDeskProcessReports(helpDesk, ScopeManagement.GetAsScopeManagement(scopeDn), SSActions.NotifyHDReports, HDReqData.OnLineNotifications, SSStatus.None, lastNotifyTime, null, out message);
+                return HelpDeskReports.HelpDeskReportFilter.GetHelpDeskReport(helpDesk, ScopeManagement.GetAsScopeManagement(scopeDn), SSActions.NotifyHDReports, HDReqData.OnLineNotifications, SSStatus.None, lastNotifyTime, null, out message);
             }
             catch (Exception ex)
             {
-                message = ADCommonMethods.GetErrorMessage(ex);
+                message = ExceptionHandlingUtil.GetAsnExceptionMessage(ex);
                 return new DataTable(DBTables.DATAREPORTS);
             }
         }
@@ -236,12 +236,12 @@ namespace CalneVan
             {
                 AccountManagement accountObj = (AccountManagement)ServiceHelperUtil.GetAccountMgmtInstance(scopeDn);
                 tempalte = accountObj.propertiesObj;
-                tempalte = ADCommonMethods.LoadTemplateWithValues(username, scopeDn, tempalte, ref message);
+                tempalte = ADCommonMethods.LoadTemplateWithValues(username, scopeDn, tempalte, out message);
                 result = tempalte.ToString();
             }
             catch (Exception ex)
             {
-                message = ADCommonMethods.GetErrorMessage(ex);
+                message = ExceptionHandlingUtil.GetAsnExceptionMessage(ex);
                 result = string.Empty;
             }
             return result;
@@ -261,7 +261,7 @@ namespace CalneVan
                 string accountDN = ServiceHelperUtil.GetUserDn(username, scopeDn, out message);
                 if (auditType == AuditType.UpdateOrResetProperties)
                 {
-                    sResult = ADObjectCreationUtil.UpdateObject(accountDN, objData, (AttributeUpdationMode)Enum.Parse(typeof(AttributeUpdationMode), updateMode), scopeDn, ref success, auditType, language, ref message);
+                    sResult = ADObjectCreationUtil.UpdateObject(accountDN, objData, (AttributeUpdationMode)Enum.Parse(typeof(AttributeUpdationMode), updateMode), scopeDn, out success, auditType, language, out message);
                     if (success)
                     {
                         ServiceHelperUtil.CheckTrailLimitation(scopeDn);
@@ -297,7 +297,7 @@ namespace CalneVan
             try
             {
                 ScopeManagement scope = ScopeManagement.GetAsScopeManagement(scopeDn);
-                if (scope != null && ADCommonMethods.ChangePassword(userName, scope, currentPassword, newPassword, ref message))
+                if (scope != null && ADCommonMethods.ChangePassword(userName, scope, currentPassword, newPassword, out message))
                 {
                     retValue = true;
                     string rule = string.Empty;
@@ -313,7 +313,7 @@ namespace CalneVan
             }
             catch (Exception ex)
             {
-                message = ADCommonMethods.GetErrorMessage(ex);
+                message = ExceptionHandlingUtil.GetAsnExceptionMessage(ex);
             }
             return retValue;
         }
@@ -364,7 +364,7 @@ namespace CalneVan
             }
             catch (Exception ex)
             {
-                message = ADCommonMethods.GetErrorMessage(ex);
+                message = ExceptionHandlingUtil.GetAsnExceptionMessage(ex);
             }
             return retValue;
         }

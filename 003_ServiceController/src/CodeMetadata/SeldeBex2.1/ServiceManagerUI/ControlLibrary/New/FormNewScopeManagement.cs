@@ -677,7 +677,7 @@ namespace ServiceController
         private bool ValidateScopeStatus()
         {
             string message = null;
-            if (!ADCommonMethods.CheckScopeStatus(GetFromUI(), null, ref message))
+            if (!ADCommonMethods.CheckScopeStatus(GetFromUI(), null, out message))
             {
                 System.Windows.Forms.MessageBox.Show(message, SSCommanVariables.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;

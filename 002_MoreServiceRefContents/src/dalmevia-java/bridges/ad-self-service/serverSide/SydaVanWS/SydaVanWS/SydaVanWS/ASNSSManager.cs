@@ -37,7 +37,7 @@ namespace CalneVan
 
             try
             {
-                AccountManagement am = (AccountManagement)ADObjectFactory.GetAccountManagementImpl(scopeDn);
+                AccountManagement am = (AccountManagement)AccountManagement.Load(scopeDn);
                 ServiceHelperUtil.GetUserDn(username, scopeDn, out message);
 
                 scopeInfo = ScopeManagement.GetScopeInfoFromStoreOrWebConfig(scopeDn);
@@ -198,7 +198,7 @@ namespace CalneVan
             trytime = locktime = 0;
             try
             {
-                AccountManagement am = (AccountManagement)ADObjectFactory.GetAccountManagementImpl(domain);
+                AccountManagement am = (AccountManagement)AccountManagement.Load(domain);
 
                 if (am.ssVerificationObj.chkAnsQue && am.ssVerificationObj.chkEmail)
                 {
@@ -261,7 +261,7 @@ namespace CalneVan
                     return false;
                 }
 
-               status = ADCommonMethods.CheckScopeStatus(scope, null, ref message);
+               status = ADCommonMethods.CheckScopeStatus(scope, null, out message);
             }
             catch { }
             return status;
