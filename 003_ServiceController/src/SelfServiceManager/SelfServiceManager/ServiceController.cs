@@ -21,7 +21,7 @@ namespace ServiceController
             int port = ss == null ? 8884 : ss.TcpPort;
             try
             {
-                ServiceState oState = InstallManager.GetServiceStatus(SSCommanVariables.ServiceName);
+                ServiceState oState = WinServiceInstallUtil.GetServiceStatus(SSCommanVariables.ServiceName);
                 if (oState == ServiceState.Stopped || oState == ServiceState.Paused || oState == ServiceState.Running)
                 {
                     this.UninstallButton.Enabled = ServiceState.Running == oState;
@@ -106,9 +106,9 @@ namespace ServiceController
                 }
                 catch { }
                 System.Threading.Thread.Sleep(2000);
-                InstallManager.Install(SSCommanVariables.ServiceName, SSCommanVariables.ApplicationName, SSCommanVariables.InstallationPath + "GardaLinPMService.exe", null, null);
+                WinServiceInstallUtil.Install(SSCommanVariables.ServiceName, SSCommanVariables.ApplicationName, SSCommanVariables.InstallationPath + "GardaLinPMService.exe", null, null);
                 System.Threading.Thread.Sleep(2000);
-                ServiceState oState = InstallManager.GetServiceStatus(SSCommanVariables.ServiceName);
+                ServiceState oState = WinServiceInstallUtil.GetServiceStatus(SSCommanVariables.ServiceName);
                 System.Threading.Thread.Sleep(2000);
                 if (ServiceState.Stopped == oState || ServiceState.Paused == oState)
                 {
