@@ -35,6 +35,14 @@ namespace SelfServiceComman
     public  List<string> AppliedObjs;
     public List<string> RemovedObjs;
 
+    /// <summary>The policy's rules as one line of text.</summary>
+    public string GetDescription()
+    {
+      return String.Format("minimum length {0}, history {1}, complexity {2}, minimum age {3} days, maximum age {4} days, lockout after {5} attempts",
+        this.MinPasswordLength, this.PasswordHistoryLength, this.PasswordComplexity ? "required" : "not required",
+        this.MinPasswordAge, this.MaxPasswordAge, this.LockoutThreshold);
+    }
+
     public PasswordPolicyInfo()
     {
       this.ADSPath = String.Empty;

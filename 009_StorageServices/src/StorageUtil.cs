@@ -24,7 +24,7 @@ namespace StorageUtil
             DataTable dt = DMUtil.GetDataFromFile(3692, out message);
             if (dt.Rows.Count <= 0)
                 return false;
-            return dt.Select(string.Format("{0}={1} and {2}={3} and {4}={5}", DBVariables.Token, token, DBVariables.AuditType,(int)(AuditTypeAction.VerifyMailCode), DBVariables.Status, SSStatus.Succeed)).Length>0;
+            return dt.Select(string.Format("{0}={1} and {2}={3} and {4}={5}", DBVariables.Token, token, DBVariables.AuditType,(int)(AuditType.VerifyMailbox), DBVariables.Status, SSStatus.Succeed)).Length>0;
         }
         /// <summary>
         /// 23 = VerifyMailCode

@@ -23,7 +23,7 @@ namespace SelfServiceHost
 
         protected override void OnStart(string[] args)
         {
-            ServiceSetting setting = ServiceSetting.Load(Path.Combine(SSCommanVariables.GetExeDirectory, "ServiceSetting.xml"));
+            ServiceSetting setting = ServiceSetting.Load(Path.Combine(SSCommanVariables.GetExeDirectory, SSCommanVariables.ServiceSettingsXmlFileName));
             this.OpenTcpHost(setting.TcpPort.ToString());
         }
 

@@ -165,7 +165,7 @@ namespace SydaVan
         {
                 int rowsAffected = 0;
                 DataTable dt = null;
-                    DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings("DB SETTINGS"));
+                    DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
                     if (dbMg.Edition != "TEMPORARY")
                     {
                         string query;
@@ -225,7 +225,7 @@ namespace SydaVan
         {
             TokenManagement tokenObj;
             DataTable tokenList;
-            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings("DB SETTINGS"));
+            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
             if (dbMg.Edition == "TEMPORARY")
             {
                 tokenList = F_TokenManagement.GetTokenObjectByToken(token);
@@ -319,7 +319,7 @@ namespace SydaVan
         public static DataTable GetDataByUser(string userName, string domain)
         {
             DataTable dtDoamin;
-            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings("DB SETTINGS"));
+            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
             if (dbMg.Edition != "TEMPORARY")
             {
                 string query = string.Format(SSCommonMethods.TableNames("TOKENSIGNLE"),
@@ -365,7 +365,7 @@ namespace SydaVan
         {
             string query;
             bool isUserLocked = false;
-            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings("DB SETTINGS"));
+            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
             if (dbMg.Edition != "TEMPORARY")
             {
                 AccountManagement acMg = AccountManagement.Load(domain);
@@ -404,7 +404,7 @@ namespace SydaVan
         {
             string query;
             bool hasRequest;
-            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings("DB SETTINGS"));
+            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
             if (dbMg.Edition != "TEMPORARY")
             {
                 query = string.Format(SSCommonMethods.TableNames("QUERYFOREXPIREDREQUEST"),
@@ -430,7 +430,7 @@ namespace SydaVan
         public static DataTable GetUserRequests(string userName, DateTime startDate, DateTime endDate, SSActions action, string domain)
         {
             string query = string.Empty;
-            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings("DB SETTINGS"));
+            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
             if (dbMg.Edition != "TEMPORARY")
             {
                 if (SSActions.UNKNOWN == action)
@@ -533,7 +533,7 @@ namespace SydaVan
         public static DataTable GetStaticData(string domainName,string action, out string message)
         {
 
-            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings("DB SETTINGS"));
+            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
             DateTime fromDate;
             string joinQuery=string.Empty;
             DateTime toDate=DateTime.Now;

@@ -325,7 +325,7 @@ namespace CalneVan
                 }
                 else
                 {
-                    SSCommonMethods.Sendmail((string)tokenManagement.scopeManagement, strEmailSubject, strEmailBody, new List<string> { strEmailAddr }, ref message);
+                    SSCommonMethods.Sendmail((string)tokenManagement.scopeManagement, strEmailSubject, strEmailBody, new List<string> { strEmailAddr }, out message);
 
                     if (message.Contains(Properties.Resources.EmailSucessfullMessage))
                     {

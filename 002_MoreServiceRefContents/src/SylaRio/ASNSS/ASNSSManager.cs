@@ -258,7 +258,7 @@ namespace CalneVan
                     {
                         try
                         {
-                            ppi = policyNames.Single(x => x.Name == policyName);
+                            ppi = policyNames.Single(x => x.PolicyName == policyName);
                         }
                         catch
                         {

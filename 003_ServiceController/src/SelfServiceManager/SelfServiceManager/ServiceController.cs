@@ -17,7 +17,7 @@ namespace ServiceController
     {
         public void LoadServiceDetails()
         {
-            ServiceSetting ss = (ServiceSetting)ValriRix.Utility.FileSerializer.Deserialize(SSCommanVariables.InstallationPath + "ServiceSettings.cnfg");
+            ServiceSetting ss = (ServiceSetting)ValriRix.Utility.FileSerializer.Deserialize(SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName);
             int port = ss == null ? 8884 : ss.TcpPort;
             try
             {
@@ -92,7 +92,7 @@ namespace ServiceController
         private bool SaveServiceSettings()
         {
             bool b = false;
-            ServiceSetting ss = (ServiceSetting)ValriRix.Utility.FileSerializer.Deserialize(SSCommanVariables.InstallationPath + "ServiceSettings.cnfg");
+            ServiceSetting ss = (ServiceSetting)ValriRix.Utility.FileSerializer.Deserialize(SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName);
             int port = int.Parse(PortTextBox.Text);
             try
             {
@@ -102,7 +102,7 @@ namespace ServiceController
                         ss = new ServiceSetting();
                     ss.TcpPort = port;
                     ss.Host = "127.0.0.1";
-                    ValriRix.Utility.FileSerializer.Serialize(ss, SSCommanVariables.InstallationPath + "ServiceSettings.cnfg");
+                    ValriRix.Utility.FileSerializer.Serialize(ss, SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName);
                 }
                 catch { }
                 System.Threading.Thread.Sleep(2000);
@@ -159,13 +159,13 @@ namespace ServiceController
             bool b = false;
             try
             {
-                ServiceSetting ss = (ServiceSetting)ValriRix.Utility.FileSerializer.Deserialize(SSCommanVariables.InstallationPath + "ServiceSettings.cnfg");
+                ServiceSetting ss = (ServiceSetting)ValriRix.Utility.FileSerializer.Deserialize(SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName);
                 System.ServiceProcess.ServiceController sController = new System.ServiceProcess.ServiceController(SSCommanVariables.ServiceName);
                 try {
                 if (ss == null)
                     ss = new ServiceSetting();
                 ss.TcpPort = int.Parse(TcpPortTextBox.Text);
-                ValriRix.Utility.FileSerializer.Serialize(ss, SSCommanVariables.InstallationPath + "ServiceSettings.cnfg");
+                ValriRix.Utility.FileSerializer.Serialize(ss, SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName);
                 hasChanges = false;
                 TcpPortLabel.Text = string.Format("TCP Port : {0}", ss.TcpPort);
                 }

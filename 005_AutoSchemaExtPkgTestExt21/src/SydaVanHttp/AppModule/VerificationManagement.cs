@@ -8,8 +8,6 @@ using System.DirectoryServices;
 
 using GeneralLib;
 using SelfServiceComman;
-using SelfServiceComman.ModificationModels;
-using SelfServiceComman.Modules;
 using StorageUtil;
 
 namespace SydaVan

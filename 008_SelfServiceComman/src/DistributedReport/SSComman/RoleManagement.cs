@@ -7,6 +7,12 @@ namespace SelfServiceComman   {
     public class RoleManagement   {
         public List<string> Users;
 
+        /// <summary>The roles this instance holds: one role of users.</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public List<RoleManagement> RoleList { get { return new List<RoleManagement> { this }; } }
+
+        public string Type { get { return "User"; } }
+
 
         // 利用 Linq To XML 根据 XML 字符串返回对象实例
         public static RoleManagement GetInstanceFromXmlString(string xmlString)  {

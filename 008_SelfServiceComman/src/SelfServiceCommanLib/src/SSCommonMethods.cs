@@ -119,7 +119,7 @@ namespace SelfServiceComman
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void Sendmail(string scopeDn, string subject, string content, List<string> emailsids, out string message)
         {
-            MailServerConfiguration mailConfig = MailServerConfiguration.ConvertXmlToInstance(SSCommonMethods.LoadSettings(System.IO.Path.Combine(scopeDn ?? string.Empty, "MailServerConfiguration.xml")));
+            MailServerConfiguration mailConfig = MailServerConfiguration.ConvertXmlToInstance(SSCommonMethods.LoadSettings(System.IO.Path.Combine(scopeDn ?? string.Empty, SSCommanVariables.MailServerConfigurationFileName)));
             MailClient mailSender = new MailClient(mailConfig.HostName, mailConfig.Port, mailConfig.LoginMailId, mailConfig.LoginPassword, mailConfig.EnableSSL);
             mailSender.SendMail(mailConfig.SenderId, emailsids, subject, content, false, out message);
         }
@@ -170,12 +170,26 @@ namespace SelfServiceComman
         public static List<string> GetPageSize()
         {
             var pageSizes = new List<string>();
-            XElement doc = XElement.Parse(LoadSettings(System.IO.Path.Combine(SSCommanVariables.GetConfigDirectory, "GridViewPageSize.xml")));
+            XElement doc = XElement.Parse(LoadSettings(System.IO.Path.Combine(SSCommanVariables.GetConfigDirectory, SSCommanVariables.PageSizeXmlName)));
             foreach (var item in doc.Elements())
             {
                 pageSizes.Add(item.Value);
             }
             return pageSizes;
+        }
+
+        /// <summary>Writes text to a file of the config folder (fileName relative to it).</summary>
+        public static bool SaveToFile(string text, string fileName)
+        {
+            try
+            {
+                File.WriteAllText(Path.Combine(SSCommanVariables.GetConfigDirectory, fileName.TrimStart(Path.DirectorySeparatorChar)), text);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
     }

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Xml.Linq;
 using GeneralLib.PasswordUtil;
 using SelfServiceComman;
-using SelfServiceComman.EnrollmentRule;
 
 namespace StorageUtil
 {
@@ -24,7 +23,7 @@ namespace StorageUtil
             DataTable dtCompleteData = new DataTable();
             DataRow[] isThere;
             // Get Data from the file
-            dtCompleteData =  DMUtil.GetDataFromFile(DBVariables.EnrollmentStorageFileName, out string strMessage);
+            dtCompleteData =  DMUtil.GetDataFromFile(DBVariables.enrollData, out string strMessage);
             if (dtCompleteData.Rows.Count > 0)
             {
                 // Select data from the Loaded File
@@ -53,7 +52,7 @@ namespace StorageUtil
             string questions = "";
             //End
             // Get Data from the file
-            dtCompleteData = DMUtil.GetDataFromFile(DBVariables.EnrollmentStorageFileName, out message);
+            dtCompleteData = DMUtil.GetDataFromFile(DBVariables.enrollData, out message);
             message = string.Empty;
             // Select data from the Loaded File
             try
@@ -97,7 +96,7 @@ namespace StorageUtil
             //End
             // Get Data from the file
             dtCompleteData = DMUtil.GetDataFromFile(
-                DBVariables.EnrollmentStorageFileName,out message);
+                DBVariables.enrollData,out message);
             // Select data from the Loaded File
             if (dtCompleteData.Rows.Count > 0)
             {

@@ -266,8 +266,8 @@ namespace CalneVan
                 {
                     try
                     {
-                        passwordPolicyInfo = policies.Single((SelfServiceComman.PasswordPolicyInfo policy) => policy.policyName == policyName);
-                        pwdMinimumLength = passwordPolicyInfo.minimumLinght;
+                        passwordPolicyInfo = policies.Single((SelfServiceComman.PasswordPolicyInfo policy) => policy.PolicyName == policyName);
+                        pwdMinimumLength = passwordPolicyInfo.MinPasswordLength;
                     }
                     catch
                     {
@@ -277,9 +277,9 @@ namespace CalneVan
                 else
                 {
                     passwordPolicyInfo = ADLibrary.ADCommonMethods.GetDefaultPolicy(scopeMgmtInstance);
-                    pwdMinimumLength = passwordPolicyInfo.minimumLinght;
+                    pwdMinimumLength = passwordPolicyInfo.MinPasswordLength;
                 }
-                message = ((passwordPolicyInfo == null) ? string.Empty : (SelfServiceComman.LanguageSettings.GetLanguageValue("PWD_MIN_POLICY_SETT", language) + passwordPolicyInfo.minimumLinght));
+                message = ((passwordPolicyInfo == null) ? string.Empty : (SelfServiceComman.LanguageSettings.GetLanguageValue("PWD_MIN_POLICY_SETT", language) + passwordPolicyInfo.MinPasswordLength));
                 if (accountMgmtInstance != null)
                 {
                     if (userType)

@@ -167,7 +167,7 @@ namespace CalneVan
                 {
                     dbMgmt = (DBManagement)FileSerialization.Instance.DeSerializeObject(dbPath);
                 }
-                DBManagement.Instance = dbMgmt;
+                DbUtil.DatabaseInstance = dbMgmt;
             }
             catch { }
         }
@@ -338,7 +338,7 @@ namespace CalneVan
         {
             try
             {
-                return MacroSettings.Load(isNotify, domain);
+                return MacroSettings.LoadMacros(isNotify, domain);
             }
             catch { }
             return string.Empty;
@@ -349,7 +349,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                return MacroSettings.Save(isNotify, domain, xmlString, ref message);
+                return MacroSettings.Save(isNotify, domain, xmlString, out message);
             }
             catch { }
             return false;

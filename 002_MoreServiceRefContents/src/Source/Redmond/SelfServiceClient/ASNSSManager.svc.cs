@@ -113,7 +113,7 @@ namespace CalneVan
                 catch
                 {
                 }
-                status = StorageUtil.XmlUtil.XmlSerialize(XmlUtil.Serialize(objRoleManagement), Path.Combine(domain, SSCommanVariables.RoleManagementFileName));
+                status = StorageUtil.XmlUtil.XmlSerialize(XmlUtil.Serialize(objRoleManagement), Path.Combine(domain, SSCommanVariables.RoleSettingsFileName));
             }
             catch
             {
@@ -129,7 +129,7 @@ namespace CalneVan
             string message = string.Empty;
             try
             {
-                message = StorageUtil.XmlUtil.XmlDeserialize(Path.Combine(scopeDn, SSCommanVariables.RoleManagementFileName));
+                message = StorageUtil.XmlUtil.XmlDeserialize(Path.Combine(scopeDn, SSCommanVariables.RoleSettingsFileName));
                 if (!string.IsNullOrEmpty(message))
                 {
                     roleManagement = (RoleManagement)XmlUtil.Deserialize(message);
@@ -310,13 +310,13 @@ namespace CalneVan
                         try
                         {
                             XElement xLicenses = (XElement)XmlUtil.Deserialize(regLic);
-                            Licenses licenses = (Licenses)xLicenses;
+                            Licenses licenses = Licenses.GetLicensesFromXml(xLicenses);
 
                             foreach (LicenseInfo lic in licenses.RegdLicenses)
                             {
                                 message = string.Empty;
                                 lic.LicStatus = SydaVan.LicenceUtil.IsValidTrialorLicensedVersion(lic.ScopeDn, ref message).ToString();
-                                licenses.RegdLicenses[licenses.RegdLicenses.IndexOf(lic)].LicKey = StorageUtil.XmlUtil.XmlDeserialize(Path.Combine(lic.ScopeDn, SSCommanVariables.LicenseInfoFile));
+                                licenses.RegdLicenses[licenses.RegdLicenses.IndexOf(lic)].LicKey = StorageUtil.XmlUtil.XmlDeserialize(Path.Combine(lic.ScopeDn, SSCommanVariables.LicensesXmlFileName));
                             }
                             regLic = ((object)licenses).ToString();
                         }
@@ -398,7 +398,7 @@ namespace CalneVan
         {
             try
             {
-                return StorageUtil.XmlUtil.XmlDeserialize(SSCommanVariables.LanguageFileName);
+                return StorageUtil.XmlUtil.XmlDeserialize(SSCommanVariables.LanguageSettingsFileName);
             }
             catch
             {
@@ -412,7 +412,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                GeneralLib.ScopeManagement scopeMgmt = (GeneralLib.ScopeManagement)StorageUtil.XmlUtil.Deserialize(StorageUtil.XmlUtil.XmlDeserialize(Path.Combine(scopeDn, SSCommanVariables.ScopeSettingsFileName)));
+                GeneralLib.ScopeManagement scopeMgmt = (GeneralLib.ScopeManagement)StorageUtil.XmlUtil.Deserialize(StorageUtil.XmlUtil.XmlDeserialize(Path.Combine(scopeDn, SSCommanVariables.DomainSettingsFileName)));
                 if (string.IsNullOrEmpty(machineName))
                 {
                     LogInvalidData();
@@ -436,7 +436,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                GeneralLib.ScopeManagement scopeMgmt = (GeneralLib.ScopeManagement)StorageUtil.XmlUtil.Deserialize(StorageUtil.XmlUtil.XmlDeserialize(Path.Combine(scopeDn, SSCommanVariables.ScopeSettingsFileName)));
+                GeneralLib.ScopeManagement scopeMgmt = (GeneralLib.ScopeManagement)StorageUtil.XmlUtil.Deserialize(StorageUtil.XmlUtil.XmlDeserialize(Path.Combine(scopeDn, SSCommanVariables.DomainSettingsFileName)));
                 string connectedDC = ADCommonMethods.GetConnectedDC(scopeMgmt, ref message);
                 string server = string.IsNullOrEmpty(connectedDC) ? "LDAP://" + compuerDn : "LDAP://" + connectedDC + "/" + compuerDn;
                 using (System.DirectoryServices.DirectoryEntry obDirEntry = new System.DirectoryServices.DirectoryEntry(server, scopeMgmt.Username, scopeMgmt.Password))

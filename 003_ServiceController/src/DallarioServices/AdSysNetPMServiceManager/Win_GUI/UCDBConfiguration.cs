@@ -105,9 +105,9 @@ namespace ServiceController
                         ServiceSetting _oSettings = (ServiceSetting)ServiceSetting.Load(System.IO.Path.Combine(SSCommanVariables.GetExeDirectory, "ServiceSetting.xml"));
                         if (_oSettings != null && CalneVan.ServiceHelperUtil.CreateDatabase(_oDbProperty, ref message))
                         {
-                            SSCommonMethods.SaveSettings(_oDbProperty.GetXmlStringFromInstance(), "DBManagement");
+                            SSCommonMethods.SaveSettings(_oDbProperty.GetXmlStringFromInstance(), SSCommanVariables.DatabaseSettingsFileName);
                             ret = true;
-                            AutoCompletionContent.SaveContent(AutoContentApllication.AuditUtility.ToString(), "AuditUtilityDBSetting", GetControlContent(), ref message);
+                            AutoCompletionContent.SaveContent(AutoContentApllication.AuditUtility.ToString(), "AuditUtilityDBSetting", GetControlContent(), out message);
                             LoadServerAutoCompleteData();
 
                             ISSManager.ServiceClient serviceClient = new ISSManager.ServiceClient(_oSettings.Host, _oSettings.TcpPort.ToString());

@@ -29,7 +29,7 @@ namespace SelfServiceComman
         public const string ServiceSettingsXmlFileName = "ServiceSettings.xml";
         public const string PageSizeXmlName = "pagesizes.xml";
         public const string MailConfigurationXmlFileName = "MailConfiguration.xml";
-        public const string LanguageSettingsFileName = "LanguageSettings.xml";
+        public const string LanguageSettingsFileName = "Language.xml";
         public const string DisplaySettingsFileName = "DisplaySettings.xml";
         public const string DefaultLanguageSettingsFileName = "Default_LanguageSettings.xml";
         public const string RoleSettingsFileName = "RoleSettings.xml";
@@ -196,6 +196,45 @@ namespace SelfServiceComman
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return Path.Combine(GetExeDirectory, LicensesXmlFileName); }
         }
+
+        public const string ServiceName = WindowsServiceName;
+
+        /// <summary>The product's folder (the exe folder), ending in a separator.</summary>
+        public static string InstallationPath
+        {
+            get { return GetExeDirectory + Path.DirectorySeparatorChar; }
+        }
+
+        /// <summary>Files of a scope's folder, to append to the scope's name.</summary>
+        public static readonly string AccountManagementFile = Path.DirectorySeparatorChar + AccMgmtSettingsFileName;
+        public static readonly string StatisticsFile = Path.DirectorySeparatorChar + HomeStatisticsXmlFile;
+
+        /// <summary>The common settings (CommonSettings.xml of the config folder).</summary>
+        public static System.Xml.Linq.XElement GetAppSettings()
+        {
+            return System.Xml.Linq.XElement.Load(Path.Combine(GetConfigDirectory, CommonSettingsXmlFileName));
+        }
+        #endregion
+
+        #region Messages and formats
+        public const string TblName = "Computers";
+        public const string Success = "Success";
+        public const string ExceptionOccured = "Exception occurred: ";
+        public const string SettingsCopy = "Settings copied to {0}: {1}";
+
+        // Keys of the language settings (LanguageSettings.GetLanguageValue)
+        public const string StsChangedtoConfiguredLang = "STS_CHANGED_TO_CONFIGURED_LANG";
+        public const string NoObjFound = "NO_OBJ_FOUND";
+        public const string NoResultFound = "NO_RESULT_FOUND";
+
+        // Client (pre-logon) push to a remote machine: <windows folder>\Installer as \\machine\C$\...
+        public const string ClientTargetFolder = "Installer";
+        public const string DriveToken = ":";
+        public const string ShareToken = "$";
+        public const string RemotePathFormat = @"\\{0}\{1}";
+        public const string ClientUrlSuffix = "?interface=GINA";
+        public const string RequestInstall = "Install";
+        public const string RequestUninstall = "Uninstall";
         #endregion
 
         #region Statistics related

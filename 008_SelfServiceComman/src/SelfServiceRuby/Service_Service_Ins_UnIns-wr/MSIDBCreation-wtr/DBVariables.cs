@@ -42,6 +42,8 @@ namespace SelfServiceComman
         public static string Link;
         public static string InstDat;
         public static string TokCnt;
+        /// <summary>Key of a record's dictionary that names its table.</summary>
+        public const string TableName = "TableName";
 
         public static List<string> tableCreationQueries;
 

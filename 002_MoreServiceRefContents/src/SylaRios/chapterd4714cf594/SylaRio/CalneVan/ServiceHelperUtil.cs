@@ -37,7 +37,7 @@ namespace CalneVan
 
         public static void ServiceStartupConfiguration()
         {
-            string databaseSettings = SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFile);
+            string databaseSettings = SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName);
             if (!string.IsNullOrEmpty(databaseSettings))
             {
                 DbUtil.DatabaseInstance = DBManagement.GetInstanceFromXmlString(databaseSettings);
@@ -45,7 +45,7 @@ namespace CalneVan
 
             try
             {
-                ProgramInfo pgmInfo = ProgramInfo.GetProductInfo(SSCommanVariables.SylaRioKeyPath);
+                ProgramInfo pgmInfo = ProgramInfo.GetProductInfo(SSCommanVariables.GardaLinPMInstaller);
 
                 if (!string.IsNullOrEmpty(pgmInfo.installationPath))
                 {
@@ -148,11 +148,11 @@ namespace CalneVan
             Dictionary<string, string> dataToInsert = new Dictionary<string, string>();
 
             ////Insert Installation Data Time
-            dataToInsert.Add(DBVariables.Key, DBVariables.InstallationSettings);
+            dataToInsert.Add(DBVariables.TableName, DBVariables.InstallationSettings);
             dataToInsert.Add(DBVariables.InstDat, PasswordUtils.GetEncryptPasswordString(DateTime.Now.Date.ToString(CultureInfo.InvariantCulture)));
             dataToInsert.Add(DBVariables.TokCnt, PasswordUtils.GetEncryptPasswordString("50"));
 
-            DbUtil.InsertCommon(DBVariables.tableCommon, dataToInsert, out message);
+            DbUtil.InsertCommon(DBVariables.InstallationSettings, dataToInsert, out message);
         }
 
         public static List<DBManagement> GetDBManagementList(out string message)
@@ -952,7 +952,7 @@ namespace CalneVan
 
         private static bool HasSqlEnterpriseEdition()
         {
-            string databaseSettings = SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFile);
+            string databaseSettings = SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName);
             if (string.IsNullOrEmpty(databaseSettings))
             {
                 return false;
@@ -966,7 +966,7 @@ namespace CalneVan
         {
             if (HasSqlEnterpriseEdition())
             {
-                var databaseSettings = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFile));
+                var databaseSettings = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
                 string[] settingFilesList = { DBVariables.auditData, DBVariables.enrollData, DBVariables.tokenData, DBVariables.auditData, DBVariables.InstallationSettings, DBVariables.ginaData };
 
                 foreach (var fileName in settingFilesList)
@@ -981,7 +981,7 @@ namespace CalneVan
                 databaseSettings.SqlInstance = "";
                 databaseSettings.Status = false;
                 databaseSettings.Edition = "";
-                SSCommonMethods.SaveSettings(databaseSettings.GetXmlStringFromInstance(), SSCommanVariables.DatabaseSettingsFile);
+                SSCommonMethods.SaveSettings(databaseSettings.GetXmlStringFromInstance(), SSCommanVariables.DatabaseSettingsFileName);
             }
         }
 

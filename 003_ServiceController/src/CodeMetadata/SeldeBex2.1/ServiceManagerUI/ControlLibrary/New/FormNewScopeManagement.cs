@@ -669,7 +669,7 @@ namespace ServiceController
                 {
                     isScopeSaved = true;
                     CalneVan.ServiceHelperUtil.DoCopyDefaultSettingsToDomainFolder(Scope.Text, ref message);
-                    AutoCompletionContent.SaveContent(AutoContentApllication.NewScopeManagement.ToString(), this.Name, GetAutoCompleteControls(), ref message);
+                    AutoCompletionContent.SaveContent(AutoContentApllication.NewScopeManagement.ToString(), this.Name, GetAutoCompleteControls(), out message);
                 }
             }
             return isScopeSaved;
