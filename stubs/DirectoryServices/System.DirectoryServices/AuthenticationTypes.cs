@@ -1,0 +1,20 @@
+// Stand-in for System.DirectoryServices.AuthenticationTypes (Windows ADSI bind flags).
+// Over LDAP here every bind is a simple bind; the flags are kept on the entry only.
+namespace System.DirectoryServices
+{
+    [Flags]
+    public enum AuthenticationTypes
+    {
+        None = 0,
+        Secure = 1,
+        Encryption = 2,
+        SecureSocketsLayer = 2,
+        ReadonlyServer = 4,
+        Anonymous = 16,
+        FastBind = 32,
+        Signing = 64,
+        Sealing = 128,
+        Delegation = 256,
+        ServerBind = 512
+    }
+}
