@@ -33,6 +33,12 @@ namespace System.DirectoryServices
                 PropertiesToLoad.AddRange(propertiesToLoad);
         }
 
+        public DirectorySearcher(DirectoryEntry searchRoot, string filter, string[] propertiesToLoad, SearchScope scope)
+            : this(searchRoot, filter, propertiesToLoad)
+        {
+            SearchScope = scope;
+        }
+
         public DirectoryEntry SearchRoot { get; set; }
 
         public string Filter
