@@ -39,21 +39,32 @@ namespace WebClientLauncher
                 switch (port)
                 {
                     case "a":
-                        System.Diagnostics.Process.Start(url + "/admin.aspx");
+                        OpenUrl(url + "/admin.aspx");
                         break;
                     case "h":
-                        System.Diagnostics.Process.Start(url + "/helpdesk.aspx");
+                        OpenUrl(url + "/helpdesk.aspx");
                         break;
                     case "u":
-                        System.Diagnostics.Process.Start(url + "/user.aspx");
+                        OpenUrl(url + "/user.aspx");
                         break;
                     default:
-                        System.Diagnostics.Process.Start(url + "/admin.aspx");
+                        OpenUrl(url + "/admin.aspx");
                         break;
                 }
             }
             catch
             { }
+        }
+
+        /// <summary>
+        /// Mono on Unix opens a url only through xdg-open (Process.Start(url) can't find it)
+        /// </summary>
+        static void OpenUrl(string url)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                System.Diagnostics.Process.Start("xdg-open", url);
+            else
+                System.Diagnostics.Process.Start(url);
         }
 
         static string GetPortal(out string bindingInfo)
