@@ -16,7 +16,7 @@ namespace StorageUtil
             DataTable dt = DMUtil.GetDataFromFile(3578, out message);
             if (dt.Rows.Count <= 0)
                 return 0;
-            return dt.Select(string.Format("{0}={1} and {2}={3} and {4}={5}", DBVariables.Token, token, DBVariables.AuditType, 4, DBVariables.Status, SSStatus.Succeed)).Length;
+            return dt.Select(string.Format("{0}={1} and {2}={3} and {4}='{5}'", DBVariables.Token, token, DBVariables.AuditType, 4, DBVariables.Status, SSStatus.Succeed)).Length;
         }
         public static bool IsMailVerifiedToken(int token)
         {
@@ -24,7 +24,7 @@ namespace StorageUtil
             DataTable dt = DMUtil.GetDataFromFile(3692, out message);
             if (dt.Rows.Count <= 0)
                 return false;
-            return dt.Select(string.Format("{0}={1} and {2}={3} and {4}={5}", DBVariables.Token, token, DBVariables.AuditType,(int)(AuditType.VerifyMailbox), DBVariables.Status, SSStatus.Succeed)).Length>0;
+            return dt.Select(string.Format("{0}={1} and {2}={3} and {4}='{5}'", DBVariables.Token, token, DBVariables.AuditType,(int)(AuditType.VerifyMailbox), DBVariables.Status, SSStatus.Succeed)).Length>0;
         }
         /// <summary>
         /// 23 = VerifyMailCode
@@ -39,7 +39,7 @@ namespace StorageUtil
                     DataTable dt = DMUtil.GetDataFromFile(3806, out message);
                     if (dt.Rows.Count > 0)
                     {
-                        DataRow[] drs = dt.Select(string.Format("{0}={1} and {2}={3} and {4}={5}", DBVariables.Token, token, DBVariables.AuditType, 23, DBVariables.Status, SSStatus.Succeed));
+                        DataRow[] drs = dt.Select(string.Format("{0}={1} and {2}={3} and {4}='{5}'", DBVariables.Token, token, DBVariables.AuditType, 23, DBVariables.Status, SSStatus.Succeed));
                         for (int i = 0;i<drs.Length;i++)
                         {
                             dt.Rows.Remove(drs[i]);
@@ -76,11 +76,11 @@ namespace StorageUtil
             DataRow[] drRows = null;
             if (action != SSActions.GetAllActions)
             {
-                condition += string.Format(" and {0}={1}", DBVariables.Action, action);
+                condition += string.Format(" and {0}='{1}'", DBVariables.Action, action);
             }
             if (status != SSStatus.GetAllStatus)
             {
-                condition += string.Format(" and {0}={1}", DBVariables.Status, status);
+                condition += string.Format(" and {0}='{1}'", DBVariables.Status, status);
             }
             if (action == SSActions.GetAllActions && status == SSStatus.GetAllStatus && !dateFrom.HasValue && !dateTo.HasValue)
             {
@@ -187,14 +187,14 @@ namespace StorageUtil
             DataRow[] drRows = null;
             if (action != SSActions.GetAllActions)
             {
-                condition = string.Format(" and {0}={1}", DBVariables.Action, action);
+                condition = string.Format(" and {0}='{1}'", DBVariables.Action, action);
             }
             if (action == SSActions.GetAllActions && !dateFrom.HasValue && !dateTo.HasValue)
             {
                 dt = DMUtil.GetDataFromFile(4590, out file);
                 if (dt.Rows.Count > 0)
                 {
-                    drRows = dt.Select(string.Format("{0}='{1}' and ({2}={3} or {2}={4})", DBVariables.DomainName, domain, DBVariables.Status, SSStatus.Start, SSStatus.Failed));
+                    drRows = dt.Select(string.Format("{0}='{1}' and ({2}='{3}' or {2}='{4}')", DBVariables.DomainName, domain, DBVariables.Status, SSStatus.Start, SSStatus.Failed));
                 }
             }
             else if (action != SSActions.GetAllActions && !dateFrom.HasValue && !dateTo.HasValue)
@@ -202,7 +202,7 @@ namespace StorageUtil
                 dt = DMUtil.GetDataFromFile(4708, out file);
                 if (dt.Rows.Count > 0)
                 {
-                    drRows = dt.Select(string.Format("{0}='{1}'{2} and ({3}={4} or {3}={5})", DBVariables.DomainName, domain, condition, DBVariables.Status, SSStatus.Start, SSStatus.Failed));
+                    drRows = dt.Select(string.Format("{0}='{1}'{2} and ({3}='{4}' or {3}='{5}')", DBVariables.DomainName, domain, condition, DBVariables.Status, SSStatus.Start, SSStatus.Failed));
                 }
             }
             else if (dateFrom.HasValue && dateTo.HasValue)
@@ -212,7 +212,7 @@ namespace StorageUtil
                 {
                     dateTo = dateTo.Value.Date.AddHours(23).AddMinutes(59);
                     dateFrom = dateFrom.Value.Date;
-                    drRows = dt.Select(string.Format("{0}='{1}'{2} and ({3}={4} or {3}={5}) and {6}>='{7}' and {6}<='{8}'", DBVariables.DomainName, domain, condition, DBVariables.Status, SSStatus.Start, SSStatus.Failed, DBVariables.Time, dateFrom.Value.ToString(CultureInfo.InvariantCulture), dateTo.Value.ToString(CultureInfo.InvariantCulture)));
+                    drRows = dt.Select(string.Format("{0}='{1}'{2} and ({3}='{4}' or {3}='{5}') and {6}>='{7}' and {6}<='{8}'", DBVariables.DomainName, domain, condition, DBVariables.Status, SSStatus.Start, SSStatus.Failed, DBVariables.Time, dateFrom.Value.ToString(CultureInfo.InvariantCulture), dateTo.Value.ToString(CultureInfo.InvariantCulture)));
                 }
             }
             foreach (DataColumn dc in dt.Columns)
@@ -261,11 +261,11 @@ namespace StorageUtil
             DataRow[] drRows = null;
             if (action != SSActions.GetAllActions)
             {
-                condition += string.Format(" and {0}={1}", DBVariables.Action, action);
+                condition += string.Format(" and {0}='{1}'", DBVariables.Action, action);
             }
             if (status != SSStatus.GetAllStatus)
             {
-                condition += string.Format(" and {0}={1}", DBVariables.Status, status);
+                condition += string.Format(" and {0}='{1}'", DBVariables.Status, status);
             }
 
             if (action == SSActions.GetAllActions && status == SSStatus.GetAllStatus && !dateFrom.HasValue && !dateTo.HasValue)
@@ -337,7 +337,7 @@ namespace StorageUtil
             DataTable dt = DMUtil.GetDataFromFile(5432, out temp);
             if (dt.Rows.Count <= 0)
                 return dtResult;
-            DataRow[] drs = dt.Select(string.Format("{0}='{1}' and {2}={3} and {4}>'{5}'", DBVariables.DomainName, domain, DBVariables.Status, SSStatus.Start, DBVariables.Time, lastNotifyTIme.ToString(CultureInfo.InvariantCulture)));
+            DataRow[] drs = dt.Select(string.Format("{0}='{1}' and {2}='{3}' and {4}>'{5}'", DBVariables.DomainName, domain, DBVariables.Status, SSStatus.Start, DBVariables.Time, lastNotifyTIme.ToString(CultureInfo.InvariantCulture)));
             if (drs.Length <= 0)
                 return dtResult;
             foreach (DataColumn dc in dt.Columns)
@@ -364,11 +364,11 @@ namespace StorageUtil
                 DataTable newRows = new DataTable("New");
                 if (action != SSActions.GetAllActions)
                 {
-                    condition += string.Format(" and {0}={1}", DBVariables.Action, action);
+                    condition += string.Format(" and {0}='{1}'", DBVariables.Action, action);
                 }
                 if (status != SSStatus.GetAllStatus)
                 {
-                    condition += string.Format(" and {0}={1}", DBVariables.Status, status);
+                    condition += string.Format(" and {0}='{1}'", DBVariables.Status, status);
                 }
                 if (action == SSActions.GetAllActions && status == SSStatus.GetAllStatus && !dateFrom.HasValue && !dateTo.HasValue)
                 {
@@ -455,15 +455,15 @@ namespace StorageUtil
                 }
                 else if (action == SSActions.IdentifyUser)
                 {
-                    auditCond = string.Format(" and ({0}={1} or {0}={2}) and {3}={4}", DBVariables.Interface, ClientInterface.GINA, ClientInterface.FP, DBVariables.AuditType, 0);
+                    auditCond = string.Format(" and ({0}='{1}' or {0}='{2}') and {3}={4}", DBVariables.Interface, ClientInterface.GINA, ClientInterface.FP, DBVariables.AuditType, 0);
                 }
                 else if (action == SSActions.GetAllActions)
                 {
-                    auditCond = string.Format(" and (({0}={1} or {0}={2}) and {3}={4}", DBVariables.Interface, ClientInterface.GINA, ClientInterface.FP, DBVariables.AuditType, 0);
+                    auditCond = string.Format(" and (({0}='{1}' or {0}='{2}') and {3}={4}", DBVariables.Interface, ClientInterface.GINA, ClientInterface.FP, DBVariables.AuditType, 0);
                     auditCond += string.Format(" or {0}={1}", DBVariables.AuditType, 12);
                     auditCond += string.Format(" or {0}={1}", DBVariables.AuditType, 11);
                     auditCond += string.Format(" or {0}={1})", DBVariables.AuditType, 10);
-                    auditCond += string.Format(" and {0}<>{1}", DBVariables.Action, SSActions.SelfApproveHelpDeskRequest);
+                    auditCond += string.Format(" and {0}<>'{1}'", DBVariables.Action, SSActions.SelfApproveHelpDeskRequest);
                 }
             }
             else if (feature == Features.ConsoleManagement)
@@ -496,7 +496,7 @@ namespace StorageUtil
             {
                 if (action == SSActions.IdentifyUser || action == SSActions.GetAllActions)
                 {
-                    auditCond = string.Format(" and ({0}={1} or {0}={2})", DBVariables.Interface, ClientInterface.HelpDesk, ClientInterface.Console);
+                    auditCond = string.Format(" and ({0}='{1}' or {0}='{2}')", DBVariables.Interface, ClientInterface.HelpDesk, ClientInterface.Console);
                 }
             }
             return auditCond;

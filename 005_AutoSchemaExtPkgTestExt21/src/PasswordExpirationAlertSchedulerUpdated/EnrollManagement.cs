@@ -16,7 +16,7 @@ namespace SydaVan
         {
             message = string.Empty;
             var dictionary = new Dictionary<string, string>();
-            dictionary[DBVariables.enrollData] = DBVariables.enrollData;
+            dictionary[DBVariables.TableName] = DBVariables.enrollData;
             dictionary[DBVariables.UserName] = userName;
             dictionary[DBVariables.ComputerName] = computerName;
             dictionary[DBVariables.Data] = data;
@@ -26,21 +26,21 @@ namespace SydaVan
             dictionary[DBVariables.DomainName] = domainName;
             if (isRegistered)
             {
-                return DbUtil.UpdateCommon("COMMON_SELFSERVICE_ENROLLMENT", dictionary, DBVariables.UserName, userName, out message);
+                return DbUtil.UpdateCommon(DBVariables.enrollData, dictionary, DBVariables.UserName, userName, out message);
             }
 
-            return DbUtil.InsertCommon("COMMON_SELFSERVICE_ENROLLMENT", dictionary, out message);
+            return DbUtil.InsertCommon(DBVariables.enrollData, dictionary, out message);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsRegistered(string userName, string domain)
         {
-            var dbManagement = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(AppGeneralVariables.TypeDB));
-            if (dbManagement.Edition == AppGeneralVariables.EDITIONFREE)
+            var dbManagement = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
+            if (dbManagement.Edition == "FILE")
             {
                 return StorageUtil.F_EnrollManagemnet.IsRegistered(userName, domain);
             }
 
-            var dataTable = DMUtil.GetDataTable(string.Format(XMLNodeName.CheckEnrollmentQuestionStatusForUser, DBVariables.enrollData, DBVariables.UserName, EscapeSqlValue(userName), DBVariables.DomainName, EscapeSqlValue(domain)));
+            var dataTable = DMUtil.GetDataTable(string.Format(XMLNodeName.CheckEnrollmentQuestionStatusForUser, DBVariables.UserName, DBVariables.enrollData, DBVariables.UserName, EscapeSqlValue(userName), DBVariables.DomainName, EscapeSqlValue(domain)));
             if (dataTable.Rows.Count <= 0)
             {
                 return false;
@@ -52,10 +52,10 @@ namespace SydaVan
         public static string GetRegisteredQuestins(string username, string domain, out string message)
         {
             message = string.Empty;
-            var dbManagement = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(AppGeneralVariables.TypeDB));
-            if (dbManagement.Edition == AppGeneralVariables.EDITIONFREE)
+            var dbManagement = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
+            if (dbManagement.Edition == "FILE")
             {
-                return F_EnrollManagemnet.GetRegisteredQuestins(username, domain, ref message);
+                return F_EnrollManagemnet.GetRegisteredQuestins(username, domain, out message);
             }
 
             try
@@ -82,8 +82,8 @@ namespace SydaVan
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetAnswer(string username, string domain, string question)
         {
-            var dbManagement = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(AppGeneralVariables.TypeDB));
-            if (dbManagement.Edition == AppGeneralVariables.EDITIONFREE)
+            var dbManagement = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
+            if (dbManagement.Edition == "FILE")
             {
                 return F_EnrollManagemnet.GetAnswer(username, domain, question);
             }

@@ -112,7 +112,7 @@ namespace SydaVan
         {
                 Dictionary<string, string> _upOpts;
                 _upOpts = new Dictionary<string, string>();
-                _upOpts[SSCommonMethods.TableNames("TOKENDATA")] = DBVariables.tokenData;
+                _upOpts[DBVariables.TableName] = DBVariables.tokenData;
                 _upOpts[DBVariables.UserName] = userName;
                 _upOpts[DBVariables.Message] = message;
                 _upOpts[DBVariables.ComputerName] = computerName == null ? string.Empty : computerName;
@@ -132,7 +132,7 @@ namespace SydaVan
                 _upOpts[DBVariables.ApprovalBy] = approvalBy == null ? string.Empty : approvalBy;
                 _upOpts[DBVariables.Data] = data == null ? string.Empty : data;
                 _upOpts[DBVariables.DomainName] = domainName;
-                return int.Parse(DbUtil.InsertAndReturnIdentity(SSCommonMethods.TableNames("TOKENDATA"), _upOpts, ref message).ToString());
+                return int.Parse(DbUtil.InsertAndReturnIdentity(SSCommonMethods.TableNames("TOKENDATA"), _upOpts, out message).ToString());
         }
 
         public static bool UpdateToken(int token, SSStatus status, ClientInterface approvalInterface, string data, DateTime? approvalTime,
@@ -140,7 +140,7 @@ namespace SydaVan
         {
                 Dictionary<string, string> _upOpts;
                 _upOpts = new Dictionary<string, string>();
-                _upOpts[SSCommonMethods.TableNames("TOKENDATA")] = DBVariables.tokenData;
+                _upOpts[DBVariables.TableName] = DBVariables.tokenData;
                 _upOpts[DBVariables.Message] = message;
                 if (status != SSStatus.UNKNOWN)
                 {
@@ -166,7 +166,7 @@ namespace SydaVan
                 int rowsAffected = 0;
                 DataTable dt = null;
                     DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
-                    if (dbMg.Edition != "TEMPORARY")
+                    if (dbMg.Edition != "FILE")
                     {
                         string query;
                         query = string.Format("select ssToken.* from ssToken inner join "
@@ -215,7 +215,7 @@ namespace SydaVan
 
         public static DataTable GetTokenDataByToken(int token)
         {
-            string query = string.Format(SSCommonMethods.TableNames("TOKENDATA"),
+            string query = string.Format(SSCommonMethods.TableNames("SELECTWHERE"),
                 DBVariables.tokenData, DBVariables.Token, token);
             DataTable dt = DMUtil.GetDataTable(query);
             return dt;
@@ -226,13 +226,13 @@ namespace SydaVan
             TokenManagement tokenObj;
             DataTable tokenList;
             DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
-            if (dbMg.Edition == "TEMPORARY")
+            if (dbMg.Edition == "FILE")
             {
                 tokenList = F_TokenManagement.GetTokenObjectByToken(token);
             }
             else
             {
-                string query = string.Format(SSCommonMethods.TableNames("TOKENDATA"),
+                string query = string.Format(SSCommonMethods.TableNames("SELECTWHERE"),
                     DBVariables.tokenData, DBVariables.Token, token);
                 tokenList = DMUtil.GetDataTable(query);
             }
@@ -320,7 +320,7 @@ namespace SydaVan
         {
             DataTable dtDoamin;
             DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
-            if (dbMg.Edition != "TEMPORARY")
+            if (dbMg.Edition != "FILE")
             {
                 string query = string.Format(SSCommonMethods.TableNames("TOKENSIGNLE"),
                     DBVariables.tokenData, DBVariables.UserName, SqlValue(userName), DBVariables.DomainName, SqlValue(domain));
@@ -366,7 +366,7 @@ namespace SydaVan
             string query;
             bool isUserLocked = false;
             DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
-            if (dbMg.Edition != "TEMPORARY")
+            if (dbMg.Edition != "FILE")
             {
                 AccountManagement acMg = AccountManagement.Load(domain);
 
@@ -405,7 +405,7 @@ namespace SydaVan
             string query;
             bool hasRequest;
             DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
-            if (dbMg.Edition != "TEMPORARY")
+            if (dbMg.Edition != "FILE")
             {
                 query = string.Format(SSCommonMethods.TableNames("QUERYFOREXPIREDREQUEST"),
                     DBVariables.tokenData, DBVariables.Status, SSStatus.OPEN,
@@ -431,7 +431,7 @@ namespace SydaVan
         {
             string query = string.Empty;
             DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
-            if (dbMg.Edition != "TEMPORARY")
+            if (dbMg.Edition != "FILE")
             {
                 if (SSActions.UNKNOWN == action)
                 {
@@ -543,7 +543,7 @@ namespace SydaVan
             fromDate = DateTime.Now.AddDays(-10);
             message = string.Empty;
 
-            if (dbMg.Edition == "TEMPORARY")
+            if (dbMg.Edition == "FILE")
             {
                 return F_TokenManagement.GetStaticData(domainName, action, out message);
             }

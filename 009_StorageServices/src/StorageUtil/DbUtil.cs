@@ -41,7 +41,7 @@ namespace StorageUtil
             {
                 if (databaseInstance == null)
                 {
-                    string xmlPath = SSCommonMethods.LoadSettings(SSProductConstants.DBConfigFile);
+                    string xmlPath = SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName);
                     if (false == string.IsNullOrEmpty(xmlPath))
                     {
                         databaseInstance = DBManagement.GetInstanceFromXmlString(xmlPath);
@@ -181,7 +181,7 @@ namespace StorageUtil
             {
                 if (DatabaseInstance == null)
                 {
-                    string xmlPath = SSCommonMethods.LoadSettings(SSProductConstants.DBConfigFile);
+                    string xmlPath = SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName);
                     DatabaseInstance = DBManagement.GetInstanceFromXmlString(xmlPath);
                 }
 
@@ -192,11 +192,11 @@ namespace StorageUtil
                         string service = string.Empty;
                         if (string.Equals(DatabaseInstance.Edition, "SQLCE", StringComparison.InvariantCultureIgnoreCase))
                         {
-                            service = SSProductConstants.DBServiceSyncDebug;
+                            service = SSCommanVariables.WindowsSQLExpressServiceName;
                         }
                         else
                         {
-                            service = SSProductConstants.DBServiceSync;
+                            service = SSCommanVariables.WindowsSQLServiceName;
                         }
 
                         ServiceState state = WinServiceInstallUtil.GetServiceStatus(service);

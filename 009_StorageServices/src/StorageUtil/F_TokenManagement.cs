@@ -46,7 +46,7 @@ namespace StorageUtil
                     notAvailableTokens.ImportRow(row);
                 }
 
-                DataRow[] availableTokensRow = notAvailableTokens.Select(string.Format("{0}=0", DBVariables.Status));
+                DataRow[] availableTokensRow = notAvailableTokens.Select(string.Empty, DBVariables.Token + " DESC");
 
                 if (availableTokensRow.Count() > 0)
                 {
@@ -188,11 +188,11 @@ namespace StorageUtil
                 DataTable tokenTable;
                 DataRow[] tokenRows;
                 string message = string.Empty;
-                tokenTable = DMUtil.GetDataFromFile(SharedTokenTableName, out message);
+                tokenTable = DMUtil.GetDataFromFile(HomeTableName, out message);
                 if (tokenTable.Rows.Count > 0)
                 {
-                    tokenRows = tokenTable.Select(string.Format("{0}={1} AND {2}='{3}' AND {4}='{5}'", DBVariables.AuditType, (int)AuditType.Deny,
-                            DBVariables.UserName, EscapeFilterValue(userName), DBVariables.Action, EscapeFilterValue(action)));
+                    tokenRows = tokenTable.Select(string.Format("{0}={1} AND {2}='{3}' AND {4}='{5}'", DBVariables.AuditType, (int)AuditType.LOCK,
+                            DBVariables.UserName, EscapeFilterValue(userName), DBVariables.Action, EscapeFilterValue(action)), DBVariables.Time + " DESC");
                     if (tokenRows.Count() > 0)
                     {
                         DateTime time = (DateTime)tokenRows[0][DBVariables.Time];
@@ -227,7 +227,7 @@ namespace StorageUtil
                 return false;
             }
 
-            tokenRows = tokenTable.Select(string.Format("{0}='{1}' AND {2}='{3}' AND {4}='{5}'", DBVariables.Status, SSStatus.New,
+            tokenRows = tokenTable.Select(string.Format("{0}='{1}' AND {2}='{3}' AND {4}='{5}'", DBVariables.Status, SSStatus.OPEN,
                 DBVariables.UserName, EscapeFilterValue(username),
                 DBVariables.Action, action));
 

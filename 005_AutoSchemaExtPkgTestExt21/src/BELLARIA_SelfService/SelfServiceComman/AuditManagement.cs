@@ -140,9 +140,9 @@ namespace SydaVan
         
         public static int GetSucceedQuestionCount(int token)
         {
-            DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(StaticStrings.DefaultDBSettingsLocation));
+            DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
            
-            if (dbm.Edition != "Enterprise")
+            if (dbm.Edition != "FILE")
             {
                 string sql1 = string.Format("SELECT * FROM {0} WHERE {1}={2} and {3}={4} and {5}={6}", DBVariables.auditData, DBVariables.Token, token, DBVariables.AuditType, (int)AuditType.QuestionAnswer, DBVariables.Status, SSStatus.Succeed);
                 DataTable dt = StorageUtil.DMUtil.GetDataTable(sql1);
@@ -156,9 +156,9 @@ namespace SydaVan
 
         public static bool IsMailVerifiedToken(int token)
         {
-            DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(StaticStrings.DefaultDBSettingsLocation));
+            DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
             
-            if (dbm.Edition != "Enterprise")
+            if (dbm.Edition != "FILE")
             {
                 string sql = string.Format("SELECT * FROM {0} WHERE {1}={2} and {3}={4} and {5}={6}", DBVariables.auditData, DBVariables.Token, token, DBVariables.AuditType, (int)AuditType.VerifyMailbox, DBVariables.Status, SSStatus.Succeed);
                 return StorageUtil.DMUtil.GetDataTable(sql).Rows.Count > 0 ? true : false;
@@ -176,9 +176,9 @@ namespace SydaVan
                 return false;
             }
 
-            DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(StaticStrings.DefaultDBSettingsLocation));
+            DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
             
-            if (dbm.Edition != "Enterprise")
+            if (dbm.Edition != "FILE")
             {
                 string sql = string.Format("SELECT * FROM {0} WHERE {1}={2} and {3}={4} and {5}={6}", DBVariables.auditData, DBVariables.Token, token, DBVariables.AuditType, (int)AuditType.VerifyMailbox, DBVariables.Status, SSStatus.Succeed, (int)SSStatus.Succeed);
                 return StorageUtil.DbUtil.DeleteRows(sql);
@@ -191,10 +191,10 @@ namespace SydaVan
 
         public static int GetTryTime(int token)
         {
-            DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(StaticStrings.DefaultDBSettingsLocation));
+            DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
             
             int tryTime = 0;
-            if (dbm.Edition != "Enterprise")
+            if (dbm.Edition != "FILE")
             {
                 string sql = string.Format("SELECT * FROM {0} WHERE {1}={2} and {3}={4}", DBVariables.auditData, DBVariables.Token, token, DBVariables.AuditType, (int)AuditType.Authentication);
                 tryTime = StorageUtil.DMUtil.GetDataTable(sql).Rows.Count;
@@ -209,8 +209,8 @@ namespace SydaVan
         #region ADMIN REPOTRS
         public static DataTable GetAdminReports(SSActions action, SSStatus status, DateTime? dateFrom, DateTime? dateTo, string domain, Features feature)
         {
-            DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(StaticStrings.DefaultDBSettingsLocation));
-            if (dbm.Edition != "Enterprise")
+            DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
+            if (dbm.Edition != "FILE")
             {
                 domain = EscapeSqlValue(domain);
                 string sql = string.Empty;
@@ -266,8 +266,8 @@ namespace SydaVan
         /// </summary>
         public static DataTable GetHelpDeskRequests(SSActions action, DateTime? dateFrom, DateTime? dateTo, string domain)
         {
-            DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(StaticStrings.DefaultDBSettingsLocation));
-            if (dbm.Edition != "Enterprise")
+            DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
+            if (dbm.Edition != "FILE")
             {
                 domain = EscapeSqlValue(domain);
                 string sql = string.Empty;
@@ -305,8 +305,8 @@ namespace SydaVan
         /// </summary>
         public static DataTable GetHelpDeskProcessReprts(SSActions action, SSStatus status, DateTime? dateFrom, DateTime? dateTo, string domain)
         {
-            DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(StaticStrings.DefaultDBSettingsLocation));
-            if (dbm.Edition != "Enterprise")
+            DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
+            if (dbm.Edition != "FILE")
             {
                 domain = EscapeSqlValue(domain);
                 string sql = string.Empty;
@@ -342,9 +342,9 @@ namespace SydaVan
 
         public static DataTable GetHelpDeskNotification(DateTime lastNotifyTIme, string domain)
         {
-            DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(StaticStrings.DefaultDBSettingsLocation));
+            DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
            
-            if (dbm.Edition != "Enterprise")
+            if (dbm.Edition != "FILE")
             {
                 string sql = string.Format("select * from {0} where {1}='{2}' and {3}={4} and {5} ",
                            DBVariables.tokenData, DBVariables.DomainName, EscapeSqlValue(domain), DBVariables.Status, SSStatus.Fail, DBVariables.Time);
@@ -358,9 +358,9 @@ namespace SydaVan
         {
             try
             {
-                DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(StaticStrings.DefaultDBSettingsLocation));
+                DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
 
-                if (dbm.Edition == "Enterprise")
+                if (dbm.Edition == "FILE")
                 {
                     return StorageUtil.F_AuditManagement.GetStatisticsReports(action, status, dateFrom, dateTo, scopeDn, out message);
                 }

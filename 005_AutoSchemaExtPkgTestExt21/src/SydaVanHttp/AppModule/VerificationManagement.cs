@@ -33,8 +33,8 @@ namespace SydaVan
                 return string.Empty;
             }
 
-            SelfServiceComman.DBManagement dBManagement = SelfServiceComman.DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSConstants.DataStorePath));
-            if (dBManagement.Edition == SSConstants.Edition24H)
+            SelfServiceComman.DBManagement dBManagement = SelfServiceComman.DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
+            if (dBManagement.Edition == "FILE")
             {
                 string toReturn = F_VerificationManagement.GetVerificationCode(token);
                 return toReturn;
@@ -127,8 +127,8 @@ namespace SydaVan
 
         public static DataTable GetAllGinaDataByDomain(string domainName)
         {
-            SelfServiceComman.DBManagement dBManagement = SelfServiceComman.DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSConstants.DataStorePath));
-            if (dBManagement.Edition == SSConstants.Edition24H)
+            SelfServiceComman.DBManagement dBManagement = SelfServiceComman.DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
+            if (dBManagement.Edition == "FILE")
             {
                 return F_VerificationManagement.GetAllGinaDataByDomain(domainName);
             }
@@ -167,8 +167,8 @@ namespace SydaVan
 
         public static bool IsInstalled(string computerName, string domain)
         {
-            SelfServiceComman.DBManagement dBManagement = SelfServiceComman.DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSConstants.DataStorePath));
-            if (dBManagement.Edition == SSConstants.Edition24H)
+            SelfServiceComman.DBManagement dBManagement = SelfServiceComman.DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
+            if (dBManagement.Edition == "FILE")
             {
                 return F_VerificationManagement.IsInstalled(computerName, domain);
             }

@@ -178,6 +178,36 @@ namespace SelfServiceComman
             return pageSizes;
         }
 
+        /// <summary>
+        /// The record tables and the SQL formats of the record queries, by key: a table name,
+        /// or a query whose {0} is the table (dates are the @startDate / @endDate parameters).
+        /// </summary>
+        public static string TableNames(string key)
+        {
+            return tableNames[key];
+        }
+
+        static readonly Dictionary<string, string> tableNames = new Dictionary<string, string>
+        {
+            { "TOKENDATA", DBVariables.tokenData },
+            { "SELECTALL", "SELECT * FROM {0}" },
+            { "SELECTWHERE", "SELECT * FROM {0} WHERE {1}={2}" },
+            { "TOKENSIGNLE", "SELECT * FROM {0} WHERE {1}='{2}' AND {3}='{4}'" },
+            { "SELECTBETWEEN", "SELECT * FROM {0} WHERE {1} BETWEEN @startDate AND @endDate" },
+            { "GETPENDINGREQUESTS", "SELECT * FROM {0} WHERE {1} BETWEEN @startDate AND @endDate AND ({2}='{3}' OR {2}='{4}')" },
+            { "SELECTBETWEENUSER", "SELECT * FROM {0} WHERE {1} BETWEEN @startDate AND @endDate AND {2}='{3}' AND {4}='{5}'" },
+            { "GETLOCKEDUSERS", "SELECT * FROM {0} WHERE {1}='{2}'" },
+            { "GETLOCKEDUSERQUERY", "SELECT * FROM {0} WHERE {1}={2} AND {3}='{4}' AND {5}='{6}'" },
+            { "QUERYFOREXPIREDREQUEST", "SELECT * FROM {0} WHERE {1}='{2}' AND {3}='{4}' AND {5}='{6}'" },
+            { "GETUSERLOCKEDREQUESTS", "SELECT * FROM {0} WHERE {1} BETWEEN @startDate AND @endDate AND {2}='{3}' AND {4}='{5}'" },
+            { "GETUSERREQUESTS", "SELECT * FROM {0} WHERE {1} BETWEEN @startDate AND @endDate AND {2}='{3}' AND {4}='{5}' AND {6}='{7}'" },
+            { "WITHAUTHONLY", "{0} NOT IN ('{1}','{2}','{3}')" },
+            { "WITHAUTHONLYSSAUDIT", "{0} NOT IN ('{1}','{2}','{3}','{4}')" },
+            { "WITHACTIONSSAUDIT", "SELECT {0},{1},{2},{3},{4} FROM {5} WHERE {2}='{6}'{7} AND {10} AND {4} BETWEEN @startDate AND @endDate"
+                + " UNION SELECT {0},{1},{2},{3},{4} FROM {8} WHERE {2}='{6}' AND {3}='{9}' AND {4} BETWEEN @startDate AND @endDate" },
+            { "WITHAUTHONLY1", "SELECT {0},{1},{2},{3},{4} FROM {5} WHERE {2}='{6}'{7} AND {8} AND {4} BETWEEN @startDate AND @endDate" }
+        };
+
         /// <summary>Writes text to a file of the config folder (fileName relative to it).</summary>
         public static bool SaveToFile(string text, string fileName)
         {

@@ -181,7 +181,7 @@ namespace SydaVan
                 {
                     clsClassesHKLM = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry32);
                 }
-                RegistryKey key = clsClassesHKLM.OpenSubKey(@"Software\TorreZo\Element 13\SydaVan");
+                RegistryKey key = clsClassesHKLM.OpenSubKey(@"Version");
                 if (key != null)
                 {
                     string encInstalledDate = key.GetValue("").ToString();
@@ -245,7 +245,7 @@ namespace SydaVan
                 {
                     clsClassesHKLM = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry32);
                 }
-                RegistryKey key = clsClassesHKLM.OpenSubKey(@"Software\TorreZo\Element 13\SydaVan", true);
+                RegistryKey key = clsClassesHKLM.OpenSubKey(@"Version", true);
 
                 if (key != null)
                 {
@@ -283,12 +283,12 @@ namespace SydaVan
                     registryKey = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry32);
                 }
 
-                RegistryKey key = registryKey.OpenSubKey(@"Software\TorreZo\Element 13\SydaVan", true);
+                RegistryKey key = registryKey.OpenSubKey(@"Version", true);
                 if (key != null)
                 {
-                    if (key.GetValue("TokenCount") != null)
+                    if (key.GetValue(DBVariables.TokCnt) != null)
                     {
-                        tokenCount = int.Parse(PasswordUtils.GetDecryptedPasswordString((key.GetValue("TokenCount")).ToString()));
+                        tokenCount = int.Parse(PasswordUtils.GetDecryptedPasswordString((key.GetValue(DBVariables.TokCnt)).ToString()));
                     }
                     else
                     {

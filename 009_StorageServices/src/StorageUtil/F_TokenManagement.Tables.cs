@@ -1,0 +1,16 @@
+using SelfServiceComman;
+
+namespace StorageUtil
+{
+    public partial class F_TokenManagement
+    {
+        /// <summary>The request tokens.</summary>
+        private static readonly string SharedTokenTableName = DBVariables.tokenData;
+
+        /// <summary>The audit trail the home statistics count.</summary>
+        private static readonly string HomeTableName = DBVariables.auditData;
+
+        /// <summary>The requests the home statistics count with the audit trail.</summary>
+        private static readonly string BackupMachineSettingsTableName = DBVariables.tokenData;
+    }
+}

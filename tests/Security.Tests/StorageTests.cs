@@ -1,0 +1,176 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using GeneralLib.PasswordUtil;
+using Microsoft.Win32;
+using SelfServiceComman;
+using StorageUtil;
+using SydaVan;
+using Xunit;
+
+namespace Security.Tests
+{
+    // Issue 3: the records in file mode (DatabaseSettings.xml edition "FILE"), through the SydaVan classes.
+    public class StorageTests : IDisposable
+    {
+        const string Domain = "DC=gardalin,DC=test";
+
+        public StorageTests()
+        {
+            var db = new DBManagement { Edition = "FILE" };
+            Directory.CreateDirectory(SSCommanVariables.GetConfigDirectory);
+            SSCommonMethods.SaveSettings(db.GetXmlStringFromInstance(), SSCommanVariables.DatabaseSettingsFileName);
+            DbUtil.DatabaseInstance = db;
+            foreach (string file in new[] { SSCommanVariables.AuditXml, SSCommanVariables.TokenXml, SSCommanVariables.EnrollXml, SSCommanVariables.VerficationXml })
+                File.Delete(Path.Combine(SSCommanVariables.GetConfigDirectory, file));
+            Dispose();
+        }
+
+        // A machine without the product: no install date or request count, no licence file.
+        public void Dispose()
+        {
+            RegistryKey classesRoot = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry64);
+            classesRoot.DeleteSubKeyTree("Version", false);
+            File.Delete(SSCommanVariables.GetLicenseFilePath);
+        }
+
+        [Fact]
+        public void AuditEntryIsFoundInAdminReportsForItsFeatureAndDates()
+        {
+            Assert.True(AuditManagement.CreateLog("alice", "PC1", DateTime.Now, ClientInterface.HelpDesk, AuditType.HDResetPassword,
+                SSActions.Reset, SSStatus.Success, "reset by the help desk", 0, Domain));
+            Assert.True(AuditManagement.CreateLog("bob", "PC2", DateTime.Now, ClientInterface.Web, AuditType.Login,
+                SSActions.Login, SSStatus.Success, "logged on", 0, Domain));
+
+            DataTable helpDesk = AuditManagement.GetAdminReports(SSActions.NullValue, SSStatus.NullValue, DateTime.Today, DateTime.Today, Domain, Features.HelpDesk);
+            Assert.Equal(new[] { "alice" }, helpDesk.Rows.Cast<DataRow>().Select(r => r[DBVariables.UserName].ToString()));
+            Assert.Equal(SSActions.Reset.ToString(), helpDesk.Rows[0][DBVariables.Action]);
+
+            DataTable selfService = AuditManagement.GetAdminReports(SSActions.NullValue, SSStatus.NullValue, DateTime.Today, DateTime.Today, Domain, Features.SelfService);
+            Assert.Equal(2, selfService.Rows.Count);
+            Assert.Empty(AuditManagement.GetAdminReports(SSActions.NullValue, SSStatus.NullValue, DateTime.Today.AddDays(-3), DateTime.Today.AddDays(-1), Domain, Features.SelfService).Rows);
+            Assert.Empty(AuditManagement.GetAdminReports(SSActions.NullValue, SSStatus.NullValue, DateTime.Today, DateTime.Today, "DC=other,DC=test", Features.SelfService).Rows);
+        }
+
+        [Fact]
+        public void RequestTokenIsCreatedApprovedAndReadBackByNumber()
+        {
+            int first = TokenManagement.CreateToken("bob", "PC2", DateTime.Now, ClientInterface.Web, SSActions.Reset, SSStatus.Pending,
+                ClientInterface.UNKNOWN, null, null, null, "request data", "waiting", Domain);
+            int second = TokenManagement.CreateToken("carol", "PC3", DateTime.Now, ClientInterface.Web, SSActions.Unlock, SSStatus.Pending,
+                ClientInterface.UNKNOWN, null, null, null, string.Empty, "waiting", Domain);
+            Assert.True(first > 0);
+            Assert.NotEqual(first, second);
+
+            DateTime approved = DateTime.Now;
+            Assert.True(TokenManagement.UpdateToken(first, SSStatus.Success, ClientInterface.HelpDesk, null, approved, "HD-PC", "helpdesk1", "approved"));
+
+            TokenManagement token = TokenManagement.GetTokenObjectByToken(first);
+            Assert.Equal("bob", token.UserName);
+            Assert.Equal(SSActions.Reset, token.Action);
+            Assert.Equal(SSStatus.Success, token.Status);
+            Assert.Equal("helpdesk1", token.ApprovalBy);
+            Assert.Equal(ClientInterface.HelpDesk, token.ApprovalInterface);
+            Assert.Equal(approved.ToString(), token.ApprovalTime.ToString());
+            Assert.Equal("request data", token.Data);
+            Assert.Equal(SSStatus.Pending, TokenManagement.GetTokenObjectByToken(second).Status);
+            Assert.Null(TokenManagement.GetTokenObjectByToken(second + 1));
+        }
+
+        [Fact]
+        public void UpdateOfAnUnknownTokenFails()
+        {
+            Assert.False(TokenManagement.UpdateToken(42, SSStatus.Success, ClientInterface.HelpDesk, null, DateTime.Now, "HD-PC", "helpdesk1", "approved"));
+            Assert.False(File.Exists(Path.Combine(SSCommanVariables.GetConfigDirectory, SSCommanVariables.TokenXml)));
+        }
+
+        [Fact]
+        public void RequestIsPendingUntilProcessed()
+        {
+            int token = TokenManagement.CreateToken("dave", "PC4", DateTime.Now, ClientInterface.Web, SSActions.Unlock, SSStatus.Initiated,
+                ClientInterface.UNKNOWN, null, null, null, null, string.Empty, Domain);
+            Assert.True(TokenManagement.HasPendingRequest("dave", Domain, SSActions.Unlock));
+            Assert.False(TokenManagement.HasPendingRequest("dave", Domain, SSActions.Reset));
+
+            TokenManagement.UpdateToken(token, SSStatus.Success, ClientInterface.HelpDesk, null, DateTime.Now, "HD-PC", "helpdesk1", "unlocked");
+            Assert.False(TokenManagement.HasPendingRequest("dave", Domain, SSActions.Unlock));
+        }
+
+        [Fact]
+        public void UserIsBlockedForTheBlockTimeAfterHisLatestLock()
+        {
+            SSCommonMethods.DoCopyDefaultSettingsToDomainFolder(Domain, out string message);
+            var am = new AccountManagement();
+            am.ssVerificationObj.isUserBlock = true;
+            am.ssVerificationObj.blocktime = 30;
+            Assert.True(am.Save(Domain, out message), message);
+
+            AuditManagement.CreateLog("erin", "PC5", DateTime.Now.AddDays(-1), ClientInterface.Web, AuditType.LOCK, SSActions.Reset, SSStatus.Failed, "too many wrong answers", 0, Domain);
+            Assert.False(TokenManagement.IsLockedUser("erin", Domain, SSActions.Reset.ToString(), out int minutes));
+
+            AuditManagement.CreateLog("erin", "PC5", DateTime.Now.AddMinutes(-10), ClientInterface.Web, AuditType.LOCK, SSActions.Reset, SSStatus.Failed, "too many wrong answers", 0, Domain);
+            Assert.True(TokenManagement.IsLockedUser("erin", Domain, SSActions.Reset.ToString(), out minutes));
+            Assert.InRange(minutes, 18, 20);
+            Assert.False(TokenManagement.IsLockedUser("erin", Domain, SSActions.Unlock.ToString(), out minutes));
+        }
+
+        [Fact]
+        public void EnrolmentIsSavedAndItsQuestionsReturned()
+        {
+            string data = new XElement("Enrollment",
+                new XElement("uidata", new XElement("question", "First pet?"), new XElement("answer", PasswordUtils.GetEncryptPasswordString("Rex"))),
+                new XElement("uidata", new XElement("question", "Home town?"), new XElement("answer", PasswordUtils.GetEncryptPasswordString("Oslo")))).ToString();
+
+            Assert.False(EnrollManagement.IsRegistered("carol", Domain));
+            Assert.True(EnrollManagement.SaveEnroll("carol", "PC3", DateTime.Now, data, ClientInterface.Web, AuthorizationType.User, false, Domain, out string message), message);
+
+            Assert.True(EnrollManagement.IsRegistered("carol", Domain));
+            Assert.False(EnrollManagement.IsRegistered("carol", "DC=other,DC=test"));
+            Assert.Equal("First pet?<@<Home town?", EnrollManagement.GetRegisteredQuestins("carol", Domain, out message));
+            Assert.Equal("Oslo", EnrollManagement.GetAnswer("carol", Domain, "Home town?"));
+            Assert.DoesNotContain("Oslo", File.ReadAllText(Path.Combine(SSCommanVariables.GetConfigDirectory, SSCommanVariables.EnrollXml)));
+        }
+
+        [Fact]
+        public void MailVerificationCodeIsReadBackForItsToken()
+        {
+            Assert.True(VerificationManagement.SaveVerificationCode(7, DateTime.Now, "482913", out string message), message);
+            Assert.True(VerificationManagement.SaveVerificationCode(8, DateTime.Now, "100200", out message), message);
+
+            Assert.Equal("482913", VerificationManagement.GetVerificationCode(7));
+            Assert.Equal(string.Empty, VerificationManagement.GetVerificationCode(9));
+        }
+
+        [Fact]
+        public void LicenceStatusOfANewTrialAndOfATrialPastItsRequestCount()
+        {
+            Assert.Equal(LicStatus.Tampered, LicenceUtil.IsValidTrialorLicensedVersion(Domain, out string message));
+
+            // What the service's first start leaves: the install date under HKCR\Version.
+            RegistryKey version = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry64).CreateSubKey("Version");
+            version.SetValue("", PasswordUtils.GetEncryptPasswordString(DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+            Assert.Equal(LicStatus.Valid, LicenceUtil.IsValidTrialorLicensedVersion(Domain, out message));
+            Assert.Equal("Evaluation period 50 days ", message);
+
+            // The count the service keeps after each request (ServiceHelperUtil.RegisterTokenCount), at the limit.
+            version.SetValue(DBVariables.TokCnt, PasswordUtils.GetEncryptPasswordString("50"));
+            Assert.Equal(LicStatus.Expired, LicenceUtil.IsValidTrialorLicensedVersion(Domain, out message));
+            Assert.StartsWith("License limit exceeded.", message);
+        }
+
+        [Fact]
+        public void LicenceFileWhoseLicenceHasExpired()
+        {
+            var licence = new LicenseInfo { ScopeDn = Domain, NoOfLics = 10, ValidFrom = DateTime.Now.AddDays(-60), ValidUntil = DateTime.Now.AddDays(-1) };
+            licence.LicKey = PasswordUtils.GetEncryptPasswordString(licence.ConvertClassObjToLicKeyXml().ToString());
+            var licences = new Licenses();
+            licences.RegdLicenses.Add(licence);
+            licences.GetXmlFromInstance().Save(SSCommanVariables.GetLicenseFilePath);
+
+            Assert.Equal(LicStatus.LimitExceeds, LicenceUtil.IsValidTrialorLicensedVersion(Domain.ToLower(), out string message));
+            Assert.StartsWith("This license has expired.", message);
+        }
+    }
+}
