@@ -151,7 +151,7 @@ namespace HelpDeskReports
             SelfServiceComman.RoleManagement role = (RoleManagement)RoleManagement.GetInstanceFromXmlString(roleXml);
             List<string> possibleReviewerOccurances = ADCommonMethods.GetDNFromObjectGuid(role.Users, scopeMgmt.Scope).Values.ToList();
             possibleReviewerOccurances = possibleReviewerOccurances.ConvertAll(new Converter<string, string>(delegate(string s) { return s.ToLower(); }));
-            foreach (System.Collections.Generic.KeyValuePair<string, string> admin in AuthorizationManager.GetDomainAdmins(scopeMgmt, ref error))
+            foreach (System.Collections.Generic.KeyValuePair<string, string> admin in AuthorizationManager.GetDomainAdmins(scopeMgmt, out error))
             {
                 if (!possibleReviewerOccurances.Contains(admin.Key.ToLower()))
                 {

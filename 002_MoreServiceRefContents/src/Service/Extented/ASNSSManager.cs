@@ -92,7 +92,7 @@ namespace CalneVan
             try
             {
                 ScopeManagement scopeManagement = LoadBasedOnScope(scopeDn);
-                reslt = AuthorizationManager.IsLogin(userName, password, scopeManagement, ref message);
+                reslt = AuthorizationManager.IsLogin(userName, password, scopeManagement, out message);
             }
             catch
             {
@@ -148,15 +148,15 @@ namespace CalneVan
             {
                 ScopeManagement scopeManagement = LoadBasedOnScope(scopeDn);
 
-                if (AuthorizationManager.IsLogin(username, password, scopeManagement, ref message))
+                if (AuthorizationManager.IsLogin(username, password, scopeManagement, out message))
                 {
                     result = true;
 
-                    licStatus1 = SydaVan.LicenceUtil.IsValidTrialorLicensedVersion(scopeDn, ref licMessage);
+                    licStatus1 = SydaVan.LicenceUtil.IsValidTrialorLicensedVersion(scopeDn, out licMessage);
                     licStatus = licStatus1 == SelfServiceComman.LicStatus.Trial || licStatus1 == SelfServiceComman.LicStatus.Licensed;
 
                     hasSelfService = AuthorizationManager.HasSelfService(username, scopeManagement, out message);
-                    isHDReqMem = AuthorizationManager.HasHelpDesk(username, scopeManagement, ref message);
+                    isHDReqMem = AuthorizationManager.HasHelpDesk(username, scopeManagement, out message);
 
                     isReguser = IsIndividualDefiUser(username, scopeDn);
 
@@ -206,7 +206,7 @@ namespace CalneVan
             try
             {
                 ScopeManagement scopeManagement = LoadBasedOnScope(scopeDn);
-                if (AuthorizationManager.IsLogin(userName, password, scopeManagement, ref message))
+                if (AuthorizationManager.IsLogin(userName, password, scopeManagement, out message))
                     result = true;
             }
             catch
@@ -252,11 +252,11 @@ namespace CalneVan
                     if (userDn != null)
                     {
                         if (roleObj.Users.Contains(userDn)
-                            || AuthorizationManager.GetDomainAdmins(scope, ref message).Keys.Contains(userDn)
+                            || AuthorizationManager.GetDomainAdmins(scope, out message).Keys.Contains(userDn)
                             || string.Equals(scope.Username, userName, StringComparison.InvariantCultureIgnoreCase))
                         {
                             scopeManagement = scope.ToString();
-                            result = AuthorizationManager.IsLogin(userName, password, scope, ref message);
+                            result = AuthorizationManager.IsLogin(userName, password, scope, out message);
                         }
                     }
                     message = Properties.Resources.NoAdminRight;
@@ -283,7 +283,7 @@ namespace CalneVan
                 TokenManagement tokenManagmentObj = (TokenManagement)Tokens1[token];
                 if (((string)tokenManagmentObj.UserName).Contains(username))
                 {
-                    result = EnrollManagement.GetRegisteredQuestins((string)tokenManagmentObj.UserName, (string)tokenManagmentObj.scopeManagement, ref message);
+                    result = EnrollManagement.GetRegisteredQuestins((string)tokenManagmentObj.UserName, (string)tokenManagmentObj.scopeManagement, out message);
                 }
                 else
                     message = Properties.Resources.QueNotFoundMessage;
@@ -306,16 +306,16 @@ namespace CalneVan
                 int randomNumber = random.Next(7, 10);
                 string code = GenerateVerificationCode(randomNumber);
 
-                VerificationManagement.SaveVerificationCode(token, GetClientIP(), code, ref message);
+                VerificationManagement.SaveVerificationCode(token, GetClientIP(), code, out message);
 
                 TokenManagement tokenManagement = (TokenManagement)Tokens1[token];
                 AccountManagement accountManagementObj = (AccountManagement)LoadBasedOnMgmtObj(tokenManagement.scopeManagement);
 
-                string strEmailAddr = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.emailattr, string.Empty, token, (string)tokenManagement.UserName, (string)tokenManagement.scopeManagement, ref message);
+                string strEmailAddr = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.emailattr, string.Empty, token, (string)tokenManagement.UserName, (string)tokenManagement.scopeManagement, out message);
 
-                string strEmailSubject = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.subject, string.Empty, token, (string)tokenManagement.UserName, (string)tokenManagement.scopeManagement, ref message);
+                string strEmailSubject = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.subject, string.Empty, token, (string)tokenManagement.UserName, (string)tokenManagement.scopeManagement, out message);
 
-                string strEmailBody = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.content, string.Empty, token, (string)tokenManagement.UserName, (string)tokenManagement.scopeManagement, ref message);
+                string strEmailBody = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.content, string.Empty, token, (string)tokenManagement.UserName, (string)tokenManagement.scopeManagement, out message);
 
                 message = string.Empty;
 

@@ -36,10 +36,10 @@ namespace CalneVan
             try
             {
                 ScopeManagement ss = Util.GetScope(scopeDn);
-                if (SydaVan.AuthorizationManager.IsLogin(userName, password, ss, ref message))
+                if (SydaVan.AuthorizationManager.IsLogin(userName, password, ss, out message))
                 {
-                    licStatus = LicenceUtil.IsValidTrialorLicensedVersion(scopeDn, ref message);
-                    result = SydaVan.AuthorizationManager.IsValidHelpDesk(userName, ss, ref message);
+                    licStatus = LicenceUtil.IsValidTrialorLicensedVersion(scopeDn, out message);
+                    result = SydaVan.AuthorizationManager.IsValidHelpDesk(userName, ss, out message);
                 }
 
                 CreateCommonAuditLog(userName, clientMachine, DateTime.Now, clientUI
@@ -247,7 +247,7 @@ namespace CalneVan
             {
                 ScopeManagement ss = Util.GetScope(scopeDn);
 
-                if (SydaVan.AuthorizationManager.IsValidUser(userName, ss, ref message))
+                if (SydaVan.AuthorizationManager.IsValidUser(userName, ss, out message))
                 {
                     string userDN = ADCommonMethods.GetUserDn(userName, ADCommonMethods.GetDirectoryEntry(ss, out message), out message);
 
@@ -271,7 +271,7 @@ namespace CalneVan
 
                     passwordInfo = ppi == null ? string.Empty : Msg.PasswordInfo + ppi.GetDescription();
 
-                    if (SydaVan.AuthorizationManager.HavePermission(helpDesk, userName, ss, ref message))
+                    if (SydaVan.AuthorizationManager.HavePermission(helpDesk, userName, ss, out message))
                     {
                         result = TokenManagement.CreateToken(userName, clientMachine, DateTime.Now, clientUI
                                     , SSActions.ResetPassword, SSStatus.Initiated, clientUI

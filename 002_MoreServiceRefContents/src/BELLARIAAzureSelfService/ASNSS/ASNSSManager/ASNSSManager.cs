@@ -19,15 +19,15 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                var tokObj = (TokenManagement)TokenManagement.GetToken(token);
-                if (tokObj.Username != username || tokObj.Status != SSStatus.Verified)
+                var tokObj = (TokenManagement)TokenManagement.GetTokenObjectByToken(token);
+                if (tokObj.UserName != username || tokObj.Status != SSStatus.Verified)
                 {
                     message = Resources.SSMNoAccessToManagerOnScope;
                     return false;
                 }
 
-                var scopeObj = (ScopeManagement)TokenManagement.GetScopeInfo(tokObj.Domain);
-                string upn = ServiceHelperUtil.GetUserDn(tokObj.Username, tokObj.Domain, out message);
+                var scopeObj = (ScopeManagement)ServiceHelperUtil.GetScopeMgmtInstance(tokObj.DomainName);
+                string upn = ServiceHelperUtil.GetUserDn(tokObj.UserName, tokObj.DomainName, out message);
                 if (scopeObj == null)
                 {
                     return false;
@@ -46,13 +46,13 @@ namespace CalneVan
                 }
 
                 TokenManagement.UpdateToken(token, status, ClientInterface.WEBC, data, null, string.Empty, string.Empty, message);
-                SaveAudit(tokObj.Username, tokObj.ComputerName, DateTime.UtcNow, tokObj.InterfaceType, auditType, SelfServiceComman.SSActions.ResetPassword, status, message, token, tokObj.Domain);
+                SaveAudit(tokObj.UserName, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, auditType, SelfServiceComman.SSActions.ResetPassword, status, message, token, tokObj.DomainName);
                 if (status == SSStatus.Success)
                 {
-                    RegisterSuccessfulAction(tokObj.Domain);
+                    RegisterSuccessfulAction(tokObj.DomainName);
                 }
 
-                ServiceHelperUtil.SendEmailAndSmsToUser(tokObj.Username, tokObj.ComputerName, tokObj.Domain, auditType == AuditType.Modify ? EmailAction.PasswordReset : EmailAction.PasswordResetRequest, tokObj.InterfaceType, SelfServiceComman.SSActions.ResetPassword, token, auditType == AuditType.Modify, password);
+                ServiceHelperUtil.SendEmailAndSmsToUser(tokObj.UserName, tokObj.ComputerName, tokObj.DomainName, auditType == AuditType.Modify ? EmailAction.PasswordReset : EmailAction.PasswordResetRequest, tokObj.Interface, SelfServiceComman.SSActions.ResetPassword, token, auditType == AuditType.Modify, password);
 
                 if (unlock)
                 {
@@ -78,15 +78,15 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                var tokObj = (TokenManagement)TokenManagement.GetToken(token);
-                if (tokObj.Username != username)
+                var tokObj = (TokenManagement)TokenManagement.GetTokenObjectByToken(token);
+                if (tokObj.UserName != username)
                 {
                     message = Resources.SSMNoAccessToManagerOnScope;
                     return false;
                 }
 
-                var scopeObj = (ScopeManagement)TokenManagement.GetScopeInfo(tokObj.Domain);
-                var upn = ServiceHelperUtil.GetUserDn(tokObj.Username, tokObj.Domain, out message);
+                var scopeObj = (ScopeManagement)ServiceHelperUtil.GetScopeMgmtInstance(tokObj.DomainName);
+                var upn = ServiceHelperUtil.GetUserDn(tokObj.UserName, tokObj.DomainName, out message);
                 if (scopeObj == null)
                 {
                     return false;
@@ -105,13 +105,13 @@ namespace CalneVan
                 }
 
                 TokenManagement.UpdateToken(token, status, ClientInterface.WEBC, data, null, string.Empty, string.Empty, message);
-                SaveAudit(tokObj.Username, tokObj.ComputerName, DateTime.UtcNow, tokObj.InterfaceType, auditType, SelfServiceComman.SSActions.Unlock, status, message, token, tokObj.Domain);
+                SaveAudit(tokObj.UserName, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, auditType, SelfServiceComman.SSActions.Unlock, status, message, token, tokObj.DomainName);
                 if (status == SSStatus.Success)
                 {
-                    RegisterSuccessfulAction(tokObj.Domain);
+                    RegisterSuccessfulAction(tokObj.DomainName);
                 }
 
-                ServiceHelperUtil.SendEmailAndSmsToUser(tokObj.Username, tokObj.ComputerName, tokObj.Domain, auditType == AuditType.UnlockAccount ? EmailAction.AccountUnlocked : EmailAction.AccountUnlockRequest, tokObj.InterfaceType, SelfServiceComman.SSActions.Unlock, token, auditType == AuditType.UnlockAccount, string.Empty);
+                ServiceHelperUtil.SendEmailAndSmsToUser(tokObj.UserName, tokObj.ComputerName, tokObj.DomainName, auditType == AuditType.UnlockAccount ? EmailAction.AccountUnlocked : EmailAction.AccountUnlockRequest, tokObj.Interface, SelfServiceComman.SSActions.Unlock, token, auditType == AuditType.UnlockAccount, string.Empty);
             }
             catch
             {
@@ -125,26 +125,26 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                var tokObj = (TokenManagement)TokenManagement.GetToken(token);
-                AccountManagement accObj = (AccountManagement)TokenManagement.GetAccountInfo(domain);
+                var tokObj = (TokenManagement)TokenManagement.GetTokenObjectByToken(token);
+                AccountManagement accObj = (AccountManagement)AccountManagement.Load(domain);
 
                 bool flag2 = string.Equals(GetQuesAnsList(username, domain, question), answer, StringComparison.InvariantCultureIgnoreCase) && (!accObj.ssVerificationObj.isCaseSensitve || GetQuesAnsList(username, domain, question) == answer);
 
                 if (!flag2)
                 {
                     message = Resources.SSMWrongAnswer;
-                    AuditType aud = TokenManagement.GetNoOfCurrentAttemptToVerify(token) >= (accObj.ssVerificationObj.noofInvAttempt - 1)
+                    AuditType aud = AuditManagement.GetTryTime(token) >= (accObj.ssVerificationObj.noofInvAttempt - 1)
                         ? AuditType.ValidateInformation_SSPAdminCouldNotValidateEmployeeBecauseOfTooMuchWrongAttempts
                         : AuditType.ValidateInformation_SSPAdminHasVerifiedEmployeeWithAnInvalidAttempt;
-                    SaveAudit(username, tokObj.ComputerName, DateTime.UtcNow, tokObj.InterfaceType, aud, tokObj.ActionName, SSStatus.Failed, message, token, domain);
+                    SaveAudit(username, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, aud, tokObj.Action, SSStatus.Failed, message, token, domain);
                     return false;
                 }
 
-                SaveAudit(username, tokObj.ComputerName, DateTime.UtcNow, tokObj.InterfaceType, AuditType.ValidateInformation_SSPAdminHasVerifiedEmployeeWithASuccessfulAttempt, tokObj.ActionName, SSStatus.Success, string.Empty, token, domain);
+                SaveAudit(username, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, AuditType.ValidateInformation_SSPAdminHasVerifiedEmployeeWithASuccessfulAttempt, tokObj.Action, SSStatus.Success, string.Empty, token, domain);
 
                 if (GetNoOfCurrentAnswerGiven(token) == accObj.ssVerificationObj.noofAnsNeeded)
                 {
-                    if (!accObj.ssVerificationObj.chkEmail || TokenManagement.IsMailCodeVerified(token))
+                    if (!accObj.ssVerificationObj.chkEmail || AuditManagement.IsMailVerifiedToken(token))
                     {
                         TokenManagement.UpdateToken(token, SSStatus.Verified, ClientInterface.WEBC, string.Empty, null, string.Empty, string.Empty, string.Empty);
                         TokenManagement.ResetAttemptToVerify(token);
@@ -168,16 +168,16 @@ namespace CalneVan
         {
             try
             {
-                var tokObj = (TokenManagement)TokenManagement.GetToken(token);
+                var tokObj = (TokenManagement)TokenManagement.GetTokenObjectByToken(token);
                 if (GetMailCode(token) != code)
                 {
-                    SaveAudit(tokObj.Username, tokObj.ComputerName, DateTime.UtcNow, tokObj.InterfaceType, AuditType.ValidateInformation_VerifyMailCode, tokObj.ActionName, SSStatus.Failed, Resources.SSMCodeMismatch, token, tokObj.Domain);
+                    SaveAudit(tokObj.UserName, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, AuditType.ValidateInformation_VerifyMailCode, tokObj.Action, SSStatus.Failed, Resources.SSMCodeMismatch, token, tokObj.DomainName);
                     return false;
                 }
 
-                SaveAudit(tokObj.Username, tokObj.ComputerName, DateTime.UtcNow, tokObj.InterfaceType, AuditType.ValidateInformation_VerifyMailCode, tokObj.ActionName, SSStatus.Success, string.Empty, token, tokObj.Domain);
+                SaveAudit(tokObj.UserName, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, AuditType.ValidateInformation_VerifyMailCode, tokObj.Action, SSStatus.Success, string.Empty, token, tokObj.DomainName);
 
-                AccountManagement accObj = (AccountManagement)TokenManagement.GetAccountInfo(tokObj.Domain);
+                AccountManagement accObj = (AccountManagement)AccountManagement.Load(tokObj.DomainName);
                 if (!accObj.ssVerificationObj.chkAnsQue)
                 {
                     TokenManagement.UpdateToken(token, SSStatus.Verified, ClientInterface.WEBC, string.Empty, null, string.Empty, string.Empty, string.Empty);

@@ -199,7 +199,7 @@ namespace CalneVan
             {
                 ScopeManagement scopeMgmt = (ScopeManagement)ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
 
-                path = SydaVan.ClientInstUtil.WindowsDirectory(machineName, scopeMgmt, ref message);
+                path = SydaVan.ClientInstUtil.WindowsDirectory(machineName, scopeMgmt, out message);
                 targetFolderPath = Path.Combine(path, SSCommanVariables.ClientTargetFolder).Replace(SSCommanVariables.DriveToken, SSCommanVariables.ShareToken);
                 srcPath = String.Format(SSCommanVariables.RemotePathFormat, machineName, targetFolderPath);
 
@@ -208,7 +208,7 @@ namespace CalneVan
                     clientUrl = String.Concat(clientUrl, SSCommanVariables.ClientUrlSuffix);
                 }
 
-                result = SydaVan.ClientInstUtil.GinaInstallation(machineName, clientUrl, customTxt, scopeMgmt, srcPath, true, isInstallation, ref message);
+                result = SydaVan.ClientInstUtil.GinaInstallation(machineName, clientUrl, customTxt, scopeMgmt, srcPath, true, isInstallation, out message);
 
                 if (result)
                 {

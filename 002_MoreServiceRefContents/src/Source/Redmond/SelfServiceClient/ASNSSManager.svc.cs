@@ -247,7 +247,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                return SydaVan.LicenceUtil.IsValidLicense(XmlUtil.Deserialize(licenceInfo) as LicenseInfo, ref message);
+                return SydaVan.LicenceUtil.IsValidLicense(XmlUtil.Deserialize(licenceInfo) as LicenseInfo, out message);
             }
             catch
             {
@@ -260,7 +260,7 @@ namespace CalneVan
             regLic = string.Empty;
             try
             {
-                SydaVan.LicenceUtil.GetInstalledDate(ref regLic);                                                                  
+                SydaVan.LicenceUtil.GetInstalledDate(out regLic);                                                                  
 
             }
             catch
@@ -315,7 +315,7 @@ namespace CalneVan
                             foreach (LicenseInfo lic in licenses.RegdLicenses)
                             {
                                 message = string.Empty;
-                                lic.LicStatus = SydaVan.LicenceUtil.IsValidTrialorLicensedVersion(lic.ScopeDn, ref message).ToString();
+                                lic.LicStatus = SydaVan.LicenceUtil.IsValidTrialorLicensedVersion(lic.ScopeDn, out message).ToString();
                                 licenses.RegdLicenses[licenses.RegdLicenses.IndexOf(lic)].LicKey = StorageUtil.XmlUtil.XmlDeserialize(Path.Combine(lic.ScopeDn, SSCommanVariables.LicensesXmlFileName));
                             }
                             regLic = ((object)licenses).ToString();
@@ -359,7 +359,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                return StorageUtil.DMUtil.DBStatus(ref message);
+                return StorageUtil.DMUtil.DBStatus(out message);
             }
             catch (Exception ex)
             {
@@ -373,7 +373,7 @@ namespace CalneVan
         {
             try
             {
-                return AuthorizationManager.GetAdminReports4GinaLogin(domainName);
+                return VerificationManagement.GetAllGinaDataByDomain(domainName);
             }
             catch
             {
@@ -419,7 +419,7 @@ namespace CalneVan
                 }
                 else
                 {
-                    ginaRes = SydaVan.ClientInstUtil.CheckGinaStatus(machineName, scopeMgmt, ref message);
+                    ginaRes = SydaVan.ClientInstUtil.CheckGinaStatus(machineName, scopeMgmt, out message);
                 }
             }
             catch (Exception ex)

@@ -56,7 +56,7 @@ namespace CalneVan
             try
             {
                 ScopeManagement scopeObj = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
-                retValue = AuthorizationManager.HavePermission(helpdeskName, userName, scopeObj, ref message);
+                retValue = AuthorizationManager.HavePermission(helpdeskName, userName, scopeObj, out message);
             }
             catch
             {
@@ -103,11 +103,11 @@ namespace CalneVan
             {
                 ScopeManagement scope = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 string sAccountDn = ADCommonMethods.GetUserDn(username, ADCommonMethods.GetDirectoryEntry(scope, out message), out message);
-                if (!AuthorizationManager.IsValidUser(username, scope, ref message))
+                if (!AuthorizationManager.IsValidUser(username, scope, out message))
                 {
                     message = EN.MSG_INVALIDUSER;
                 }
-                else if (!AuthorizationManager.HavePermission(helpDesk, username, scope, ref message))
+                else if (!AuthorizationManager.HavePermission(helpDesk, username, scope, out message))
                 {
                     message = EN.MSG_INSUFFIECIENTPRVLGE;
                 }
@@ -142,9 +142,9 @@ namespace CalneVan
             try
             {
                 ScopeManagement scope = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
-                if (AuthorizationManager.IsValidUser(username, scope, ref message))
+                if (AuthorizationManager.IsValidUser(username, scope, out message))
                 {
-                    if (AuthorizationManager.HavePermission(helpdesk, username, scope, ref message))
+                    if (AuthorizationManager.HavePermission(helpdesk, username, scope, out message))
                     {
                         AccountManagement accountObj = (AccountManagement)ServiceHelperUtil.GetAccountMgmtInstance(scopeDn);
                         ADPropertiesTemplate tempalte = accountObj.propertiesObj;
@@ -352,7 +352,7 @@ namespace CalneVan
             {
                 if (ServiceHelperUtil.IsValidEnroll(data, scopeDn, language, out message))
                 {
-                    retValue = EnrollManagement.SaveEnroll(userName, computerName, time, data, interfaceType, entrollType, isRegistered, scopeDn, ref message);
+                    retValue = EnrollManagement.SaveEnroll(userName, computerName, time, data, interfaceType, entrollType, isRegistered, scopeDn, out message);
                     // Mail Notifications
                     ServiceHelperUtil.MailNotifications(userName, computerName, scopeDn, EmailAction.Enrollment, interfaceType, SSActions.CreateOrModifyEnrollment, 0, selfservice, string.Empty);
                 }

@@ -41,36 +41,36 @@ namespace CalneVan
                 ServiceHelperUtil.GetUserDn(username, scopeDn, out message);
 
                 scopeInfo = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
-                status = LicenceUtil.IsValidTrialorLicensedVersion(scopeDn, ref message);
+                status = LicenceUtil.IsValidTrialorLicensedVersion(scopeDn, out message);
                 if (status == LicStatus.EXPIRED || status == LicStatus.OVERLIMIT)
                 {
                     message = Resource.FormatString("LICENSE_" + status.ToString(), language);
                     AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
-                    TokenManagement.UpdateStatus(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                    AuditManagement.CreateLog(username, computerName, ServiceHelperUtil.GetIPAddress(),
                         interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
                     state = SelfServiceComman.State.LICENSE_EXCEPTION;
                     return;
                 }
 
-                if (!AuthorizationManager.IsValidUser(username, scopeInfo, ref message))
+                if (!AuthorizationManager.IsValidUser(username, scopeInfo, out message))
                 {
                     state = SelfServiceComman.State.NO_SELF_SERVICE;
                     message = Resource.FormatString("MSG_INVALID_USER", language);
                     AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
-                    TokenManagement.UpdateStatus(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                    AuditManagement.CreateLog(username, computerName, ServiceHelperUtil.GetIPAddress(),
                         interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
 
                 hasSelfsevice = AuthorizationManager.HasSelfService(username, scopeInfo, out message);
-                isAdmin = AuthorizationManager.HasHelpDesk(username, scopeInfo, ref message);
+                isAdmin = AuthorizationManager.HasHelpDesk(username, scopeInfo, out message);
 
                 if (!hasSelfsevice && !isAdmin)
                 {
                     state = SelfServiceComman.State.NO_SELF_SERVICE;
                     message = Resource.FormatString("NO_SELF_SERVICE_FOR_USER", language);
                     AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
-                    TokenManagement.UpdateStatus(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                    AuditManagement.CreateLog(username, computerName, ServiceHelperUtil.GetIPAddress(),
                         interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
@@ -82,27 +82,27 @@ namespace CalneVan
                     state = SelfServiceComman.State.NO_SELF_SERVICE;
                     message = Resource.FormatString("MSG_ACTION_NOT_ALLOWED", language);
                     AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
-                    TokenManagement.UpdateStatus(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                    AuditManagement.CreateLog(username, computerName, ServiceHelperUtil.GetIPAddress(),
                         interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
 
-                if (TokenManagement.IsLockedUser(username, scopeDn, action.ToString(), ref isLocked))
+                if (TokenManagement.IsLockedUser(username, scopeDn, action.ToString(), out isLocked))
                 {
                     state = SelfServiceComman.State.USER_LOCKED;
                     message = string.Format(Resource.FormatString("MSG_INVALID_USERNO_OF_TIMES", language), isLocked);
                     AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
-                    TokenManagement.UpdateStatus(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                    AuditManagement.CreateLog(username, computerName, ServiceHelperUtil.GetIPAddress(),
                         interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
 
-                if (TokenManagement.IsRequestPending(username, scopeDn, action))
+                if (TokenManagement.HasPendingRequest(username, scopeDn, action))
                 {
                     state = SelfServiceComman.State.REQUEST_PENDING;
                     message = Resource.FormatString("MSG_REQUEST_PENDING", language);
                     AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
-                    TokenManagement.UpdateStatus(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                    AuditManagement.CreateLog(username, computerName, ServiceHelperUtil.GetIPAddress(),
                         interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
@@ -121,7 +121,7 @@ namespace CalneVan
                     state = SelfServiceComman.State.NO_SELF_SERVICE;
                     message = Resource.FormatString("MSG_NO_VERIFICATION_CONFIGURED", language);
                     AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
-                    TokenManagement.UpdateStatus(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                    AuditManagement.CreateLog(username, computerName, ServiceHelperUtil.GetIPAddress(),
                         interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
@@ -147,8 +147,8 @@ namespace CalneVan
                         return;
                     }
 
-                    questionRes = EnrollManagement.GetRegisteredQuestins(username, scopeDn, ref message);
-                    if (!TokenManagement.UserAlreadyRegisteredOrignalAnswers(username, scopeDn))
+                    questionRes = EnrollManagement.GetRegisteredQuestins(username, scopeDn, out message);
+                    if (!EnrollManagement.IsRegistered(username, scopeDn))
                     {
                         state = SelfServiceComman.State.ENROLLMENT_FAILED;
                         message = Resource.FormatString("MSG_NO_ENROLLMENT_AVAIABLE", language);
@@ -161,8 +161,8 @@ namespace CalneVan
                 }
                 else if (am.ssVerificationObj.chkAnsQue)
                 {
-                    registeredQuestion = EnrollManagement.GetRegisteredQuestins(username, scopeDn, ref message);
-                    state = TokenManagement.UserAlreadyRegisteredOrignalAnswers(username, scopeDn) ?
+                    registeredQuestion = EnrollManagement.GetRegisteredQuestins(username, scopeDn, out message);
+                    state = EnrollManagement.IsRegistered(username, scopeDn) ?
                                       SelfServiceComman.State.QA_VALIDATION : SelfServiceComman.State.ENROLLMENT_FAILED;
                     message = state == SelfServiceComman.State.QA_VALIDATION ? registeredQuestion : Resource.FormatString("MSG_NO_ENROLLMENT_AVAIABLE", language);
 
