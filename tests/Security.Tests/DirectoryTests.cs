@@ -29,12 +29,13 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void ResetPasswordLetsTheUserBindWithTheNewOneOnly()
+        public void ResetPasswordLetsTheUserLogInWithTheNewOneOnly()
         {
             Assert.True(ADCommonMethods.ResetPassword("CN=Dave Dunn,OU=Staff," + LdapServer.Domain, "Dave#456", server.Scope(), PasswordChangeOptions.NoChange, out string message), message);
 
-            Assert.True(ADCommonMethods.CheckScopeStatus(server.Scope("dave", "Dave#456"), null, out message), message);
-            Assert.False(ADCommonMethods.CheckScopeStatus(server.Scope("dave", "Dave#123"), null, out message));
+            Assert.True(SydaVan.AuthorizationManager.IsLogin("dave", "Dave#456", server.Scope(), out message), message);
+            Assert.False(SydaVan.AuthorizationManager.IsLogin("dave", "Dave#123", server.Scope(), out message));
+            Assert.Contains("Invalid Credentials", message);
         }
 
         [Fact]
@@ -44,7 +45,7 @@ namespace Security.Tests
             Assert.NotEmpty(message);
 
             Assert.True(ADCommonMethods.ChangePassword("alice", server.Scope(), "Alice#123", "Alice#456", out message), message);
-            Assert.True(ADCommonMethods.CheckScopeStatus(server.Scope("alice", "Alice#456"), null, out message), message);
+            Assert.True(SydaVan.AuthorizationManager.IsLogin("alice", "Alice#456", server.Scope(), out message), message);
         }
 
         [Fact]
@@ -56,7 +57,7 @@ namespace Security.Tests
             Assert.True(ADCommonMethods.Unlock(bob, server.Scope(), out message), message);
 
             Assert.Equal(0L, System.Convert.ToInt64(Read(bob, "lockoutTime")));
-            Assert.True(ADCommonMethods.CheckScopeStatus(server.Scope("bob", "Bob#123"), null, out message), message);
+            Assert.True(SydaVan.AuthorizationManager.IsLogin("bob", "Bob#123", server.Scope(), out message), message);
         }
 
         [Fact]
