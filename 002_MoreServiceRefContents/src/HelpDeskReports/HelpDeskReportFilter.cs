@@ -9,7 +9,7 @@ using System.Security.Cryptography;
 using GeneralLib;
 using SelfServiceComman;
 using DBVariables = SelfServiceComman.DBVariables;
-using SSConstants = SydaVan.SSConstants;
+using SSConstants = SelfServiceComman.SSCommanVariables;
 using System.DirectoryServices;
 using SydaVan;
 using ADLibrary;

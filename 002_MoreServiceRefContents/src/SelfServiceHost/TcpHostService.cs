@@ -54,15 +54,17 @@ namespace SelfServiceHost
 
         public void OpenTcpHost(string port)
         {
+            // Mono listens once per port and binding: one host and one binding serve the four endpoints (README)
+            ServiceHost myService = new ServiceHost(typeof(CalneVan.ASNSSManager));
+            NetTcpBinding binding = new NetTcpBinding();
             foreach (AuthorizationType type in Enum.GetValues(typeof(AuthorizationType)))
             {
                 Uri[] uriArray = new Uri[] { new Uri(string.Format("net.tcp://localhost:{0}/{1}", port, type)) };
-                ServiceHost myService = new ServiceHost(typeof(NetTcpBackgroundService), uriArray);
-                NetTcpBinding binding = new NetTcpBinding();
                 ServiceThrottlingBehavior throttle = new ServiceThrottlingBehavior();
                 throttle.MaxConcurrentCalls = 0x7fffffff;
                 throttle.MaxConcurrentSessions = 0x7fffffff;
                 throttle.MaxConcurrentInstances = 0x7fffffff;
+                myService.Description.Behaviors.Remove<ServiceThrottlingBehavior>();
                 myService.Description.Behaviors.Add(throttle);
                 binding.ReceiveTimeout = TimeSpan.MaxValue;
                 binding.SendTimeout = TimeSpan.MaxValue;
@@ -72,36 +74,36 @@ namespace SelfServiceHost
                 binding.ReaderQuotas.MaxStringContentLength = 0x7fffffff;
                 binding.ReaderQuotas.MaxArrayLength = 0x7fffffff;
                 binding.ReaderQuotas.MaxBytesPerRead = 0x7fffffff;
-                binding.ReliableSession.InactivityTimeout = TimeSpan.MaxValue;
-                binding.ReliableSession.Enabled = true;
+                if (binding.ReliableSession != null) binding.ReliableSession.InactivityTimeout = TimeSpan.MaxValue;
+                if (binding.ReliableSession != null) binding.ReliableSession.Enabled = true;
                 binding.Security.Transport.ClientCredentialType = TcpClientCredentialType.None;
                 binding.Security.Mode = SecurityMode.None;
                 switch (type)
                 {
-                    case AuthorizationType.NoLoggingOn:
-                        myService.AddServiceEndpoint(typeof(INoLoggingOnService), binding, "");
+                    case AuthorizationType.Common:
+                        myService.AddServiceEndpoint(typeof(ISSManager.ICommonClient), binding, uriArray[0]);
                         this.HostnoLoggingOn = myService;
                         break;
 
-                    case AuthorizationType.AnonymousLogon:
-                        myService.AddServiceEndpoint(typeof(IAnonymousLogonService), binding, "");
+                    case AuthorizationType.User:
+                        myService.AddServiceEndpoint(typeof(ISSManager.IUserClient), binding, uriArray[0]);
                         this.HostAnonymousLogon = myService;
                         break;
 
-                    case AuthorizationType.ThisOrganization:
-                        myService.AddServiceEndpoint(typeof(IThisOrganizationService), binding, "");
+                    case AuthorizationType.HelpDesk:
+                        myService.AddServiceEndpoint(typeof(ISSManager.IHDClient), binding, uriArray[0]);
                         this.HostThisOrganization = myService;
                         break;
 
-                    case AuthorizationType.CrossOrganizationLogon:
-                        myService.AddServiceEndpoint(typeof(ICrossOrganizationLogonService), binding, "");
+                    case AuthorizationType.Admin:
+                        myService.AddServiceEndpoint(typeof(ISSManager.IAdminClient), binding, uriArray[0]);
                         this.HostCrossOrganizationLogon = myService;
                         break;
                 }
                 myService.OpenTimeout = TimeSpan.FromMinutes(3.0);
                 myService.CloseTimeout = TimeSpan.FromSeconds(3.0);
-                myService.Open();
             }
+            myService.Open();
             CalneVan.ServiceHelperUtil.ServiceStartupConfiguration();
         }
 
@@ -117,7 +119,7 @@ namespace SelfServiceHost
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.ServiceName = "SylaRio";
+            this.ServiceName = SSCommanVariables.WindowsServiceName;
         }
     }
 }

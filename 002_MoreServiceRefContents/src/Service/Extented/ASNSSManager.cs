@@ -91,7 +91,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                ScopeManagement scopeManagement = LoadBasedOnScope(scopeDn);
+                ScopeManagement scopeManagement = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 reslt = AuthorizationManager.IsLogin(userName, password, scopeManagement, out message);
             }
             catch
@@ -146,7 +146,7 @@ namespace CalneVan
 
             try
             {
-                ScopeManagement scopeManagement = LoadBasedOnScope(scopeDn);
+                ScopeManagement scopeManagement = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
 
                 if (AuthorizationManager.IsLogin(username, password, scopeManagement, out message))
                 {
@@ -158,7 +158,7 @@ namespace CalneVan
                     hasSelfService = AuthorizationManager.HasSelfService(username, scopeManagement, out message);
                     isHDReqMem = AuthorizationManager.HasHelpDesk(username, scopeManagement, out message);
 
-                    isReguser = IsIndividualDefiUser(username, scopeDn);
+                    isReguser = EnrollManagement.IsRegistered(username, scopeDn);
 
                     auditType = isHDReqMem ? AuditType.HelptDeskLogin : AuditType.None;
                     status = (hasSelfService || isHDReqMem) ? SSStatus.Success : SSStatus.Failed;
@@ -181,7 +181,7 @@ namespace CalneVan
                 if (!string.IsNullOrEmpty(nonAdminmessage))
                     message = GetLocalizedMessage(nonAdminmessage, language);
 
-                SSCommonMethods.AuditManager(username, computerName, GetClientIP(), interfaceType, auditType, action, status, message, 0, scopeDn);
+                AuditManagement.CreateLog(username, computerName, DateTime.Now, interfaceType, auditType, action, status, message, 0, scopeDn);
             }
             catch
             {
@@ -205,7 +205,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                ScopeManagement scopeManagement = LoadBasedOnScope(scopeDn);
+                ScopeManagement scopeManagement = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 if (AuthorizationManager.IsLogin(userName, password, scopeManagement, out message))
                     result = true;
             }
@@ -233,7 +233,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                ScopeManagement scope = LoadBasedOnScope(scopeDn);
+                ScopeManagement scope = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 if (ADCommonMethods.CheckScopeStatus(scope, null, out message))
                 {
                     string userDn = null;
@@ -245,7 +245,7 @@ namespace CalneVan
                     roleObj = new RoleManagement();
                     if (rolesContent != "")
                     {
-                        roleObj = DeserializeRoleManagement(rolesContent);
+                        roleObj = RoleManagement.GetInstanceFromXmlString(rolesContent);
                         roleObj.Users = ADCommonMethods.GetDNFromObjectGuid(roleObj.Users, scopeDn).Values.ToList();
                     }
 
@@ -280,10 +280,10 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                TokenManagement tokenManagmentObj = (TokenManagement)Tokens1[token];
+                TokenManagement tokenManagmentObj = (TokenManagement)TokenManagement.GetTokenObjectByToken(token);
                 if (((string)tokenManagmentObj.UserName).Contains(username))
                 {
-                    result = EnrollManagement.GetRegisteredQuestins((string)tokenManagmentObj.UserName, (string)tokenManagmentObj.scopeManagement, out message);
+                    result = EnrollManagement.GetRegisteredQuestins((string)tokenManagmentObj.UserName, (string)tokenManagmentObj.DomainName, out message);
                 }
                 else
                     message = Properties.Resources.QueNotFoundMessage;
@@ -304,18 +304,18 @@ namespace CalneVan
             {
                 Random random = new Random();
                 int randomNumber = random.Next(7, 10);
-                string code = GenerateVerificationCode(randomNumber);
+                string code = ServiceHelperUtil.RandomString(randomNumber);
 
-                VerificationManagement.SaveVerificationCode(token, GetClientIP(), code, out message);
+                VerificationManagement.SaveVerificationCode(token, DateTime.Now, code, out message);
 
-                TokenManagement tokenManagement = (TokenManagement)Tokens1[token];
-                AccountManagement accountManagementObj = (AccountManagement)LoadBasedOnMgmtObj(tokenManagement.scopeManagement);
+                TokenManagement tokenManagement = (TokenManagement)TokenManagement.GetTokenObjectByToken(token);
+                AccountManagement accountManagementObj = (AccountManagement)AccountManagement.Load(tokenManagement.DomainName);
 
-                string strEmailAddr = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.emailattr, string.Empty, token, (string)tokenManagement.UserName, (string)tokenManagement.scopeManagement, out message);
+                string strEmailAddr = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.emailattr, string.Empty, token, (string)tokenManagement.UserName, (string)tokenManagement.DomainName, out message);
 
-                string strEmailSubject = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.subject, string.Empty, token, (string)tokenManagement.UserName, (string)tokenManagement.scopeManagement, out message);
+                string strEmailSubject = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.subject, string.Empty, token, (string)tokenManagement.UserName, (string)tokenManagement.DomainName, out message);
 
-                string strEmailBody = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.content, string.Empty, token, (string)tokenManagement.UserName, (string)tokenManagement.scopeManagement, out message);
+                string strEmailBody = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.content, string.Empty, token, (string)tokenManagement.UserName, (string)tokenManagement.DomainName, out message);
 
                 message = string.Empty;
 
@@ -325,7 +325,7 @@ namespace CalneVan
                 }
                 else
                 {
-                    SSCommonMethods.Sendmail((string)tokenManagement.scopeManagement, strEmailSubject, strEmailBody, new List<string> { strEmailAddr }, out message);
+                    SSCommonMethods.Sendmail((string)tokenManagement.DomainName, strEmailSubject, strEmailBody, new List<string> { strEmailAddr }, out message);
 
                     if (message.Contains(Properties.Resources.EmailSucessfullMessage))
                     {
@@ -334,7 +334,7 @@ namespace CalneVan
                     }
                 }
 
-                SSCommonMethods.AuditManager(tokenManagement.UserName, tokenManagement.sourceComputerName, GetClientIP(), tokenManagement.interfaceType, AuditType.PasswordManagement, tokenManagement.action, message.Contains("Sent mail") ? SSStatus.Success : SSStatus.Failed, message, tokenManagement.selfServiceAction, tokenManagement.scopeManagement);
+                AuditManagement.CreateLog(tokenManagement.UserName, tokenManagement.ComputerName, DateTime.Now, tokenManagement.Interface, AuditType.PasswordManagement, tokenManagement.Action, message.Contains("Sent mail") ? SSStatus.Success : SSStatus.Failed, message, tokenManagement.Token, tokenManagement.DomainName);
             }
             catch
             {

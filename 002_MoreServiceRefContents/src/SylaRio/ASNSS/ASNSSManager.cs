@@ -35,14 +35,14 @@ namespace CalneVan
 
             try
             {
-                ScopeManagement ss = Util.GetScope(scopeDn);
+                ScopeManagement ss = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 if (SydaVan.AuthorizationManager.IsLogin(userName, password, ss, out message))
                 {
                     licStatus = LicenceUtil.IsValidTrialorLicensedVersion(scopeDn, out message);
                     result = SydaVan.AuthorizationManager.IsValidHelpDesk(userName, ss, out message);
                 }
 
-                CreateCommonAuditLog(userName, clientMachine, DateTime.Now, clientUI
+                AuditManagement.CreateLog(userName, clientMachine, DateTime.Now, clientUI
                        , AuditType.Login, SSActions.Logon
                        , (result == true) ? SSStatus.Success : SSStatus.Failed
                        , message, 0, scopeDn);
@@ -74,7 +74,7 @@ namespace CalneVan
             try
             {
                 SSStatus status = SSStatus.Failed;
-                ScopeManagement ss = Util.GetScope(scopeDn);
+                ScopeManagement ss = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 TokenManagement tokenInfo = null;
                 string userDN = string.Empty;
                 string outMessage = string.Empty;
@@ -85,20 +85,20 @@ namespace CalneVan
                 if (ADCommonMethods.ResetPassword(userDN, password, ss, passwordOption, out message))
                 {
                     result = true;
-                    PrepareEmailAlertAudit(userName, tokenInfo.ManagerMachine
-                        , scopeDn, EmailAction.ResetPassword, tokenInfo.HDInterface, SSActions.ResetPassword
+                    ServiceHelperUtil.MailNotifications(userName, tokenInfo.ComputerName
+                        , scopeDn, EmailAction.ResetPassword, tokenInfo.Interface, SSActions.ResetPassword
                         , token, false, password);
-                    SendEmailForResetRequest(scopeDn);
+                    ServiceHelperUtil.CheckTrailLimitation(scopeDn);
                     status = SSStatus.Success;
                 }
 
-                SydaVan.TokenManagement.UpdateToken(token, status, tokenInfo.UserMachine, tokenInfo.Data
-                    , DateTime.Now, tokenInfo.HelpdeskMachine, tokenInfo.HelpdeskName, message);
+                SydaVan.TokenManagement.UpdateToken(token, status, tokenInfo.ApprovalInterface, tokenInfo.Data
+                    , DateTime.Now, tokenInfo.ApprovalComputer, tokenInfo.ApprovalBy, message);
 
                 if (status != SSStatus.Success)
                 {
-                    CreateCommonAuditLog(userName, tokenInfo.ManagerMachine, DateTime.Now
-                        , tokenInfo.HDInterface
+                    AuditManagement.CreateLog(userName, tokenInfo.ComputerName, DateTime.Now
+                        , tokenInfo.Interface
                         , AuditType.ResetPassword, SSActions.ResetPassword, status, message, token, scopeDn);
                 }
 
@@ -128,10 +128,10 @@ namespace CalneVan
 
             try
             {
-                ScopeManagement ss = Util.GetScope(scopeDn);
+                ScopeManagement ss = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
 
                 string hostname = ADCommonMethods.GetConnectedDC(ss, out message);
-                string adPath = string.IsNullOrEmpty(hostname) ? DefaultScope + userDn : "LDAP://" + hostname + "/" + userDn;
+                string adPath = string.IsNullOrEmpty(hostname) ? "LDAP://" + userDn : "LDAP://" + hostname + "/" + userDn;
                 try
                 {
                     using (DirectoryEntry tmp = new System.DirectoryServices.DirectoryEntry(adPath, ss.Username, ss.Password))
@@ -245,7 +245,7 @@ namespace CalneVan
 
             try
             {
-                ScopeManagement ss = Util.GetScope(scopeDn);
+                ScopeManagement ss = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
 
                 if (SydaVan.AuthorizationManager.IsValidUser(userName, ss, out message))
                 {
@@ -334,27 +334,27 @@ namespace CalneVan
 
                 bool isLock = false;
 
-                string userDN = ServiceHelperUtil.GetUserDn(tokenManagement.HelpDeskMachine, tokenManagement.DomainName, out message);
+                string userDN = ServiceHelperUtil.GetUserDn(tokenManagement.UserName, tokenManagement.DomainName, out message);
                 result = ADObjectCreationUtil.UpdateObject(userDN, attDict, updateMode, tokenManagement.DomainName, out isLock
                         , SelfServiceComman.AuditType.Profile, string.Empty, out message);
 
                 SSStatus status = result.StartsWith("error") || result.EndsWith("failed") ? SSStatus.Failed : SSStatus.Success;
-                TokenManagement.UpdateToken(tokenManagement.ID, status
-                        , tokenManagement.UserMachine, tokenManagement.Data
-                        , tokenManagement.WorkFlowCreatedDate, tokenManagement.HelpdeskMachine, tokenManagement.HelpdeskName, message);
+                TokenManagement.UpdateToken(tokenManagement.Token, status
+                        , tokenManagement.ApprovalInterface, tokenManagement.Data
+                        , tokenManagement.ApprovalTime, tokenManagement.ApprovalComputer, tokenManagement.ApprovalBy, message);
 
                 if (status != SSStatus.Success)
                 {
-                    CreateCommonAuditLog(tokenManagement.HelpDeskMachine, tokenManagement.ManagerMachine
-                                        , DateTime.Now, tokenManagement.HDInterface
-                                        , AuditType.HDUpdateProfile, SSActions.UpdateProfile, status, message, tokenManagement.ID, tokenManagement.DomainName);
+                    AuditManagement.CreateLog(tokenManagement.UserName, tokenManagement.ComputerName
+                                        , DateTime.Now, tokenManagement.Interface
+                                        , AuditType.HDUpdateProfile, SSActions.UpdateProfile, status, message, tokenManagement.Token, tokenManagement.DomainName);
                 }
                 else
                 {
-                    SendEmailForResetRequest(tokenManagement.DomainName);
-                    PrepareEmailAlertAudit(tokenManagement.HelpDeskMachine, tokenManagement.ManagerMachine
-                        , tokenManagement.DomainName, EmailAction.ResetProfile, tokenManagement.UserMachine, SSActions.UpdateProfile
-                        , tokenManagement.ID, false, string.Empty);
+                    ServiceHelperUtil.CheckTrailLimitation(tokenManagement.DomainName);
+                    ServiceHelperUtil.MailNotifications(tokenManagement.UserName, tokenManagement.ComputerName
+                        , tokenManagement.DomainName, EmailAction.ResetProfile, tokenManagement.ApprovalInterface, SSActions.UpdateProfile
+                        , tokenManagement.Token, false, string.Empty);
                 }
             }
             catch
@@ -371,31 +371,31 @@ namespace CalneVan
 
             try
             {
-                ScopeManagement ss = Util.GetScope(tokenManagement.DomainName);
+                ScopeManagement ss = ServiceHelperUtil.GetScopeMgmtInstance(tokenManagement.DomainName);
 
                 string userDN = string.Empty;
 
-                userDN = ServiceHelperUtil.GetUserDn(tokenManagement.HelpDeskMachine, tokenManagement.DomainName, out message);
+                userDN = ServiceHelperUtil.GetUserDn(tokenManagement.UserName, tokenManagement.DomainName, out message);
                 if (ss != null)
                 {
                     status = ADCommonMethods.ResetPassword(userDN, password, ss, isChangeNextlogon ? PasswordChangeOptions.ChangeNextLogon : PasswordChangeOptions.NoChange, out message);
 
                     SSStatus ststus = status ? SSStatus.Success : SSStatus.Failed;
-                    SydaVan.TokenManagement.UpdateToken(tokenManagement.ID, ststus, ClientInterface.HelpDesk, tokenManagement.Data
-                        , tokenManagement.WorkFlowCreatedDate, tokenManagement.HelpdeskMachine, tokenManagement.HelpdeskName, message);
+                    SydaVan.TokenManagement.UpdateToken(tokenManagement.Token, ststus, ClientInterface.HelpDesk, tokenManagement.Data
+                        , tokenManagement.ApprovalTime, tokenManagement.ApprovalComputer, tokenManagement.ApprovalBy, message);
 
                     if (ststus == SSStatus.Success)
                     {
-                        SendEmailForResetRequest(tokenManagement.DomainName);
-                        PrepareEmailAlertAudit(tokenManagement.HelpDeskMachine, tokenManagement.ManagerMachine
-                            , tokenManagement.DomainName, EmailAction.HDResetPassword, tokenManagement.HDInterface, SSActions.ResetPassword
-                            , tokenManagement.ID, false, password);
+                        ServiceHelperUtil.CheckTrailLimitation(tokenManagement.DomainName);
+                        ServiceHelperUtil.MailNotifications(tokenManagement.UserName, tokenManagement.ComputerName
+                            , tokenManagement.DomainName, EmailAction.HDResetPassword, tokenManagement.Interface, SSActions.ResetPassword
+                            , tokenManagement.Token, false, password);
                     }
                     else
                     {
-                        CreateCommonAuditLog(tokenManagement.HelpDeskMachine, tokenManagement.ManagerMachine
-                                                , DateTime.Now, tokenManagement.HDInterface
-                                                , AuditType.HDResetPassword, SSActions.ResetPassword, ststus, message, tokenManagement.ID, tokenManagement.DomainName);
+                        AuditManagement.CreateLog(tokenManagement.UserName, tokenManagement.ComputerName
+                                                , DateTime.Now, tokenManagement.Interface
+                                                , AuditType.HDResetPassword, SSActions.ResetPassword, ststus, message, tokenManagement.Token, tokenManagement.DomainName);
                     }
 
                     if (unlock)

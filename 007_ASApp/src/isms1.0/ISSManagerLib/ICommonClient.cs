@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using System.Data;
 using System.ServiceModel;
+using GeneralLib.DesktopControls;
+using SelfServiceComman;
 
 namespace ISSManager
 {
@@ -8,10 +12,73 @@ namespace ISSManager
     [ServiceContract]
     public interface ICommonClient
     {
+        #region Sign-in
+
+        [OperationContract]
+        Dictionary<string, string> LoadConfiguredDomainsXml();
+
         [OperationContract]
         bool CheckUserStatus(string userName, string password, string scopeDn, out string message);
 
+        #endregion
+
+        #region ICommonClient Members
+
+        [OperationContract]
+        bool AllSettingsConfigured(out MissingConfiguration missingConfig);
+
+        [OperationContract]
+        bool DataBaseConfigured();
+
+        [OperationContract]
+        bool CheckRequestStatus(string scopeDn, string username, int tokenid, string language, out SSActions action, out SSStatus status, out string message);
+
+        [OperationContract]
+        string ServiceVersion();
+
         [OperationContract]
         void RefreshDBManagement();
+
+        [OperationContract]
+        DataTable GetAllComputers(string scopeDn, string scope);
+
+        [OperationContract]
+        bool GinaInstallation(string machineName, string clientUrl, string customTxt, string scopeDn, string installedBy, string installedFrom, bool isInstallation, out string message);
+
+        [OperationContract]
+        bool SaveSettings(string settingString, string fileName);
+
+        [OperationContract]
+        List<string> LoadSchemaAttributes(string scope, ObjectType type, out string message);
+
+        [OperationContract(Name = "GetADobjProperties")]
+        DataTable GetADobjProperties(string scope, ObjectType objectType, string keyword, string scopeDn);
+
+        [OperationContract(Name = "GetADobjPropertiesWithCount")]
+        DataTable GetADobjProperties(string scopeDN, ObjectType objectType, string keyword, string managedScope, string language, out string message);
+
+        [OperationContract]
+        List<string> GetOUAndContainerObjPropertiesFromDN(string distinguishedName, string scopeDn);
+
+        [OperationContract]
+        string GetConnectedDC(string scopeDn, out string message);
+
+        [OperationContract]
+        string GetScopeManagement(string scopeDn);
+
+        [OperationContract]
+        string LoadMacroSettings(bool isNotify, string domain);
+
+        [OperationContract]
+        bool SaveMacroSettings(bool isNotify, string domain, string xmlString, out string message);
+
+        #endregion
+
+        #region Audit
+
+        [OperationContract]
+        bool SaveAudit(string userName, string computerName, System.DateTime time, ClientInterface interfaceType, AuditType auditType, SSActions action, SSStatus status, int token, string domainName, string message);
+
+        #endregion
     }
 }

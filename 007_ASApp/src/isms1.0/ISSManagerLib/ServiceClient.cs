@@ -64,7 +64,7 @@ namespace ISSManager
                         string.Empty,
                         string.Empty,
                         string.Empty,
-                        new Uri(string.Format("http://{0}:{1}/{2}",
+                        new Uri(string.Format("net.tcp://{0}:{1}/{2}",
                         this.hostname,
                         this.port, AuthorizationType.Common.ToString())));
                 }
@@ -108,7 +108,7 @@ namespace ISSManager
                     string.Empty,
                        string.Empty,
                        string.Empty,
-                    new Uri(string.Format("http://{0}:{1}/{2}",
+                    new Uri(string.Format("net.tcp://{0}:{1}/{2}",
                     this.hostname, this.port,
                     AuthorizationType.User.ToString())));
             }
@@ -151,7 +151,7 @@ namespace ISSManager
                     string.Empty,
                        string.Empty,
                        string.Empty,
-                     new Uri(string.Format("http://{0}:{1}/{2}",
+                     new Uri(string.Format("net.tcp://{0}:{1}/{2}",
                     this.hostname, this.port,
                     AuthorizationType.HelpDesk.ToString())));
             }
@@ -192,7 +192,7 @@ namespace ISSManager
                     string.Empty,
                        string.Empty,
                        string.Empty,
-                     new Uri(string.Format("http://{0}:{1}/{2}",
+                     new Uri(string.Format("net.tcp://{0}:{1}/{2}",
                     this.hostname, this.port,
                     AuthorizationType.Admin.ToString())));
             }

@@ -46,14 +46,6 @@ namespace SelfServiceComman
         EMAIL_CQ_VALIDATION
     }
 
-    // Which help-desk records a report reads.
-    public enum HDReqData
-    {
-        Requests,
-        ProcessReports,
-        Notification, OnLineNotifications = Notification
-    }
-
     // The application names AutoCompletionContent keeps typed values under.
     public enum AutoContentApllication
     {

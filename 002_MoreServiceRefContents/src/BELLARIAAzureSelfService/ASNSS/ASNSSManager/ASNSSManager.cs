@@ -46,13 +46,13 @@ namespace CalneVan
                 }
 
                 TokenManagement.UpdateToken(token, status, ClientInterface.WEBC, data, null, string.Empty, string.Empty, message);
-                SaveAudit(tokObj.UserName, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, auditType, SelfServiceComman.SSActions.ResetPassword, status, message, token, tokObj.DomainName);
+                AuditManagement.CreateLog(tokObj.UserName, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, auditType, SelfServiceComman.SSActions.ResetPassword, status, message, token, tokObj.DomainName);
                 if (status == SSStatus.Success)
                 {
-                    RegisterSuccessfulAction(tokObj.DomainName);
+                    ServiceHelperUtil.CheckTrailLimitation(tokObj.DomainName);
                 }
 
-                ServiceHelperUtil.SendEmailAndSmsToUser(tokObj.UserName, tokObj.ComputerName, tokObj.DomainName, auditType == AuditType.Modify ? EmailAction.PasswordReset : EmailAction.PasswordResetRequest, tokObj.Interface, SelfServiceComman.SSActions.ResetPassword, token, auditType == AuditType.Modify, password);
+                ServiceHelperUtil.MailNotifications(tokObj.UserName, tokObj.ComputerName, tokObj.DomainName, auditType == AuditType.Modify ? EmailAction.PasswordReset : EmailAction.PasswordResetRequest, tokObj.Interface, SelfServiceComman.SSActions.ResetPassword, token, auditType == AuditType.Modify, password);
 
                 if (unlock)
                 {
@@ -105,13 +105,13 @@ namespace CalneVan
                 }
 
                 TokenManagement.UpdateToken(token, status, ClientInterface.WEBC, data, null, string.Empty, string.Empty, message);
-                SaveAudit(tokObj.UserName, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, auditType, SelfServiceComman.SSActions.Unlock, status, message, token, tokObj.DomainName);
+                AuditManagement.CreateLog(tokObj.UserName, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, auditType, SelfServiceComman.SSActions.Unlock, status, message, token, tokObj.DomainName);
                 if (status == SSStatus.Success)
                 {
-                    RegisterSuccessfulAction(tokObj.DomainName);
+                    ServiceHelperUtil.CheckTrailLimitation(tokObj.DomainName);
                 }
 
-                ServiceHelperUtil.SendEmailAndSmsToUser(tokObj.UserName, tokObj.ComputerName, tokObj.DomainName, auditType == AuditType.UnlockAccount ? EmailAction.AccountUnlocked : EmailAction.AccountUnlockRequest, tokObj.Interface, SelfServiceComman.SSActions.Unlock, token, auditType == AuditType.UnlockAccount, string.Empty);
+                ServiceHelperUtil.MailNotifications(tokObj.UserName, tokObj.ComputerName, tokObj.DomainName, auditType == AuditType.UnlockAccount ? EmailAction.AccountUnlocked : EmailAction.AccountUnlockRequest, tokObj.Interface, SelfServiceComman.SSActions.Unlock, token, auditType == AuditType.UnlockAccount, string.Empty);
             }
             catch
             {
@@ -128,7 +128,7 @@ namespace CalneVan
                 var tokObj = (TokenManagement)TokenManagement.GetTokenObjectByToken(token);
                 AccountManagement accObj = (AccountManagement)AccountManagement.Load(domain);
 
-                bool flag2 = string.Equals(GetQuesAnsList(username, domain, question), answer, StringComparison.InvariantCultureIgnoreCase) && (!accObj.ssVerificationObj.isCaseSensitve || GetQuesAnsList(username, domain, question) == answer);
+                bool flag2 = string.Equals(EnrollManagement.GetAnswer(username, domain, question), answer, StringComparison.InvariantCultureIgnoreCase) && (!accObj.ssVerificationObj.isCaseSensitve || EnrollManagement.GetAnswer(username, domain, question) == answer);
 
                 if (!flag2)
                 {
@@ -136,18 +136,18 @@ namespace CalneVan
                     AuditType aud = AuditManagement.GetTryTime(token) >= (accObj.ssVerificationObj.noofInvAttempt - 1)
                         ? AuditType.ValidateInformation_SSPAdminCouldNotValidateEmployeeBecauseOfTooMuchWrongAttempts
                         : AuditType.ValidateInformation_SSPAdminHasVerifiedEmployeeWithAnInvalidAttempt;
-                    SaveAudit(username, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, aud, tokObj.Action, SSStatus.Failed, message, token, domain);
+                    AuditManagement.CreateLog(username, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, aud, tokObj.Action, SSStatus.Failed, message, token, domain);
                     return false;
                 }
 
-                SaveAudit(username, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, AuditType.ValidateInformation_SSPAdminHasVerifiedEmployeeWithASuccessfulAttempt, tokObj.Action, SSStatus.Success, string.Empty, token, domain);
+                AuditManagement.CreateLog(username, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, AuditType.ValidateInformation_SSPAdminHasVerifiedEmployeeWithASuccessfulAttempt, tokObj.Action, SSStatus.Success, string.Empty, token, domain);
 
-                if (GetNoOfCurrentAnswerGiven(token) == accObj.ssVerificationObj.noofAnsNeeded)
+                if (AuditManagement.GetSucceedQuestionCount(token) == accObj.ssVerificationObj.noofAnsNeeded)
                 {
                     if (!accObj.ssVerificationObj.chkEmail || AuditManagement.IsMailVerifiedToken(token))
                     {
                         TokenManagement.UpdateToken(token, SSStatus.Verified, ClientInterface.WEBC, string.Empty, null, string.Empty, string.Empty, string.Empty);
-                        TokenManagement.ResetAttemptToVerify(token);
+                        AuditManagement.DeleteVerificationRows(token);
                     }
                     else
                     {
@@ -169,27 +169,27 @@ namespace CalneVan
             try
             {
                 var tokObj = (TokenManagement)TokenManagement.GetTokenObjectByToken(token);
-                if (GetMailCode(token) != code)
+                if (VerificationManagement.GetVerificationCode(token) != code)
                 {
-                    SaveAudit(tokObj.UserName, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, AuditType.ValidateInformation_VerifyMailCode, tokObj.Action, SSStatus.Failed, Resources.SSMCodeMismatch, token, tokObj.DomainName);
+                    AuditManagement.CreateLog(tokObj.UserName, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, AuditType.ValidateInformation_VerifyMailCode, tokObj.Action, SSStatus.Failed, Resources.SSMCodeMismatch, token, tokObj.DomainName);
                     return false;
                 }
 
-                SaveAudit(tokObj.UserName, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, AuditType.ValidateInformation_VerifyMailCode, tokObj.Action, SSStatus.Success, string.Empty, token, tokObj.DomainName);
+                AuditManagement.CreateLog(tokObj.UserName, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, AuditType.ValidateInformation_VerifyMailCode, tokObj.Action, SSStatus.Success, string.Empty, token, tokObj.DomainName);
 
                 AccountManagement accObj = (AccountManagement)AccountManagement.Load(tokObj.DomainName);
                 if (!accObj.ssVerificationObj.chkAnsQue)
                 {
                     TokenManagement.UpdateToken(token, SSStatus.Verified, ClientInterface.WEBC, string.Empty, null, string.Empty, string.Empty, string.Empty);
-                    TokenManagement.ResetAttemptToVerify(token);
+                    AuditManagement.DeleteVerificationRows(token);
                 }
                 else
                 {
                     int answersNeeded = accObj.ssVerificationObj.chkAnsAllRegQue ? accObj.ssRegObj.noofAnswersToReg : accObj.ssVerificationObj.noofAnsNeeded;
-                    if (GetNoOfCurrentAnswerGiven(token) == answersNeeded)
+                    if (AuditManagement.GetSucceedQuestionCount(token) == answersNeeded)
                     {
                         TokenManagement.UpdateToken(token, SSStatus.Verified, ClientInterface.WEBC, string.Empty, null, string.Empty, string.Empty, string.Empty);
-                        TokenManagement.ResetAttemptToVerify(token);
+                        AuditManagement.DeleteVerificationRows(token);
                     }
                 }
                 return true;
@@ -207,7 +207,7 @@ namespace CalneVan
             string str = string.Empty;
             try
             {
-                str = ServiceHelperUtil.GetSSLanguageFileFullName();
+                str = LanguageSettings.LoadLanuageSettings();
             }
             catch
             {
@@ -221,7 +221,7 @@ namespace CalneVan
             string str = string.Empty;
             try
             {
-                string sSLanguageFileFullName = ServiceHelperUtil.GetSSLanguageFileFullName();
+                string sSLanguageFileFullName = LanguageSettings.LoadLanuageSettings();
                 foreach (LanguageSettings settings in LanguageSettings.GetListLanguageSetting(sSLanguageFileFullName))
                 {
                     if (settings.Language == language)
@@ -248,7 +248,7 @@ namespace CalneVan
             bool flag = false;
             try
             {
-                flag = SaveAudit(userName, computerName, time, interfaceType, auditType, action, status, message, token, domainName);
+                flag = AuditManagement.CreateLog(userName, computerName, time, interfaceType, auditType, action, status, message, token, domainName);
             }
             catch
             {

@@ -20,7 +20,7 @@ namespace CalneVan
             try
             {
                 GeneralLib.DomainSettings domainSettings = new GeneralLib.DomainSettings();
-                GeneralLib.ScopeManagement scopeManagement = (GeneralLib.ScopeManagement)scopeManagementString.Deserialize();
+                GeneralLib.ScopeManagement scopeManagement = (GeneralLib.ScopeManagement)StorageUtil.XmlUtil.Deserialize(scopeManagementString);
                 if (!ADLibrary.ADCommonMethods.CheckScopeStatus(scopeManagement, null, out message))
                 {
                     return false;
@@ -44,7 +44,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                GeneralLib.ScopeManagement scopeManagement = (GeneralLib.ScopeManagement)scopeManagementString.Deserialize();
+                GeneralLib.ScopeManagement scopeManagement = (GeneralLib.ScopeManagement)StorageUtil.XmlUtil.Deserialize(scopeManagementString);
                 result = ADLibrary.ADCommonMethods.CheckScopeStatus(scopeManagement, null, out message);
             }
             catch
@@ -92,7 +92,7 @@ namespace CalneVan
                 {
                     try
                     {
-                        SelfServiceComman.AccountManagement accountManagement = ServiceHelperUtil.GetAccountMgmtInstance(scopeDn);
+                        SelfServiceComman.AccountManagement accountManagement = SelfServiceComman.AccountManagement.Load(scopeDn);
                         GeneralLib.ScopeManagement scopeMgmtInstance = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                         List<string> list = ADLibrary.ADCommonMethods.LogOnName(scopeMgmtInstance, accountManagement.ulogonSettings.ldabAttr, attrValue, out message);
                         result = list.Count == 1;
@@ -151,7 +151,7 @@ namespace CalneVan
                     {
                         message = GeneralLib.ExceptionHandlingUtil.GetAsnExceptionMessage(ex);
                     }
-                    SelfServiceComman.SSCommonMethods.WriteAuditTrail(auditText, computername, ServiceHelperUtil.GetClientIP(), clinetinterface, SelfServiceComman.AuditType.SELFSERVICE, SelfServiceComman.SSActions.GET_LOGON_INFORMATION, status, message, 0, scopeDn);
+                    SydaVan.AuditManagement.CreateLog(auditText, computername, DateTime.Now, clinetinterface, SelfServiceComman.AuditType.SELFSERVICE, SelfServiceComman.SSActions.GET_LOGON_INFORMATION, status, message, 0, scopeDn);
                 }
                 else
                 {
@@ -171,7 +171,7 @@ namespace CalneVan
             string empty;
             try
             {
-                SelfServiceComman.AccountManagement accountManagement = ServiceHelperUtil.GetAccountMgmtInstance(domain);
+                SelfServiceComman.AccountManagement accountManagement = SelfServiceComman.AccountManagement.Load(domain);
                 empty = accountManagement.ulogonSettings.displayName;
             }
             catch
@@ -222,7 +222,7 @@ namespace CalneVan
         {
             try
             {
-                SelfServiceComman.AccountManagement accountMgmtInstance = ServiceHelperUtil.GetAccountMgmtInstance(scopeDn);
+                SelfServiceComman.AccountManagement accountMgmtInstance = SelfServiceComman.AccountManagement.Load(scopeDn);
                 if (accountMgmtInstance != null)
                 {
                     return accountMgmtInstance.ssSelfService;
@@ -240,7 +240,7 @@ namespace CalneVan
             string result;
             try
             {
-                result = SydaVan.TokenManagement.GeneratePassword(minimumLength);
+                result = HelpDeskReports.HelpDeskReportFilter.GenerateRandomPassword(minimumLength);
             }
             catch
             {
@@ -255,7 +255,7 @@ namespace CalneVan
             pwdMinimumLength = 0;
             try
             {
-                SelfServiceComman.AccountManagement accountMgmtInstance = ServiceHelperUtil.GetAccountMgmtInstance(scopeDn);
+                SelfServiceComman.AccountManagement accountMgmtInstance = SelfServiceComman.AccountManagement.Load(scopeDn);
                 GeneralLib.ScopeManagement scopeMgmtInstance = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 bool userType = SydaVan.AuthorizationManager.HasSelfService(userName, scopeMgmtInstance, out message);
                 string userDn = ADLibrary.ADCommonMethods.GetUserDn(userName, ADLibrary.ADCommonMethods.GetDirectoryEntry(scopeMgmtInstance, out message), out message);
@@ -301,7 +301,7 @@ namespace CalneVan
         {
             try
             {
-                SelfServiceComman.AccountManagement accountMgmtInstance = ServiceHelperUtil.GetAccountMgmtInstance(scopeDn);
+                SelfServiceComman.AccountManagement accountMgmtInstance = SelfServiceComman.AccountManagement.Load(scopeDn);
                 if (accountMgmtInstance != null)
                 {
                     return accountMgmtInstance.hdMgrObj;
@@ -319,7 +319,7 @@ namespace CalneVan
             bool flag = false;
             try
             {
-                SelfServiceComman.AccountManagement accountMgmtInstance = ServiceHelperUtil.GetAccountMgmtInstance(scopeDn);
+                SelfServiceComman.AccountManagement accountMgmtInstance = SelfServiceComman.AccountManagement.Load(scopeDn);
                 SelfServiceComman.LicStatus licStatus = SydaVan.LicenceUtil.IsValidTrialorLicensedVersion(scopeDn, out message);
                 if (licStatus == SelfServiceComman.LicStatus.ActiveTrialLicense || licStatus == SelfServiceComman.LicStatus.ActiveLicense)
                 {

@@ -25,7 +25,7 @@ namespace CalneVan
             reset = unlock = changepassword = updateprofile = history = findlogonname = checkrequest = true;
             try
             {
-                AccountManagement scopeMgmt = (AccountManagement)ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
+                AccountManagement scopeMgmt = (AccountManagement)AccountManagement.Load(scopeDn);
 
                 reset = scopeMgmt.ssSelfService.ShowReset || scopeMgmt.hdMgrObj.ShowReset;
                 unlock = scopeMgmt.ssSelfService.ShowUnlock || scopeMgmt.hdMgrObj.ShowUnlock;
@@ -48,7 +48,7 @@ namespace CalneVan
             reset = unlock = updateprofile = other = false;
             try
             {
-                AccountManagement scopeMgmt = (AccountManagement)ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
+                AccountManagement scopeMgmt = (AccountManagement)AccountManagement.Load(scopeDn);
 
                 reset = scopeMgmt.hdMgrObj.ShowReset;
                 unlock = scopeMgmt.hdMgrObj.ShowUnlock;
@@ -71,7 +71,7 @@ namespace CalneVan
             value = true;
             try
             {
-                DomainSettings scope = (DomainSettings)ManagementFactory.GetConfiguredScopeObject();
+                DomainSettings scope = (DomainSettings)DomainSettings.Load();
                 if (scope.Scopes.Count == 0)
                 {
                     value = false;
@@ -92,7 +92,7 @@ namespace CalneVan
             bool value = true;
             try
             {
-                DBManagement dbMgmt = (DBManagement)FileSerialization.Instance.DeSerializeObject(Globals.RootDatabaseFolderPath + @"Database.ass");
+                DBManagement dbMgmt = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
                 if (String.IsNullOrEmpty(dbMgmt.DatabaseName))
                 {
                     value = false;
@@ -114,25 +114,25 @@ namespace CalneVan
             status = SSStatus.Null;
             try
             {
-                SydaVan.TokenManagement BlackTokenMgmt = (SydaVan.TokenManagement)ManagementFactory.GetManagementObject(tokenid);
+                SydaVan.TokenManagement BlackTokenMgmt = (SydaVan.TokenManagement)SydaVan.TokenManagement.GetTokenObjectByToken(tokenid);
 
                 if (BlackTokenMgmt == null)
                 {
-                    message = ServiceHelperUtil.GetMessage(SSCommanVariables.StsChangedtoConfiguredLang, language);
+                    message = LanguageSettings.GetLanguageValue(SSCommanVariables.StsChangedtoConfiguredLang, language);
                     return false;
                 }
 
-                if (BlackTokenMgmt.ScopeDN != scopeDn)
+                if (BlackTokenMgmt.DomainName != scopeDn)
                 {
-                    message = ServiceHelperUtil.GetMessage(SSCommanVariables.StsChangedtoConfiguredLang, language);
+                    message = LanguageSettings.GetLanguageValue(SSCommanVariables.StsChangedtoConfiguredLang, language);
                     return false;
                 }
-                if (BlackTokenMgmt.Username != username)
+                if (BlackTokenMgmt.UserName != username)
                 {
-                    message = ServiceHelperUtil.GetMessage(SSCommanVariables.StsChangedtoConfiguredLang, language);
+                    message = LanguageSettings.GetLanguageValue(SSCommanVariables.StsChangedtoConfiguredLang, language);
                     return false;
                 }
-                action = BlackTokenMgmt.ActionToBePerformed;
+                action = BlackTokenMgmt.Action;
                 status = BlackTokenMgmt.Status;
                 message = BlackTokenMgmt.Message;
                 value = true;
@@ -148,7 +148,7 @@ namespace CalneVan
         {
             try
             {
-                return Globals.CurrentVersion.ToString();
+                return ServiceHelperUtil.ServiceVersion().ToString();
             }
             catch { }
             return string.Empty;
@@ -162,10 +162,10 @@ namespace CalneVan
             try
             {
                 DBManagement dbMgmt = null;
-                string dbPath = Globals.RootDatabaseFolderPath + @"Database.ass";
+                string dbPath = SSCommanVariables.DatabaseSettingsFileName;
                 if (!String.IsNullOrEmpty(dbPath))
                 {
-                    dbMgmt = (DBManagement)FileSerialization.Instance.DeSerializeObject(dbPath);
+                    dbMgmt = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(dbPath));
                 }
                 DbUtil.DatabaseInstance = dbMgmt;
             }
@@ -218,9 +218,9 @@ namespace CalneVan
                 {
                     status = SSStatus.Failed.ToString();
                 }
-                backupPath = ServiceHelperUtil.GetBackupPath(srcPath);
+                backupPath = SydaVan.ClientInstUtil.GetClientVersion(srcPath);
 
-                AddRemoveLogs(machineName, installedFrom, installedBy, status, message, scopeDn, isInstallation ? SSCommanVariables.RequestInstall : SSCommanVariables.RequestUninstall, backupPath, clientUrl, customTxt);
+                SydaVan.VerificationManagement.SaveGinaInstallDetail(machineName, installedFrom, installedBy, status, message, scopeDn, isInstallation ? SSCommanVariables.RequestInstall : SSCommanVariables.RequestUninstall, backupPath, clientUrl, customTxt);
             }
             catch { }
             return result;
@@ -233,7 +233,7 @@ namespace CalneVan
         {
             try
             {
-                return ServiceHelperUtil.SaveSettings(settingString, fileName);
+                return SSCommonMethods.SaveSettings(settingString, fileName);
             }
             catch { }
             return false;
@@ -281,7 +281,7 @@ namespace CalneVan
             try
             {
                 ds = ADCommonMethods.GetADObjProperties(scopeDN, objectType, keyword, (ScopeManagement)ServiceHelperUtil.GetScopeMgmtInstance(managedScope));
-                message = ServiceHelperUtil.GetMessage(SSCommanVariables.NoObjFound, language) + (ds.Rows.Count > 0 ? ds.Rows.Count.ToString() : ServiceHelperUtil.GetMessage(SSCommanVariables.NoResultFound, language));
+                message = LanguageSettings.GetLanguageValue(SSCommanVariables.NoObjFound, language) + (ds.Rows.Count > 0 ? ds.Rows.Count.ToString() : LanguageSettings.GetLanguageValue(SSCommanVariables.NoResultFound, language));
             }
             catch { }
             return ds;
@@ -324,7 +324,7 @@ namespace CalneVan
         {
             try
             {
-                return MyXmlSerializer.Serialize(ServiceHelperUtil.GetScopeMgmtInstance(scopeDn));
+                return XmlUtil.Serialize(ServiceHelperUtil.GetScopeMgmtInstance(scopeDn));
             }
             catch { }
             return string.Empty;
@@ -375,7 +375,7 @@ namespace CalneVan
                         if (scopeMgmt.Scope != scopeDn)
                         {
                             status = SSCommanVariables.Success;
-                            File.Copy(ApplicationFilePaths.SettingsFolder(Globals.ActiveDirectorySelfService, scopeDn, fileName), ApplicationFilePaths.SettingsFolder(Globals.ActiveDirectorySelfService, scopeMgmt.Scope, fileName), true);
+                            File.Copy(Path.Combine(SSCommanVariables.GetDomainConfigFolder(scopeDn), fileName), Path.Combine(SSCommanVariables.GetDomainConfigFolder(scopeMgmt.Scope), fileName), true);
                         }
                     }
                     catch (Exception ex)
@@ -401,7 +401,7 @@ namespace CalneVan
             {
                 if (!IsSinglePathSegment(scope))
                     return;
-                string file = isNotify ? ApplicationFilePaths.SettingsFolder(scope, SSCommanVariables.MacroActionsFileName) : ApplicationFilePaths.SettingsFolder(scope, SSCommanVariables.MacroMgmtFileName);
+                string file = isNotify ? SSCommanVariables.MacroActionsFileName : SSCommanVariables.MacroMgmtFileName;
                 foreach (ScopeManagement scopeMgmt in DomainSettings.ConfiguredScopes.Values)
                 {
                     try
@@ -409,7 +409,7 @@ namespace CalneVan
                         if (scopeMgmt.Scope != scope)
                         {
                             status = SSCommanVariables.Success;
-                            File.Copy(ApplicationFilePaths.SettingsFolder(Globals.ActiveDirectorySelfService, scope, file), ApplicationFilePaths.SettingsFolder(Globals.ActiveDirectorySelfService, scopeMgmt.Scope, file), true);
+                            File.Copy(Path.Combine(SSCommanVariables.GetDomainConfigFolder(scope), file), Path.Combine(SSCommanVariables.GetDomainConfigFolder(scopeMgmt.Scope), file), true);
                         }
                     }
                     catch (Exception ex)
@@ -445,8 +445,8 @@ namespace CalneVan
             {
                 if (!IsSinglePathSegment(domain))
                     return;
-                if (ApplicationFilePaths.DirectoryExits(ApplicationFilePaths.SettingsFolder(Globals.ActiveDirectorySelfService, domain)))
-                    ApplicationFilePaths.EmptyDirectory(ApplicationFilePaths.SettingsFolder(Globals.ActiveDirectorySelfService, domain), true);
+                if (Directory.Exists(SSCommanVariables.GetDomainConfigFolder(domain)))
+                    Directory.Delete(SSCommanVariables.GetDomainConfigFolder(domain), true);
             }
             catch { }
         }

@@ -234,7 +234,7 @@ namespace CalneVan
         {
             try                                                
             {
-               return ServiceHelperUtil.ReloadLicense(scopeDn);
+               return ServiceHelperUtil.RefreshDomainLicense(scopeDn);
             }
             catch
             {
@@ -277,7 +277,7 @@ namespace CalneVan
                 {
                     try
                     {
-                        string licpath = SSCommonUtil.GetLicenseInfoFile();
+                        string licpath = SSCommanVariables.GetLicenseFilePath;
 
                         XElement licXml = (XElement)XmlUtil.Deserialize(licenseInfo);
 
@@ -301,7 +301,7 @@ namespace CalneVan
             string regLic = string.Empty;
             try
             {
-                string licpath = SSCommonUtil.GetLicenseInfoFile();
+                string licpath = SSCommanVariables.GetLicenseFilePath;
                 if (File.Exists(licpath))
                 {
                     regLic = StorageUtil.XmlUtil.Deserialize<XElement>(licpath).ToString();

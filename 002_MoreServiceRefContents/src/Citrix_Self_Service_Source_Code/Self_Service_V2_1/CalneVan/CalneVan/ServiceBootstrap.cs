@@ -48,25 +48,25 @@ namespace LicenseServiceHost
                 {
                     rkShellOpenCommand = (RegistryKey)rkClassesRoot.CreateSubKey(@".asnlic\shell\open\command", RegistryKeyPermissionCheck.ReadWriteSubTree);
                     rkShellOpenCommand.SetValue("", GeneralLib.PasswordUtil.PasswordUtils.GetEncryptPasswordString(DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture)));
-                    rkShellOpenCommand.SetValue(SydaVanModules.Module.SoftwareVersion, oCurrentVersion.ToString(), RegistryValueKind.String);
+                    rkShellOpenCommand.SetValue(DBVariables.Version, oCurrentVersion.ToString(), RegistryValueKind.String);
                     bRetVal = true;
                 
                 }
-                else if (rkShellOpenCommand.GetValue(SydaVanModules.Module.SoftwareVersion) == null)
+                else if (rkShellOpenCommand.GetValue(DBVariables.Version) == null)
                 {
-                    rkShellOpenCommand.SetValue(SydaVanModules.Module.SoftwareVersion, oCurrentVersion.ToString(), RegistryValueKind.String);
+                    rkShellOpenCommand.SetValue(DBVariables.Version, oCurrentVersion.ToString(), RegistryValueKind.String);
                     bRetVal = true;
                 }
                 else //Update the information
                 {
-                    string sVersion = rkShellOpenCommand.GetValue(SydaVanModules.Module.SoftwareVersion).ToString();
+                    string sVersion = rkShellOpenCommand.GetValue(DBVariables.Version).ToString();
 
                     Version oRegisteredVersion;
                     if (!Version.TryParse(sVersion, out oRegisteredVersion))
                         oRegisteredVersion = new Version(4, 0);
                     if (oCurrentVersion > oRegisteredVersion)
                     {
-                        rkShellOpenCommand.SetValue(SydaVanModules.Module.SoftwareVersion, oCurrentVersion.ToString(), RegistryValueKind.String);
+                        rkShellOpenCommand.SetValue(DBVariables.Version, oCurrentVersion.ToString(), RegistryValueKind.String);
                         rkShellOpenCommand.SetValue("", GeneralLib.PasswordUtil.PasswordUtils.GetEncryptPasswordString(DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture)));
                         bRetVal = true;
                     }

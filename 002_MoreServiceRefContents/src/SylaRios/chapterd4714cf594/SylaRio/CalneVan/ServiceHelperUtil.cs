@@ -150,7 +150,7 @@ namespace CalneVan
             ////Insert Installation Data Time
             dataToInsert.Add(DBVariables.TableName, DBVariables.InstallationSettings);
             dataToInsert.Add(DBVariables.InstDat, PasswordUtils.GetEncryptPasswordString(DateTime.Now.Date.ToString(CultureInfo.InvariantCulture)));
-            dataToInsert.Add(DBVariables.TokCnt, PasswordUtils.GetEncryptPasswordString("50"));
+            dataToInsert.Add(DBVariables.TokCnt, PasswordUtils.GetEncryptPasswordString("0"));
 
             DbUtil.InsertCommon(DBVariables.InstallationSettings, dataToInsert, out message);
         }
@@ -161,7 +161,7 @@ namespace CalneVan
             List<DBManagement> DBList = new List<DBManagement>();
             try
             {
-                List<string> lstServer = DBUtil.SQLManager.GetSQLServerInstances(Environment.MachineName, out message);
+                List<string> lstServer = GeneralLib.DBUtil.SQLManager.GetSQLServerInstances(Environment.MachineName, out message);
                 foreach (string _instName in lstServer)
                 {
                     DBManagement dbMang = new DBManagement();
@@ -398,7 +398,7 @@ namespace CalneVan
             return ADCommonMethods.GetUserDn(username, entry, out message);
         }
 
-        public static void MailNotifications(string username, string computername, string domain, EmailAction emailAction, ClientInterface interfaceType, SSActions action, int token, bool selfservice, string password)
+        public static void MailNotifications(string username, string computername, string domain, EmailAction emailAction, ClientInterface interfaceType, SSActions action, int token, bool selfservice = false, string password = "")
         {
             EmailObject mailobj;
             ParameterizedThreadStart childthreadstart;
@@ -560,7 +560,7 @@ namespace CalneVan
                     {
                         registryKey.SetValue("", PasswordUtils.GetEncryptPasswordString(DateTime.Now.ToString(CultureInfo.InvariantCulture)));
                         registryKey.SetValue(@"version", currentVersion.ToString(), RegistryValueKind.String);
-                        registryKey.SetValue(DBVariables.TokCnt, PasswordUtils.GetEncryptPasswordString("50"), RegistryValueKind.String);
+                        registryKey.SetValue(DBVariables.TokCnt, PasswordUtils.GetEncryptPasswordString("0"), RegistryValueKind.String);
                         flag = true;
                     }
                 }
@@ -568,7 +568,7 @@ namespace CalneVan
                 {
                     if (registryKey.GetValue(DBVariables.TokCnt) == null)
                     {
-                        registryKey.SetValue(DBVariables.TokCnt, PasswordUtils.GetEncryptPasswordString("50"), RegistryValueKind.String);
+                        registryKey.SetValue(DBVariables.TokCnt, PasswordUtils.GetEncryptPasswordString("0"), RegistryValueKind.String);
                     }
 
                     if (registryKey.GetValue(@"version") == null)

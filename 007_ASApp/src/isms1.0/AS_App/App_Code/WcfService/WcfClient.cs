@@ -35,8 +35,8 @@ namespace ISSManager
                     2147483647;
             tcpBinding.MaxBufferPoolSize =
                     2147483647;
-            tcpBinding.ReliableSession.Enabled = true;
-            tcpBinding.ReliableSession.InactivityTimeout = TimeSpan.MaxValue;
+            if (tcpBinding.ReliableSession != null) tcpBinding.ReliableSession.Enabled = true;
+            if (tcpBinding.ReliableSession != null) tcpBinding.ReliableSession.InactivityTimeout = TimeSpan.MaxValue;
             tcpBinding.ReceiveTimeout = TimeSpan.MaxValue;
             tcpBinding.SendTimeout = TimeSpan.MaxValue;
 

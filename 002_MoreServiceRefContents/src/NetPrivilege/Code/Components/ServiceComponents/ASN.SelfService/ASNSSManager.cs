@@ -30,7 +30,7 @@ namespace CalneVan
                 {
                     retValue = ADCommonMethods.Unlock(sDn, scope, out message);
                     eStatus = retValue ? SSStatus.Success : SSStatus.Failed;
-                    TokenManagement.UpdateToken(tokenManagement.Token, eStatus, ClientInterface.Server, tokenManagement.Data, tokenManagement.ApprovalTime, tokenManagement.ApprovalComputerName, tokenManagement.ApprovalBy, message);
+                    TokenManagement.UpdateToken(tokenManagement.Token, eStatus, ClientInterface.Server, tokenManagement.Data, tokenManagement.ApprovalTime, tokenManagement.ApprovalComputer, tokenManagement.ApprovalBy, message);
                     if (eStatus == SSStatus.Success)
                     {
                         ServiceHelperUtil.CheckTrailLimitation(tokenManagement.DomainName);
@@ -105,11 +105,11 @@ namespace CalneVan
                 string sAccountDn = ADCommonMethods.GetUserDn(username, ADCommonMethods.GetDirectoryEntry(scope, out message), out message);
                 if (!AuthorizationManager.IsValidUser(username, scope, out message))
                 {
-                    message = EN.MSG_INVALIDUSER;
+                    message = Msg.InValidUser;
                 }
                 else if (!AuthorizationManager.HavePermission(helpDesk, username, scope, out message))
                 {
-                    message = EN.MSG_INSUFFIECIENTPRVLGE;
+                    message = Msg.NotAuthorized;
                 }
                 else
                 {
@@ -146,14 +146,14 @@ namespace CalneVan
                 {
                     if (AuthorizationManager.HavePermission(helpdesk, username, scope, out message))
                     {
-                        AccountManagement accountObj = (AccountManagement)ServiceHelperUtil.GetAccountMgmtInstance(scopeDn);
+                        AccountManagement accountObj = (AccountManagement)AccountManagement.Load(scopeDn);
                         ADPropertiesTemplate tempalte = accountObj.propertiesObj;
                         tempalte = ADCommonMethods.LoadTemplateWithValues(username, scopeDn, tempalte, out message);
                         return tempalte.ToString();
                     }
                     else
                     {
-                        message = EN.MSG_INSUFFIECIENTPRVLGE;
+                        message = Msg.NotAuthorized;
                     }
                 }
                 else
@@ -178,7 +178,7 @@ namespace CalneVan
             {
                 string sAccountDN = ServiceHelperUtil.GetUserDn(username, domainName, out message);
                 sResult = ADObjectCreationUtil.UpdateObject(sAccountDN, objData, (AttributeUpdationMode)Enum.Parse(typeof(AttributeUpdationMode), updateMode), domainName, out retValue, AuditType.HelpDeskUpdates, string.Empty, out message);
-                SSStatus status = (sResult == GEN.SUCCESS || sResult.Contains(EN.PROPERTIES_UPDATE_SENT_APPROVER)) ? SSStatus.Success : SSStatus.Failed;
+                SSStatus status = (sResult == AdsResources.ADObjectCreationUtil_UpdateObjects_Updation_Success || sResult.Contains(EN.PROPERTIES_UPDATE_SENT_APPROVER)) ? SSStatus.Success : SSStatus.Failed;
                 token = int.Parse(TokenManagement.CreateToken(username, computerName, DateTime.Now, interfaceType, SSActions.UpdateProperties, status, ClientInterface.Server, DateTime.Now, computerName, helpdesk, ServiceHelperUtil.GetProfileUpdateXmlData(objData, username, domainName), message, domainName).ToString());
                 if (status != SSStatus.Success)
                 {
@@ -234,7 +234,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                AccountManagement accountObj = (AccountManagement)ServiceHelperUtil.GetAccountMgmtInstance(scopeDn);
+                AccountManagement accountObj = (AccountManagement)AccountManagement.Load(scopeDn);
                 tempalte = accountObj.propertiesObj;
                 tempalte = ADCommonMethods.LoadTemplateWithValues(username, scopeDn, tempalte, out message);
                 result = tempalte.ToString();
@@ -324,7 +324,7 @@ namespace CalneVan
             Dictionary<string, string> retValue = new Dictionary<string, string>();
             try
             {
-                string settings = SSCommonMethods.LoadSettings(FN.LANGUAGE_SETTINGS);
+                string settings = SSCommonMethods.LoadSettings(SSCommanVariables.LanguageSettingsFileName);
                 List<LanguageSettings> list = LanguageSettings.GetListLanguageSetting(settings);
                 foreach (LanguageSettings obj in list)
                 {

@@ -44,9 +44,9 @@ namespace CalneVan
                 status = LicenceUtil.IsValidTrialorLicensedVersion(scopeDn, out message);
                 if (status == LicStatus.EXPIRED || status == LicStatus.OVERLIMIT)
                 {
-                    message = Resource.FormatString("LICENSE_" + status.ToString(), language);
+                    message = LanguageSettings.GetLanguageValue("LICENSE_" + status.ToString(), language);
                     AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
-                    AuditManagement.CreateLog(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                    AuditManagement.CreateLog(username, computerName, DateTime.Now,
                         interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
                     state = SelfServiceComman.State.LICENSE_EXCEPTION;
                     return;
@@ -55,9 +55,9 @@ namespace CalneVan
                 if (!AuthorizationManager.IsValidUser(username, scopeInfo, out message))
                 {
                     state = SelfServiceComman.State.NO_SELF_SERVICE;
-                    message = Resource.FormatString("MSG_INVALID_USER", language);
+                    message = LanguageSettings.GetLanguageValue("MSG_INVALID_USER", language);
                     AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
-                    AuditManagement.CreateLog(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                    AuditManagement.CreateLog(username, computerName, DateTime.Now,
                         interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
@@ -68,9 +68,9 @@ namespace CalneVan
                 if (!hasSelfsevice && !isAdmin)
                 {
                     state = SelfServiceComman.State.NO_SELF_SERVICE;
-                    message = Resource.FormatString("NO_SELF_SERVICE_FOR_USER", language);
+                    message = LanguageSettings.GetLanguageValue("NO_SELF_SERVICE_FOR_USER", language);
                     AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
-                    AuditManagement.CreateLog(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                    AuditManagement.CreateLog(username, computerName, DateTime.Now,
                         interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
@@ -80,9 +80,9 @@ namespace CalneVan
                 if (!allow)
                 {
                     state = SelfServiceComman.State.NO_SELF_SERVICE;
-                    message = Resource.FormatString("MSG_ACTION_NOT_ALLOWED", language);
+                    message = LanguageSettings.GetLanguageValue("MSG_ACTION_NOT_ALLOWED", language);
                     AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
-                    AuditManagement.CreateLog(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                    AuditManagement.CreateLog(username, computerName, DateTime.Now,
                         interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
@@ -90,9 +90,9 @@ namespace CalneVan
                 if (TokenManagement.IsLockedUser(username, scopeDn, action.ToString(), out isLocked))
                 {
                     state = SelfServiceComman.State.USER_LOCKED;
-                    message = string.Format(Resource.FormatString("MSG_INVALID_USERNO_OF_TIMES", language), isLocked);
+                    message = string.Format(LanguageSettings.GetLanguageValue("MSG_INVALID_USERNO_OF_TIMES", language), isLocked);
                     AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
-                    AuditManagement.CreateLog(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                    AuditManagement.CreateLog(username, computerName, DateTime.Now,
                         interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
@@ -100,9 +100,9 @@ namespace CalneVan
                 if (TokenManagement.HasPendingRequest(username, scopeDn, action))
                 {
                     state = SelfServiceComman.State.REQUEST_PENDING;
-                    message = Resource.FormatString("MSG_REQUEST_PENDING", language);
+                    message = LanguageSettings.GetLanguageValue("MSG_REQUEST_PENDING", language);
                     AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
-                    AuditManagement.CreateLog(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                    AuditManagement.CreateLog(username, computerName, DateTime.Now,
                         interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
@@ -119,16 +119,16 @@ namespace CalneVan
                 if (!am.ssVerificationObj.chkAnsQue && !am.ssVerificationObj.chkEmail)
                 {
                     state = SelfServiceComman.State.NO_SELF_SERVICE;
-                    message = Resource.FormatString("MSG_NO_VERIFICATION_CONFIGURED", language);
+                    message = LanguageSettings.GetLanguageValue("MSG_NO_VERIFICATION_CONFIGURED", language);
                     AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
-                    AuditManagement.CreateLog(username, computerName, ServiceHelperUtil.GetIPAddress(),
+                    AuditManagement.CreateLog(username, computerName, DateTime.Now,
                         interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
 
-                AuditManagement.SaveAudit(AuditManagement.CreateAuditEntry(username, scopeDn, auditType));
+                AuditManagement.CreateLog(username, computerName, DateTime.Now, interfaceType, auditType, action, SSStatus.PENDING, string.Empty, token, scopeDn);
 
-                int tokenId = TokenManagement.CreateToken(username, computerName, ServiceHelperUtil.GetIPAddress(), interfaceType, action,
+                int tokenId = TokenManagement.CreateToken(username, computerName, DateTime.Now, interfaceType, action,
                     SSStatus.PENDING, ClientInterface.None, null, null, null, null, null, scopeDn);
                 token = Convert.ToInt32(tokenId.ToString());
 
@@ -137,10 +137,10 @@ namespace CalneVan
                     state = am.isMailFirst ? SelfServiceComman.State.EMAIL_CODE_VALIDATION : SelfServiceComman.State.QA_VALIDATION;
                     if (am.isMailFirst)
                     {
-                        if (String.IsNullOrEmpty(Convert.ToString(StorageManager.GetValue(scopeDn, "SMTP_SERVER"))))
+                        if (String.IsNullOrEmpty(Convert.ToString(MailServerConfiguration.Load(scopeDn)?.HostName)))
                         {
                             state = SelfServiceComman.State.NO_SELF_SERVICE;
-                            message = Resource.FormatString("MSG_MAIL_NOT_CONFIGURED", language);
+                            message = LanguageSettings.GetLanguageValue("MSG_MAIL_NOT_CONFIGURED", language);
                             return;
                         }
                         SendMailVerificationCode(token, out message, language);
@@ -151,33 +151,33 @@ namespace CalneVan
                     if (!EnrollManagement.IsRegistered(username, scopeDn))
                     {
                         state = SelfServiceComman.State.ENROLLMENT_FAILED;
-                        message = Resource.FormatString("MSG_NO_ENROLLMENT_AVAIABLE", language);
+                        message = LanguageSettings.GetLanguageValue("MSG_NO_ENROLLMENT_AVAIABLE", language);
                         return;
                     }
 
                     state = am.ssVerificationObj.noofAnsNeeded <= questionRes.Split(new string[] { QVPairList.__CHAR_SEPERATOR.ToString() }, StringSplitOptions.None).ToList().Count ?
                                       SelfServiceComman.State.QA_VALIDATION : SelfServiceComman.State.INSUFFICIENT_ANSWERS;
-                    message = state == SelfServiceComman.State.INSUFFICIENT_ANSWERS ? Resource.FormatString("MSG_ANSWER_COUNT_MORE_THAN_ACTUAL", language) : questionRes;
+                    message = state == SelfServiceComman.State.INSUFFICIENT_ANSWERS ? LanguageSettings.GetLanguageValue("MSG_ANSWER_COUNT_MORE_THAN_ACTUAL", language) : questionRes;
                 }
                 else if (am.ssVerificationObj.chkAnsQue)
                 {
                     registeredQuestion = EnrollManagement.GetRegisteredQuestins(username, scopeDn, out message);
                     state = EnrollManagement.IsRegistered(username, scopeDn) ?
                                       SelfServiceComman.State.QA_VALIDATION : SelfServiceComman.State.ENROLLMENT_FAILED;
-                    message = state == SelfServiceComman.State.QA_VALIDATION ? registeredQuestion : Resource.FormatString("MSG_NO_ENROLLMENT_AVAIABLE", language);
+                    message = state == SelfServiceComman.State.QA_VALIDATION ? registeredQuestion : LanguageSettings.GetLanguageValue("MSG_NO_ENROLLMENT_AVAIABLE", language);
 
                     if (am.ssVerificationObj.noofAnsNeeded > registeredQuestion.Split(new string[] { QVPairList.__CHAR_SEPERATOR.ToString() }, StringSplitOptions.None).ToList().Count)
                     {
                         state = SelfServiceComman.State.INSUFFICIENT_ANSWERS;
-                        message = Resource.FormatString("MSG_ANSWER_COUNT_MORE_THAN_ACTUAL", language);
+                        message = LanguageSettings.GetLanguageValue("MSG_ANSWER_COUNT_MORE_THAN_ACTUAL", language);
                     }
                 }
                 else
                 {
-                    if (String.IsNullOrEmpty(Convert.ToString(StorageManager.GetValue(scopeDn, "SMTP_SERVER"))))
+                    if (String.IsNullOrEmpty(Convert.ToString(MailServerConfiguration.Load(scopeDn)?.HostName)))
                     {
                         state = SelfServiceComman.State.NO_SELF_SERVICE;
-                        message = Resource.FormatString("MSG_MAIL_NOT_CONFIGURED", language);
+                        message = LanguageSettings.GetLanguageValue("MSG_MAIL_NOT_CONFIGURED", language);
                         return;
                     }
                     state = SelfServiceComman.State.EMAIL_CODE_VALIDATION;

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+
+namespace ResourceStrings
+{
+    /// <summary>
+    /// The obfuscator's string pool of the service (HelpDeskReportFilter): id -> string.
+    /// </summary>
+    internal static class StringResources
+    {
+        private static readonly Dictionary<int, string> Strings = new Dictionary<int, string>
+        {
+            { 7326, "Report" },
+            { 7342, "UserName" },
+            { 7362, "UserName" },
+            { 7382, "UserName" },
+            { 7402, "RoleSettings.xml" },
+            { 7438, "UserName" },
+            { 7458, "abcdefghijklmnopqrstuvwxyz" },
+            { 7514, "ABCDEFGHIJKLMNOPQRSTUVWXYZ" },
+            { 7570, "0123456789" },
+            { 7594, "!@#$%^&*" }
+        };
+
+        public static string GetString(int id)
+        {
+            return Strings[id];
+        }
+    }
+}
