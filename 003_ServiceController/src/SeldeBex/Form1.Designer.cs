@@ -162,6 +162,7 @@ namespace ServiceController
             this.applyButton.Enabled = false;
             this.applyButton.Location = new System.Drawing.Point(271, 60);
             this.applyButton.Name = "applyButton";
+            this.applyButton.Text = "Check port";
             this.applyButton.Size = new System.Drawing.Size(118, 23);
             this.applyButton.TabIndex = 12;
             this.applyButton.UseVisualStyleBackColor = true;
@@ -173,6 +174,7 @@ namespace ServiceController
             this.localServiceRadio.Checked = true;
             this.localServiceRadio.Location = new System.Drawing.Point(13, 19);
             this.localServiceRadio.Name = "localServiceRadio";
+            this.localServiceRadio.Text = "Default port";
             this.localServiceRadio.Size = new System.Drawing.Size(100, 17);
             this.localServiceRadio.TabIndex = 7;
             this.localServiceRadio.TabStop = true;
@@ -201,6 +203,7 @@ namespace ServiceController
             this.manualStartRadio.AutoSize = true;
             this.manualStartRadio.Location = new System.Drawing.Point(13, 63);
             this.manualStartRadio.Name = "manualStartRadio";
+            this.manualStartRadio.Text = "Custom port";
             this.manualStartRadio.Size = new System.Drawing.Size(108, 17);
             this.manualStartRadio.TabIndex = 8;
             this.manualStartRadio.UseVisualStyleBackColor = true;
@@ -222,6 +225,7 @@ namespace ServiceController
             this.UninstallButton.Enabled = false;
             this.UninstallButton.Location = new System.Drawing.Point(220, 140);
             this.UninstallButton.Name = "UninstallButton";
+            this.UninstallButton.Text = "Refresh";
             this.UninstallButton.Size = new System.Drawing.Size(75, 23);
             this.UninstallButton.TabIndex = 20;
             this.UninstallButton.UseVisualStyleBackColor = true;
@@ -289,6 +293,7 @@ namespace ServiceController
             // 
             this.installButton.Location = new System.Drawing.Point(264, 7);
             this.installButton.Name = "installButton";
+            this.installButton.Text = "Check port";
             this.installButton.Size = new System.Drawing.Size(118, 23);
             this.installButton.TabIndex = 13;
             this.installButton.UseVisualStyleBackColor = true;
@@ -317,6 +322,7 @@ namespace ServiceController
             this.displayNameLabel.AutoSize = true;
             this.displayNameLabel.Location = new System.Drawing.Point(6, 12);
             this.displayNameLabel.Name = "displayNameLabel";
+            this.displayNameLabel.Text = "TCP Port";
             this.displayNameLabel.Size = new System.Drawing.Size(26, 13);
             this.displayNameLabel.TabIndex = 5;
             // 
@@ -334,6 +340,7 @@ namespace ServiceController
             this.passwordLabel.AutoSize = true;
             this.passwordLabel.Location = new System.Drawing.Point(28, 91);
             this.passwordLabel.Name = "passwordLabel";
+            this.passwordLabel.Text = "Display name :";
             this.passwordLabel.Size = new System.Drawing.Size(70, 13);
             this.passwordLabel.TabIndex = 2;
             // 
@@ -367,6 +374,7 @@ namespace ServiceController
             this.StartButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.StartButton.Location = new System.Drawing.Point(325, 3);
             this.StartButton.Name = "StartButton";
+            this.StartButton.Text = "Save";
             this.StartButton.Size = new System.Drawing.Size(75, 23);
             this.StartButton.TabIndex = 10;
             this.StartButton.UseVisualStyleBackColor = true;
@@ -376,6 +384,7 @@ namespace ServiceController
             // 
             this.StopButton.Location = new System.Drawing.Point(244, 3);
             this.StopButton.Name = "StopButton";
+            this.StopButton.Text = "Install";
             this.StopButton.Size = new System.Drawing.Size(75, 23);
             this.StopButton.TabIndex = 9;
             this.StopButton.UseVisualStyleBackColor = true;
@@ -447,6 +456,7 @@ namespace ServiceController
             this.scopeTab.Controls.Add(this.ScopeManagementForm);
             this.scopeTab.Location = new System.Drawing.Point(4, 23);
             this.scopeTab.Name = "scopeTab";
+            this.scopeTab.Text = "Scopes";
             this.scopeTab.Padding = new System.Windows.Forms.Padding(3);
             this.scopeTab.Size = new System.Drawing.Size(541, 492);
             this.scopeTab.TabIndex = 2;
@@ -465,6 +475,7 @@ namespace ServiceController
             this.advancedTab.Controls.Add(this.DatabaseConfigControl);
             this.advancedTab.Location = new System.Drawing.Point(4, 23);
             this.advancedTab.Name = "advancedTab";
+            this.advancedTab.Text = "Database";
             this.advancedTab.Padding = new System.Windows.Forms.Padding(3);
             this.advancedTab.Size = new System.Drawing.Size(541, 492);
             this.advancedTab.TabIndex = 1;
@@ -555,6 +566,7 @@ namespace ServiceController
             this.defaultThemeRadio.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             this.defaultThemeRadio.Location = new System.Drawing.Point(130, 0);
             this.defaultThemeRadio.Name = "defaultThemeRadio";
+            this.defaultThemeRadio.Text = "Server settings";
             this.defaultThemeRadio.Size = new System.Drawing.Size(132, 30);
             this.defaultThemeRadio.TabIndex = 2;
             this.defaultThemeRadio.TabStop = true;
@@ -568,6 +580,7 @@ namespace ServiceController
             this.ManualModeRadio.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             this.ManualModeRadio.Location = new System.Drawing.Point(260, 0);
             this.ManualModeRadio.Name = "ManualModeRadio";
+            this.ManualModeRadio.Text = "Scopes and database";
             this.ManualModeRadio.Size = new System.Drawing.Size(185, 30);
             this.ManualModeRadio.TabIndex = 1;
             this.ManualModeRadio.TabStop = true;
@@ -581,6 +594,7 @@ namespace ServiceController
             this.GeneralModeRadio.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             this.GeneralModeRadio.Location = new System.Drawing.Point(2, 0);
             this.GeneralModeRadio.Name = "GeneralModeRadio";
+            this.GeneralModeRadio.Text = "Service";
             this.GeneralModeRadio.Size = new System.Drawing.Size(132, 30);
             this.GeneralModeRadio.TabIndex = 0;
             this.GeneralModeRadio.TabStop = true;

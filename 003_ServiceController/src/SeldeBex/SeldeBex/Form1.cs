@@ -94,7 +94,7 @@ namespace ServiceController
 
 		private System.Windows.Forms.Button ConnectButton;
 
-		private System.Windows.Forms.Button optionsButton;
+		private System.Windows.Forms.Button CancelSettingsButton;
 
 		private System.Windows.Forms.Button ServiceToggleButton;
 
@@ -106,7 +106,7 @@ namespace ServiceController
 
 		private System.Windows.Forms.RadioButton ManualModeRadio;
 
-		private System.Windows.Forms.RadioButton automaticModeRadio;
+		private System.Windows.Forms.RadioButton GeneralModeRadio;
 
 		private System.Windows.Forms.Label MessageLabel;
 

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Windows.Forms;
 using ValriRix;
 using GeneralLib.Install;
+using GeneralLib.WebServerUtil;
 using ResourceStrings;
 using SelfServiceComman;
 
@@ -18,9 +19,9 @@ namespace ServiceController
 
             ServiceStatusTextBox.ReadOnly = DisplayNameTextBox.ReadOnly = HostNameTextBox.ReadOnly = true;
 
-            AutoModeRadio.FlatAppearance.CheckedBackColor = themeManager.HighlightColor;
-            defaultThemeRadio.FlatAppearance.CheckedBackColor = themeManager.HighlightColor;
-            ManualModeRadio.FlatAppearance.CheckedBackColor = themeManager.HighlightColor;
+            GeneralModeRadio.FlatAppearance.CheckedBackColor = themeManager.DataGridViewSelectedCellBackColor;
+            defaultThemeRadio.FlatAppearance.CheckedBackColor = themeManager.DataGridViewSelectedCellBackColor;
+            ManualModeRadio.FlatAppearance.CheckedBackColor = themeManager.DataGridViewSelectedCellBackColor;
         }
 
         #region Event Handlers
@@ -55,7 +56,7 @@ namespace ServiceController
             }
 
             int port = int.Parse(PortTextBox.Text);
-            int resolvedPort = ResolvePort(port);
+            int resolvedPort = IISUtil.GetUnusedSitePort(port);
 
             if (port != resolvedPort)
             {
@@ -78,7 +79,7 @@ namespace ServiceController
             }
 
             int port = int.Parse(TcpPortTextBox.Text);
-            int resolvedPort = ResolvePort(port);
+            int resolvedPort = IISUtil.GetUnusedSitePort(port);
 
             if (port != resolvedPort)
             {
@@ -100,7 +101,7 @@ namespace ServiceController
 
             HostNameTextBox.Text = HostNameLabel.Text = sc.Status.ToString();
 
-            ServiceState servStatus = GetServiceState(Lookup.c19RpeBSMc(10328));
+            ServiceState servStatus = WinServiceInstallUtil.GetServiceStatus(Lookup.c19RpeBSMc(10328));
 
             if (servStatus == ServiceState.Stopped || servStatus == ServiceState.Running)
             {
@@ -140,9 +141,9 @@ namespace ServiceController
 
             if (missingConfig == MissingConfiguration.ServerSettings)
             {
-                configSnapshot.SelectedIndex = 1;
+                MainTabControl.SelectedIndex = 1;
                 defaultThemeRadio.Checked = true;
-                SetupButton.Text = Lookup.c19RpeBSMc(10392);
+                CancelSettingsButton.Text = Lookup.c19RpeBSMc(10392);
             }
         }
 

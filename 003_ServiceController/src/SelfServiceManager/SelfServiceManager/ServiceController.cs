@@ -17,7 +17,7 @@ namespace ServiceController
     {
         public void LoadServiceDetails()
         {
-            ServiceSetting ss = (ServiceSetting)ValriRix.Utility.FileSerializer.Deserialize(SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName);
+            ServiceSetting ss = ServiceSetting.Load(SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName);
             int port = ss == null ? 8884 : ss.TcpPort;
             try
             {
@@ -53,7 +53,7 @@ namespace ServiceController
                     this.ProgressLabel.Visible = true;
                     this.UninstallButton.Visible = false;
                     this.ProgressPanel.Visible = true;
-                    this.I3lgerSJ2g.Checked = true;
+                    this.GeneralModeRadio.Checked = true;
                     this.Height = 550;
                     this.ServiceToggleButton.Visible = false;
                     this.MessageLabel.Visible = true;
@@ -68,7 +68,7 @@ namespace ServiceController
                     this.DatabaseConfigControl.Refresh();
                     this.SettingsPanel.Visible = false;
                     this.ErrorLabel.Visible = false;
-                    this.DIFgUnrr5f.Visible = true;
+                    this.CancelSettingsButton.Visible = true;
                     this.ConnectButton.Visible = false;
                     this.ScopeManagementForm.Visible = false;
                     BuildTabs();
@@ -81,7 +81,7 @@ namespace ServiceController
                     this.PortTextBox.Text = port.ToString();
                     this.ServicePanel.Visible = false;
                     this.ConfigPanel.Visible = true;
-                    this.StopButton.Text = "Install";
+                    this.CancelSettingsButton.Text = "Install";
                     this.PortLabel.Text = string.Format("Port : {0}", port);
                     isDirty = false;
                     missingConfig = MissingConfiguration.ServiceTcpMissing;
@@ -92,7 +92,7 @@ namespace ServiceController
         private bool SaveServiceSettings()
         {
             bool b = false;
-            ServiceSetting ss = (ServiceSetting)ValriRix.Utility.FileSerializer.Deserialize(SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName);
+            ServiceSetting ss = ServiceSetting.Load(SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName);
             int port = int.Parse(PortTextBox.Text);
             try
             {
@@ -102,7 +102,7 @@ namespace ServiceController
                         ss = new ServiceSetting();
                     ss.TcpPort = port;
                     ss.Host = "127.0.0.1";
-                    ValriRix.Utility.FileSerializer.Serialize(ss, SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName);
+                    ss.Save(SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName);
                 }
                 catch { }
                 System.Threading.Thread.Sleep(2000);
@@ -140,7 +140,7 @@ namespace ServiceController
                     TcpPortTextBox.Text = port.ToString();
                     MessageLabel.ForeColor = Color.Green;
                     MessageLabel.Text = "Service reinstalled with the new tcp port. Please virify whether service is running on the given port.";
-                    I3lgerSJ2g.ForeColor = themeManager.ForeColor;
+                    GeneralModeRadio.ForeColor = themeManager.LabelHeaderForeColor;
                     ManualModeRadio.Checked = true;
                     DialogResult = DialogResult.OK;
                     hasChanges = false;
@@ -159,13 +159,13 @@ namespace ServiceController
             bool b = false;
             try
             {
-                ServiceSetting ss = (ServiceSetting)ValriRix.Utility.FileSerializer.Deserialize(SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName);
+                ServiceSetting ss = ServiceSetting.Load(SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName);
                 System.ServiceProcess.ServiceController sController = new System.ServiceProcess.ServiceController(SSCommanVariables.ServiceName);
                 try {
                 if (ss == null)
                     ss = new ServiceSetting();
                 ss.TcpPort = int.Parse(TcpPortTextBox.Text);
-                ValriRix.Utility.FileSerializer.Serialize(ss, SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName);
+                ss.Save(SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName);
                 hasChanges = false;
                 TcpPortLabel.Text = string.Format("TCP Port : {0}", ss.TcpPort);
                 }

@@ -950,6 +950,38 @@ namespace ValriRix
         }
 
         /// <summary>
+        /// Paints a header label: the theme's header gradient with the label's text in white.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        public static void PaintHeaderLabel(object sender, PaintEventArgs e)
+        {
+            Control label = (Control)sender;
+            Rectangle rect = label.ClientRectangle;
+            if (rect.Width == 0 || rect.Height == 0)
+                return;
+
+            using (LinearGradientBrush lgb = new LinearGradientBrush(rect, themeManager.MainHeaderStartBackColor, themeManager.MainHeaderCenterBackColor, LinearGradientMode.Horizontal))
+                e.Graphics.FillRectangle(lgb, rect);
+            TextRenderer.DrawText(e.Graphics, label.Text, label.Font, rect, Color.White, TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
+        }
+
+        /// <summary>
+        /// Paints a control's background with the theme's header colour fading from white (top to bottom).
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        public static void DrawBackground(object sender, PaintEventArgs e)
+        {
+            Rectangle rect = ((Control)sender).ClientRectangle;
+            if (rect.Width == 0 || rect.Height == 0)
+                return;
+
+            using (LinearGradientBrush lgb = new LinearGradientBrush(rect, Color.White, themeManager.LabelHeaderBackColor, LinearGradientMode.Vertical))
+                e.Graphics.FillRectangle(lgb, rect);
+        }
+
+        /// <summary>
         /// Gradient paint of the second header panel
         /// </summary>
         /// <param name="c"></param>

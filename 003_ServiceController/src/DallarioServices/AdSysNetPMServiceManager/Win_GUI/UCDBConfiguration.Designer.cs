@@ -11,7 +11,7 @@ namespace ServiceController
         private System.Windows.Forms.TableLayoutPanel tlpDataBaseConfiguration;
         private System.Windows.Forms.Panel pnl_ExistingDB;
         private System.Windows.Forms.TextBox txtDataBaseFileName;
-        private ValriRix.ASNComboBox cmbSqlInstance;
+        private ValriRix.BELLARIAComboBox cmbSqlInstance;
         private System.Windows.Forms.Label lblSqlInstanceDesc;
         private System.Windows.Forms.Label lblSqlInstance;
         private System.Windows.Forms.Panel pnl_NewDB;
@@ -65,7 +65,7 @@ namespace ServiceController
             this.lblRequired = new System.Windows.Forms.Label();
             this.lblDescription = new System.Windows.Forms.Label();
             this.errorProvider1 = new System.Windows.Forms.ErrorProvider(this.components);
-            this.cmbSqlInstance = new ValriRix.ASNComboBox();
+            this.cmbSqlInstance = new ValriRix.BELLARIAComboBox();
             this.pnlDataBaseConfiguration.SuspendLayout();
             this.tlpDataBaseConfiguration.SuspendLayout();
             this.pnl_ExistingDB.SuspendLayout();

@@ -103,7 +103,7 @@ namespace ServiceController
                     else
                     {
                         ServiceSetting _oSettings = (ServiceSetting)ServiceSetting.Load(System.IO.Path.Combine(SSCommanVariables.GetExeDirectory, "ServiceSetting.xml"));
-                        if (_oSettings != null && CalneVan.ServiceHelperUtil.CreateDatabase(_oDbProperty, ref message))
+                        if (_oSettings != null && CalneVan.ServiceHelperUtil.CreateDatabase(_oDbProperty, out message))
                         {
                             SSCommonMethods.SaveSettings(_oDbProperty.GetXmlStringFromInstance(), SSCommanVariables.DatabaseSettingsFileName);
                             ret = true;
@@ -155,7 +155,7 @@ namespace ServiceController
             {
                 try
                 {
-                    _oDatabasePlaceExtender = StorageUtil.DMUtil.DBStatus(ref _sMessage);
+                    _oDatabasePlaceExtender = StorageUtil.DMUtil.DBStatus(out _sMessage);
                 }
                 catch { }
                 if ((_oDatabasePlaceExtender == null) || string.IsNullOrEmpty(_oDatabasePlaceExtender.DatabaseName))
@@ -198,7 +198,7 @@ namespace ServiceController
             string _sMessage = string.Empty;
             try
             {
-                List<DBManagement> _oCollection = CalneVan.ServiceHelperUtil.GetDBManagementList(ref _sMessage);
+                List<DBManagement> _oCollection = CalneVan.ServiceHelperUtil.GetDBManagementList(out _sMessage);
                 foreach (var item in _oCollection)
                 {
                     cmbSqlInstance.Items.Add(new GeneralLib.FormUtil.ListItemExtender(item.SqlInstance, item));

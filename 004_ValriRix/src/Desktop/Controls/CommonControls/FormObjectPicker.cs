@@ -147,7 +147,7 @@ namespace ValriRix
                         progBar_Search.PerformStep();
                     }));
                 });
-            GeneralLib.ADUtil.ObjectPickerUtil.SearchADObjects(txt_SearchScope.Text, CurrentDomainScope, oType, ScopeMgmtUtil.GetScopeMgmtInstance(CurrentDomainScope), txt_SearchValue.Text, progress, addRow, ref IsCanceled);
+            GeneralLib.ADUtil.ObjectPickerUtil.SearchADObjects(txt_SearchScope.Text, CurrentDomainScope, oType, SelfServiceComman.SSCommonMethods.GetScopeMgmt(CurrentDomainScope), txt_SearchValue.Text, progress, addRow, ref IsCanceled);
         }
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)

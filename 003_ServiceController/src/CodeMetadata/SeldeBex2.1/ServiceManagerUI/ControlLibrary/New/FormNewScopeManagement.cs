@@ -615,7 +615,7 @@ namespace ServiceController
             }
             ErrorProviderSSC.Clear();
             string message = string.Empty;
-            if (CalneVan.ServiceHelperUtil.CheckScopeNameExist(ScopeName.Text, ref message))
+            if (CalneVan.ServiceHelperUtil.CheckScopeNameExist(ScopeName.Text, out message))
             {
                 ErrorProviderSSC.SetError(DomainControllerAddress, "The scope already exists.");
                 return false;
@@ -668,7 +668,7 @@ namespace ServiceController
                 if (SSCommonMethods.SaveSettings(settings.ConvertInstanceToString(), SSCommanVariables.DomainSettingsFileName))
                 {
                     isScopeSaved = true;
-                    CalneVan.ServiceHelperUtil.DoCopyDefaultSettingsToDomainFolder(Scope.Text, ref message);
+                    CalneVan.ServiceHelperUtil.DoCopyDefaultSettingsToDomainFolder(Scope.Text, out message);
                     AutoCompletionContent.SaveContent(AutoContentApllication.NewScopeManagement.ToString(), this.Name, GetAutoCompleteControls(), out message);
                 }
             }

@@ -1,0 +1,10 @@
+namespace ServiceController
+{
+    public partial class FormInitialize
+    {
+        /// <summary>The obfuscator's per-instance init call: nothing to do.</summary>
+        internal static void xetHFkcnvGPK486cMy4(object e)
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Drawing;
+
+namespace ValriRix
+{
+    public partial class BELLARIAComboBox
+    {
+        private void SetDefaultSize()
+        {
+            Size = new Size(121, 21);
+        }
+    }
+}

@@ -1,0 +1,153 @@
+using System;
+using System.CodeDom.Compiler;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceProcess;
+using GeneralLib.Install;
+using GeneralLib.WebServerUtil;
+using Microsoft.CSharp;
+using SelfServiceComman;
+using Xunit;
+
+namespace Security.Tests
+{
+    // Issue 6: the service manager's jobs under its window: the port check, install and start, stop,
+    // restart with a new TCP port, through the product's classes and the Service Control Manager stand-in.
+    public class ServiceManagerTests : IDisposable
+    {
+        const string Name = "GardaLinPMTestService";
+
+        // A throwaway service (the real one is another issue's): it listens on the port of the settings
+        // file beside Security.Core.dll, read the way the service reads it.
+        const string ServiceSource = @"
+using System.IO; using System.Net; using System.Net.Sockets; using System.ServiceProcess; using SelfServiceComman;
+class TestService : ServiceBase {
+    TcpListener listener;
+    protected override void OnStart(string[] args) {
+        ServiceSetting setting = ServiceSetting.Load(Path.Combine(SSCommanVariables.GetExeDirectory, SSCommanVariables.ServiceSettingsXmlFileName));
+        listener = new TcpListener(IPAddress.Loopback, setting.TcpPort);
+        listener.Start();
+    }
+    protected override void OnStop() { listener.Stop(); }
+    static void Main() { ServiceBase.Run(new TestService()); }
+}";
+
+        readonly string exePath = Path.Combine(SSCommanVariables.GetExeDirectory, Name + ".exe");
+        readonly string settingsPath = SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName;
+
+        readonly string scmDir = Path.Combine(Path.GetTempPath(), "scm-" + Guid.NewGuid().ToString("N"));
+
+        public ServiceManagerTests()
+        {
+            Environment.SetEnvironmentVariable("SCM_STUB_DIR", scmDir);
+            if (!File.Exists(exePath))
+            {
+                var options = new CompilerParameters(new[] { "System.dll", "System.ServiceProcess.dll", typeof(ServiceSetting).Assembly.Location }, exePath) { GenerateExecutable = true };
+                CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(options, ServiceSource);
+                Assert.False(results.Errors.HasErrors, results.Errors.Count > 0 ? results.Errors[0].ToString() : "");
+            }
+        }
+
+        public void Dispose()
+        {
+            if (WinServiceInstallUtil.GetServiceStatus(Name) == ServiceState.Running)
+                new ServiceController(Name).Stop();
+            if (WinServiceInstallUtil.GetServiceStatus(Name) != ServiceState.NotInstalled)
+                ServiceControlManager.DeleteService(Name);
+            Directory.Delete(scmDir, true);
+        }
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        // mono-service writes its lock file before the service's OnStart has run: give it a few seconds.
+        static bool Listens(int port)
+        {
+            for (int i = 0; i < 50; i++)
+            {
+                try
+                {
+                    using (var client = new TcpClient())
+                        client.Connect(IPAddress.Loopback, port);
+                    return true;
+                }
+                catch (SocketException)
+                {
+                    System.Threading.Thread.Sleep(200);
+                }
+            }
+            return false;
+        }
+
+        void SavePort(int port)
+        {
+            // as the install and the restart save it
+            ServiceSetting ss = ServiceSetting.Load(settingsPath) ?? new ServiceSetting();
+            ss.TcpPort = port;
+            ss.Host = "127.0.0.1";
+            ss.Save(settingsPath);
+        }
+
+        [Fact]
+        public void PortCheckOffersTheNextFreePortForATakenOne()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int taken = ((IPEndPoint)listener.LocalEndpoint).Port;
+            try
+            {
+                Assert.True(IISUtil.GetUnusedSitePort(taken) > taken);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+            int free = FreePort();
+            Assert.Equal(free, IISUtil.GetUnusedSitePort(free));
+        }
+
+        [Fact]
+        public void InstalledServiceIsStoppedAndStartsOnTheSavedPort()
+        {
+            Assert.Equal(ServiceState.NotInstalled, WinServiceInstallUtil.GetServiceStatus(Name));
+            int port = FreePort();
+            SavePort(port);
+
+            WinServiceInstallUtil.Install(Name, SSCommanVariables.ApplicationName, exePath, null, null);
+            Assert.Equal(ServiceState.Stopped, WinServiceInstallUtil.GetServiceStatus(Name));
+            Assert.Equal(SSCommanVariables.ApplicationName, new ServiceController(Name).DisplayName);
+
+            WinServiceInstallUtil.StartService(Name);
+            Assert.Equal(ServiceState.Running, WinServiceInstallUtil.GetServiceStatus(Name));
+            Assert.True(Listens(port));
+        }
+
+        [Fact]
+        public void RestartWithANewPortStopsTheServiceAndListensOnTheNewPort()
+        {
+            int oldPort = FreePort();
+            SavePort(oldPort);
+            WinServiceInstallUtil.Install(Name, SSCommanVariables.ApplicationName, exePath, null, null);
+            WinServiceInstallUtil.StartService(Name);
+
+            int newPort = FreePort();
+            SavePort(newPort);
+            var sController = new ServiceController(Name);
+            sController.Stop();
+            Assert.Equal(ServiceControllerStatus.Stopped, sController.Status);
+            Assert.Throws<SocketException>(() => new TcpClient().Connect(IPAddress.Loopback, oldPort));
+
+            sController.Start();
+            Assert.Equal(ServiceControllerStatus.Running, sController.Status);
+            Assert.True(Listens(newPort));
+            Assert.Equal(newPort, ServiceSetting.Load(settingsPath).TcpPort);
+        }
+    }
+}
