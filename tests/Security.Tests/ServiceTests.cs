@@ -15,57 +15,21 @@ using Xunit;
 namespace Security.Tests
 {
     // Issue 5: GardaLinPMService.exe under mono-service, reached as the portal reaches it (ISSManager.ServiceClient).
-    public class ServiceTests : IClassFixture<LdapServer>, IDisposable
+    public class ServiceTests : IDisposable
     {
-        readonly LdapServer server;
-        readonly string install = Path.Combine(Path.GetTempPath(), "gardalin-service-" + Guid.NewGuid().ToString("N"));
-        readonly int port = LdapServer.FreePort();
-
-        public ServiceTests(LdapServer server)
-        {
-            this.server = server;
-            // The install folder: the programs of out/ (not its settings) with the scope of the stand-in and the records in file mode.
-            Directory.CreateDirectory(Path.Combine(install, "ConfigFiles"));
-            foreach (string file in Directory.GetFiles(Path.Combine(LdapServer.RepoRoot, "out")).Where(f => !f.EndsWith(".xml")))
-                File.Copy(file, Path.Combine(install, Path.GetFileName(file)));
-            var domains = new DomainSettings();
-            domains.Scopes.Add(server.Scope());
-            File.WriteAllText(Path.Combine(install, "ConfigFiles", SSCommanVariables.DomainSettingsFileName), domains.ConvertInstanceToString());
-            File.WriteAllText(Path.Combine(install, "ConfigFiles", SSCommanVariables.DatabaseSettingsFileName), new DBManagement { Edition = "FILE", Status = true }.GetXmlStringFromInstance());
-        }
+        readonly RunningService service = new RunningService();
 
         public void Dispose()
         {
-            Directory.Delete(install, true);
-        }
-
-        // mono-service as the README runs it, the registry of the run kept in the install folder.
-        Process MonoService(params string[] options)
-        {
-            var start = new ProcessStartInfo("mono-service", string.Join(" ", options) + " -l:" + Lock + " -d:" + install + " " + Path.Combine(install, "GardaLinPMService.exe"))
-            { UseShellExecute = false };
-            start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(install, "registry");
-            return Process.Start(start);
-        }
-
-        string Lock { get { return Path.Combine(install, "service.lock"); } }
-
-        bool Listens()
-        {
-            try { using (new TcpClient("127.0.0.1", port)) return true; }
-            catch (SocketException) { return false; }
+            service.Dispose();
         }
 
         [Fact]
         public void ServiceListensOnItsPortAndAnswersThePortalsClients()
         {
-            new ServiceSetting { TcpPort = port, Host = "localhost" }.Save(Path.Combine(install, SSCommanVariables.ServiceSettingsXmlFileName));
-            MonoService().WaitForExit();
-            for (int i = 0; i < 120 && !Listens(); i++)
-                System.Threading.Thread.Sleep(500);
             try
             {
-                using (var client = new ServiceClient("localhost", port.ToString()))
+                using (ServiceClient client = service.Start())
                 {
                     ICommonClient common = client.GetCommonClient(out string message);
                     Assert.True(common.CheckUserStatus("alice", "Alice#123", LdapServer.Domain, out message), message);
@@ -82,26 +46,24 @@ namespace Security.Tests
                     Assert.Null(client.GetAdminClient("alice", "wrong", LdapServer.Domain, out message));
                 }
                 // The service's audit entry of the login, in its record file.
-                string audit = File.ReadAllText(Path.Combine(install, "ConfigFiles", SSCommanVariables.AuditXml));
+                string audit = service.Records(SSCommanVariables.AuditXml);
                 Assert.Contains("<UserName>alice</UserName>", audit);
                 Assert.Contains("<Action>Login</Action>", audit);
             }
             finally
             {
-                Process.Start("kill", File.ReadAllText(Lock).Trim()).WaitForExit();
-                for (int i = 0; i < 60 && Listens(); i++)
-                    System.Threading.Thread.Sleep(500);
+                service.Stop();
             }
-            Assert.False(Listens());
+            Assert.False(service.Listens);
         }
 
         [Fact]
         public void WithoutItsSettingsFileTheServiceStopsAtStart()
         {
-            Process service = MonoService("--no-daemon");
-            Assert.True(service.WaitForExit(60000));
-            Assert.NotEqual(0, service.ExitCode);
-            Assert.False(File.Exists(Lock));
+            Process process = service.MonoService("--no-daemon");
+            Assert.True(process.WaitForExit(60000));
+            Assert.NotEqual(0, process.ExitCode);
+            Assert.False(service.LockExists);
         }
 
         [Fact]
