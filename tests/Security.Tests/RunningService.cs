@@ -25,6 +25,10 @@ namespace Security.Tests
             Directory.CreateDirectory(Config);
             foreach (string file in Directory.GetFiles(Path.Combine(LdapServer.RepoRoot, "out")).Where(f => !f.EndsWith(".xml")))
                 File.Copy(file, Path.Combine(Install, Path.GetFileName(file)));
+            // the installer's default settings (src/Security.Core/ConfigFiles, shipped into out/ConfigFiles)
+            string defaults = Path.Combine(LdapServer.RepoRoot, "src", "Security.Core", SSCommanVariables.ConfigDirName);
+            foreach (string file in Directory.GetFiles(defaults, "*", SearchOption.AllDirectories))
+                WriteConfig(file.Substring(defaults.Length + 1), File.ReadAllText(file));
             var domains = new DomainSettings();
             domains.Scopes.Add(Ldap.Scope());
             WriteConfig(SSCommanVariables.DomainSettingsFileName, domains.ConvertInstanceToString());

@@ -198,6 +198,7 @@ namespace ServiceController
             colCheck.HeaderText = "Status";
             colCheck.Name = "IsSelected";
             colCheck.ReadOnly = true;
+            colCheck.Width = 100;
             // 
             // colMessage
             // 
@@ -311,7 +312,7 @@ namespace ServiceController
                 ScopeManagementSettings2.ShowHelp = false;
                 ScopeManagementSettings2.SetToUI(ADDomainSetting);
                 Form FormWindowSettings = new FormBase();
-                FormWindowSettings.Name = "FormScopeSettings";
+                FormWindowSettings.Name = "FormNewScope";
                 FormWindowSettings.Size = ScopeManagementSettings2.Size;
                 FormWindowSettings.Height = 450;
                 FormWindowSettings.FormBorderStyle = FormBorderStyle.None;
@@ -352,7 +353,7 @@ namespace ServiceController
             else if (!ADCommonMethods.CheckScopeStatus(ADDomainSetting, (ProgressDelegate)null, out LocalAdmins))
                 dgvScopes.Rows[RowIndex].Cells["Message"].Value = LocalAdmins;
             else
-                dgvScopes.Rows[RowIndex].Cells["IsSelected"].Value = false;
+                dgvScopes.Rows[RowIndex].Cells["Message"].Value = LocalAdmins;
         }
 
         private void checkScopeWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)

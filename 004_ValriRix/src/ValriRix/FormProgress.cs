@@ -40,6 +40,18 @@ namespace ValriRix
         }
 
         /// <summary>
+        /// Ends the dialog. Mono ignores Close() of a modal dialog that is not yet the active form (a job that ends
+        /// at once closes it before the window manager activates it); its DialogResult ends it, as Close does on Windows.
+        /// </summary>
+        public new void Close()
+        {
+            if (Modal)
+                DialogResult = DialogResult.Cancel;
+            else
+                base.Close();
+        }
+
+        /// <summary>
         /// Replaces the progress text (call on the UI thread).
         /// </summary>
         public string SetProgressText

@@ -102,7 +102,7 @@ namespace ServiceController
                     }
                     else
                     {
-                        ServiceSetting _oSettings = (ServiceSetting)ServiceSetting.Load(System.IO.Path.Combine(SSCommanVariables.GetExeDirectory, "ServiceSetting.xml"));
+                        ServiceSetting _oSettings = (ServiceSetting)ServiceSetting.Load(System.IO.Path.Combine(SSCommanVariables.GetExeDirectory, SSCommanVariables.ServiceSettingsXmlFileName));
                         if (_oSettings != null && CalneVan.ServiceHelperUtil.CreateDatabase(_oDbProperty, out message))
                         {
                             SSCommonMethods.SaveSettings(_oDbProperty.GetXmlStringFromInstance(), SSCommanVariables.DatabaseSettingsFileName);
@@ -156,6 +156,7 @@ namespace ServiceController
                 try
                 {
                     _oDatabasePlaceExtender = StorageUtil.DMUtil.DBStatus(out _sMessage);
+                    lblDBFileName.Text = _sMessage;
                 }
                 catch { }
                 if ((_oDatabasePlaceExtender == null) || string.IsNullOrEmpty(_oDatabasePlaceExtender.DatabaseName))

@@ -561,9 +561,9 @@ namespace ServiceController
         public void SetToUI(ScopeManagement scopeManagement)
         {
             currentScope = scopeManagement.Scope;
-            ScopeName.Text = scopeManagement.ScopeName;
             Scope.Text = scopeManagement.Scope;
             DomainName.Text = scopeManagement.DomainName;
+            ScopeName.Text = scopeManagement.ScopeName;
             foreach (string key in scopeManagement.DomainControllers)
                 DomainControllerAddress.Items.Add(key.ToString());
             UserName.Text = scopeManagement.Username;
@@ -615,7 +615,7 @@ namespace ServiceController
             }
             ErrorProviderSSC.Clear();
             string message = string.Empty;
-            if (CalneVan.ServiceHelperUtil.CheckScopeNameExist(ScopeName.Text, out message))
+            if (currentScope == null && CalneVan.ServiceHelperUtil.CheckScopeNameExist(ScopeName.Text, out message))
             {
                 ErrorProviderSSC.SetError(DomainControllerAddress, "The scope already exists.");
                 return false;
@@ -800,7 +800,7 @@ namespace ServiceController
         {
             ProgressDelegate progress = new ProgressDelegate(SetProgressText);
             string message = string.Empty;
-            SaveScope(progress, out message);
+            this.Invoke(new System.EventHandler((unused, args) => SaveScope(progress, out message)));
         }
 
         private void saveBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
