@@ -408,10 +408,17 @@ namespace System.DirectoryServices
         {
             try
             {
-                if (Connection.Connected)
+                // Mono's Novell library: Disconnect closes the stream its reader thread is reading, which then dies
+                // with an unhandled ObjectDisposedException that ends the process; a socket shut down ends that read
+                // with an IOException instead, on which the reader thread closes the connection itself.
+                object connection = typeof(LdapConnection).GetField("conn", Reflection.BindingFlags.Instance | Reflection.BindingFlags.NonPublic).GetValue(Connection);
+                var socket = connection == null ? null : connection.GetType().GetField("socket", Reflection.BindingFlags.Instance | Reflection.BindingFlags.NonPublic).GetValue(connection) as Net.Sockets.TcpClient;
+                if (socket != null && socket.Client != null && socket.Connected)
+                    socket.Client.Shutdown(Net.Sockets.SocketShutdown.Both);
+                else if (Connection.Connected)
                     Connection.Disconnect();
             }
-            catch (LdapException)
+            catch (Exception e) when (e is LdapException || e is Net.Sockets.SocketException || e is ObjectDisposedException)
             {
             }
         }

@@ -87,7 +87,7 @@ namespace SydaVan
             accountManagement = SelfServiceComman.AccountManagement.Load(scopeManagement.Scope);
 
             //get list of possible occurances of help desk members
-            listPossibleOccurances = GetPossibleHelpDeskOccurances(userName, scopeManagement, accountManagement.hdMgrObj.allowDirectMembersToAccessHD);
+            listPossibleOccurances = GetPossibleUserOccurances(userName, scopeManagement, false, accountManagement.hdMgrObj.allowDirectMembersToAccessHD);
 
             //convert list of user DNs
             listUserDns = new List<string>();

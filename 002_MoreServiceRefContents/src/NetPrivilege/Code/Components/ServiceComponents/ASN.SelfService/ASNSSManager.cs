@@ -84,7 +84,7 @@ namespace CalneVan
                         ServiceHelperUtil.MailNotifications(tokenObj.UserName, tokenObj.ComputerName, tokenObj.DomainName, eAction, tokenObj.Interface, tokenObj.Action, token);
                     }
                 }
-                return TokenManagement.UpdateToken(token, status, approvalInterface, string.Empty, approvalTime, approvalComputer, approvalBy, message);
+                return TokenManagement.UpdateToken(token, status, approvalInterface, data, approvalTime, approvalComputer, approvalBy, message);
             }
             catch
             {
@@ -117,7 +117,6 @@ namespace CalneVan
                     if (ADCommonMethods.Unlock(sAccountDn, scope, out message))
                     {
                         status = SSStatus.Success;
-                        ServiceHelperUtil.MailNotifications(username, computerName, scopeDn, EmailAction.PrivilegedUserUnlock, clientInterface, SSActions.UnlockAccount, token);
                         retValue = true;
                         ServiceHelperUtil.CheckTrailLimitation(scopeDn);
                     }
@@ -125,6 +124,10 @@ namespace CalneVan
                     if (status != SSStatus.Success)
                     {
                         AuditManagement.CreateLog(username, computerName, DateTime.Now, clientInterface, AuditType.PeformHelpDeskActions, SSActions.UnlockAccount, status, message, token, scopeDn);
+                    }
+                    else
+                    {
+                        ServiceHelperUtil.MailNotifications(username, computerName, scopeDn, EmailAction.PrivilegedUserUnlock, clientInterface, SSActions.UnlockAccount, token);
                     }
                 }
             }
@@ -149,7 +152,7 @@ namespace CalneVan
                         AccountManagement accountObj = (AccountManagement)AccountManagement.Load(scopeDn);
                         ADPropertiesTemplate tempalte = accountObj.propertiesObj;
                         tempalte = ADCommonMethods.LoadTemplateWithValues(username, scopeDn, tempalte, out message);
-                        return tempalte.ToString();
+                        return tempalte.GetXmlFromInstance().ToString();
                     }
                     else
                     {
