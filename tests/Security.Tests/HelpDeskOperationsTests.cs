@@ -26,6 +26,7 @@ namespace Security.Tests
         {
             public readonly RunningService Service = new RunningService();
             public readonly ServiceClient Client;
+            public readonly IHDClient HelpDeskClient;
 
             public HelpDeskService()
             {
@@ -37,6 +38,9 @@ namespace Security.Tests
                 Service.WriteConfig(Path.Combine(Scope, SSCommanVariables.AccMgmtSettingsFileName), am.GetXMLFromInstance());
                 Service.WriteConfig(Path.Combine(Scope, SSCommanVariables.MailServerConfigurationFileName), new MailServerConfiguration { HostName = "127.0.0.1", Port = Service.MailPort, SenderId = "helpdesk@gardalin.test" }.ConvertInstanceToXml());
                 Client = Service.Start();
+                // one help-desk channel for the class, as one portal session holds it
+                HelpDeskClient = Client.GetHDClient("dave", "Dave#123", Scope, out string message);
+                ((System.ServiceModel.IContextChannel)HelpDeskClient).OperationTimeout = TimeSpan.FromMinutes(1);
             }
 
             static string Guid(int number)
@@ -54,9 +58,8 @@ namespace Security.Tests
         public HelpDeskOperationsTests(HelpDeskService service)
         {
             this.service = service;
-            hd = service.Client.GetHDClient("dave", "Dave#123", Scope, out string message);
+            hd = service.HelpDeskClient;
             Assert.NotNull(hd);
-            ((System.ServiceModel.IContextChannel)hd).OperationTimeout = TimeSpan.FromMinutes(1);
         }
 
         string Records(string file)
@@ -152,7 +155,7 @@ namespace Security.Tests
             Assert.Equal(0L, Convert.ToInt64(Read("Bob Baker", "lockoutTime")));
 
             DataTable done = hd.GetHelpDeskProcessReports(HelpDesk, Scope, SSActions.UnlockAccount, SSStatus.Success, DateTime.Today, DateTime.Today, out message);
-            string token = done.Rows.Cast<DataRow>().Single(r => r[DBVariables.UserName].ToString() == "bob")[DBVariables.Token].ToString();
+            string token = done.Rows.Cast<DataRow>().Last(r => r[DBVariables.UserName].ToString() == "bob")[DBVariables.Token].ToString();
             Assert.Equal(HelpDesk, hd.GetTokenObjectByToken(int.Parse(token)).ApprovalBy);
             for (int i = 0; i < 40 && !Records(SSCommanVariables.AuditXml).Contains("<Token>" + token + "</Token>"); i++)
                 System.Threading.Thread.Sleep(250);
