@@ -33,6 +33,11 @@ namespace SelfServiceComman
       EmailNotifyHeaderText = headers;
 
       HomeStatisticsHeadings = new Dictionary<string, string>();
+      // the home page's charts: [0] and [1] web self-service, [2] and [3] the logon client; by day, by action
+      HomeStatisticsHeadings.Add("SelfServiceByDay", "Self-service requests of the last 10 days");
+      HomeStatisticsHeadings.Add("SelfServiceByAction", "Self-service requests by action");
+      HomeStatisticsHeadings.Add("LogonClientByDay", "Logon client requests of the last 10 days");
+      HomeStatisticsHeadings.Add("LogonClientByAction", "Logon client requests by action");
     }
   }
 

@@ -352,20 +352,20 @@ namespace StorageUtil
                     if (SSCommonClasses.HomeStatisticsHeadings.Keys.ToList()[0].Equals(action)
                     || SSCommonClasses.HomeStatisticsHeadings.Keys.ToList()[1].Equals(action))
                     {
-                        rows = home.Select(string.Format("{0}='{1}' AND ({2}='{3}' OR {2}='{4}' OR {2}='{5}' OR {2}='{6}') AND {7}>='{8}' AND {7}<='{9}' AND {10}", DBVariables.DomainName, EscapeFilterValue(domainName),
-                        DBVariables.Action, SSActions.SSVerifyPassword,
-                        SSActions.SSUnlockAccount,
-                        SSActions.SSResetPassword,
-                        SSActions.SSVerifyUser,
+                        rows = home.Select(string.Format("{0}='{1}' AND ({2}='{3}' OR {2}='{4}' OR {2}='{5}' OR {2}='{6}') AND {7}>='{8}' AND {7}<='{9}'{10}", DBVariables.DomainName, EscapeFilterValue(domainName),
+                        DBVariables.Action, SSActions.ChangePassword,
+                        SSActions.UnlockUser,
+                        SSActions.ResetPassword,
+                        SSActions.EnrollSelfService,
                         DBVariables.Time, startTime.Date.ToString(CultureInfo.InvariantCulture), endTime.Date.AddHours(23.0).AddMinutes(59.0).ToString(CultureInfo.InvariantCulture), audit));
                     }
                     else
                     {
-                        rows = home.Select(string.Format("{0}='{1}' AND ({2}='{3}' OR {2}='{4}' OR {2}='{5}' OR {2}='{6}') AND {7}>='{8}' AND {7}<='{9}' AND {10}", DBVariables.DomainName, EscapeFilterValue(domainName),
-                        DBVariables.Action, SSActions.SSVerifyPassword,
-                        SSActions.SSUnlockAccount,
-                        SSActions.SSResetPassword,
-                        SSActions.CheckBox,
+                        rows = home.Select(string.Format("{0}='{1}' AND ({2}='{3}' OR {2}='{4}' OR {2}='{5}' OR {2}='{6}') AND {7}>='{8}' AND {7}<='{9}'{10}", DBVariables.DomainName, EscapeFilterValue(domainName),
+                        DBVariables.Action, SSActions.ChangePassword,
+                        SSActions.UnlockUser,
+                        SSActions.ResetPassword,
+                        SSActions.SynchronizePasswords,
                         DBVariables.Time, startTime.Date.ToString(CultureInfo.InvariantCulture), endTime.Date.AddHours(23.0).AddMinutes(59.0).ToString(CultureInfo.InvariantCulture), audit));
                     }
                     foreach (DataRow row in rows)

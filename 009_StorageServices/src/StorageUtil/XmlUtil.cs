@@ -33,6 +33,8 @@ namespace StorageUtil
         {
             if (value is DomainSettings)
                 return ((DomainSettings)value).ConvertInstanceToString();
+            if (value is ScopeManagement)
+                return ((ScopeManagement)value).ConvertInstanceToString();
             if (value is RoleManagement)
                 return ((RoleManagement)value).GetXmlStringFromInstance();
             return value.ToString();

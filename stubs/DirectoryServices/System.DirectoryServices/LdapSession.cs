@@ -404,14 +404,24 @@ namespace System.DirectoryServices
             return bytes;
         }
 
+        /// <summary>Ends the connection from the server's side first: the socket is shut down, Novell's reader
+        /// thread reads the end of the stream and closes the connection itself. (Closed from here while that
+        /// thread is between two reads, it dies of an ObjectDisposedException, which ends the process.)</summary>
         public void Dispose()
         {
             try
             {
+                const Reflection.BindingFlags field = Reflection.BindingFlags.NonPublic | Reflection.BindingFlags.Instance;
+                object connection = typeof(LdapConnection).GetField("conn", field).GetValue(Connection);
+                var socket = connection.GetType().GetField("socket", field).GetValue(connection) as Net.Sockets.TcpClient;
+                if (Connection.Connected && socket != null)
+                    socket.Client.Shutdown(Net.Sockets.SocketShutdown.Both);
+                for (int wait = 0; wait < 1000 && Connection.Connected; wait++)
+                    Threading.Thread.Sleep(1);
                 if (Connection.Connected)
                     Connection.Disconnect();
             }
-            catch (LdapException)
+            catch (Exception e) when (e is LdapException || e is Net.Sockets.SocketException || e is ObjectDisposedException)
             {
             }
         }

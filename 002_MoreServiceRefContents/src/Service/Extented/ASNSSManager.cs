@@ -48,7 +48,7 @@ namespace CalneVan
             string result = string.Empty;
             try
             {
-                result = File.ReadAllText(fileName);
+                result = SSCommonMethods.LoadSettings(fileName);
             }
             catch { }
             return result;
@@ -241,7 +241,7 @@ namespace CalneVan
 
                     userDn = ADCommonMethods.GetUserDn(userName, ADCommonMethods.GetDirectoryEntry(scope, out message), out message);
 
-                    string rolesContent = File.ReadAllText(scopeDn + Properties.Resources.DomainAdminsFile);
+                    string rolesContent = SSCommonMethods.LoadSettings(scopeDn + Properties.Resources.DomainAdminsFile);
                     roleObj = new RoleManagement();
                     if (rolesContent != "")
                     {
@@ -255,7 +255,7 @@ namespace CalneVan
                             || AuthorizationManager.GetDomainAdmins(scope, out message).Keys.Contains(userDn)
                             || string.Equals(scope.Username, userName, StringComparison.InvariantCultureIgnoreCase))
                         {
-                            scopeManagement = scope.ToString();
+                            scopeManagement = scope.ConvertInstanceToString();
                             result = AuthorizationManager.IsLogin(userName, password, scope, out message);
                         }
                     }

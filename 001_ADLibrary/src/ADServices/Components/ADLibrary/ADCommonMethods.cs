@@ -553,7 +553,7 @@ namespace ADLibrary
                 try
                 {
                     message = string.Empty;
-                    DirectorySearcher ds = new DirectorySearcher(rootEntry, string.Format("(&(objectClass=user)(distinguishedName={0}))", EscapeLdapFilterValue(userName)));
+                    DirectorySearcher ds = new DirectorySearcher(rootEntry, string.Format("(&(objectClass=*)(distinguishedName={0}))", EscapeLdapFilterValue(userName)));
                     using (ds)
                     {
                         SearchResult sr = ds.FindOne();

@@ -19,7 +19,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                GeneralLib.DomainSettings domainSettings = new GeneralLib.DomainSettings();
+                GeneralLib.DomainSettings domainSettings = GeneralLib.DomainSettings.Load();
                 GeneralLib.ScopeManagement scopeManagement = (GeneralLib.ScopeManagement)StorageUtil.XmlUtil.Deserialize(scopeManagementString);
                 if (!ADLibrary.ADCommonMethods.CheckScopeStatus(scopeManagement, null, out message))
                 {
@@ -27,7 +27,7 @@ namespace CalneVan
                 }
                 domainSettings.Scopes.Add(scopeManagement);
                 result = domainSettings.Save();
-                GeneralLib.DomainSettings.ConfiguredScopes[scopeManagement.Scope] = scopeManagement;
+                GeneralLib.DomainSettings.ConfiguredScopes[scopeManagement.Scope.ToLower()] = scopeManagement;
                 DoCopyDefaultSettingsToDomainFolder(scopeManagement.Scope, out message);
             }
             catch

@@ -93,7 +93,7 @@ namespace CalneVan
             try
             {
                 DBManagement dbMgmt = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
-                if (String.IsNullOrEmpty(dbMgmt.DatabaseName))
+                if (String.IsNullOrEmpty(dbMgmt.DatabaseName) && dbMgmt.Edition != "FILE")
                 {
                     value = false;
                     return value;

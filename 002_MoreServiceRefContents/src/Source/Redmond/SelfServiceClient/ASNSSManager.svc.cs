@@ -318,7 +318,7 @@ namespace CalneVan
                                 lic.LicStatus = SydaVan.LicenceUtil.IsValidTrialorLicensedVersion(lic.ScopeDn, out message).ToString();
                                 licenses.RegdLicenses[licenses.RegdLicenses.IndexOf(lic)].LicKey = StorageUtil.XmlUtil.XmlDeserialize(Path.Combine(lic.ScopeDn, SSCommanVariables.LicensesXmlFileName));
                             }
-                            regLic = ((object)licenses).ToString();
+                            regLic = new XElement(Msg.LICENSES, licenses.RegdLicenses.Select(l => l.ConvertClassObjToLicKeyXml())).ToString();
                         }
                         catch
                         {
@@ -412,7 +412,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                GeneralLib.ScopeManagement scopeMgmt = (GeneralLib.ScopeManagement)StorageUtil.XmlUtil.Deserialize(StorageUtil.XmlUtil.XmlDeserialize(Path.Combine(scopeDn, SSCommanVariables.DomainSettingsFileName)));
+                GeneralLib.ScopeManagement scopeMgmt = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 if (string.IsNullOrEmpty(machineName))
                 {
                     LogInvalidData();
@@ -436,7 +436,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                GeneralLib.ScopeManagement scopeMgmt = (GeneralLib.ScopeManagement)StorageUtil.XmlUtil.Deserialize(StorageUtil.XmlUtil.XmlDeserialize(Path.Combine(scopeDn, SSCommanVariables.DomainSettingsFileName)));
+                GeneralLib.ScopeManagement scopeMgmt = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 string connectedDC = ADCommonMethods.GetConnectedDC(scopeMgmt, out message);
                 string server = string.IsNullOrEmpty(connectedDC) ? "LDAP://" + compuerDn : "LDAP://" + connectedDC + "/" + compuerDn;
                 using (System.DirectoryServices.DirectoryEntry obDirEntry = new System.DirectoryServices.DirectoryEntry(server, scopeMgmt.Username, scopeMgmt.Password))

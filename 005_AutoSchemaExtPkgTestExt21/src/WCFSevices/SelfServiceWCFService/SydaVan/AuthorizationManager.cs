@@ -563,12 +563,12 @@ namespace SydaVan
                 // the directory searcher
                 string administratorDnDC = GetAdminDn(directoryEntry, out message);
 
-                string administratordnFilter = string.Format("(&(name=Adm*){0})", administratorDnDC);
+                string administratordnFilter = string.Format("(&(name=Domain Adm*)(objectClass=group))", administratorDnDC);
                 DirectorySearcher directorySearcher = new DirectorySearcher(directoryEntry, administratordnFilter);
                 foreach (SearchResult result in directorySearcher.FindAll())
                 {
-                for (int index = 0; result.Properties["uniquemember"].Count > index; index++)
-                    domainAdmins[result.Properties["uniquemember"][index].ToString()] = result.Properties["qnNickname"][index].ToString();
+                for (int index = 0; result.Properties["member"].Count > index; index++)
+                    domainAdmins[result.Properties["member"][index].ToString()] = result.Properties["member"][index].ToString();
                 }
             }
             catch (Exception ex)

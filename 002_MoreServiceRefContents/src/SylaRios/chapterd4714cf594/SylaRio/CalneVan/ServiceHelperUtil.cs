@@ -786,12 +786,12 @@ namespace CalneVan
                             case SSActions.ResetPassword:
                             case SSActions.UnlockUser:
                             case SSActions.EnrollSelfService:
-                                staticData.Values[action] = StatisticsData.GetActionsCount(auditDataTable, sSAction);
+                                staticData.Values[sSAction.ToString()] = StatisticsData.GetActionsCount(auditDataTable, sSAction);
                                 break;
                             case SSActions.ChangePassword:
                                 if (heading.Key.Equals(SSCommonClasses.HomeStatisticsHeadings.Keys.ToList()[1]))
                                 {
-                                    staticData.Values[action] = StatisticsData.GetActionsCount(auditDataTable, sSAction);
+                                    staticData.Values[sSAction.ToString()] = StatisticsData.GetActionsCount(auditDataTable, sSAction);
                                 }
                                 break;
                             case SSActions.SynchronizePasswords:
@@ -853,7 +853,7 @@ namespace CalneVan
                             dataList["Change Password"] = StatisticsData.GetActionsCount(actionDataTable, sSAction);
                             break;
                         default:
-                            dataList[name] = StatisticsData.GetActionsCount(actionDataTable, sSAction);
+                            dataList[sSAction.ToString()] = StatisticsData.GetActionsCount(actionDataTable, sSAction);
                             break;
                     }
                 }
@@ -871,7 +871,7 @@ namespace CalneVan
                         case SSActions.UnSynchronizePasswords:
                             if (sSStatus == SSStatus.Success || sSStatus == SSStatus.ActionFailed)
                             {
-                                dataList[currentStatus] = StatisticsData.GetStatusCount(actionDataTable, sSStatus);
+                                dataList[sSStatus.ToString()] = StatisticsData.GetStatusCount(actionDataTable, sSStatus);
                             }
                             break;
                         case SSActions.ResetPassword:
@@ -880,7 +880,7 @@ namespace CalneVan
                         case SSActions.ChangePassword:
                             if (sSStatus != SSStatus.All && sSStatus != SSStatus.CreationSuccess && sSStatus != SSStatus.ResetSuccess && sSStatus != SSStatus.SetSuccess)
                             {
-                                dataList[currentStatus] = StatisticsData.GetStatusCount(actionDataTable, sSStatus);
+                                dataList[sSStatus.ToString()] = StatisticsData.GetStatusCount(actionDataTable, sSStatus);
                             }
                             break;
                         default:
