@@ -404,21 +404,18 @@ namespace System.DirectoryServices
             return bytes;
         }
 
-        /// <summary>Ends the connection from the server's side first: the socket is shut down, Novell's reader
-        /// thread reads the end of the stream and closes the connection itself. (Closed from here while that
-        /// thread is between two reads, it dies of an ObjectDisposedException, which ends the process.)</summary>
         public void Dispose()
         {
             try
             {
-                const Reflection.BindingFlags field = Reflection.BindingFlags.NonPublic | Reflection.BindingFlags.Instance;
-                object connection = typeof(LdapConnection).GetField("conn", field).GetValue(Connection);
-                var socket = connection.GetType().GetField("socket", field).GetValue(connection) as Net.Sockets.TcpClient;
-                if (Connection.Connected && socket != null)
+                // Mono's Novell library: Disconnect closes the stream its reader thread is reading, which then dies
+                // with an unhandled ObjectDisposedException that ends the process; a socket shut down ends that read
+                // with an IOException instead, on which the reader thread closes the connection itself.
+                object connection = typeof(LdapConnection).GetField("conn", Reflection.BindingFlags.Instance | Reflection.BindingFlags.NonPublic).GetValue(Connection);
+                var socket = connection == null ? null : connection.GetType().GetField("socket", Reflection.BindingFlags.Instance | Reflection.BindingFlags.NonPublic).GetValue(connection) as Net.Sockets.TcpClient;
+                if (socket != null && socket.Client != null && socket.Connected)
                     socket.Client.Shutdown(Net.Sockets.SocketShutdown.Both);
-                for (int wait = 0; wait < 1000 && Connection.Connected; wait++)
-                    Threading.Thread.Sleep(1);
-                if (Connection.Connected)
+                else if (Connection.Connected)
                     Connection.Disconnect();
             }
             catch (Exception e) when (e is LdapException || e is Net.Sockets.SocketException || e is ObjectDisposedException)
