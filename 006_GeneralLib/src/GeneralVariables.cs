@@ -105,7 +105,7 @@ namespace GeneralLib
         static GeneralVariables()
         {
             ConfigDirName = "ConfigFiles";
-            MailServerConfigurationFileName = "mailServerSettings.config";
+            MailServerConfigurationFileName = "MailConfiguration.xml";
             DomainSettingsFileName = "DomainSettings.xml";
             GPODirName = "GPOReports";
             PropertyFilesDirName = "PropFiles";

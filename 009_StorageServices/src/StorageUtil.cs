@@ -58,7 +58,7 @@ namespace StorageUtil
         {
             string message = string.Empty;
             DataTable dt = DMUtil.GetDataFromFile(3950, out message);
-            if (dt.Rows.Count <= 0)
+            if (!dt.Columns.Contains(DBVariables.Token))
                 return 0;
 
             return dt.Select(string.Format("{0}={1} and {2}={3}", DBVariables.Token, token, DBVariables.AuditType, 2)).Length;

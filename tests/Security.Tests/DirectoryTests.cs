@@ -64,7 +64,7 @@ namespace Security.Tests
         public void LogOnNameFindsTheUserByMail()
         {
             List<string> found = ADCommonMethods.LogOnName(server.Scope(), "mail", "alice@gardalin.test", out string message);
-            Assert.Equal(new[] { Alice }, found);
+            Assert.Equal(new[] { "alice" }, found);
             Assert.Empty(ADCommonMethods.LogOnName(server.Scope(), "mail", "nobody@gardalin.test", out message));
         }
 

@@ -466,17 +466,17 @@ namespace SydaVan
             verCode = VerificationManagement.GetVerificationCode(token);
             tMg = GetTokenObjectByToken(token);
             outputStr = macroVal;
-            if (macroVal.Contains("<#AUTH") && macroVal.Contains("<#USER-REPLACEMENT-TEXT"))
+            if (macroVal.Contains("<<") && macroVal.Contains(">>"))
             {
                 #region Questions Resolving
-                pattern = "<#AUTH[0-9]+#>";
+                pattern = "<<";
                 StartIndex = new List<int>();
                 matches = Regex.Matches(macroVal, pattern);
                 foreach (Match m in matches)
                 {
                     StartIndex.Add(m.Index);
                 }
-                pattern = "<#SSP-USER-REPLACEMENT-TEXT[0-9]+#>";
+                pattern = ">>";
                 #endregion
 
                 EndIndex = new List<int>();
@@ -496,7 +496,7 @@ namespace SydaVan
                         resolvedValue = macroCmd.TrimStart(new char[] { '<' }).TrimEnd(new char[] { '>' });
                         switch (resolvedValue)
                         {
-                            case "<#SSP-USER-REPLACEMENT-TEXT_computerName#>":
+                            case "_computerName":
                                 question = tMg.ComputerName ?? string.Empty;
                                 break;
                             case "_SSP_DATE":
@@ -509,7 +509,7 @@ namespace SydaVan
                             case "_verificationCode":
                                 question = verCode;
                                 break;
-                            case "<#SSP-USER-REPLACEMENT-TEXT_password#>":
+                            case "_password":
                                 question = password;
                                 break;
                             default:

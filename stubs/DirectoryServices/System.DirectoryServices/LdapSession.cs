@@ -409,10 +409,29 @@ namespace System.DirectoryServices
             try
             {
                 if (Connection.Connected)
+                {
+                    StopReader();
                     Connection.Disconnect();
+                }
             }
             catch (LdapException)
             {
+            }
+        }
+
+        /// <summary>Mono's Novell.Directory.Ldap lets the connection's reader thread read on after Disconnect
+        /// closed the stream, and the ObjectDisposedException it then throws ends the process; at the end of
+        /// its input the reader stops cleanly (closing the connection itself).</summary>
+        void StopReader()
+        {
+            const System.Reflection.BindingFlags inner = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            object connection = typeof(LdapConnection).GetField("conn", inner).GetValue(Connection);
+            var reader = connection.GetType().GetField("reader", inner).GetValue(connection) as System.Threading.Thread;
+            var client = connection.GetType().GetField("socket", inner).GetValue(connection) as System.Net.Sockets.TcpClient;
+            if (reader != null && client != null && reader != System.Threading.Thread.CurrentThread)
+            {
+                client.Client.Shutdown(System.Net.Sockets.SocketShutdown.Receive);
+                reader.Join(5000);
             }
         }
     }

@@ -12,7 +12,6 @@ namespace CalneVan.Properties
         internal static string NoAdminRight { get { return "You do not have administrator rights on this scope."; } }
         internal static string QueNotFoundMessage { get { return "No registered questions were found for this user."; } }
         internal static string VCodeNotSendMessage { get { return "The verification code was not sent: no mail address is set for your account."; } }
-        internal static string EmailSucessfullMessage { get { return "Mail sent successfully"; } }
         internal static string VCodeSendMessage { get { return "A verification code has been sent to your mail address."; } }
     }
 }

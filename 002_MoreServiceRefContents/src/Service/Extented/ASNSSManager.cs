@@ -281,7 +281,7 @@ namespace CalneVan
             try
             {
                 TokenManagement tokenManagmentObj = (TokenManagement)TokenManagement.GetTokenObjectByToken(token);
-                if (((string)tokenManagmentObj.UserName).Contains(username))
+                if (((string)tokenManagmentObj.UserName).Equals(username))
                 {
                     result = EnrollManagement.GetRegisteredQuestins((string)tokenManagmentObj.UserName, (string)tokenManagmentObj.DomainName, out message);
                 }
@@ -327,14 +327,14 @@ namespace CalneVan
                 {
                     SSCommonMethods.Sendmail((string)tokenManagement.DomainName, strEmailSubject, strEmailBody, new List<string> { strEmailAddr }, out message);
 
-                    if (message.Contains(Properties.Resources.EmailSucessfullMessage))
+                    if (message == string.Empty)
                     {
                         message = GetLocalizedMessage(Properties.Resources.VCodeSendMessage, language);
                         result = true;
                     }
                 }
 
-                AuditManagement.CreateLog(tokenManagement.UserName, tokenManagement.ComputerName, DateTime.Now, tokenManagement.Interface, AuditType.PasswordManagement, tokenManagement.Action, message.Contains("Sent mail") ? SSStatus.Success : SSStatus.Failed, message, tokenManagement.Token, tokenManagement.DomainName);
+                AuditManagement.CreateLog(tokenManagement.UserName, tokenManagement.ComputerName, DateTime.Now, tokenManagement.Interface, AuditType.PasswordManagement, tokenManagement.Action, result ? SSStatus.Success : SSStatus.Failed, message, tokenManagement.Token, tokenManagement.DomainName);
             }
             catch
             {

@@ -74,6 +74,52 @@ namespace ISSManager
 
         #endregion
 
+        #region Forgot password, unlock and find logon name (users who cannot sign in)
+
+        [OperationContract]
+        void FrontControlVisibility(string scopeDn, out bool reset, out bool unlock, out bool changepassword, out bool updateprofile, out bool history, out bool findlogonname, out bool checkrequest);
+
+        [OperationContract]
+        bool ActionVisibilty(string scopeDn, SSActions action, string language, out string message);
+
+        [OperationContract]
+        void BeforeResetOrUnlockInit(string username, string scopeDn, string computerName, ClientInterface interfaceType, SSActions action, out int token, out SelfServiceComman.State state, out bool hasSelfsevice, string language, out string message);
+
+        [OperationContract]
+        int GetResetUnlockQuestionSteps(string domain, out SelfServiceComman.State state, out int trytime, out int locktime);
+
+        [OperationContract]
+        string GetRegisterdQuestion(int token, string username, out string message);
+
+        [OperationContract]
+        bool IsValidAnswer(int token, string username, string domain, string question, string answer, string language, out string message);
+
+        [OperationContract]
+        bool SendMailVerificationCode(int token, out string message, string language);
+
+        [OperationContract]
+        bool IsValidCode(int token, string code);
+
+        [OperationContract]
+        SSPasswordResetSettings GetPasswordResetSettings(string userName, string scopeDn, ClientInterface clientInterface, SSActions action, string language, out int pwdMinimumLength, out string message);
+
+        [OperationContract]
+        string GetRandomPassword(int minimumLength);
+
+        [OperationContract]
+        bool ResetPassword(int token, string username, bool isChangeNextlogon, bool enable, bool unlock, string password, AuditType auditType, string data, out string message);
+
+        [OperationContract]
+        bool Unlock(int token, string username, AuditType auditType, string data, out string message);
+
+        [OperationContract]
+        bool FindUserLogonName(string scopeDn, string attrValue, ClientInterface clinetinterface, string computername, string language, out string message);
+
+        [OperationContract]
+        string SearchLdapName(string domain);
+
+        #endregion
+
         #region Audit
 
         [OperationContract]

@@ -987,7 +987,7 @@ namespace ADLibrary
                     scopeManagement.Username, scopeManagement.Password);
                 DirectorySearcher ds = new DirectorySearcher(entry, string.Format("({0}={1})", ldapAttr, EscapeLdapFilterValue(attrValue)));
                 foreach (SearchResult obj in ds.FindAll())
-                    objs.Add(obj.Properties["distinguishedName"][0].ToString());
+                    objs.Add(obj.Properties["sAMAccountName"][0].ToString());
             }
             catch (Exception ex)
             {

@@ -81,7 +81,7 @@ namespace CalneVan
                 string auditText = string.Empty;
                 string text2 = string.Empty;
                 SelfServiceComman.SSStatus status = SelfServiceComman.SSStatus.ATTRIBUTE_NOT_FOUND;
-                string text3 = LoadSettings(scopeDn + SelfServiceComman.SSCommanVariables.AccountManagementFile);
+                string text3 = SelfServiceComman.SSCommonMethods.LoadSettings(scopeDn + SelfServiceComman.SSCommanVariables.AccountManagementFile);
                 if (string.IsNullOrEmpty(text3))
                 {
                     message = SelfServiceComman.LanguageSettings.GetLanguageValue("CONFIGURATION_LOADING_ERR", language);
@@ -125,7 +125,7 @@ namespace CalneVan
                                     List<string> list2 = new List<string>();
                                     list2.Add(text2);
                                     SelfServiceComman.SSCommonMethods.Sendmail(scopeDn, subject, body, list2, out message);
-                                    if (message.Contains("SUCCESS"))
+                                    if (message == string.Empty)
                                     {
                                         status = SelfServiceComman.SSStatus.GET_LOGONINFO_SUCCESS;
                                         auditText = string.Format("{0}={1}", attrValue, list[0]);

@@ -302,14 +302,14 @@ namespace CalneVan
             AuditType auditType = AuditType.Failure;
             SSStatus auditStatus = SSStatus.Failure;
 
-            string toMail = SydaVan.TokenManagement.ResolveMacros("@@USEREMAIL@@", emailObject.password, emailObject.Token, emailObject.Username, emailObject.ScopeDn, out message);
+            string toMail = SydaVan.TokenManagement.ResolveMacros(SSCommanVariables.DefaultMailAttr, emailObject.password, emailObject.Token, emailObject.Username, emailObject.ScopeDn, out message);
             if (!string.IsNullOrEmpty(toMail))
             {
                 string notifySub = SydaVan.TokenManagement.ResolveMacros(emailNotify.Subject, emailObject.password, emailObject.Token, emailObject.Username, emailObject.ScopeDn, out message);
                 string notifyContent = SydaVan.TokenManagement.ResolveMacros(emailNotify.Content, emailObject.password, emailObject.Token, emailObject.Username, emailObject.ScopeDn, out message);
                 SSCommonMethods.Sendmail(emailObject.ScopeDn, notifySub, notifyContent, new List<string>() { toMail }, out message);
                 auditType = AuditType.Success;
-                auditStatus = (message == "Success") ? SSStatus.Success : SSStatus.ActionFailed;
+                auditStatus = (message == string.Empty) ? SSStatus.Success : SSStatus.ActionFailed;
             }
             else
             {
@@ -357,7 +357,7 @@ namespace CalneVan
                 string Body = SydaVan.TokenManagement.ResolveMacros(emailNotify.Content, emailObject.password, emailObject.Token, emailObject.Username, emailObject.ScopeDn, out message);
                 SSCommonMethods.Sendmail(emailObject.ScopeDn, Subject, Body, toMail, out message);
                 auditType = AuditType.HelpdeskChange;
-                auditStatus = (message == "Success") ? SSStatus.Success : SSStatus.ActionFailed;
+                auditStatus = (message == string.Empty) ? SSStatus.Success : SSStatus.ActionFailed;
             }
             else
             {
@@ -460,9 +460,9 @@ namespace CalneVan
             Dictionary<string, string> questAnsDic = new Dictionary<string, string>();
             string questionAnswer = (string)data;
             XElement xEle = XElement.Parse(questionAnswer);
-            foreach (XElement ele in xEle.Elements("QAItem"))
+            foreach (XElement ele in xEle.Elements("uidata"))
             {
-                questAnsDic[ele.Element("Question").Value] = PasswordUtils.GetDecryptedPasswordString(ele.Element("AnswerStr").Value);
+                questAnsDic[ele.Element("question").Value] = PasswordUtils.GetDecryptedPasswordString(ele.Element("answer").Value);
             }
             return questAnsDic;
         }

@@ -33,18 +33,18 @@ namespace SelfServiceComman
                 {
                     foreach (XElement item in tempItem.Elements("LAttribute"))
                     {
-                        if (!uniqueKeys.Contains(item.Attribute("Key").Value))
+                        if (!uniqueKeys.Contains(item.Attribute("Language").Value))
                         {
-                            uniqueKeys.Add(item.Attribute("Key").Value);
+                            uniqueKeys.Add(item.Attribute("Language").Value);
                         }
                     }
                 }
                 foreach (var item in uniqueKeys)
                 {
                     LanguageSettings languageSetting = new LanguageSettings();
-                    foreach (XElement tempItem in xmlElement.Elements("Class"))
+                    foreach (XElement tempItem in xmlElement.Elements("Data"))
                     {
-                        foreach (XElement item1 in tempItem.Elements("Class"))
+                        foreach (XElement item1 in tempItem.Elements("LAttribute"))
                         {
                             if (item1.Attribute("Language").Value == item)
                             {

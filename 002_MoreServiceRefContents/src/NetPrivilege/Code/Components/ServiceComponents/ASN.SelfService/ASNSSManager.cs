@@ -237,7 +237,7 @@ namespace CalneVan
                 AccountManagement accountObj = (AccountManagement)AccountManagement.Load(scopeDn);
                 tempalte = accountObj.propertiesObj;
                 tempalte = ADCommonMethods.LoadTemplateWithValues(username, scopeDn, tempalte, out message);
-                result = tempalte.ToString();
+                result = tempalte.GetXmlFromInstance().ToString();
             }
             catch (Exception ex)
             {
