@@ -146,8 +146,9 @@ namespace Security.Tests
         [Fact]
         public void ALanguageValueIsSavedAndRead()
         {
-            Assert.True(common.SaveSettings("<Setting><Main Selected=\"en-GB\" /><Data><LAttribute Key=\"en-GB\" /></Data>"
-                + "<Class Key=\"GREETING\"><Class Language=\"en-GB\" DisplayName=\"English\" Value=\"Welcome\" DynamicValue=\"0\" /></Class></Setting>", SSCommanVariables.LanguageSettingsFileName));
+            var english = new LanguageSettings { Language = "en-GB", DisplayName = "English" };
+            english.KeysValues.Add(new LKeysValues { Key = "GREETING", Value = "Welcome" });
+            Assert.True(common.SaveSettings(LanguageSettings.GetXMlFromListInstance(new List<LanguageSettings> { english }), SSCommanVariables.LanguageSettingsFileName));
 
             Assert.Equal("Welcome", admin.GetLanguageValue("GREETING", "en-GB"));
             Assert.Equal("Welcome", admin.GetKeysAndValues("en-GB")["GREETING"]);

@@ -408,18 +408,30 @@ namespace System.DirectoryServices
         {
             try
             {
-                // Mono's Novell library: Disconnect closes the stream its reader thread is reading, which then dies
-                // with an unhandled ObjectDisposedException that ends the process; a socket shut down ends that read
-                // with an IOException instead, on which the reader thread closes the connection itself.
-                object connection = typeof(LdapConnection).GetField("conn", Reflection.BindingFlags.Instance | Reflection.BindingFlags.NonPublic).GetValue(Connection);
-                var socket = connection == null ? null : connection.GetType().GetField("socket", Reflection.BindingFlags.Instance | Reflection.BindingFlags.NonPublic).GetValue(connection) as Net.Sockets.TcpClient;
-                if (socket != null && socket.Client != null && socket.Connected)
-                    socket.Client.Shutdown(Net.Sockets.SocketShutdown.Both);
-                else if (Connection.Connected)
+                if (Connection.Connected)
+                {
+                    StopReader();
                     Connection.Disconnect();
+                }
             }
             catch (Exception e) when (e is LdapException || e is Net.Sockets.SocketException || e is ObjectDisposedException)
             {
+            }
+        }
+
+        /// <summary>Mono's Novell.Directory.Ldap lets the connection's reader thread read on after Disconnect
+        /// closed the stream, and the ObjectDisposedException it then throws ends the process; at the end of
+        /// its input the reader stops cleanly (closing the connection itself).</summary>
+        void StopReader()
+        {
+            const System.Reflection.BindingFlags inner = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            object connection = typeof(LdapConnection).GetField("conn", inner).GetValue(Connection);
+            var reader = connection.GetType().GetField("reader", inner).GetValue(connection) as System.Threading.Thread;
+            var client = connection.GetType().GetField("socket", inner).GetValue(connection) as System.Net.Sockets.TcpClient;
+            if (reader != null && client != null && reader != System.Threading.Thread.CurrentThread)
+            {
+                client.Client.Shutdown(System.Net.Sockets.SocketShutdown.Receive);
+                reader.Join(5000);
             }
         }
     }
