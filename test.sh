@@ -3,5 +3,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build Security.sln -nologo -v q
+# the registry the tests write (Mono keeps it in files): theirs, not the machine's /etc/mono/registry
+export MONO_REGISTRY_PATH="$PWD/tests/Security.Tests/bin/Debug/net48/registry"
 mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
   tests/Security.Tests/bin/Debug/net48/Security.Tests.dll -noappdomain "$@"

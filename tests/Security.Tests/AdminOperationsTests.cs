@@ -190,11 +190,12 @@ namespace Security.Tests
             Assert.Equal(string.Empty, admin.GetLicenseInfo());
             Assert.Equal(LicStatus.Valid.ToString(), admin.GetLicInfo().Rows[0]["LicStatus"]);
 
-            // a licence that ran out last year, saved as the portal saves one
+            // an evaluation licence that ran out last year, as the product saves one, sent as the portal sends a licence file
             var licence = new LicenseInfo { ScopeDn = Domain, NoOfLics = 10, ValidFrom = DateTime.Today.AddYears(-2), ValidUntil = DateTime.Today.AddYears(-1) };
-            licence.LicKey = PasswordUtils.GetEncryptPasswordString(licence.ConvertClassObjToLicKeyXml().ToString());
+            Assert.True(LicenceUtil.SaveEvaluationLicense(licence, out message), message);
             var licences = new Licenses();
-            licences.RegdLicenses.Add(licence);
+            licences.RegdLicenses.Add(licence = LicenseInfo.ConvertLicKeyStrToClass(File.ReadAllText(SSCommanVariables.GetLicenseFilePath)));
+            File.Delete(SSCommanVariables.GetLicenseFilePath);
             try
             {
                 Assert.True(admin.SaveLicence(licences.GetXmlFromInstance().ToString()));

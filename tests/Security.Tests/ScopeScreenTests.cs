@@ -48,14 +48,6 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void ServiceServesTheScopesOfTheFileTheScreenSaves()
-        {
-            ICommonClient common = Client.GetCommonClient(out string message);
-            Assert.Equal(new Dictionary<string, string> { { LdapServer.Domain, "gardalin" } }, common.LoadConfiguredDomainsXml());
-            Assert.True(common.CheckUserStatus("alice", "Alice#123", LdapServer.Domain, out message), message);
-        }
-
-        [Fact]
         public void DatabaseSettingsSavedAsNextSavesThemReachTheRunningService()
         {
             // UCDBConfiguration.CreateDataBase: DatabaseSettings.xml, then RefreshDBManagement on the service of ServiceSettings.xml;

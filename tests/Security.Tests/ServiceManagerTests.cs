@@ -1,12 +1,10 @@
 using System;
-using System.CodeDom.Compiler;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceProcess;
 using GeneralLib.Install;
 using GeneralLib.WebServerUtil;
-using Microsoft.CSharp;
 using SelfServiceComman;
 using Xunit;
 
@@ -18,35 +16,16 @@ namespace Security.Tests
     {
         const string Name = "GardaLinPMTestService";
 
-        // A throwaway service (the real one is another issue's): it listens on the port of the settings
-        // file beside Security.Core.dll, read the way the service reads it.
-        const string ServiceSource = @"
-using System.IO; using System.Net; using System.Net.Sockets; using System.ServiceProcess; using SelfServiceComman;
-class TestService : ServiceBase {
-    TcpListener listener;
-    protected override void OnStart(string[] args) {
-        ServiceSetting setting = ServiceSetting.Load(Path.Combine(SSCommanVariables.GetExeDirectory, SSCommanVariables.ServiceSettingsXmlFileName));
-        listener = new TcpListener(IPAddress.Loopback, setting.TcpPort);
-        listener.Start();
-    }
-    protected override void OnStop() { listener.Stop(); }
-    static void Main() { ServiceBase.Run(new TestService()); }
-}";
-
-        readonly string exePath = Path.Combine(SSCommanVariables.GetExeDirectory, Name + ".exe");
-        readonly string settingsPath = SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName;
-
+        // An install folder with the programs of out/: the service the window installs is its GardaLinPMService.exe.
+        readonly RunningService install = new RunningService();
         readonly string scmDir = Path.Combine(Path.GetTempPath(), "scm-" + Guid.NewGuid().ToString("N"));
+
+        string exePath { get { return Path.Combine(install.Install, "GardaLinPMService.exe"); } }
+        string settingsPath { get { return Path.Combine(install.Install, SSCommanVariables.ServiceSettingsXmlFileName); } }
 
         public ServiceManagerTests()
         {
             Environment.SetEnvironmentVariable("SCM_STUB_DIR", scmDir);
-            if (!File.Exists(exePath))
-            {
-                var options = new CompilerParameters(new[] { "System.dll", "System.ServiceProcess.dll", typeof(ServiceSetting).Assembly.Location }, exePath) { GenerateExecutable = true };
-                CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(options, ServiceSource);
-                Assert.False(results.Errors.HasErrors, results.Errors.Count > 0 ? results.Errors[0].ToString() : "");
-            }
         }
 
         public void Dispose()
@@ -56,15 +35,7 @@ class TestService : ServiceBase {
             if (WinServiceInstallUtil.GetServiceStatus(Name) != ServiceState.NotInstalled)
                 ServiceControlManager.DeleteService(Name);
             Directory.Delete(scmDir, true);
-        }
-
-        static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
+            install.Dispose();
         }
 
         // mono-service writes its lock file before the service's OnStart has run: give it a few seconds.
@@ -109,7 +80,7 @@ class TestService : ServiceBase {
             {
                 listener.Stop();
             }
-            int free = FreePort();
+            int free = LdapServer.FreePort();
             Assert.Equal(free, IISUtil.GetUnusedSitePort(free));
         }
 
@@ -117,7 +88,7 @@ class TestService : ServiceBase {
         public void InstalledServiceIsStoppedAndStartsOnTheSavedPort()
         {
             Assert.Equal(ServiceState.NotInstalled, WinServiceInstallUtil.GetServiceStatus(Name));
-            int port = FreePort();
+            int port = LdapServer.FreePort();
             SavePort(port);
 
             WinServiceInstallUtil.Install(Name, SSCommanVariables.ApplicationName, exePath, null, null);
@@ -132,12 +103,12 @@ class TestService : ServiceBase {
         [Fact]
         public void RestartWithANewPortStopsTheServiceAndListensOnTheNewPort()
         {
-            int oldPort = FreePort();
+            int oldPort = LdapServer.FreePort();
             SavePort(oldPort);
             WinServiceInstallUtil.Install(Name, SSCommanVariables.ApplicationName, exePath, null, null);
             WinServiceInstallUtil.StartService(Name);
 
-            int newPort = FreePort();
+            int newPort = LdapServer.FreePort();
             SavePort(newPort);
             var sController = new ServiceController(Name);
             sController.Stop();

@@ -77,8 +77,10 @@ namespace Security.Tests
             SSCommonMethods.SaveSettings(new DBManagement { Edition = "FILE", Status = true }.GetXmlStringFromInstance(), SSCommanVariables.DatabaseSettingsFileName);
             try
             {
+                Assert.Equal(LicStatus.Tampered, LicenceUtil.IsValidTrialorLicensedVersion(LdapServer.Domain, out string message));
+
                 ServiceHelperUtil.ServiceStartupConfiguration();
-                Assert.Equal(LicStatus.Valid, LicenceUtil.IsValidTrialorLicensedVersion(LdapServer.Domain, out string message));
+                Assert.Equal(LicStatus.Valid, LicenceUtil.IsValidTrialorLicensedVersion(LdapServer.Domain, out message));
                 Assert.Equal("Evaluation period 50 days ", message);
 
                 ServiceHelperUtil.RegisterTokenCount(50);

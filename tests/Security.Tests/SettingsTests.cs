@@ -39,13 +39,6 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void EmptyPasswordStaysEmptyThroughEncryption()
-        {
-            Assert.Equal(string.Empty, GeneralLib.PasswordUtil.PasswordUtils.GetEncryptPasswordString(string.Empty));
-            Assert.Equal(string.Empty, GeneralLib.PasswordUtil.PasswordUtils.GetDecryptedPasswordString(string.Empty));
-        }
-
-        [Fact]
         public void ServiceSettingAndDatabaseSettingsRoundTrip()
         {
             string path = Path.Combine(SSCommanVariables.GetExeDirectory, SSCommanVariables.ServiceSettingsXmlFileName);

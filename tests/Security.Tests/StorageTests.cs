@@ -144,32 +144,16 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void LicenceStatusOfANewTrialAndOfATrialPastItsRequestCount()
-        {
-            Assert.Equal(LicStatus.Tampered, LicenceUtil.IsValidTrialorLicensedVersion(Domain, out string message));
-
-            // What the service's first start leaves: the install date under HKCR\Version.
-            RegistryKey version = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry64).CreateSubKey("Version");
-            version.SetValue("", PasswordUtils.GetEncryptPasswordString(DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture)));
-            Assert.Equal(LicStatus.Valid, LicenceUtil.IsValidTrialorLicensedVersion(Domain, out message));
-            Assert.Equal("Evaluation period 50 days ", message);
-
-            // The count the service keeps after each request (ServiceHelperUtil.RegisterTokenCount), at the limit.
-            version.SetValue(DBVariables.TokCnt, PasswordUtils.GetEncryptPasswordString("50"));
-            Assert.Equal(LicStatus.Expired, LicenceUtil.IsValidTrialorLicensedVersion(Domain, out message));
-            Assert.StartsWith("License limit exceeded.", message);
-        }
-
-        [Fact]
         public void LicenceFileWhoseLicenceHasExpired()
         {
+            // an evaluation licence that ran out yesterday, saved as the product saves one, in the form the service's start gives it
             var licence = new LicenseInfo { ScopeDn = Domain, NoOfLics = 10, ValidFrom = DateTime.Now.AddDays(-60), ValidUntil = DateTime.Now.AddDays(-1) };
-            licence.LicKey = PasswordUtils.GetEncryptPasswordString(licence.ConvertClassObjToLicKeyXml().ToString());
+            Assert.True(LicenceUtil.SaveEvaluationLicense(licence, out string message), message);
             var licences = new Licenses();
-            licences.RegdLicenses.Add(licence);
+            licences.RegdLicenses.Add(LicenseInfo.ConvertLicKeyStrToClass(File.ReadAllText(SSCommanVariables.GetLicenseFilePath)));
             licences.GetXmlFromInstance().Save(SSCommanVariables.GetLicenseFilePath);
 
-            Assert.Equal(LicStatus.LimitExceeds, LicenceUtil.IsValidTrialorLicensedVersion(Domain.ToLower(), out string message));
+            Assert.Equal(LicStatus.LimitExceeds, LicenceUtil.IsValidTrialorLicensedVersion(Domain.ToLower(), out message));
             Assert.StartsWith("This license has expired.", message);
         }
     }

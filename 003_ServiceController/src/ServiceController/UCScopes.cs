@@ -353,7 +353,10 @@ namespace ServiceController
             else if (!ADCommonMethods.CheckScopeStatus(ADDomainSetting, (ProgressDelegate)null, out LocalAdmins))
                 dgvScopes.Rows[RowIndex].Cells["Message"].Value = LocalAdmins;
             else
+            {
+                dgvScopes.Rows[RowIndex].Cells["IsSelected"].Value = false;
                 dgvScopes.Rows[RowIndex].Cells["Message"].Value = LocalAdmins;
+            }
         }
 
         private void checkScopeWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)

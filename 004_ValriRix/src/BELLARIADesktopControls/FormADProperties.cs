@@ -261,7 +261,7 @@ namespace ValriRix
         }
 
         private System.ComponentModel.IContainer components = null;
-        private GeneralLib.FormUtil.ASNTabControl tabMultiProperties;
+        private GeneralLib.FormUtil.BELLARIATabControl tabMultiProperties;
         private System.Windows.Forms.Button buttonOK;
         private System.Windows.Forms.Button buttonCancel;
         private System.Windows.Forms.CheckBox checkBoxOverWrite;
@@ -285,7 +285,7 @@ namespace ValriRix
             this.checkBoxOverWrite = new System.Windows.Forms.CheckBox();
             this.buttonCancel = new System.Windows.Forms.Button();
             this.buttonOK = new System.Windows.Forms.Button();
-            this.tabMultiProperties = new GeneralLib.FormUtil.ASNTabControl();
+            this.tabMultiProperties = new GeneralLib.FormUtil.BELLARIATabControl();
             this.labelUserName = new System.Windows.Forms.Label();
             this.tableLayoutPanelMain = new System.Windows.Forms.TableLayoutPanel();
             this.panelBottom = new System.Windows.Forms.Panel();

@@ -11,14 +11,12 @@ namespace GeneralLib.FormUtil
     /// </summary>
     public class ASNTabControl : TabControl
     {
-        private const int CloserSize = 7;
         private TabStyle displayStyle;
-        private readonly TabStyleProvider displayStyleProvider;
+        private readonly TabStyleProvider displayStyleProvider = new TabStyleProvider();
         private int hotIndex = -1;
 
         public ASNTabControl()
         {
-            displayStyleProvider = new TabStyleProvider(this);
             DrawMode = TabDrawMode.OwnerDrawFixed;
         }
 
@@ -37,7 +35,12 @@ namespace GeneralLib.FormUtil
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
-            int index = GetTabIndexAt(e.Location);
+            int index = -1;
+            for (int i = 0; i < TabCount; i++)
+            {
+                if (GetTabRect(i).Contains(e.Location))
+                    index = i;
+            }
             if (index != hotIndex)
             {
                 hotIndex = index;
@@ -52,99 +55,44 @@ namespace GeneralLib.FormUtil
             Invalidate();
         }
 
-        protected override void OnMouseClick(MouseEventArgs e)
-        {
-            int index = GetTabIndexAt(e.Location);
-            if (displayStyleProvider.ShowTabCloser && index >= 0 && GetCloserRect(GetTabRect(index)).Contains(e.Location))
-            {
-                TabPages.RemoveAt(index);
-                return;
-            }
-            base.OnMouseClick(e);
-        }
-
         protected override void OnDrawItem(DrawItemEventArgs e)
         {
             base.OnDrawItem(e);
             TabStyleProvider style = displayStyleProvider;
-            TabPage page = TabPages[e.Index];
             Rectangle bounds = e.Bounds;
             bool selected = e.Index == SelectedIndex;
-            bool hot = HotTrack && style.HotTrack && e.Index == hotIndex;
-            int alpha = (int)(255 * Math.Max(0F, Math.Min(1F, style.Opacity)));
+            bool hot = HotTrack && e.Index == hotIndex;
 
             using (GraphicsPath path = GetTabPath(bounds))
             {
                 Color top = selected || hot ? style.TabLightBackColor : SystemColors.Control;
                 Color bottom = selected ? style.TabDarkBackColor : SystemColors.Control;
-                using (Brush fill = new LinearGradientBrush(bounds, Color.FromArgb(alpha, top), Color.FromArgb(alpha, bottom), LinearGradientMode.Vertical))
+                using (Brush fill = new LinearGradientBrush(bounds, top, bottom, LinearGradientMode.Vertical))
                     e.Graphics.FillPath(fill, path);
-                using (Pen border = new Pen(selected ? style.BorderColorSelected : hot ? style.BorderColorHot : style.BorderColor))
+                using (Pen border = new Pen(style.BorderColor))
                     e.Graphics.DrawPath(border, path);
             }
 
-            Rectangle textRect = bounds;
-            Image image = ImageList == null ? null : page.ImageIndex >= 0 ? ImageList.Images[page.ImageIndex] : ImageList.Images[page.ImageKey];
-            if (image != null)
-            {
-                bool right = (style.ImageAlign & (ContentAlignment.TopRight | ContentAlignment.MiddleRight | ContentAlignment.BottomRight)) != 0;
-                int x = right ? bounds.Right - image.Width - 3 : bounds.Left + 3;
-                e.Graphics.DrawImage(image, x, bounds.Top + (bounds.Height - image.Height) / 2, image.Width, image.Height);
-                textRect = new Rectangle(right ? bounds.Left : x + image.Width, bounds.Top, bounds.Width - image.Width - 3, bounds.Height);
-            }
-
             Color textColor = !Enabled ? style.TextColorDisabled : selected ? style.TextColorSelected : style.TextColor;
-            TextRenderer.DrawText(e.Graphics, page.Text, Font, textRect, textColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
-
-            if (style.ShowTabCloser)
-            {
-                Rectangle closer = GetCloserRect(bounds);
-                using (Pen pen = new Pen(style.CloserColor, 2F))
-                {
-                    e.Graphics.DrawLine(pen, closer.Left, closer.Top, closer.Right, closer.Bottom);
-                    e.Graphics.DrawLine(pen, closer.Left, closer.Bottom, closer.Right, closer.Top);
-                }
-            }
-
-            if (selected && style.FocusTrack && Focused)
-                ControlPaint.DrawFocusRectangle(e.Graphics, Rectangle.Inflate(bounds, -2, -2));
-        }
-
-        private int GetTabIndexAt(Point location)
-        {
-            for (int i = 0; i < TabCount; i++)
-            {
-                if (GetTabRect(i).Contains(location))
-                    return i;
-            }
-            return -1;
-        }
-
-        private static Rectangle GetCloserRect(Rectangle bounds)
-        {
-            return new Rectangle(bounds.Right - CloserSize - 4, bounds.Top + (bounds.Height - CloserSize) / 2, CloserSize, CloserSize);
+            TextRenderer.DrawText(e.Graphics, TabPages[e.Index].Text, Font, bounds, textColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
         }
 
         private GraphicsPath GetTabPath(Rectangle bounds)
         {
             GraphicsPath path = new GraphicsPath();
             int right = bounds.Right - 1;
-            int bottom = bounds.Bottom;
 
             if (displayStyle == TabStyle.Rounded)
             {
                 int diameter = Math.Min(8, bounds.Height);
-                path.AddLine(bounds.Left, bottom, bounds.Left, bounds.Top + diameter / 2);
+                path.AddLine(bounds.Left, bounds.Bottom, bounds.Left, bounds.Top + diameter / 2);
                 path.AddArc(bounds.Left, bounds.Top, diameter, diameter, 180, 90);
                 path.AddArc(right - diameter, bounds.Top, diameter, diameter, 270, 90);
-                path.AddLine(right, bounds.Top + diameter / 2, right, bottom);
+                path.AddLine(right, bounds.Top + diameter / 2, right, bounds.Bottom);
             }
             else
             {
-                int slant = Math.Min(displayStyleProvider.Overlap, bounds.Width / 2);
-                path.AddLine(bounds.Left, bottom, bounds.Left + slant, bounds.Top);
-                path.AddLine(bounds.Left + slant, bounds.Top, right, bounds.Top);
-                path.AddLine(right, bounds.Top, right, bottom);
+                path.AddRectangle(new Rectangle(bounds.Left, bounds.Top, right - bounds.Left, bounds.Height));
             }
 
             return path;
