@@ -66,8 +66,8 @@ namespace SelfServiceHost
                 throttle.MaxConcurrentInstances = 0x7fffffff;
                 myService.Description.Behaviors.Remove<ServiceThrottlingBehavior>();
                 myService.Description.Behaviors.Add(throttle);
-                binding.ReceiveTimeout = TimeSpan.MaxValue;
-                binding.SendTimeout = TimeSpan.MaxValue;
+                binding.ReceiveTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
+                binding.SendTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
                 binding.MaxReceivedMessageSize = 0x7fffffffL;
                 binding.MaxBufferPoolSize = 0x7fffffffL;
                 binding.ReaderQuotas.MaxDepth = 100;

@@ -37,8 +37,8 @@ namespace ISSManager
                     2147483647;
             if (tcpBinding.ReliableSession != null) tcpBinding.ReliableSession.Enabled = true;
             if (tcpBinding.ReliableSession != null) tcpBinding.ReliableSession.InactivityTimeout = TimeSpan.MaxValue;
-            tcpBinding.ReceiveTimeout = TimeSpan.MaxValue;
-            tcpBinding.SendTimeout = TimeSpan.MaxValue;
+            tcpBinding.ReceiveTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
+            tcpBinding.SendTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
 
             tcpBinding.ReaderQuotas.MaxDepth = 100;
             tcpBinding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
@@ -69,7 +69,7 @@ namespace ISSManager
                 this.communicationState = CommunicationState.Faulted;
                 this.message = ex.Message;
             }
-            ((IContextChannel)Tinterface).OperationTimeout = TimeSpan.MaxValue;
+            ((IContextChannel)Tinterface).OperationTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
             return Tinterface;
 
             
