@@ -231,6 +231,8 @@ namespace Security.Tests
             settings.ssSelfService.ListSelfService.Add("a0d1e5f0-0000-4000-8000-000000001202");
             Assert.True(admin.SaveAccountSettings(settings.GetXMLFromInstance(), Domain, out message), message);
             Assert.Equal(1, admin.StatisticsReport(Domain, "Admin", SSActions.All, SSStatus.All, today, today, out message)[today.ToShortDateString()]);
+            Dictionary<string, int> byDay = admin.StatisticsReport(Domain, "Admin", SSActions.All, SSStatus.All, today.AddDays(-7), today, out message);
+            Assert.Equal(new[] { 8, 1, 1 }, new[] { byDay.Count, byDay[today.AddDays(-3).ToShortDateString()], byDay[today.ToShortDateString()] });
             Dictionary<string, int> byAction = admin.StatisticsReport(Domain, "Admin", SSActions.All, SSStatus.All, null, null, out message);
             Assert.Equal(new[] { 1, 0, 1 }, new[] { SSActions.Login, SSActions.Unlock, SSActions.Reset }.Select(a => byAction[a.ToString()]));
             // the home page: the self-service actions of the last ten days by day and by action

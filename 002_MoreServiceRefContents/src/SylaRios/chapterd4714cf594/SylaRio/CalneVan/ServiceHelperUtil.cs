@@ -906,7 +906,7 @@ namespace CalneVan
 
                     int days = (endDate.Value - startDate.Value).Days;
 
-                    for (int i = 0; i < days; i++)
+                    for (int i = 0; i <= days; i++)
                     {
                         DateTime currentDate = startDate.Value.Date.AddDays(i);
                         dataList[currentDate.ToShortDateString()] = StatisticsData.GetDateCount(actionDataTable, currentDate);
