@@ -79,6 +79,27 @@ namespace Security.Tests
             Assert.Equal("+1 555 0101", Read(Alice, "telephoneNumber"));
         }
 
+        [Fact]
+        public void ObjectPickerSearchFindsTheUsersThatMatchWithTheirDNsAndAGroupSearchOnlyGroups()
+        {
+            Assert.Equal(new[] { "CN=Administrator,CN=Users," + LdapServer.Domain, Alice, "CN=Bob Baker,OU=Staff," + LdapServer.Domain,
+                "CN=Carol Clark,OU=Staff," + LdapServer.Domain, "CN=Dave Dunn,OU=Staff," + LdapServer.Domain }, PickerSearch(GeneralLib.DesktopControls.ObjectType.User, "a*"));
+            Assert.Equal(new[] { "CN=Domain Admins,CN=Users," + LdapServer.Domain, "CN=Domain Users,CN=Users," + LdapServer.Domain },
+                PickerSearch(GeneralLib.DesktopControls.ObjectType.Group, "a*"));
+        }
+
+        // as FormObjectPicker runs it: over the scope, with the columns of SearchSetting.Load; the DNs of its "Displayed name in result" column
+        string[] PickerSearch(GeneralLib.DesktopControls.ObjectType type, string keyword)
+        {
+            var columns = new List<string>(GeneralLib.DesktopControls.SearchSetting.Load(LdapServer.Domain).searchPars[type].propColList.Keys);
+            var dns = new List<string>();
+            bool canceled = false;
+            GeneralLib.ADUtil.ObjectPickerUtil.SearchADObjects("", LdapServer.Domain, type, server.Scope(), keyword, null,
+                (values, count) => dns.Add(values[columns.IndexOf(ValriRix.FormObjectPicker.SelectColumn)]), ref canceled);
+            dns.Sort(System.StringComparer.Ordinal);
+            return dns.ToArray();
+        }
+
         object Read(string dn, string attribute)
         {
             using (var entry = new DirectoryEntry("LDAP://" + server.Address + "/" + dn, "administrator", "Admin#123"))

@@ -38,6 +38,14 @@ namespace ValriRix
 
         private bool SearchFromOutSideFlag = false;
         private GeneralLib.DesktopControls.ObjectType oType;
+
+        public FormObjectPicker()
+        {
+            InitializeComponent();
+            foreach (GeneralLib.DesktopControls.ObjectType type in Enum.GetValues(typeof(GeneralLib.DesktopControls.ObjectType)))
+                cb_Category.Items.Add(type);
+            cb_Category.SelectedIndex = 0;
+        }
         /// <summary>
         /// For searching by outside this form
         /// </summary>
