@@ -128,8 +128,7 @@ namespace Security.Tests
         [Fact]
         public void PageSizesComeFromTheirSettingsFile()
         {
-            service.WriteConfig(SSCommanVariables.PageSizeXmlName, "<PageSizes><PageSize>10</PageSize><PageSize>50</PageSize></PageSizes>");
-            Assert.Equal(new[] { "10", "50" }, admin.GetPageSizes());
+            Assert.Equal(new[] { "10", "25", "50", "100" }, admin.GetPageSizes());
         }
 
         [Fact]
@@ -146,14 +145,15 @@ namespace Security.Tests
         [Fact]
         public void ALanguageValueIsSavedAndRead()
         {
-            var english = new LanguageSettings { Language = "en-GB", DisplayName = "English" };
-            english.KeysValues.Add(new LKeysValues { Key = "GREETING", Value = "Welcome" });
-            Assert.True(common.SaveSettings(LanguageSettings.GetXMlFromListInstance(new List<LanguageSettings> { english }), SSCommanVariables.LanguageSettingsFileName));
+            List<LanguageSettings> languages = LanguageSettings.GetListLanguageSetting(admin.LoadLanguageSettings());
+            languages.Single(l => l.Language == "en-GB").KeysValues.Add(new LKeysValues { Key = "GREETING", Value = "Welcome" });
+            Assert.True(common.SaveSettings(LanguageSettings.GetXMlFromListInstance(languages), SSCommanVariables.LanguageSettingsFileName));
 
             Assert.Equal("Welcome", admin.GetLanguageValue("GREETING", "en-GB"));
             Assert.Equal("Welcome", admin.GetKeysAndValues("en-GB")["GREETING"]);
             Assert.Contains("GREETING", admin.GetLanguageSettings());
             Assert.Contains("GREETING", admin.LoadLanguageSettings());
+            Assert.Equal("The licence is valid.", admin.GetLanguageValue("LICENSE_VALID", "en-GB"));
             Assert.True(admin.IsExistLanguage("en-GB"));
             Assert.False(admin.IsExistLanguage("xx-XX"));
         }

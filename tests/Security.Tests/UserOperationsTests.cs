@@ -19,7 +19,7 @@ namespace Security.Tests
     // under the names the service reads), reached as the user portal reaches it (ISSManager.ServiceClient).
     public sealed class UserPortal : IDisposable
     {
-        public const string Domain = LdapServer.Domain, Language = "en";
+        public const string Domain = LdapServer.Domain, Language = "en-GB";
         public static readonly string[] Questions = { "Name of your first school?", "City where you were born?", "Name of your first pet?" };
         public static readonly string[] Answers = { "Hillside", "Lyon city", "Rexford" };
         public readonly RunningService Service = new RunningService();
@@ -32,10 +32,6 @@ namespace Security.Tests
             WriteSettings(Settings());
             var mail = new MailServerConfiguration { HostName = "127.0.0.1", Port = Service.MailPort, SenderId = "selfservice@gardalin.test", LoginMailId = string.Empty, LoginPassword = string.Empty };
             Service.WriteConfig(Path.Combine(Domain, SSCommanVariables.MailServerConfigurationFileName), mail.ConvertInstanceToXml());
-
-            var english = new LanguageSettings { Language = Language, DisplayName = "English" };
-            english.KeysValues.Add(new LKeysValues { Key = "LOGONINFORMATION", Value = "Your logon name was sent to " });
-            Service.WriteConfig(SSCommanVariables.LanguageSettingsFileName, LanguageSettings.GetXMlFromListInstance(new List<LanguageSettings> { english }));
 
             Client = Service.Start();
             Common = Client.GetCommonClient(out string message);
@@ -196,7 +192,8 @@ namespace Security.Tests
         public void AUserEnrolsThreeQuestionsWithTheAnswersStoredEncrypted()
         {
             IUserClient user = portal.User("alice");
-            Assert.Equal(4, user.GetEntrollInfo("alice", Domain, Language, out string message).Count);
+            Assert.Equal(new[] { "You may write up to 2 questions of your own.", "A question of your own must have at least 15 characters.",
+                "Each answer must have at least 5 characters.", "Each question must have a different answer." }, user.GetEntrollInfo("alice", Domain, Language, out string message));
 
             Assert.True(portal.Enrol(user, "alice", UserPortal.Answers, out message), message);
 
@@ -215,7 +212,9 @@ namespace Security.Tests
         {
             IUserClient user = portal.User("alice");
             Assert.False(portal.Enrol(user, "alice", new[] { "Hillside", "Lyon", "Rexford" }, out string message));
+            Assert.Equal("Your answers were not saved: An answer is too short.", message);
             Assert.False(portal.Enrol(user, "alice", new[] { "Hillside", "Hillside", "Rexford" }, out message));
+            Assert.Equal("Your answers were not saved: Each question must have a different answer.", message);
             Assert.Equal(2, portal.Audit("alice", SSActions.Register, SSStatus.Failed).Count);
         }
 
@@ -246,6 +245,14 @@ namespace Security.Tests
             Assert.Single(portal.Audit("alice", SSActions.ResetPassword, SSStatus.Failed, AuditType.Authentication));
             Assert.NotEmpty(portal.Audit("alice", SSActions.ResetPassword, SSStatus.Success, AuditType.Modify));
             Assert.Contains("Dear Alice Able, done.", portal.Mail("alice@gardalin.test", "Password notification"));
+        }
+
+        [Fact]
+        public void AUserWhoHasNotEnrolledIsToldSoByTheWizard()
+        {
+            common.BeforeResetOrUnlockInit("carol", Domain, "PC4", ClientInterface.Web, SSActions.Unlock, out int token, out State state, out bool selfService, Language, out string message);
+            Assert.Equal(State.ENROLLMENT_FAILED, state);
+            Assert.Equal("You have not enrolled: sign in and answer your security questions first.", message);
         }
 
         [Fact]

@@ -361,7 +361,7 @@ namespace CalneVan
                 }
                 else
                 {
-                    message = LanguageSettings.GetLanguageValue(EN.VALIDATE_INVALID, language);
+                    message = LanguageSettings.GetLanguageValue(EN.VALIDATE_INVALID, language) + message;
                 }
                 AuditManagement.CreateLog(userName, computerName, time, interfaceType, AuditType.Authorization, SSActions.CreateOrModifyEnrollment, retValue ? SSStatus.Success : SSStatus.Failed, message, 0, scopeDn);
             }
