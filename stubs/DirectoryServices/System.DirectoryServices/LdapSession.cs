@@ -31,6 +31,14 @@ namespace System.DirectoryServices
         LdapSession(string server)
         {
             Server = server;
+            // a session its entry never disposed ends here, not in LdapConnection's finalizer, whose
+            // Disconnect aborts the reader thread (Thread.Abort crashes Mono's runtime)
+            GC.SuppressFinalize(Connection);
+        }
+
+        ~LdapSession()
+        {
+            Dispose();
         }
 
         internal static string DefaultServer()
