@@ -43,8 +43,12 @@ namespace Security.Tests
 
             Run("mono", "\"" + launcher + "\" h");
             Run("mono", "\"" + launcher + "\"");
+            // a site bound to one address: the link is that address and the port
+            string config = Path.Combine(temp, "applicationHost.config");
+            File.WriteAllText(config, File.ReadAllText(config).Replace("*:8880:", "127.0.0.1:8880:"));
+            Run("mono", "\"" + launcher + "\" u");
 
-            Assert.Equal(new[] { "http://localhost:8880/helpdesk.aspx", "http://localhost:8880/admin.aspx" }, File.ReadAllLines(Path.Combine(temp, "xdg-open.log")));
+            Assert.Equal(new[] { "http://localhost:8880/helpdesk.aspx", "http://localhost:8880/admin.aspx", "http://127.0.0.1:8880/user.aspx" }, File.ReadAllLines(Path.Combine(temp, "xdg-open.log")));
         }
     }
 }

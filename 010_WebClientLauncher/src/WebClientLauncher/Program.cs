@@ -90,6 +90,10 @@ namespace WebClientLauncher
                     {
                         bindingInfo = string.Format("localhost:{0}", strings[1]);
                     }
+                    else
+                    {
+                        bindingInfo = string.Format("{0}:{1}", strings[0], strings[1]);
+                    }
                 }
                 else
                 {
