@@ -44,6 +44,10 @@ namespace Security.Tests
                     IUserClient user = client.GetUserClient("alice", "Alice#123", LdapServer.Domain, out message);
                     user.LoginUser("alice", "Alice#123", "PC1", ClientInterface.Web, LdapServer.Domain, out message, out bool registered, out bool selfService, out bool isHelpDesk, out bool licensed, "en");
                     Assert.Null(client.GetAdminClient("alice", "wrong", LdapServer.Domain, out message));
+
+                    // a channel no longer open (faulted, aborted) is replaced by the client's next one
+                    ((IClientChannel)common).Abort();
+                    Assert.True(client.GetCommonClient(out message).CheckUserStatus("alice", "Alice#123", LdapServer.Domain, out message), message);
                 }
                 // The service's audit entry of the login, in its record file.
                 string audit = service.Records(SSCommanVariables.AuditXml);

@@ -76,8 +76,8 @@ namespace SelfServiceHost
                 binding.ReaderQuotas.MaxBytesPerRead = 0x7fffffff;
                 if (binding.ReliableSession != null) binding.ReliableSession.InactivityTimeout = TimeSpan.MaxValue;
                 if (binding.ReliableSession != null) binding.ReliableSession.Enabled = true;
-                binding.Security.Transport.ClientCredentialType = TcpClientCredentialType.None;
-                binding.Security.Mode = SecurityMode.None;
+                binding.Security.Transport.ClientCredentialType = TcpClientCredentialType.Windows;
+                binding.Security.Mode = SecurityMode.Transport;
                 switch (type)
                 {
                     case AuthorizationType.Common:

@@ -58,7 +58,7 @@ namespace ISSManager
 
             try
             {
-                if (commonClient == null)
+                if (commonClient == null || ((IClientChannel)commonClient).State != CommunicationState.Opened)
                 {
                     commonClient = GetInterface<ICommonClient>(
                         string.Empty,

@@ -46,8 +46,8 @@ namespace ISSManager
             tcpBinding.ReaderQuotas.MaxBytesPerRead = int.MaxValue;
 
 
-            tcpBinding.Security.Mode = SecurityMode.None;
-            tcpBinding.Security.Transport.ClientCredentialType = TcpClientCredentialType.None;
+            tcpBinding.Security.Mode = SecurityMode.Transport;
+            tcpBinding.Security.Transport.ClientCredentialType = TcpClientCredentialType.Windows;
 
             EndpointAddress endPointAddress = new EndpointAddress(uri);
 
