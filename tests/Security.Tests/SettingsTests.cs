@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
+using System.Linq;
 using GeneralLib;
 using SelfServiceComman;
 using Xunit;
@@ -78,6 +80,26 @@ namespace Security.Tests
             Assert.True(back.ssVerificationObj.chkEmail);
             Assert.True(back.hdMgrObj.ShowFinLogOnName);
             Assert.Equal("mail", back.ulogonSettings.ldabAttr);
+        }
+
+        [Fact]
+        public void DisplaySettingsWithTitlesAndLogosAreReadBack()
+        {
+            var display = new DisplaySettings();
+            display.titles[AuthorizationType.User] = "Self Service";
+            display.images[AuthorizationType.User] = "user.png";
+            DisplaySettings back = DisplaySettings.GetSettingsFromXMLString(display.GetXmlStringFromSettings());
+            Assert.Equal("Self Service", back.titles[AuthorizationType.User]);
+            Assert.Equal("user.png", back.images[AuthorizationType.User]);
+        }
+
+        [Fact]
+        public void LanguageTableTakesEachLanguagesValueOfTheDefaultsKey()
+        {
+            var english = new LanguageSettings { Language = "en-GB", KeysValues = { new LKeysValues { Key = "A", Value = "Apple" }, new LKeysValues { Key = "B", Value = "Bread" } } };
+            var defaults = new LanguageSettings { Language = "en-GB", KeysValues = { new LKeysValues { Key = "B", Value = "Bread" } } };
+            DataTable table = LanguageSettings.GetLanguageData(new List<LanguageSettings> { english }, LanguageSettings.GetXMlFromListInstance(new List<LanguageSettings> { defaults }));
+            Assert.Equal(new object[] { "B", "Bread", "Bread" }, table.Rows.Cast<DataRow>().Single().ItemArray.Take(3));
         }
     }
 }

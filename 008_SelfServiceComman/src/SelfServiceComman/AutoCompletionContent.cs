@@ -132,6 +132,7 @@ namespace SelfServiceComman
             }
             catch (System.Exception ex)
             {
+                isSucceed = false;
                 message = ex.Message;
             }
             return isSucceed;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Linq;
 
 namespace SelfServiceComman
@@ -28,12 +29,12 @@ namespace SelfServiceComman
             AuthorizationType type;
             settings = XElement.Parse(xmlstring);
             result.UseOneToAll = bool.Parse((settings.Element(USEONETOALLATTRIBUTE) ?? new XElement("compare", false)).Value);
-            foreach (var logo in settings.Elements(LOGOELEMENT))
+            foreach (var logo in settings.Elements(LOGOELEMENT).Where(l => l.Attribute(TITLEELEMENT) != null))
             {
                 type = (AuthorizationType)Enum.Parse(typeof(AuthorizationType), logo.Attribute("authtype").Value);
                 result.titles[type] = logo.Attribute(TITLEELEMENT).Value;
             }
-            foreach (var logo in settings.Elements(LOGOELEMENT))
+            foreach (var logo in settings.Elements(LOGOELEMENT).Where(l => l.Attribute(LOGOELEMENT) != null))
             {
                 type = (AuthorizationType)Enum.Parse(typeof(AuthorizationType), logo.Attribute("authtype").Value);
                 result.images[type] = logo.Attribute(LOGOELEMENT).Value;

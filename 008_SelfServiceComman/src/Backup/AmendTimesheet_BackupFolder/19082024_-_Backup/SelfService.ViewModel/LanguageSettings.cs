@@ -219,7 +219,7 @@ namespace SelfServiceComman
                 tbllanguage.Columns.Add(language.Language);
             }
             tbllanguage.Columns.Add(LResources.DynamicValue);
-            for (int i = 0; i < languagelist[0].KeysValues.Count; i++)
+            for (int i = 0; i < defualtlanguageList[0].KeysValues.Count; i++)
             {
                 var rows = new object[languagelist.Count + 3];
                 rows[0] = defualtlanguageList[0].KeysValues[i].Key;
@@ -228,7 +228,7 @@ namespace SelfServiceComman
                 foreach (var language in languagelist)
                 {
                     if (language.KeysValues.Count > 0)
-                        rows[k] = (language.KeysValues[i].Value);
+                        rows[k] = (language.KeysValues.FirstOrDefault(x => x.Key == defualtlanguageList[0].KeysValues[i].Key)?.Value);
                     k++;
                 }
                 rows[languagelist.Count + 2] = defualtlanguageList[0].KeysValues[i].DynamicValue;
