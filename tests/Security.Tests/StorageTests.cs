@@ -77,6 +77,7 @@ namespace Security.Tests
             Assert.Equal("request data", token.Data);
             Assert.Equal(SSStatus.Pending, TokenManagement.GetTokenObjectByToken(second).Status);
             Assert.Null(TokenManagement.GetTokenObjectByToken(second + 1));
+            Assert.Single(TokenManagement.GetUserRequests("bob", DateTime.Today, DateTime.Today, SSActions.Reset, Domain).Rows);
         }
 
         [Fact]

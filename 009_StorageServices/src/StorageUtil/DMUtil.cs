@@ -205,7 +205,7 @@ namespace StorageUtil
             DataTable table = new DataTable("Local");
             try
             {
-                lock (DbUtil.sqlConnection)
+                lock (DbUtil.sqlLock)
                 {
                     DbUtil.sqlConnection = DbUtil.GetDBConnection();
                     using (SqlCommand command = new SqlCommand(query, DbUtil.sqlConnection))

@@ -16,6 +16,7 @@ namespace StorageUtil
         private static SqlConnection connection;
         private static DBManagement databaseInstance;
         public static SqlConnection sqlConnection;
+        public static readonly object sqlLock;
 
         #endregion Fields
 
@@ -26,6 +27,7 @@ namespace StorageUtil
             databaseInstance = null;
             sqlConnection = new SqlConnection();
             connection = new SqlConnection();
+            sqlLock = new object();
         }
 
         #endregion Constructors
@@ -209,7 +211,7 @@ namespace StorageUtil
                         state = WinServiceInstallUtil.GetServiceStatus(service);
                         if (state == ServiceState.StartPending || state == ServiceState.Running)
                         {
-                            connection = new SqlConnection(@"Data Source = " + DatabaseInstance.SqlInstance + @";Initial Catalog=" + DatabaseInstance.DatabaseName);
+                            connection = new SqlConnection(@"Data Source = " + DatabaseInstance.SqlInstance + @";Initial Catalog=" + DatabaseInstance.DatabaseName + @"; Integrated Security=True;");
                             connection.Open();
                         }
                     }
@@ -249,7 +251,7 @@ namespace StorageUtil
 
             try
             {
-                lock (sqlConnection)
+                lock (sqlLock)
                 {
                     sqlConnection = GetDBConnection();
                     SqlCommand command = new SqlCommand(query, sqlConnection);
@@ -289,7 +291,7 @@ namespace StorageUtil
                     }
                 }
 
-                lock (connection = sqlConnection)
+                lock (sqlLock)
                 {
                     sqlConnection = GetDBConnection();
                     SqlCommand command = new SqlCommand(DMUtil.GetDBInsertQuery(tableData), sqlConnection);
@@ -343,7 +345,7 @@ namespace StorageUtil
                     }
                 }
 
-                lock (connection = sqlConnection)
+                lock (sqlLock)
                 {
                     sqlConnection = GetDBConnection();
                     SqlCommand command = new SqlCommand(DMUtil.GetDBInsertQuery(tableData), sqlConnection);
@@ -394,7 +396,7 @@ namespace StorageUtil
                     }
                 }
 
-                lock (connection = sqlConnection)
+                lock (sqlLock)
                 {
                     sqlConnection = GetDBConnection();
                     SqlCommand command = new SqlCommand(DMUtil.GetDBUpdateQuery(dictn, columnname, specifedval), sqlConnection);
@@ -429,7 +431,7 @@ namespace StorageUtil
             endDate = endTime.AddMinutes(59);
 
             dataTable = new DataTable("Local");
-            lock (sqlConnection)
+            lock (sqlLock)
             {
                 sqlConnection = GetDBConnection();
 
@@ -459,7 +461,7 @@ namespace StorageUtil
             DataTable dataTable = null;
             dataTable = new DataTable("Local");
 
-            lock (sqlConnection)
+            lock (sqlLock)
             {
                 sqlConnection = GetDBConnection();
                 SqlCommand cmd = new SqlCommand(query, sqlConnection);
@@ -483,7 +485,7 @@ namespace StorageUtil
             bool flag = false;
             try
             {
-                lock (sqlConnection)
+                lock (sqlLock)
                 {
                     sqlConnection = GetDBConnection();
                     SqlCommand command = new SqlCommand(query, sqlConnection);

@@ -262,6 +262,7 @@ namespace StorageUtil
                         returnedTable.Columns.Add(column.ColumnName, column.DataType);
                     }
 
+                    endDate = endDate.Date.AddHours(23.0).AddMinutes(59.0);
                     tokenRows = TokenTable.Select(string.Format("{0}>='{1}' AND {0}<='{2}' AND {3}='{4}' AND {5}='{6}' AND {7}='{8}'",
                         DBVariables.Time, startDate.Date.ToString(CultureInfo.InvariantCulture), endDate.ToString(CultureInfo.InvariantCulture),
                         DBVariables.UserName, EscapeFilterValue(userName),
