@@ -77,6 +77,63 @@ namespace Security.Tests
 
             Assert.True(success, result + message);
             Assert.Equal("+1 555 0101", Read(Alice, "telephoneNumber"));
+
+            // a photo file that is not there fails, though the title after it is written
+            ADObjectCreationUtil.UpdateObject(entry, new Dictionary<string, object> { { "jpegPhoto", "/no/such/photo.jpg" }, { "title", "Clerk" } },
+                GeneralLib.ADUtil.AttributeUpdationMode.IgnoreAttrbMissing, server.Scope(), AuditType.Profile, out success, null, out message);
+            Assert.False(success, message);
+            Assert.Equal("Clerk", Read(Alice, "title"));
+        }
+
+        [Fact]
+        public void UpdateObjectRemovesTheUserFromAGroupWithAHyphenInItsName()
+        {
+            string group = "CN=Tier-1 Support,OU=Staff," + LdapServer.Domain;
+            using (var staff = new DirectoryEntry("LDAP://" + server.Address + "/OU=Staff," + LdapServer.Domain, "administrator", "Admin#123"))
+            using (DirectoryEntry created = staff.Children.Add("CN=Tier-1 Support", "group"))
+            {
+                created.Properties["cn"].Add("Tier-1 Support");
+                created.Properties["groupType"].Add(-2147483646);
+                created.Properties["member"].Add(Alice);
+                created.CommitChanges();
+            }
+            var entry = new DirectoryEntry("LDAP://" + server.Address + "/" + Alice, "administrator", "Admin#123");
+            ADObjectCreationUtil.UpdateObject(entry, new Dictionary<string, object> { { "member", "-" + group } },
+                GeneralLib.ADUtil.AttributeUpdationMode.IgnoreAttrbMissing, server.Scope(), AuditType.Profile, out _, null, out _);
+
+            Assert.Null(Read(group, "member"));
+        }
+
+        [Fact]
+        public void AttributeValueGivesTheSidAndGuidOfAUser()
+        {
+            DomainSettings.ConfiguredScopes = new Dictionary<string, ScopeManagement> { { LdapServer.Domain.ToLower(), server.Scope() } };
+            try
+            {
+                Assert.Equal("S-1-5-21-1111111111-2222222222-3333333333-1101", ADCommonMethods.GetAttributeValue("alice", LdapServer.Domain, "objectSid", out string message));
+                Assert.Equal("a0d1e5f0-0000-4000-8000-000000001101", ADCommonMethods.GetAttributeValue("alice", LdapServer.Domain, "objectGUID", out message));
+            }
+            finally
+            {
+                DomainSettings.ConfiguredScopes = null;
+            }
+        }
+
+        [Fact]
+        public void PasswordPoliciesGiveAgesInDaysAndDurationsInMinutes()
+        {
+            using (var pso = new DirectoryEntry("LDAP://" + server.Address + "/CN=Staff PSO,CN=Password Settings Container,CN=System," + LdapServer.Domain, "administrator", "Admin#123"))
+            {
+                pso.Properties["msDS-LockoutDuration"].Value = -54000000000L; // 90 minutes
+                pso.CommitChanges();
+            }
+            PasswordPolicyInfo staff = Assert.Single(ADCommonMethods.GetPolicies(server.Scope()));
+            Assert.Equal(new object[] { "Staff PSO", 10, 12, true, 10, 1, 60, 3, 90, 30 }, new object[] { staff.PolicyName, staff.MinPasswordLength,
+                staff.PasswordHistoryLength, staff.PasswordComplexity, staff.Precedence, staff.MinPasswordAge, staff.MaxPasswordAge, staff.LockoutThreshold, staff.LockoutDuration, staff.LockoutObservation });
+
+            PasswordPolicyInfo domain = ADCommonMethods.GetLocalPasswordPolicy(server.Scope());
+            Assert.Equal(new[] { 7, 24, 1, 42, 5, 30, 30 }, new[] { domain.MinPasswordLength, domain.PasswordHistoryLength, domain.MinPasswordAge,
+                domain.MaxPasswordAge, domain.LockoutThreshold, domain.LockoutDuration, domain.LockoutObservation });
         }
 
         [Fact]

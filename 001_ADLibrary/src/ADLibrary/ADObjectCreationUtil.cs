@@ -32,11 +32,12 @@ namespace ADLibrary
         public static string UpdateObject(DirectoryEntry objEntry, Dictionary<string, object> objData, ADUtil.AttributeUpdationMode updateMode, ScopeManagement scopeMgmt, AuditType audittype, out bool success, string language,out string message)
         {
             message = String.Empty;
-            success = false;
+            success = objData.Count > 0;
             foreach (KeyValuePair<string, object> node in objData)
             {
                 String strTempMessage = string.Empty;
-                UpdateAttribute(objEntry, node.Key, node.Value, updateMode, scopeMgmt, audittype, out success, language, out strTempMessage);
+                UpdateAttribute(objEntry, node.Key, node.Value, updateMode, scopeMgmt, audittype, out bool updated, language, out strTempMessage);
+                success &= updated;
                 if (!string.IsNullOrWhiteSpace(strTempMessage)) message += strTempMessage + Environment.NewLine;
             }
 
@@ -46,6 +47,7 @@ namespace ADLibrary
             }
             catch (Exception exception)
             {
+                success = false;
                 message += exception.Message;
                 if (updateMode == ADUtil.AttributeUpdationMode.AbortIfAttrbMissing)
                 {
@@ -93,14 +95,14 @@ namespace ADLibrary
                             {
                                 if (strMember.Trim().StartsWith("+"))
                                 {
-                                    strAddDel = ((string)strMember.Trim()).Replace("+", string.Empty);
+                                    strAddDel = ((string)strMember.Trim()).TrimStart('+');
                                     if (scopeMgmt != null) mem = new DirectoryEntry(String.Format(strRootLdap, ((ScopeManagement)scopeMgmt).ConnectedDC, strAddDel), ((ScopeManagement)scopeMgmt).Username, ((ScopeManagement)scopeMgmt).Password);
                                     else mem = new DirectoryEntry((String.Format(strDefaultDLdap, strAddDel)));
                                     mem.Properties["member"].Add(((DirectoryEntry)objEntry).Properties["distinguishedName"][0].ToString());
                                 }
                                 else
                                 {
-                                    strAddDel = ((string)strMember.Trim()).Replace("-", string.Empty);
+                                    strAddDel = ((string)strMember.Trim()).TrimStart('-');
                                     if (scopeMgmt != null) mem = new DirectoryEntry(String.Format(strRootLdap, ((ScopeManagement)scopeMgmt).ConnectedDC, strAddDel), ((ScopeManagement)scopeMgmt).Username, ((ScopeManagement)scopeMgmt).Password);
                                     else mem = new DirectoryEntry((String.Format(strDefaultDLdap, strAddDel)));
                                     mem.Properties["member"].Remove(((DirectoryEntry)objEntry).Properties["distinguishedName"][0].ToString());

@@ -299,23 +299,23 @@ namespace ADLibrary
                         case "":
                             break;
 
-                        case "objectsid":
+                        case "msexchmailboxguid":
+                        case "objectguid":
+                        case "msexcharchiveguid":
+                        case "mailboxguid":
                             {
                                 Guid guid = new Guid(collection[0] as byte[]);
                                 result = guid.ToString();
                                 break;
                             }
 
-                        case "msexchmailboxguid":
+                        case "objectsid":
                             {
                                 result = new SecurityIdentifier((collection[0] as byte[]), 0).ToString();
                                 break;
                             }
 
-                        case "objectguid":
-                        case "msexcharchiveguid":
                         case "jpegphoto":
-                        case "mailboxguid":
                         case "msexchmailboxsecuritydescriptor":
                             {
                                 long value = (long)collection[0];
@@ -832,7 +832,7 @@ namespace ADLibrary
                                         break;
                                     }
 
-                                case "maxpasswordage":
+                                case "msds-maximumpasswordage":
                                     {
                                         ts = TimeSpan.FromTicks(Convert.ToInt64((propEnumerator.Value as ResultPropertyValueCollection)[0]));
                                         if (ts.Days < 0)
@@ -842,27 +842,27 @@ namespace ADLibrary
                                         break;
                                     }
 
-                                case "lockoutduration":
+                                case "msds-lockoutduration":
                                     {
                                         ts = TimeSpan.FromTicks(Convert.ToInt64((propEnumerator.Value as ResultPropertyValueCollection)[0]));
-                                        if (ts.Minutes < 0)
-                                            ppi.LockoutDuration = -ts.Minutes;
+                                        if (ts.TotalMinutes < 0)
+                                            ppi.LockoutDuration = -(int)ts.TotalMinutes;
                                         else
-                                            ppi.LockoutDuration = ts.Minutes;
+                                            ppi.LockoutDuration = (int)ts.TotalMinutes;
                                         break;
                                     }
 
-                                case "lockoutobservationwindow":
+                                case "msds-lockoutobservationwindow":
                                     {
                                         ts = TimeSpan.FromTicks(Convert.ToInt64((propEnumerator.Value as ResultPropertyValueCollection)[0]));
-                                        if (ts.Minutes < 0)
-                                            ppi.LockoutObservation = -ts.Minutes;
+                                        if (ts.TotalMinutes < 0)
+                                            ppi.LockoutObservation = -(int)ts.TotalMinutes;
                                         else
-                                            ppi.LockoutObservation = ts.Minutes;
+                                            ppi.LockoutObservation = (int)ts.TotalMinutes;
                                         break;
                                     }
 
-                                case "minpasswordage":
+                                case "msds-minimumpasswordage":
                                     {
                                         ts = TimeSpan.FromTicks(Convert.ToInt64((propEnumerator.Value as ResultPropertyValueCollection)[0]));
                                         if (ts.Days < 0)
@@ -878,31 +878,31 @@ namespace ADLibrary
                                         break;
                                     }
 
-                                case "passwordcomplexityenabled":
+                                case "msds-passwordcomplexityenabled":
                                     {
                                         ppi.PasswordComplexity = Convert.ToBoolean((propEnumerator.Value as ResultPropertyValueCollection)[0]);
                                         break;
                                     }
 
-                                case "passwordhistorylength":
+                                case "msds-passwordhistorylength":
                                     {
                                         ppi.PasswordHistoryLength = Convert.ToInt32((propEnumerator.Value as ResultPropertyValueCollection)[0]);
                                         break;
                                     }
 
-                                case "reversibleencryption":
+                                case "msds-passwordreversibleencryptionenabled":
                                     {
                                         ppi.ReversibleEncryption = Convert.ToBoolean((propEnumerator.Value as ResultPropertyValueCollection)[0]);
                                         break;
                                     }
 
-                                case "precedence":
+                                case "msds-passwordsettingsprecedence":
                                     {
                                         ppi.Precedence = Convert.ToInt32((propEnumerator.Value as ResultPropertyValueCollection)[0]);
                                         break;
                                     }
 
-                                case "minimumpasswordlength":
+                                case "msds-minimumpasswordlength":
                                     {
                                         ppi.MinPasswordLength = Convert.ToInt32((propEnumerator.Value as ResultPropertyValueCollection)[0]);
                                         break;
@@ -941,16 +941,12 @@ namespace ADLibrary
             using (rootEntry)
             {
                 int val = 0;
-                if (int.TryParse(rootEntry.Properties["lockoutduration"].Value.ToString(), out val))
-                    ppi.LockoutDuration = val;
-                if (int.TryParse(rootEntry.Properties["lockoutobservationwindow"].Value.ToString(), out val))
-                    ppi.LockoutObservation = val;
+                ppi.LockoutDuration = (int)Math.Abs(TimeSpan.FromTicks(LargeInteger(rootEntry.Properties["lockoutduration"].Value)).TotalMinutes);
+                ppi.LockoutObservation = (int)Math.Abs(TimeSpan.FromTicks(LargeInteger(rootEntry.Properties["lockoutobservationwindow"].Value)).TotalMinutes);
                 if (int.TryParse(rootEntry.Properties["lockoutthreshold"].Value.ToString(), out val))
                     ppi.LockoutThreshold = val;
-                if (int.TryParse(rootEntry.Properties["maxpwdage"].Value.ToString(), out val))
-                    ppi.MaxPasswordAge = val;
-                if (int.TryParse(rootEntry.Properties["minpwdage"].Value.ToString(), out val))
-                    ppi.MinPasswordAge = val;
+                ppi.MaxPasswordAge = (int)Math.Abs(TimeSpan.FromTicks(LargeInteger(rootEntry.Properties["maxpwdage"].Value)).TotalDays);
+                ppi.MinPasswordAge = (int)Math.Abs(TimeSpan.FromTicks(LargeInteger(rootEntry.Properties["minpwdage"].Value)).TotalDays);
                 if (int.TryParse(rootEntry.Properties["minpwdlength"].Value.ToString(), out val))
                     ppi.MinPasswordLength = val;
                 if (int.TryParse(rootEntry.Properties["pwdhistorylength"].Value.ToString(), out val))
@@ -958,6 +954,16 @@ namespace ADLibrary
                 ppi.PasswordHistoryLength = (int)rootEntry.Properties["pwdhistorylength"].Value;
             }
             return ppi;
+        }
+
+        /// <summary>A large integer as ADSI gives it: an IADsLargeInteger COM object from an entry's properties, a long from a search.</summary>
+        private static long LargeInteger(object value)
+        {
+            if (value is long)
+                return (long)value;
+            int high = (int)value.GetType().InvokeMember("HighPart", System.Reflection.BindingFlags.GetProperty, null, value, null);
+            int low = (int)value.GetType().InvokeMember("LowPart", System.Reflection.BindingFlags.GetProperty, null, value, null);
+            return ((long)high << 32) + (uint)low;
         }
 
         public static string GetResolvedPolicy(string objDn, ScopeManagement scopeManagement)
