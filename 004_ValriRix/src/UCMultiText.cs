@@ -19,7 +19,7 @@ namespace ValriRix
 			lblName.Text = attr.DisplayName;
 			picHelp.Visible = !string.IsNullOrWhiteSpace(attr.HelpInfo);
 			toolTip.SetToolTip(picHelp, attr.HelpInfo);
-			txtValue.Text = attr.Value.ToString();
+			txtValue.Text = Convert.ToString(attr.Value);
 			AttrPar = attr;
 		}
 
@@ -27,7 +27,7 @@ namespace ValriRix
 		{
 			return new KeyValuePair<string, object>(
 				NeedUpdate() ? AttrPar.LdapName : string.Empty,
-				string.IsNullOrEmpty(txtValue.Text) ? "<not set>" : txtValue.Text);
+				txtValue.Text);
 		}
 
 		public override bool NeedUpdate()

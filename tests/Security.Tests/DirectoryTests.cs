@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.DirectoryServices;
+using System.Drawing;
+using System.Windows.Forms;
 using ADLibrary;
 using GeneralLib;
 using SelfServiceComman;
@@ -86,6 +88,44 @@ namespace Security.Tests
                 "CN=Carol Clark,OU=Staff," + LdapServer.Domain, "CN=Dave Dunn,OU=Staff," + LdapServer.Domain }, PickerSearch(GeneralLib.DesktopControls.ObjectType.User, "a*"));
             Assert.Equal(new[] { "CN=Domain Admins,CN=Users," + LdapServer.Domain, "CN=Domain Users,CN=Users," + LdapServer.Domain },
                 PickerSearch(GeneralLib.DesktopControls.ObjectType.Group, "a*"));
+        }
+
+        [Fact]
+        public void ObjectPickerShowsWhyASearchFailed()
+        {
+            ScopeManagement scope = server.Scope();
+            scope.DomainControllers[0] = "127.0.0.1:" + LdapServer.FreePort(); // a directory that does not answer
+            var settings = new DomainSettings();
+            settings.Scopes.Add(scope);
+            SSCommonMethods.SaveSettings(settings.ConvertInstanceToString(), SSCommanVariables.DomainSettingsFileName);
+            ValriRix.FormBase.CurrentDomainScope = LdapServer.Domain;
+            using (var picker = new ValriRix.FormObjectPicker())
+            using (var timer = new Timer { Interval = 100 })
+            {
+                Control progress = picker.Controls.Find("lbl_Progress", true)[0];
+                int ticks = 0;
+                timer.Tick += (s, e) => { if (progress.Text != "Searching..." || ++ticks == 100) picker.Close(); };
+                picker.Shown += (s, e) => timer.Start();
+                picker.SearchFromOutSide("a*");
+                Application.Run(picker);
+                Assert.Contains("Connect Error", progress.Text);
+            }
+        }
+
+        [Fact]
+        public void PickerControlsPaintTheirBackgroundAndEditBox()
+        {
+            // the progress bar's part not yet filled shows its background
+            var bar = new ValriRix.BELLARIAProgressBar { Maximum = 100, Value = 50, Size = new Size(100, 14) };
+            var image = new Bitmap(100, 14);
+            bar.DrawToBitmap(image, new Rectangle(0, 0, 100, 14));
+            Assert.Equal(bar.BackColor.ToArgb(), image.GetPixel(90, 7).ToArgb());
+
+            // an editable combo box shows one edit box with its text, however often it paints
+            var combo = new ValriRix.BELLARIAComboBox { DropDownStyle = ComboBoxStyle.DropDown, Text = "User" };
+            combo.DrawToBitmap(new Bitmap(combo.Width, combo.Height), combo.ClientRectangle);
+            combo.DrawToBitmap(new Bitmap(combo.Width, combo.Height), combo.ClientRectangle);
+            Assert.Equal("User", Assert.IsType<TextBox>(Assert.Single(combo.Controls)).Text);
         }
 
         // as FormObjectPicker runs it: over the scope, with the columns of SearchSetting.Load; the DNs of its "Displayed name in result" column

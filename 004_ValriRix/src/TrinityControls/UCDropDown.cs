@@ -27,7 +27,7 @@ namespace ValriRix
                     continue;
                 comboBox.Items.Add(str);
             }
-            comboBox.Text = attr.Value.ToString();
+            comboBox.Text = Convert.ToString(attr.Value);
             AttrPar = attr;
         }
 

@@ -76,7 +76,7 @@ namespace ValriRix
                 brsh = new LinearGradientBrush(r, fromColor, toColor, LinearGradientMode.Horizontal);
                 g.FillPath(brsh, gP);
 
-                r = new Rectangle(ClientRectangle.X, ClientRectangle.Y, ClientRectangle.Width - 1, ClientRectangle.Height - 100);
+                r = new Rectangle(ClientRectangle.X, ClientRectangle.Y, ClientRectangle.Width - 1, ClientRectangle.Height - 1);
                 gP = GetFigurePath(r, roundness, 2);
                 brsh = new LinearGradientBrush(r, fromColor, toColor, LinearGradientMode.Horizontal);
                 g.FillPath(brsh, gP);
@@ -92,6 +92,7 @@ namespace ValriRix
                     editBox.Font = this.font;
                     editBox.Width = inner.Width - 15;
                     editBox.Location = inner.Location;
+                    Controls.Add(editBox);
                 }
                 editBox.Text = Text;
                 editBox.BringToFront();

@@ -149,7 +149,7 @@ namespace ValriRix
                 } else {
                     this.RbLocal.Checked = true;
                     this.TbPath.Text = strArray[1];
-                    this.CbDiskLetters.SelectedValue = strArray[0] + @"\";
+                    this.CbDiskLetters.SelectedItem = strArray[0];
                 }
             }
             this.AttrPar = attr;
@@ -161,7 +161,7 @@ namespace ValriRix
             if (this.RbUNC.Checked) {
                 obj2 = this.TbShare.Text;
             } else {
-                obj2 = string.Format("{0}\\{1}", this.CbDiskLetters.SelectedValue, this.TbPath.Text);
+                obj2 = string.Format("{0}\\{1}", this.CbDiskLetters.SelectedItem, this.TbPath.Text);
             }
             return new KeyValuePair<string, object>(this.NeedUpdate() ? this.AttrPar.LdapName : string.Empty, obj2);
         }

@@ -219,7 +219,7 @@ namespace ValriRix
             pbHelp.Visible = !string.IsNullOrWhiteSpace(attr.HelpInfo);
             toolTip1.SetToolTip(pbHelp, attr.HelpInfo);
 
-            string value = attr.Value.ToString();
+            string value = Convert.ToString(attr.Value);
             if (value == ToValueString(GroupType.DomainLocal | GroupType.Security))
             {
                 rbInvalid.Checked = true;

@@ -29,7 +29,7 @@ namespace ValriRix
             pbHelp.Visible = !string.IsNullOrWhiteSpace(attr.HelpInfo);
             ToolTipInfo.SetToolTip(pbHelp, attr.HelpInfo);
 
-            foreach (string sItem in attr.Value.ToString().Split(';'))
+            foreach (string sItem in Convert.ToString(attr.Value).Split(';'))
                 if (!string.IsNullOrWhiteSpace(sItem))
                     lbGroups.Items.Add(sItem, true);
 

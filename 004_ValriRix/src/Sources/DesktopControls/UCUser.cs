@@ -35,7 +35,7 @@ namespace ValriRix
             lblHelp.Text = attr.HelpInfo;
             pbHelp.Visible = !string.IsNullOrWhiteSpace(attr.HelpInfo);
             ttHelp.SetToolTip(pbHelp, attr.HelpInfo);
-            txtValue.Text = attr.Value.ToString();
+            txtValue.Text = Convert.ToString(attr.Value);
             AttrPar = attr;
         }
 

@@ -43,7 +43,7 @@ namespace ValriRix
             lbDescription.Text = attr.DisplayName;
             pbOptForHelp.Visible = !string.IsNullOrWhiteSpace(attr.HelpInfo);
             chkEditField.Visible = attr.Editable;
-            string[] part = attr.Value.ToString().Split(';');
+            string[] part = Convert.ToString(attr.Value).Split(';');
             foreach (var piece in part)
             {
                 if (string.IsNullOrWhiteSpace(piece)) continue; // "empty" item, don't bother with them

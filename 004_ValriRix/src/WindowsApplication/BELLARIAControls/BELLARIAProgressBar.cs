@@ -29,7 +29,8 @@ namespace ValriRix
         /// <param name="pevent"></param>
         protected override void OnPaintBackground(PaintEventArgs pevent)
         {
-            //Empty to fix the flicker
+            //Empty to fix the flicker, where OnPaint covers the whole area: on Mono and in Marquee style it draws nothing
+            if (BELLARIATools.isMonoRuntime || this.Style == ProgressBarStyle.Marquee) base.OnPaintBackground(pevent);
         }
 
         /// <summary>

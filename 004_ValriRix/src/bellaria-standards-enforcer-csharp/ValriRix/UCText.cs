@@ -32,7 +32,7 @@ namespace ValriRix
 		public override void LoadAttribute( ADPropertyParameters attr )
 		{
 			label1.Text = attr.DisplayName;
-			textBox1.Text = attr.Value.ToString();
+			textBox1.Text = Convert.ToString( attr.Value );
 			checkBox1.Visible = attr.Editable;
 			pictureBox1.Visible = !string.IsNullOrWhiteSpace( attr.HelpInfo );
 			toolTip1.SetToolTip( pictureBox1, attr.HelpInfo );
@@ -45,7 +45,7 @@ namespace ValriRix
 		/// <returns></returns>
 		public override KeyValuePair<string, object> GetAttribute()
 		{
-			return new KeyValuePair<string, object>( NeedUpdate() ? AttrPar.LdapName : string.Empty, string.IsNullOrEmpty(textBox1.Text) ? "OK": textBox1.Text );
+			return new KeyValuePair<string, object>( NeedUpdate() ? AttrPar.LdapName : string.Empty, textBox1.Text );
 		}
 
 		/// <summary>

@@ -167,6 +167,7 @@ namespace ValriRix
             progBar_Search.Value = 0;
             btn_Stop.Visible = false;
             IsCanceled = false;
+            if (e.Error != null) lbl_Progress.Text = e.Error.Message;
         }
 
         private void btn_Stop_Click(object sender, EventArgs e)
