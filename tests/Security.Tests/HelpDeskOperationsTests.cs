@@ -111,8 +111,38 @@ namespace Security.Tests
             Assert.Equal(Msg.NotAuthorized, message);
             Assert.Equal(-1, hd.HDPasswordResetInit("nobody", Scope, HelpDesk, ClientInterface.HelpDesk, Machine, out info, out message));
             Assert.Equal(Msg.InValidUser, message);
+            Assert.Equal(-1, hd.HDPasswordResetInit(@"al\69ce", Scope, HelpDesk, ClientInterface.HelpDesk, Machine, out info, out message));
+            Assert.Equal(Msg.InValidUser, message);
             Assert.False(hd.HDProcessUnlock(HelpDesk, Machine, "dave", Scope, ClientInterface.HelpDesk, out message));
             Assert.Equal(Msg.NotAuthorized, message);
+        }
+
+        // what the rights checks match a user by: its OU, its groups and (unless direct groups only) the groups they belong to
+        [Fact]
+        public void RightsMatchTheUsersOuAndTheGroupsItsGroupsBelongTo()
+        {
+            ScopeManagement scope = service.Service.Ldap.Scope();
+            string staff = "OU=Staff," + Scope, helpDesk = "CN=Help Desk," + staff, selfService = "CN=Self Service Users," + staff;
+            Assert.Contains(staff.ToLower(), AuthorizationManager.GetPossibleUserOccurances("alice", scope, true, true));
+
+            AuthorizationManager.accountManagement.hdMgrObj.helpdeskRolesDic[helpDesk] = "CN=Alice Able," + staff;
+            Assert.Empty(AuthorizationManager.ValidRequestMembers(helpDesk, new List<string> { staff }, scope, out string message));
+
+            using (var group = new DirectoryEntry("LDAP://" + service.Service.Ldap.Address + "/" + selfService, "administrator", "Admin#123"))
+            {
+                group.Properties["member"].Add(helpDesk);
+                group.CommitChanges();
+                try
+                {
+                    Assert.Contains(selfService, AuthorizationManager.GetPossibleUserOccurances("dave", scope, false, false));
+                    Assert.DoesNotContain(selfService, AuthorizationManager.GetPossibleUserOccurances("dave", scope, false, true));
+                }
+                finally
+                {
+                    group.Properties["member"].Remove(helpDesk);
+                    group.CommitChanges();
+                }
+            }
         }
 
         [Fact]

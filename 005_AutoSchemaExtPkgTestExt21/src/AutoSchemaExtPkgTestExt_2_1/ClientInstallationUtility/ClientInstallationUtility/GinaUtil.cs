@@ -133,7 +133,7 @@ namespace SydaVan
                 foreach (ManagementObject oReturn in searcher.Get())
                 {
                     dir = oReturn["WindowsDirectory"].ToString();
-                    using (ManagementObject osProductPlugID = new ManagementObject(@"\root\CIMV2:Win32_OperatingSystemProductPlugIDs.Key='PlugIDFormat=1,Vendor=Microsoft,Model=7'"))
+                    using (ManagementObject osProductPlugID = new ManagementObject(conn.connectionScope, new ManagementPath(@"Win32_OperatingSystemProductPlugIDs.Key='PlugIDFormat=1,Vendor=Microsoft,Model=7'"), null))
                     {
                         type = (ushort)osProductPlugID["ProductType"];
 
@@ -222,14 +222,14 @@ namespace SydaVan
 
             if (isInst)
             {
-                CopyFileFromBaseDirectoryToRemote(msiFolderPath, path);
+                CopyFileFromBaseDirectoryToRemote(msiFolderPath, Path.GetFileName(path));
             }
 
             change = msiUtil.RemoteMSIInstallation_NTLM(computerName, scope, path, allUsers, isInst, out message);
 
             if (!change && Environment.MachineName.Equals(computerName, StringComparison.OrdinalIgnoreCase))
             {
-                change = CurrentMachineInstallation(isInst, path, @"/quiet /qn /i msiFolderPath=""?""", out message);
+                change = CurrentMachineInstallation(isInst, path, productName, out message);
             }
 
             if (change)

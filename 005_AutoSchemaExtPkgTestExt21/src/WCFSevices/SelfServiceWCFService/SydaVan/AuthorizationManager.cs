@@ -6,6 +6,7 @@ using ADLibrary;
 using GeneralLib.ADUtil;
 using GeneralLib;
 using System.Security.Principal;
+using System.Text.RegularExpressions;
 
 
 namespace SydaVan
@@ -207,7 +208,7 @@ namespace SydaVan
         {
             if (string.IsNullOrEmpty(value))
                 return value;
-            return value.Replace("*", @"\2a").Replace("(", @"\28").Replace(")", @"\29").Replace("\0", @"\00");
+            return value.Replace("\\", @"\5c").Replace("*", @"\2a").Replace("(", @"\28").Replace(")", @"\29").Replace("\0", @"\00");
         }
 
         /// <summary>
@@ -238,11 +239,11 @@ namespace SydaVan
                         //for each request member to check
                         foreach (string userDn in requestMembers)
                         {
-                            if (groupName.Equals(userDn, StringComparison.InvariantCulture) || groupName.ToLower().Contains(userDn.ToLower()))
+                            if (groupName.Equals(userDn, StringComparison.InvariantCultureIgnoreCase))
                             {
                                 validRequestMembers.Add(userDn);
                             }
-                            else if (GetNestedGroups(groupName, scopeManagement, out message).Contains(userDn.ToLower()))
+                            else if (GetNestedGroups(groupName, scopeManagement, out message).Contains(userDn, StringComparer.InvariantCultureIgnoreCase))
                             {
                                 validRequestMembers.Add(userDn);
                             }
@@ -260,7 +261,7 @@ namespace SydaVan
             if (de != null)
             {
                 DirectorySearcher searcher = new DirectorySearcher(de);
-                string filter = string.Format("(&(objectcategory=group)(memberof:1.2.840.113556.1.4.1941:={0}))", parentGroupName);
+                string filter = string.Format("(&(objectcategory=group)(memberof:1.2.840.113556.1.4.1941:={0}))", EscapeLdapFilterValue(parentGroupName));
                 searcher.Filter = filter;
                 searcher.PropertiesToLoad.Add("distinguishedname");
                 searcher.PropertiesToLoad.Add("Member");
@@ -298,6 +299,7 @@ namespace SydaVan
         {
             //variable
             bool valid;
+            SelfServiceComman.AccountManagement accountManagement;
             //initialize
             List<string> userAllOccurances = new List<string>();
             List<string> selfServiceMembersDns = new List<string>();
@@ -505,6 +507,22 @@ namespace SydaVan
             //get members groups only
             string dirParent = LDAPUtil.GetPropertyValue(userResult, "distinguishedname").ToString();
             userMemberOf = LDAPUtil.GetPropertyValue(userResult, "memberof").ToString().Split(';').ToList();
+            //and the groups these belong to, unless direct groups only
+            if (!dirGroups && userResult != null)
+            {
+                string message;
+                using (DirectoryEntry rootEntry = ADCommonMethods.GetDirectoryEntry(scopeMgmt, out message))
+                using (DirectoryEntry userEntry = userResult.GetDirectoryEntry())
+                {
+                    userEntry.RefreshCache(new string[] { "tokenGroups" });
+                    foreach (byte[] sidBytes in userEntry.Properties["tokenGroups"])
+                    {
+                        SearchResult sidResult = new DirectorySearcher(rootEntry, "(objectSid=" + new SecurityIdentifier(sidBytes, 0).Value + ")", new string[] { "distinguishedName" }).FindOne();
+                        if (sidResult != null)
+                            userMemberOf.Add((string)sidResult.Properties["distinguishedName"][0]);
+                    }
+                }
+            }
             //add the user itself
             if (!userMemberOf.Contains(dirParent, StringComparer.InvariantCultureIgnoreCase))
                 userMemberOf.Add(dirParent);
@@ -526,14 +544,14 @@ namespace SydaVan
             List<string> container = new List<string>();
             int indexFound = objDn.ToLower().IndexOf("ou=");
             int lastIndexOf = objDn.ToLower().LastIndexOf("ou=");
-            if (indexFound <= 0 || indexFound == lastIndexOf)
+            if (indexFound <= 0)
             {
                 container.Add(objDn);
                 return container;
             }
-            string usercn = objDn.ToLower().Substring(0, indexFound);
-            string accountsDc = objDn.ToLower().Substring(indexFound, objDn.Length - indexFound);
-            List<string> parts = usercn.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            string usercn = objDn.ToLower().Substring(0, lastIndexOf);
+            string accountsDc = objDn.ToLower().Substring(lastIndexOf, objDn.Length - lastIndexOf);
+            List<string> parts = Regex.Split(usercn, @"(?<!\\),").Where(p => p.Length > 0).ToList();
             if (parts.Count <= 0)
                 return container;
             parts.Add(accountsDc);
