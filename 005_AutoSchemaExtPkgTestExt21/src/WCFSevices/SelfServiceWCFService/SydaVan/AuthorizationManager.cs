@@ -257,31 +257,35 @@ namespace SydaVan
         private static List<string> GetNestedGroups(string parentGroupName, ScopeManagement scopeManagement, out string message)
         {
             List<string> nestedGrps = new List<string>();
-            DirectoryEntry de = ADCommonMethods.GetDirectoryEntry(scopeManagement, out message);
-            if (de != null)
+            using (DirectoryEntry de = ADCommonMethods.GetDirectoryEntry(scopeManagement, out message))
             {
-                DirectorySearcher searcher = new DirectorySearcher(de);
-                string filter = string.Format("(&(objectcategory=group)(memberof:1.2.840.113556.1.4.1941:={0}))", EscapeLdapFilterValue(parentGroupName));
-                searcher.Filter = filter;
-                searcher.PropertiesToLoad.Add("distinguishedname");
-                searcher.PropertiesToLoad.Add("Member");
-                try
+                if (de != null)
                 {
-                    SearchResultCollection results = searcher.FindAll();
-                    foreach (SearchResult result in results)
+                    DirectorySearcher searcher = new DirectorySearcher(de);
+                    string filter = string.Format("(&(objectcategory=group)(memberof:1.2.840.113556.1.4.1941:={0}))", EscapeLdapFilterValue(parentGroupName));
+                    searcher.Filter = filter;
+                    searcher.PropertiesToLoad.Add("distinguishedname");
+                    searcher.PropertiesToLoad.Add("Member");
+                    try
                     {
-                        foreach (string member in result.Properties["member"])
+                        using (SearchResultCollection results = searcher.FindAll())
                         {
-                            if (member.Contains(parentGroupName) && !nestedGrps.Contains(result.Properties["distinguishedName"][0].ToString()))
+                            foreach (SearchResult result in results)
                             {
-                                nestedGrps.Add(result.Properties["distinguishedName"][0].ToString());
+                                foreach (string member in result.Properties["member"])
+                                {
+                                    if (member.Contains(parentGroupName) && !nestedGrps.Contains(result.Properties["distinguishedName"][0].ToString()))
+                                    {
+                                        nestedGrps.Add(result.Properties["distinguishedName"][0].ToString());
+                                    }
+                                }
                             }
                         }
                     }
-                }
-                catch (Exception ex)
-                {
-                    message = ex.Message;
+                    catch (Exception ex)
+                    {
+                        message = ex.Message;
+                    }
                 }
             }
 
@@ -577,16 +581,21 @@ namespace SydaVan
             try
             {
                 string dc = ADCommonMethods.GetConnectedDC(scopeManagement, out message);
-                DirectoryEntry directoryEntry = new DirectoryEntry(string.Format(@"LDAP://{0}/{1}", dc, scopeManagement.Scope), scopeManagement.Username, scopeManagement.Password);
-                // the directory searcher
-                string administratorDnDC = GetAdminDn(directoryEntry, out message);
-
-                string administratordnFilter = string.Format("(&(name=Domain Adm*)(objectClass=group))", administratorDnDC);
-                DirectorySearcher directorySearcher = new DirectorySearcher(directoryEntry, administratordnFilter);
-                foreach (SearchResult result in directorySearcher.FindAll())
+                using (DirectoryEntry directoryEntry = new DirectoryEntry(string.Format(@"LDAP://{0}/{1}", dc, scopeManagement.Scope), scopeManagement.Username, scopeManagement.Password))
                 {
-                for (int index = 0; result.Properties["member"].Count > index; index++)
-                    domainAdmins[result.Properties["member"][index].ToString()] = result.Properties["member"][index].ToString();
+                    // the directory searcher
+                    string administratorDnDC = GetAdminDn(directoryEntry, out message);
+
+                    string administratordnFilter = string.Format("(&(name=Domain Adm*)(objectClass=group))", administratorDnDC);
+                    using (DirectorySearcher directorySearcher = new DirectorySearcher(directoryEntry, administratordnFilter))
+                    using (SearchResultCollection results = directorySearcher.FindAll())
+                    {
+                        foreach (SearchResult result in results)
+                        {
+                        for (int index = 0; result.Properties["member"].Count > index; index++)
+                            domainAdmins[result.Properties["member"][index].ToString()] = result.Properties["member"][index].ToString();
+                        }
+                    }
                 }
             }
             catch (Exception ex)
