@@ -6,6 +6,7 @@ using ADLibrary;
 using GeneralLib.ADUtil;
 using GeneralLib;
 using System.Security.Principal;
+using System.Text.RegularExpressions;
 
 
 namespace SydaVan
@@ -207,7 +208,7 @@ namespace SydaVan
         {
             if (string.IsNullOrEmpty(value))
                 return value;
-            return value.Replace("*", @"\2a").Replace("(", @"\28").Replace(")", @"\29").Replace("\0", @"\00");
+            return value.Replace("\\", @"\5c").Replace("*", @"\2a").Replace("(", @"\28").Replace(")", @"\29").Replace("\0", @"\00");
         }
 
         /// <summary>
@@ -238,11 +239,11 @@ namespace SydaVan
                         //for each request member to check
                         foreach (string userDn in requestMembers)
                         {
-                            if (groupName.Equals(userDn, StringComparison.InvariantCulture) || groupName.ToLower().Contains(userDn.ToLower()))
+                            if (groupName.Equals(userDn, StringComparison.InvariantCultureIgnoreCase))
                             {
                                 validRequestMembers.Add(userDn);
                             }
-                            else if (GetNestedGroups(groupName, scopeManagement, out message).Contains(userDn.ToLower()))
+                            else if (GetNestedGroups(groupName, scopeManagement, out message).Contains(userDn, StringComparer.InvariantCultureIgnoreCase))
                             {
                                 validRequestMembers.Add(userDn);
                             }
@@ -256,31 +257,35 @@ namespace SydaVan
         private static List<string> GetNestedGroups(string parentGroupName, ScopeManagement scopeManagement, out string message)
         {
             List<string> nestedGrps = new List<string>();
-            DirectoryEntry de = ADCommonMethods.GetDirectoryEntry(scopeManagement, out message);
-            if (de != null)
+            using (DirectoryEntry de = ADCommonMethods.GetDirectoryEntry(scopeManagement, out message))
             {
-                DirectorySearcher searcher = new DirectorySearcher(de);
-                string filter = string.Format("(&(objectcategory=group)(memberof:1.2.840.113556.1.4.1941:={0}))", parentGroupName);
-                searcher.Filter = filter;
-                searcher.PropertiesToLoad.Add("distinguishedname");
-                searcher.PropertiesToLoad.Add("Member");
-                try
+                if (de != null)
                 {
-                    SearchResultCollection results = searcher.FindAll();
-                    foreach (SearchResult result in results)
+                    DirectorySearcher searcher = new DirectorySearcher(de);
+                    string filter = string.Format("(&(objectcategory=group)(memberof:1.2.840.113556.1.4.1941:={0}))", EscapeLdapFilterValue(parentGroupName));
+                    searcher.Filter = filter;
+                    searcher.PropertiesToLoad.Add("distinguishedname");
+                    searcher.PropertiesToLoad.Add("Member");
+                    try
                     {
-                        foreach (string member in result.Properties["member"])
+                        using (SearchResultCollection results = searcher.FindAll())
                         {
-                            if (member.Contains(parentGroupName) && !nestedGrps.Contains(result.Properties["distinguishedName"][0].ToString()))
+                            foreach (SearchResult result in results)
                             {
-                                nestedGrps.Add(result.Properties["distinguishedName"][0].ToString());
+                                foreach (string member in result.Properties["member"])
+                                {
+                                    if (member.Contains(parentGroupName) && !nestedGrps.Contains(result.Properties["distinguishedName"][0].ToString()))
+                                    {
+                                        nestedGrps.Add(result.Properties["distinguishedName"][0].ToString());
+                                    }
+                                }
                             }
                         }
                     }
-                }
-                catch (Exception ex)
-                {
-                    message = ex.Message;
+                    catch (Exception ex)
+                    {
+                        message = ex.Message;
+                    }
                 }
             }
 
@@ -298,6 +303,7 @@ namespace SydaVan
         {
             //variable
             bool valid;
+            SelfServiceComman.AccountManagement accountManagement;
             //initialize
             List<string> userAllOccurances = new List<string>();
             List<string> selfServiceMembersDns = new List<string>();
@@ -505,6 +511,22 @@ namespace SydaVan
             //get members groups only
             string dirParent = LDAPUtil.GetPropertyValue(userResult, "distinguishedname").ToString();
             userMemberOf = LDAPUtil.GetPropertyValue(userResult, "memberof").ToString().Split(';').ToList();
+            //and the groups these belong to, unless direct groups only
+            if (!dirGroups && userResult != null)
+            {
+                string message;
+                using (DirectoryEntry rootEntry = ADCommonMethods.GetDirectoryEntry(scopeMgmt, out message))
+                using (DirectoryEntry userEntry = userResult.GetDirectoryEntry())
+                {
+                    userEntry.RefreshCache(new string[] { "tokenGroups" });
+                    foreach (byte[] sidBytes in userEntry.Properties["tokenGroups"])
+                    {
+                        SearchResult sidResult = new DirectorySearcher(rootEntry, "(objectSid=" + new SecurityIdentifier(sidBytes, 0).Value + ")", new string[] { "distinguishedName" }).FindOne();
+                        if (sidResult != null)
+                            userMemberOf.Add((string)sidResult.Properties["distinguishedName"][0]);
+                    }
+                }
+            }
             //add the user itself
             if (!userMemberOf.Contains(dirParent, StringComparer.InvariantCultureIgnoreCase))
                 userMemberOf.Add(dirParent);
@@ -526,14 +548,14 @@ namespace SydaVan
             List<string> container = new List<string>();
             int indexFound = objDn.ToLower().IndexOf("ou=");
             int lastIndexOf = objDn.ToLower().LastIndexOf("ou=");
-            if (indexFound <= 0 || indexFound == lastIndexOf)
+            if (indexFound <= 0)
             {
                 container.Add(objDn);
                 return container;
             }
-            string usercn = objDn.ToLower().Substring(0, indexFound);
-            string accountsDc = objDn.ToLower().Substring(indexFound, objDn.Length - indexFound);
-            List<string> parts = usercn.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            string usercn = objDn.ToLower().Substring(0, lastIndexOf);
+            string accountsDc = objDn.ToLower().Substring(lastIndexOf, objDn.Length - lastIndexOf);
+            List<string> parts = Regex.Split(usercn, @"(?<!\\),").Where(p => p.Length > 0).ToList();
             if (parts.Count <= 0)
                 return container;
             parts.Add(accountsDc);
@@ -559,16 +581,21 @@ namespace SydaVan
             try
             {
                 string dc = ADCommonMethods.GetConnectedDC(scopeManagement, out message);
-                DirectoryEntry directoryEntry = new DirectoryEntry(string.Format(@"LDAP://{0}/{1}", dc, scopeManagement.Scope), scopeManagement.Username, scopeManagement.Password);
-                // the directory searcher
-                string administratorDnDC = GetAdminDn(directoryEntry, out message);
-
-                string administratordnFilter = string.Format("(&(name=Domain Adm*)(objectClass=group))", administratorDnDC);
-                DirectorySearcher directorySearcher = new DirectorySearcher(directoryEntry, administratordnFilter);
-                foreach (SearchResult result in directorySearcher.FindAll())
+                using (DirectoryEntry directoryEntry = new DirectoryEntry(string.Format(@"LDAP://{0}/{1}", dc, scopeManagement.Scope), scopeManagement.Username, scopeManagement.Password))
                 {
-                for (int index = 0; result.Properties["member"].Count > index; index++)
-                    domainAdmins[result.Properties["member"][index].ToString()] = result.Properties["member"][index].ToString();
+                    // the directory searcher
+                    string administratorDnDC = GetAdminDn(directoryEntry, out message);
+
+                    string administratordnFilter = string.Format("(&(name=Domain Adm*)(objectClass=group))", administratorDnDC);
+                    using (DirectorySearcher directorySearcher = new DirectorySearcher(directoryEntry, administratordnFilter))
+                    using (SearchResultCollection results = directorySearcher.FindAll())
+                    {
+                        foreach (SearchResult result in results)
+                        {
+                        for (int index = 0; result.Properties["member"].Count > index; index++)
+                            domainAdmins[result.Properties["member"][index].ToString()] = result.Properties["member"][index].ToString();
+                        }
+                    }
                 }
             }
             catch (Exception ex)
