@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceProcess;
 using GeneralLib.Install;
+using GeneralLib.RegUtil;
 using GeneralLib.WebServerUtil;
 using SelfServiceComman;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Security.Tests
@@ -35,6 +38,7 @@ namespace Security.Tests
             if (WinServiceInstallUtil.GetServiceStatus(Name) != ServiceState.NotInstalled)
                 ServiceControlManager.DeleteService(Name);
             Directory.Delete(scmDir, true);
+            Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Syvavan", false);
             install.Dispose();
         }
 
@@ -94,6 +98,10 @@ namespace Security.Tests
             WinServiceInstallUtil.Install(Name, SSCommanVariables.ApplicationName, exePath, null, null);
             Assert.Equal(ServiceState.Stopped, WinServiceInstallUtil.GetServiceStatus(Name));
             Assert.Equal(SSCommanVariables.ApplicationName, new ServiceController(Name).DisplayName);
+            // the window then registers the application under the company key of the local machine
+            RegUtils.RegisterApplication(SSCommanVariables.ApplicationName, InstallMode.LocalMachine.ToString(), new Dictionary<string, string> { { "Version", "1.0" } });
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Syvavan\SelneNix Applications\" + SSCommanVariables.ApplicationName + @"\LocalMachine"))
+                Assert.Equal("1.0", key?.GetValue("Version"));
 
             WinServiceInstallUtil.StartService(Name);
             Assert.Equal(ServiceState.Running, WinServiceInstallUtil.GetServiceStatus(Name));

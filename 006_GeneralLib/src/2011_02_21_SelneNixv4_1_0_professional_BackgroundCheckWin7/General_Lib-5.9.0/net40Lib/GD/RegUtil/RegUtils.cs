@@ -42,7 +42,7 @@ namespace GeneralLib.RegUtil
                 }
 
                 // first check whether the product need to be registered.
-                string createKeyPath = string.Format(@"HKEY_LOCAL_MACHINE\{0}\{1}\{2}", CompanyKeyPath, productName, type);
+                string createKeyPath = string.Format(@"{0}\{1}\{2}", CompanyKeyPath, productName, type);
 
                 if (regKey.OpenSubKey(createKeyPath) == null)
                 {
@@ -90,7 +90,7 @@ namespace GeneralLib.RegUtil
                     regKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 }
 
-                string registerKeyPath = string.Format(@"HKEY_LOCAL_MACHINE\{0}\{1}\{2}", CompanyKeyPath, productName, type);
+                string registerKeyPath = string.Format(@"{0}\{1}\{2}", CompanyKeyPath, productName, type);
 
                 if (regKey.OpenSubKey(registerKeyPath) != null)
                 {
@@ -125,7 +125,7 @@ namespace GeneralLib.RegUtil
             // take the path between the hive name and the last key
             string strKeyName = keyName.Substring(preIndex + 1, postIndex - preIndex);
 
-            RegistryKey parentKey = Registry.LocalMachine.OpenSubKey(strKeyName, true);
+            RegistryKey parentKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, ((RegistryKey)regKey).View).OpenSubKey(strKeyName, true);
 
             if (parentKey == null)
             {
@@ -163,7 +163,7 @@ namespace GeneralLib.RegUtil
                     regKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 }
 
-                registerKeyPath = string.Format(@"HKEY_LOCAL_MACHINE\{0}\{1}", CompanyKeyPath, productName);
+                registerKeyPath = string.Format(@"{0}\{1}", CompanyKeyPath, productName);
 
                 if (regKey.OpenSubKey(registerKeyPath) != null)
                 {
@@ -173,10 +173,10 @@ namespace GeneralLib.RegUtil
                     {
                         subKey.DeleteSubKey(type);
 
-                        isSuccess = true;
-
                         RegistryKey parentKey = GetParentKeyFromRegistryKey(subKey);
                         parentKey.DeleteSubKey(productName);
+
+                        isSuccess = true;
                     }
                 }
             }
