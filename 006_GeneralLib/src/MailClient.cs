@@ -76,7 +76,7 @@ namespace GeneralLib.MailUtil
                 string recipient = toIds is string ? toIds.ToString() : string.Join(",", (toIds as List<string>).ToArray());
                 mailMessage = new MailMessage(string.IsNullOrEmpty(fromId) ? this.loginMailAddress : fromId, recipient, subject, body);
 
-                if (this.attachment != null) { mailMessage.Attachments.Add(this.attachment); }
+                if (this.attachment != null) { if (this.attachment.ContentStream.CanSeek) { this.attachment.ContentStream.Position = 0; } mailMessage.Attachments.Add(this.attachment); }
 
                 foreach (string file in this.attachmentFiles)
                 {
@@ -92,7 +92,7 @@ namespace GeneralLib.MailUtil
                     onCompleted = (sender, e) =>
                     {
                         this.smtpClient.SendCompleted -= onCompleted;
-                        if (asyncMessage.Attachments != null) { asyncMessage.Attachments.Dispose(); asyncMessage.Dispose(); }
+                        if (asyncMessage.Attachments != null) { asyncMessage.Attachments.Remove(this.attachment); asyncMessage.Attachments.Dispose(); asyncMessage.Dispose(); }
                     };
                     this.smtpClient.SendCompleted += onCompleted;
                     this.smtpClient.SendAsync(mailMessage, Guid.NewGuid().ToString());
@@ -107,7 +107,7 @@ namespace GeneralLib.MailUtil
             catch (Exception ex) { message = ex.Message; }
             finally
             {
-                if (mailMessage != null && mailMessage.Attachments != null) { mailMessage.Attachments.Dispose(); mailMessage.Dispose(); }
+                if (mailMessage != null && mailMessage.Attachments != null) { mailMessage.Attachments.Remove(this.attachment); mailMessage.Attachments.Dispose(); mailMessage.Dispose(); }
             }
         }
 
