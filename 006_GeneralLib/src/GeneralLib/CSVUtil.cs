@@ -52,7 +52,11 @@ namespace GeneralLib.Export
                     {
                         if (allChar[y] == '"')
                         {
-                            if (inQuotes)
+                            if (inQuotes && y + 1 < allChar.Length && allChar[y + 1] == '"')
+                            {
+                                colValue += allChar[y++];
+                            }
+                            else if (inQuotes)
                             {
                                 inQuotes = false;
                                 colList.Add(colValue.Trim());
@@ -95,6 +99,7 @@ namespace GeneralLib.Export
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message.ToString());
+                throw;
             }
 
             return dt;
@@ -122,9 +127,9 @@ namespace GeneralLib.Export
                     for (int i = 0; i < obj.Length; i++)
                     {
                         var stringValue = obj[i].ToString();
-                        if (stringValue.Contains(","))
+                        if (stringValue.Contains(",") || stringValue.Contains("\""))
                         {
-                            stringValue = "\"" + stringValue + "\"";
+                            stringValue = "\"" + stringValue.Replace("\"", "\"\"") + "\"";
                         }
                         if (stringValue.Contains(Environment.NewLine))
                         {
