@@ -379,7 +379,7 @@ namespace GeneralLib.WebServerUtil
                 var systemRoot = Environment.GetFolderPath(Environment.SpecialFolder.Windows);
                 systemRoot = Path.Combine(systemRoot, "system32");
 
-                var startInfo = new ProcessStartInfo(systemRoot, @"iisreset /restart");
+                var startInfo = new ProcessStartInfo(Path.Combine(systemRoot, "iisreset.exe"), @"/restart");
                 startInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 var process = Process.Start(startInfo);
                 process.WaitForExit();
@@ -475,7 +475,7 @@ namespace GeneralLib.WebServerUtil
             try
             {
                 message = string.Empty;
-                var iis6WebSiteDirEntry = string.Format("IIS://localhost/W3SVC/{0}", siteId);
+                var iis6WebSiteDirEntry = string.Format("IIS://localhost/W3SVC/{0}/ROOT", siteId);
                 using (var dirEntry = new DirectoryEntry(iis6WebSiteDirEntry))
                 {
                     var child = (DirectoryEntry)dirEntry.Children.Find(appName, "IIsWebVirtualDir");
@@ -512,7 +512,7 @@ namespace GeneralLib.WebServerUtil
                                   FileSystemRights.DeleteSubdirectoriesAndFiles |
                                   FileSystemRights.WriteAttributes,
                                   InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
-                                  PropagationFlags.InheritOnly,
+                                  PropagationFlags.None,
                                   AccessControlType.Allow));
             directoryInfo.SetAccessControl(directorySecurity);
         }
@@ -580,7 +580,10 @@ namespace GeneralLib.WebServerUtil
             message = string.Empty;
             try
             {
-                var appDirectory = new DirectoryEntry(string.Format("IIS://localhost/W3SVC/{0}", GetWebsiteID(siteName)));
+                var siteId = GetWebsiteID(siteName);
+                if (string.IsNullOrEmpty(siteId))
+                    throw new ArgumentException(string.Format("Website {0} not found", siteName));
+                var appDirectory = new DirectoryEntry(string.Format("IIS://localhost/W3SVC/{0}", siteId));
                 // Completely delete website
                 appDirectory.DeleteTree();
                 returnValue = true;
@@ -660,7 +663,7 @@ namespace GeneralLib.WebServerUtil
 
             using (var sitePath = new DirectoryEntry(string.Format("IIS://localhost/W3SVC/{0}/", siteId)))
             {
-                bindingInfo = sitePath.Properties[@"BindingInformation"][0].ToString();
+                bindingInfo = sitePath.Properties[@"ServerBindings"][0].ToString();
             }
 
             return bindingInfo;
