@@ -152,13 +152,13 @@ namespace GeneralLib.DBUtil
             }
 
             // look for the version by chance
-            if (instances.Contains(@"MSSQLSERVER"))
+            if (instances.Contains(@"ComputerManagement11"))
             {
-                result = (string)String.Concat(result, @"ComputerManagement11");
+                result = (string)String.Concat(result, @"\ComputerManagement11");
             }
-            else if (instances.Contains(SQLExpressInstance))
+            else if (instances.Contains(@"ComputerManagement10"))
             {
-                result = (string)String.Concat(result, @"ComputerManagement10");
+                result = (string)String.Concat(result, @"\ComputerManagement10");
             }
             else
             {
