@@ -13,10 +13,10 @@ namespace GeneralLib.SchedulerUtil
         {
             double nextMilliSecs = -1;
             status = ScheduleStatus.Active;
-            DateTime currentDate = DateTime.Today;
+            DateTime currentDate = StartTime.Date;
             DateTime runTime = currentDate.AddHours(RunHour).AddMinutes(RunMinute);
-            // Move the run time forward by the interval until it lies in the future
-            while (runTime < DateTime.Now)
+            // Move the run time forward by the interval from the start until it lies in the future, not before the start
+            while (runTime < DateTime.Now || runTime < StartTime)
             {
                 runTime = runTime.AddDays(Math.Max(1, RunEveryNDays));
             }

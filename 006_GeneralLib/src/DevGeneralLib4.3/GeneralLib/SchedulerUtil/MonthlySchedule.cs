@@ -109,7 +109,7 @@ namespace GeneralLib.SchedulerUtil
                 }
                 nextRun = DateTime.Today.AddDays(-(DateTime.Today.DayOfYear - 1)).AddHours(RunHour).AddMinutes(RunMinute);
                 nextRun = nextRun.AddDays(MonthDates[0] - 1);
-                if (thisYr)
+                if (thisYr || m < months[months.Count - 1])
                 {
                     if (m <= DateTime.Now.Month)
                     {
@@ -120,7 +120,7 @@ namespace GeneralLib.SchedulerUtil
                     break;
                 }
                 nextRun = nextRun.AddYears(1);
-                nextRun = nextRun.AddMonths(m - 1);
+                nextRun = nextRun.AddMonths(months[0] - 1);
                 ms = (nextRun - DateTime.Now).TotalMilliseconds;
                 break;
             }
@@ -169,7 +169,7 @@ namespace GeneralLib.SchedulerUtil
                     break;
                 }
                 nextRun = DateTime.Today.AddDays(-(DateTime.Today.DayOfYear - 1)).AddHours(RunHour).AddMinutes(RunMinute);
-                if (thisYr)
+                if (thisYr || mo < months[months.Count - 1])
                 {
                     if (mo <= DateTime.Now.Month)
                     {
@@ -182,7 +182,7 @@ namespace GeneralLib.SchedulerUtil
                     break;
                 }
                 nextRun = nextRun.AddYears(1);
-                nextRun = nextRun.AddMonths(mo - 1);
+                nextRun = nextRun.AddMonths(months[0] - 1);
                 ds = MonthDetailOfYear(nextRun.Year, nextRun.Month);
                 nextRun = nextRun.AddDays(ds[0] - 1);
                 ms = (nextRun - DateTime.Now).TotalMilliseconds;
@@ -273,7 +273,7 @@ namespace GeneralLib.SchedulerUtil
             XElement root = new XElement("MonthlySchedule");
             root.Add(new object[] {
                 new XAttribute("StartTime",this.StartTime.ToString(CultureInfo.InvariantCulture)),
-                new XAttribute("ViewEndTime",this.EndTime.ToString(CultureInfo.InvariantCulture)),
+                new XAttribute("EndTime",this.EndTime.ToString(CultureInfo.InvariantCulture)),
                 new XAttribute("ScheType",this.ScheType),
                 new XAttribute("MonthsVal",this.MothsCode),
                 new XAttribute("MonthWeeks",this.MonthWeeks),
