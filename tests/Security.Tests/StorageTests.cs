@@ -23,7 +23,7 @@ namespace Security.Tests
             Directory.CreateDirectory(SSCommanVariables.GetConfigDirectory);
             SSCommonMethods.SaveSettings(db.GetXmlStringFromInstance(), SSCommanVariables.DatabaseSettingsFileName);
             DbUtil.DatabaseInstance = db;
-            foreach (string file in new[] { SSCommanVariables.AuditXml, SSCommanVariables.TokenXml, SSCommanVariables.EnrollXml, SSCommanVariables.VerficationXml })
+            foreach (string file in new[] { SSCommanVariables.AuditXml, SSCommanVariables.TokenXml, SSCommanVariables.EnrollXml, SSCommanVariables.VerficationXml, SSCommanVariables.GINAXml })
                 File.Delete(Path.Combine(SSCommanVariables.GetConfigDirectory, file));
             Dispose();
         }
@@ -131,6 +131,12 @@ namespace Security.Tests
             Assert.Equal("First pet?<@<Home town?", EnrollManagement.GetRegisteredQuestins("carol", Domain, out message));
             Assert.Equal("Oslo", EnrollManagement.GetAnswer("carol", Domain, "Home town?"));
             Assert.DoesNotContain("Oslo", File.ReadAllText(Path.Combine(SSCommanVariables.GetConfigDirectory, SSCommanVariables.EnrollXml)));
+
+            // a re-enrolment leaves the enrolment of the same name in another domain as it was
+            string other = new XElement("Enrollment", new XElement("uidata", new XElement("question", "Best friend?"), new XElement("answer", "x"))).ToString();
+            Assert.True(EnrollManagement.SaveEnroll("carol", "PC9", DateTime.Now, other, ClientInterface.Web, AuthorizationType.User, false, "DC=other,DC=test", out message), message);
+            Assert.True(EnrollManagement.SaveEnroll("carol", "PC3", DateTime.Now, data, ClientInterface.Web, AuthorizationType.User, true, Domain, out message), message);
+            Assert.Equal("Best friend?", EnrollManagement.GetRegisteredQuestins("carol", "DC=other,DC=test", out message));
         }
 
         [Fact]
@@ -141,6 +147,16 @@ namespace Security.Tests
 
             Assert.Equal("482913", VerificationManagement.GetVerificationCode(7));
             Assert.Equal(string.Empty, VerificationManagement.GetVerificationCode(9));
+        }
+
+        [Fact]
+        public void ClientInstallIsRecordedPerDomain()
+        {
+            foreach (string[] install in new[] { new[] { Domain, "Installed" }, new[] { "DC=other,DC=test", "Installed" }, new[] { Domain, "Failed" } })
+                Assert.True(VerificationManagement.SaveGinaInstallDetail("WS01", "ADMINPC", "administrator", install[1], string.Empty, install[0], "Install", "1.0", "http://localhost/portal", "Forgot your password?"));
+
+            Assert.Equal("Failed", VerificationManagement.GetAllGinaDataByDomain(Domain).Rows.Cast<DataRow>().Single()[DBVariables.Status]);
+            Assert.Equal("Installed", VerificationManagement.GetAllGinaDataByDomain("DC=other,DC=test").Rows.Cast<DataRow>().Single()[DBVariables.Status]);
         }
 
         [Fact]

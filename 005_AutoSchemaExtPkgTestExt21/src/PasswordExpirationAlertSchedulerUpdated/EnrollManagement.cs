@@ -26,7 +26,7 @@ namespace SydaVan
             dictionary[DBVariables.DomainName] = domainName;
             if (isRegistered)
             {
-                return DbUtil.UpdateCommon(DBVariables.enrollData, dictionary, DBVariables.UserName, userName, out message);
+                return DbUtil.UpdateCommon(DBVariables.enrollData, dictionary, DBVariables.UserName, userName, out message, DBVariables.DomainName, domainName);
             }
 
             return DbUtil.InsertCommon(DBVariables.enrollData, dictionary, out message);
@@ -63,7 +63,7 @@ namespace SydaVan
                 var dataTable = DMUtil.GetDataTable(string.Format(XMLNodeName.GetRegisteredQuestionForUser, DBVariables.enrollData, DBVariables.UserName, EscapeSqlValue(username), DBVariables.DomainName, EscapeSqlValue(domain)));
                 if (dataTable.Rows.Count > 0)
                 {
-                    return string.Join(", ", F_EnrollManagemnet.GetQuestionFromXML(dataTable.Rows[0][DBVariables.Data].ToString()).Keys.ToList());
+                    return string.Join("<@<", F_EnrollManagemnet.GetQuestionFromXML(dataTable.Rows[0][DBVariables.Data].ToString()).Keys.ToList());
                 }
             }
             catch (Exception ex)

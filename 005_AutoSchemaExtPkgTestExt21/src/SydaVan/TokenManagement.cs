@@ -169,11 +169,11 @@ namespace SydaVan
                     if (dbMg.Edition != "FILE")
                     {
                         string query;
-                        query = string.Format("select ssToken.* from ssToken inner join "
-                                      + " (select token from ssAudit where action = '{0}' and userName = '{1}' and domainname = '{2}' and status = '{3}') as tbl2 "
-                                      + " on tbl2.token = ssToken.token",
+                        query = string.Format("select {0}.* from {0} inner join "
+                                      + " (select token from {7} where {1} = '{2}' and {3} = '{4}' and {5} = '{6}') as tbl2 "
+                                      + " on tbl2.token = {0}.token",
                                       DBVariables.tokenData, DBVariables.UserName, SqlValue(username), DBVariables.DomainName, SqlValue(domainname),
-                                      DBVariables.Status, SSStatus.SUCCESS.ToString());
+                                      DBVariables.Status, SSStatus.SUCCESS.ToString(), DBVariables.auditData);
                         dt = DMUtil.GetDataTable(query);
                     }
                     else
@@ -258,11 +258,11 @@ namespace SydaVan
                 if (tokenList.Columns.Contains(DBVariables.Time)
                     && tokenList.Rows[0][DBVariables.Time] != DBNull.Value
                     && tokenList.Rows[0][DBVariables.Time].ToString() != "")
-                    tokenObj.Time = DateTime.Parse(tokenList.Rows[0][DBVariables.Time].ToString());
+                    tokenObj.Time = Convert.ToDateTime(tokenList.Rows[0][DBVariables.Time], CultureInfo.InvariantCulture);
                 if (tokenList.Columns.Contains(DBVariables.ApprovalTime)
                     && tokenList.Rows[0][DBVariables.ApprovalTime] != DBNull.Value
                     && tokenList.Rows[0][DBVariables.ApprovalTime].ToString() != "")
-                    tokenObj.ApprovalTime = DateTime.Parse(tokenList.Rows[0][DBVariables.ApprovalTime].ToString());
+                    tokenObj.ApprovalTime = Convert.ToDateTime(tokenList.Rows[0][DBVariables.ApprovalTime], CultureInfo.InvariantCulture);
                 if (tokenList.Columns.Contains(DBVariables.Action)
                     && tokenList.Rows[0][DBVariables.Action] != DBNull.Value
                     && tokenList.Rows[0][DBVariables.Action].ToString() != "")
@@ -302,9 +302,9 @@ namespace SydaVan
                     if (tokenList[DBVariables.ApprovalInterface] != DBNull.Value)
                         tokenObj.ApprovalInterface = (ClientInterface)Enum.Parse(typeof(ClientInterface), tokenList[DBVariables.ApprovalInterface].ToString());
                     if (tokenList[DBVariables.Time] != DBNull.Value)
-                        tokenObj.Time = DateTime.Parse(tokenList[DBVariables.Time].ToString());
+                        tokenObj.Time = Convert.ToDateTime(tokenList[DBVariables.Time], CultureInfo.InvariantCulture);
                     if (tokenList[DBVariables.ApprovalTime] != DBNull.Value)
-                        tokenObj.ApprovalTime = DateTime.Parse(tokenList[DBVariables.ApprovalTime].ToString());
+                        tokenObj.ApprovalTime = Convert.ToDateTime(tokenList[DBVariables.ApprovalTime], CultureInfo.InvariantCulture);
                     if (tokenList[DBVariables.Action] != DBNull.Value)
                         tokenObj.Action = (SSActions)Enum.Parse(typeof(SSActions), tokenList[DBVariables.Action].ToString());
                     tokenObj.Message = tokenList[DBVariables.Message].ToString();
@@ -380,7 +380,7 @@ namespace SydaVan
 
                     if (dt.Rows.Count > 0)
                     {
-                        DataRow[] dr = dt.Select(string.Format("Time = (Select MAX(Time) from ssAuditdata)", DBVariables.Time));
+                        DataRow[] dr = dt.Select(string.Empty, string.Format("{0} DESC", DBVariables.Time));
 
                         DateTime timeLock = (DateTime)(dr[0][DBVariables.Time]);
                         TimeSpan timeElapsed = timeLock.AddMinutes(acMg.ssVerificationObj.blocktime) - DateTime.Now;

@@ -165,8 +165,8 @@ namespace StorageUtil
             }
         }
 
-        /// <summary>Sets the dictionary's values in the rows of a table's record file whose column has the given value.</summary>
-        public static bool UpdateFileSystem(string file, Dictionary<string, string> tableData, string column, string value, out string message)
+        /// <summary>Sets the dictionary's values in the rows of a table's record file whose column (and column2, if given) has the given value.</summary>
+        public static bool UpdateFileSystem(string file, Dictionary<string, string> tableData, string column, string value, out string message, string column2 = null, string value2 = null)
         {
             message = string.Empty;
             try
@@ -175,7 +175,7 @@ namespace StorageUtil
                 {
                     string path = GetRecordFilePath(file);
                     XElement root = File.Exists(path) ? XElement.Load(path) : new XElement(Path.GetFileNameWithoutExtension(path));
-                    List<XElement> items = root.Elements().Where(i => (string)i.Element(column) == value).ToList();
+                    List<XElement> items = root.Elements().Where(i => (string)i.Element(column) == value && (column2 == null || (string)i.Element(column2) == value2)).ToList();
                     if (items.Count == 0)
                     {
                         message = string.Format("No record with {0} {1}.", column, value);
@@ -229,12 +229,12 @@ namespace StorageUtil
                 string.Join(",", columns.Select(p => "[" + p.Key + "]")), string.Join(",", columns.Select(p => SqlString(p.Value))));
         }
 
-        /// <summary>UPDATE of the dictionary's columns in the rows whose column has the given value.</summary>
-        public static string GetDBUpdateQuery(Dictionary<string, string> tableData, string column, string value)
+        /// <summary>UPDATE of the dictionary's columns in the rows whose column (and column2, if given) has the given value.</summary>
+        public static string GetDBUpdateQuery(Dictionary<string, string> tableData, string column, string value, string column2 = null, string value2 = null)
         {
-            return string.Format("UPDATE [{0}] SET {1} WHERE [{2}]={3}", tableData[DBVariables.TableName],
+            return string.Format("UPDATE [{0}] SET {1} WHERE [{2}]={3}{4}", tableData[DBVariables.TableName],
                 string.Join(",", tableData.Where(p => p.Key != DBVariables.TableName).Select(p => "[" + p.Key + "]=" + SqlString(p.Value))),
-                column, SqlString(value));
+                column, SqlString(value), column2 == null ? string.Empty : " AND [" + column2 + "]=" + SqlString(value2));
         }
 
         private static string SqlString(string value)

@@ -371,8 +371,10 @@ namespace StorageUtil
         /// <param name="columnname">The column name</param>
         /// <param name="specifedval">The specifed value</param>
         /// <param name="message">Message</param>
+        /// <param name="columnname2">A second column the rows must match, if any</param>
+        /// <param name="specifedval2">Its value</param>
         /// <returns>True, if data updated successfully; otherwise returns false.</returns>
-        public static bool UpdateCommon(string fileName, Dictionary<string, string> dictn, string columnname, string specifedval, out string message)
+        public static bool UpdateCommon(string fileName, Dictionary<string, string> dictn, string columnname, string specifedval, out string message, string columnname2 = null, string specifedval2 = null)
         {
             SqlConnection connection;
 
@@ -383,7 +385,7 @@ namespace StorageUtil
             {
                 if (DatabaseInstance.Edition == "FILE")
                 {
-                    if (true == DMUtil.UpdateFileSystem(fileName, dictn, columnname, specifedval, out message))
+                    if (true == DMUtil.UpdateFileSystem(fileName, dictn, columnname, specifedval, out message, columnname2, specifedval2))
                     {
                         message = "Updated";
                         return true;
@@ -397,7 +399,7 @@ namespace StorageUtil
                 lock (connection = sqlConnection)
                 {
                     sqlConnection = GetDBConnection();
-                    SqlCommand command = new SqlCommand(DMUtil.GetDBUpdateQuery(dictn, columnname, specifedval), sqlConnection);
+                    SqlCommand command = new SqlCommand(DMUtil.GetDBUpdateQuery(dictn, columnname, specifedval, columnname2, specifedval2), sqlConnection);
 
                     command.ExecuteNonQuery();
                 }

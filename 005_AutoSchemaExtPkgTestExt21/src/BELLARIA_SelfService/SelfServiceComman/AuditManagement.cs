@@ -67,7 +67,7 @@ namespace SydaVan
 
             if (dt.Rows.Count > 0)
             {
-                DataRow[] drs = dt.Select(string.Format("{0}={1} and {2}={3}", DBVariables.auditData, (int)AuditType.Authentication));
+                DataRow[] drs = dt.Select(string.Format("{0}={1} and {2}={3}", DBVariables.Token, token, DBVariables.AuditType, (int)AuditType.Authentication));
                 count = drs.Count();
             }
 
@@ -82,7 +82,7 @@ namespace SydaVan
         public static AuditManagement GetAuditObjectByToken(int token)
         {
             AuditManagement am = null;
-            string sql = string.Format("SELECT * FROM {0} WHERE {1}={2}", DBVariables.tokenData, DBVariables.Token, token);
+            string sql = string.Format("SELECT * FROM {0} WHERE {1}={2}", DBVariables.auditData, DBVariables.Token, token);
             DataTable dt = StorageUtil.DMUtil.GetDataTable(sql);
             if (dt.Rows.Count > 0)
             {
@@ -96,7 +96,7 @@ namespace SydaVan
                 am.Status = (SSStatus)Enum.Parse(typeof(SSStatus), dt.Rows[0][DBVariables.Status].ToString());
                 am.AuditType = (AuditType)Enum.Parse(typeof(AuditType), dt.Rows[0][DBVariables.AuditType].ToString());
                 am.Message = dt.Rows[0][DBVariables.Message].ToString();
-                am.Time = DateTime.Parse(dt.Rows[0][DBVariables.Time].ToString());
+                am.Time = Convert.ToDateTime(dt.Rows[0][DBVariables.Time], CultureInfo.InvariantCulture);
             }
 
             return am;
@@ -109,13 +109,13 @@ namespace SydaVan
         }
         public static DataTable GetDataByActions(SSActions action)
         {
-            string sql = string.Format("SELECT * FROM {0} WHERE {1}={2}", DBVariables.auditData, DBVariables.Action, action);
+            string sql = string.Format("SELECT * FROM {0} WHERE {1}='{2}'", DBVariables.auditData, DBVariables.Action, action);
 
             return StorageUtil.DMUtil.GetDataTable(sql);
         }
         public static DataTable GetDataByStatus(SSStatus status)
         {
-            string sql = string.Format("SELECT * FROM {0} WHERE {1}={2}", DBVariables.auditData, DBVariables.Status, status);
+            string sql = string.Format("SELECT * FROM {0} WHERE {1}='{2}'", DBVariables.auditData, DBVariables.Status, status);
 
             return StorageUtil.DMUtil.GetDataTable(sql);
         }
@@ -127,13 +127,13 @@ namespace SydaVan
         }
         public static DataTable GetDataByDuration(DateTime startDate, DateTime endDate)
         {
-            string sql = string.Format("SELECT * FROM {0} WHERE {1}", DBVariables.auditData, DBVariables.Time);
+            string sql = string.Format("SELECT * FROM {0} WHERE {1} BETWEEN @startDate AND @endDate", DBVariables.auditData, DBVariables.Time);
 
             return StorageUtil.DbUtil.GetDatabetweenDate(sql, startDate, endDate);
         }
         public static DataTable GetUserDataByDuration(string userName, DateTime startDate, DateTime endDate)
         {
-            string sql = string.Format("SELECT * FROM {0} WHERE {1} and {2}='{3}' ", DBVariables.auditData, DBVariables.Time, DBVariables.UserName, EscapeSqlValue(userName));
+            string sql = string.Format("SELECT * FROM {0} WHERE {1} BETWEEN @startDate AND @endDate and {2}='{3}' ", DBVariables.auditData, DBVariables.Time, DBVariables.UserName, EscapeSqlValue(userName));
 
             return StorageUtil.DbUtil.GetDatabetweenDate(sql, startDate, endDate);
         }
@@ -144,7 +144,7 @@ namespace SydaVan
            
             if (dbm.Edition != "FILE")
             {
-                string sql1 = string.Format("SELECT * FROM {0} WHERE {1}={2} and {3}={4} and {5}={6}", DBVariables.auditData, DBVariables.Token, token, DBVariables.AuditType, (int)AuditType.QuestionAnswer, DBVariables.Status, SSStatus.Succeed);
+                string sql1 = string.Format("SELECT * FROM {0} WHERE {1}={2} and {3}={4} and {5}='{6}'", DBVariables.auditData, DBVariables.Token, token, DBVariables.AuditType, (int)AuditType.QuestionAnswer, DBVariables.Status, SSStatus.Succeed);
                 DataTable dt = StorageUtil.DMUtil.GetDataTable(sql1);
                 return dt.Rows.Count;
             }
@@ -160,7 +160,7 @@ namespace SydaVan
             
             if (dbm.Edition != "FILE")
             {
-                string sql = string.Format("SELECT * FROM {0} WHERE {1}={2} and {3}={4} and {5}={6}", DBVariables.auditData, DBVariables.Token, token, DBVariables.AuditType, (int)AuditType.VerifyMailbox, DBVariables.Status, SSStatus.Succeed);
+                string sql = string.Format("SELECT * FROM {0} WHERE {1}={2} and {3}={4} and {5}='{6}'", DBVariables.auditData, DBVariables.Token, token, DBVariables.AuditType, (int)AuditType.VerifyMailbox, DBVariables.Status, SSStatus.Succeed);
                 return StorageUtil.DMUtil.GetDataTable(sql).Rows.Count > 0 ? true : false;
             }
             else
@@ -180,7 +180,7 @@ namespace SydaVan
             
             if (dbm.Edition != "FILE")
             {
-                string sql = string.Format("SELECT * FROM {0} WHERE {1}={2} and {3}={4} and {5}={6}", DBVariables.auditData, DBVariables.Token, token, DBVariables.AuditType, (int)AuditType.VerifyMailbox, DBVariables.Status, SSStatus.Succeed, (int)SSStatus.Succeed);
+                string sql = string.Format("DELETE FROM {0} WHERE {1}={2} and {3}={4} and {5}='{6}'", DBVariables.auditData, DBVariables.Token, token, DBVariables.AuditType, (int)AuditType.VerifyMailbox, DBVariables.Status, SSStatus.Succeed, (int)SSStatus.Succeed);
                 return StorageUtil.DbUtil.DeleteRows(sql);
             }
             else
@@ -219,15 +219,15 @@ namespace SydaVan
                 string actionSCC = (feature == 0 && (action == SSActions.ChangePasswordInPortalPage 
                     || action == SSActions.UnlockAccountInPortalPage 
                     || action == SSActions.CheckConditionInPortalPage)) ? string.Format(
-                    " AND (( {0}='{1}') OR ({2} = '{3}' AND {4} = '')) ",
+                    " AND (( {1}.{0} IS NULL) OR ({2} = '{3}' AND {4} = '{5}')) ",
                     DBVariables.Token, DBVariables.auditData, DBVariables.DomainName, domain, DBVariables.Action, action, scc) : "";
                 if (action != SSActions.NullValue)
                 {
-                    cs += string.Format(" and {0}={1}", DBVariables.Action, action);
+                    cs += string.Format(" and {0}='{1}'", DBVariables.Action, action);
                 }
                 if (status != SSStatus.NullValue)
                 {
-                    cs += string.Format(" and {0}={1}", DBVariables.Status, status);
+                    cs += string.Format(" and {0}='{1}'", DBVariables.Status, status);
                 }
                 if (action == SSActions.NullValue && status == SSStatus.NullValue && dateFrom == null && dateTo == null)
                 {
@@ -243,7 +243,7 @@ namespace SydaVan
                         sql = "select " + DBVariables.Token + "," + DBVariables.UserName + "," + DBVariables.Time + "," + DBVariables.Action + "," + DBVariables.Status + "," + DBVariables.ApprovalBy 
                             + "," + DBVariables.ApprovalTime + "," + DBVariables.auditData + "." + DBVariables.AuditType + "," + DBVariables.ComputerName + "," + DBVariables.Interface + "," 
                             + DBVariables.ApprovalComp + "," + DBVariables.ApprovalInterface + "," + DBVariables.Message + " from " + DBVariables.auditData + "," + DBVariables.tokenData + " where " + DBVariables.DomainName + "='" + domain 
-                            + "' and " + actionSCC + " and " + DBVariables.auditData + "." + DBVariables.Token + "=" + DBVariables.tokenData + "." + DBVariables.Token + cs + scc;
+                            + "'" + actionSCC + " and " + DBVariables.auditData + "." + DBVariables.Token + "=" + DBVariables.tokenData + "." + DBVariables.Token + cs + scc;
                         return StorageUtil.DMUtil.GetDataTable(sql);
                     }
                 }
@@ -251,8 +251,9 @@ namespace SydaVan
                 {
                     sql = "select " + DBVariables.Token + "," + DBVariables.UserName + "," + DBVariables.Time + "," + DBVariables.Action + "," + DBVariables.Status + "," + DBVariables.ApprovalBy + "," + DBVariables.ApprovalTime + "," 
                         + DBVariables.auditData + "." + DBVariables.AuditType + "," + DBVariables.ComputerName + "," + DBVariables.Interface + "," + DBVariables.ApprovalComp + "," + DBVariables.ApprovalInterface 
-                        + "," + DBVariables.Message + " from " + DBVariables.auditData + "," + DBVariables.tokenData + " where " + DBVariables.DomainName + "='" + domain + "' and " + actionSCC +" and " + DBVariables.auditData 
-                        + "." + DBVariables.Token + "=" + DBVariables.tokenData + "." + DBVariables.Token + cs + scc;
+                        + "," + DBVariables.Message + " from " + DBVariables.auditData + "," + DBVariables.tokenData + " where " + DBVariables.DomainName + "='" + domain + "'" + actionSCC + " and " + DBVariables.auditData 
+                        + "." + DBVariables.Token + "=" + DBVariables.tokenData + "." + DBVariables.Token + cs + scc
+                        + " and " + DBVariables.auditData + "." + DBVariables.Time + " BETWEEN @startDate AND @endDate";
                     DataTable doubledt = StorageUtil.DbUtil.GetDatabetweenDate(sql, (DateTime)dateFrom, (DateTime)dateTo);
                     return doubledt;
                 }
@@ -274,7 +275,7 @@ namespace SydaVan
                 string cs = string.Empty;
                 if (action != SSActions.NullValue)
                 {
-                    cs = string.Format(" and {0}= {1}", DBVariables.Action, action);
+                    cs = string.Format(" and {0}='{1}'", DBVariables.Action, action);
                 }
                 if (action == SSActions.NullValue && dateFrom == null && dateTo == null)
                 {
@@ -291,7 +292,7 @@ namespace SydaVan
                     else if (dateFrom != null && dateTo != null)
                     {
 
-                        sql = string.Format("select * from {0} where {1}='{2}' {3} and {4} in ('{5}','{6}') and {7} ",
+                        sql = string.Format("select * from {0} where {1}='{2}' {3} and {4} in ('{5}','{6}') and {7} BETWEEN @startDate AND @endDate",
                             DBVariables.tokenData, DBVariables.DomainName, domain, cs, DBVariables.Status, SSStatus.Fail, SSStatus.ProgressAndFail, DBVariables.Time);
                         return StorageUtil.DbUtil.GetDatabetweenDate(sql, (DateTime)dateFrom, (DateTime)dateTo);
                     }
@@ -313,11 +314,11 @@ namespace SydaVan
                 string cs = string.Empty;
                 if (action != SSActions.NullValue)
                 {
-                    cs += string.Format(" and {0}={1}", DBVariables.Action, action);
+                    cs += string.Format(" and {0}='{1}'", DBVariables.Action, action);
                 }
                 if (status != SSStatus.NullValue)
                 {
-                    cs += string.Format(" and {0}={1}", DBVariables.Status, status);
+                    cs += string.Format(" and {0}='{1}'", DBVariables.Status, status);
                 }
                 if (action == SSActions.NullValue && status == SSStatus.NullValue && dateFrom == null && dateTo == null)
                 {
@@ -331,7 +332,7 @@ namespace SydaVan
                     }
                     else if (dateFrom != null && dateTo != null)
                     {
-                        sql = string.Format("select * from {0} where {1}='{2}' {3} and {4} ", DBVariables.tokenData, DBVariables.DomainName, domain, cs, DBVariables.Time);
+                        sql = string.Format("select * from {0} where {1}='{2}' {3} and {4} BETWEEN @startDate AND @endDate", DBVariables.tokenData, DBVariables.DomainName, domain, cs, DBVariables.Time);
                         return StorageUtil.DbUtil.GetDatabetweenDate(sql, (DateTime)dateFrom, (DateTime)dateTo);
                     }
                 }
@@ -346,7 +347,7 @@ namespace SydaVan
            
             if (dbm.Edition != "FILE")
             {
-                string sql = string.Format("select * from {0} where {1}='{2}' and {3}={4} and {5} ",
+                string sql = string.Format("select * from {0} where {1}='{2}' and {3}='{4}' and {5} > @startDate",
                            DBVariables.tokenData, DBVariables.DomainName, EscapeSqlValue(domain), DBVariables.Status, SSStatus.Fail, DBVariables.Time);
                 return StorageUtil.DbUtil.GetDataByDate(sql, lastNotifyTIme);
             }
@@ -373,11 +374,11 @@ namespace SydaVan
 
                     if (action != SSActions.NullValue)
                     {
-                        cs += string.Format(" and {0}={1}", DBVariables.Action, action);
+                        cs += string.Format(" and {0}='{1}'", DBVariables.Action, action);
                     }
                     if (status != SSStatus.NullValue)
                     {
-                        cs += string.Format(" and {0}={1}", DBVariables.Status, status);
+                        cs += string.Format(" and {0}='{1}'", DBVariables.Status, status);
                     }
                     if (action == SSActions.NullValue && status == SSStatus.NullValue && dateFrom == null && dateTo == null)
                     {
@@ -395,7 +396,7 @@ namespace SydaVan
                         }
                         else if (dateFrom != null && dateTo != null)
                         {
-                            sql = string.Format("select {0}, {1}, {2}, {3}, {4} from {5}, {6} where {7} = '{8}' and {5}.{0}= {6}.{0} {9} and {2} "
+                            sql = string.Format("select {0}, {1}, {2}, {3}, {4} from {5}, {6} where {7} = '{8}' and {5}.{0}= {6}.{0} {9} and {5}.{2} BETWEEN @startDate AND @endDate"
                             , DBVariables.Token, DBVariables.UserName, DBVariables.Time, DBVariables.Action, DBVariables.Status, DBVariables.auditData
                             , DBVariables.tokenData, DBVariables.DomainName, scopeDn, cs);
                             return StorageUtil.DbUtil.GetDatabetweenDate(sql, (DateTime)dateFrom, (DateTime)dateTo);

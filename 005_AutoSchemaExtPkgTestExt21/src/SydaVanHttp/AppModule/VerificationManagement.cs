@@ -71,7 +71,7 @@ namespace SydaVan
 
             if (IsInstalled(computerName, domainName))
             {
-                return DbUtil.UpdateCommon(DBVariables.ginaData, data, DBVariables.ComputerName, computerName, out message);
+                return DbUtil.UpdateCommon(DBVariables.ginaData, data, DBVariables.ComputerName, computerName, out message, DBVariables.DomainName, domainName);
             }
             else
             {
@@ -92,14 +92,14 @@ namespace SydaVan
             data[DBVariables.DomainName] = ginaManagement.DomainName;
             data[DBVariables.LinkText] = ginaManagement.LinkText;
 
-            return DbUtil.UpdateCommon(DBVariables.ginaData, data, DBVariables.ComputerName, ginaManagement.ComputerName, out message);
+            return DbUtil.UpdateCommon(DBVariables.ginaData, data, DBVariables.ComputerName, ginaManagement.ComputerName, out message, DBVariables.DomainName, ginaManagement.DomainName);
         }
 
         public static GinaManagement GetGinaObjectByComputer(string domainName, string computerName)
         {
             GinaManagement g;
 
-            string sqlString = string.Format("Select * from {0} where {1} = '{2}' and {3} = '{4}'", DBVariables.tokenData, DBVariables.DomainName, EscapeSql(domainName), DBVariables.ComputerName, EscapeSql(computerName));
+            string sqlString = string.Format("Select * from {0} where {1} = '{2}' and {3} = '{4}'", DBVariables.ginaData, DBVariables.DomainName, EscapeSql(domainName), DBVariables.ComputerName, EscapeSql(computerName));
             DataTable dt = DMUtil.GetDataTable(sqlString);
             if (dt.Rows.Count > 0)
             {
@@ -110,7 +110,7 @@ namespace SydaVan
                 g.InstalledFrom = dt.Rows[0][DBVariables.InstalledFrom].ToString();
                 if (dt.Rows[0][DBVariables.Time] != DBNull.Value)
                 {
-                    g.Time = DateTime.Parse(dt.Rows[0][DBVariables.Time].ToString());
+                    g.Time = Convert.ToDateTime(dt.Rows[0][DBVariables.Time], CultureInfo.InvariantCulture);
                 }
                 g.Message =  dt.Rows[0][DBVariables.Message].ToString();
                 g.Status = dt.Rows[0][DBVariables.Status].ToString();
@@ -152,7 +152,7 @@ namespace SydaVan
                 ginaManagement.InstalledFrom = dr[DBVariables.InstalledFrom].ToString();
                 if (dr[DBVariables.Time] != DBNull.Value)
                 {
-                    ginaManagement.Time = DateTime.Parse(dr[DBVariables.Time].ToString());
+                    ginaManagement.Time = Convert.ToDateTime(dr[DBVariables.Time], CultureInfo.InvariantCulture);
                 }
                 ginaManagement.Message = dr[DBVariables.Message].ToString();
                 ginaManagement.Status = dr[DBVariables.Status].ToString();
