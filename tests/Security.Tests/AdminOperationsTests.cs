@@ -48,7 +48,9 @@ namespace Security.Tests
         {
             Assert.True(admin.LoginAdmin("administrator", "Admin#123", Domain, out string scope, out message));
             Assert.Equal(service.Ldap.Address, ScopeManagement.GetInstanceFromXmlStr(scope).DomainControllers.Single());
+            Assert.DoesNotContain("administrator rights", message);
             Assert.False(admin.LoginAdmin("administrator", "wrong", Domain, out scope, out message));
+            Assert.Contains("Invalid Credentials", message);
             Assert.False(admin.LoginAdmin("alice", "Alice#123", Domain, out scope, out message));
             Assert.Equal("You do not have administrator rights on this scope.", message);
         }

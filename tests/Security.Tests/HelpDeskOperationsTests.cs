@@ -184,6 +184,9 @@ namespace Security.Tests
             Assert.True(hd.UpdateToken(token, SSStatus.Pending, ClientInterface.HelpDesk, "telephoneNumber|+1 555 0102", DateTime.Now, Machine, HelpDesk, "called back"));
             Assert.Equal("+1 555 0102", hd.GetOtherRequestData(token)["telephoneNumber"]);
             Assert.Equal("called back", hd.GetTokenMessage(token));
+            // processed as a profile update, data that is none is refused with the reason
+            Assert.Equal(string.Empty, hd.HDProcessUpdateRequest(AttributeUpdationMode.AbortIfAttrbMissing, hd.GetTokenObjectByToken(token), out message));
+            Assert.NotEmpty(message);
 
             Assert.True(hd.HDProcessRequest(token, Scope, HelpDesk, ClientInterface.HelpDesk, Machine, SSStatus.Rejected, "not verified"));
             Assert.Equal(SSStatus.Rejected, hd.GetTokenObjectByToken(token).Status);

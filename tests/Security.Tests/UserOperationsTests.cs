@@ -38,11 +38,13 @@ namespace Security.Tests
         }
 
         /// <summary>The scope's self-service settings of these tests: enrolment of three questions, verification by the
-        /// questions then a mailed code, find logon name by mail, notifications, a profile page with the department.</summary>
+        /// questions (all three enrolled, though two is the minimum) then a mailed code, find logon name by mail,
+        /// notifications, a profile page with the department.</summary>
         public AccountManagement Settings()
         {
             var am = new AccountManagement();
             am.ssRegObj.Questionlist.AddRange(Questions);
+            am.ssVerificationObj.noofAnsNeeded = 2;
             am.ssVerificationObj.chkEmail = true;
             am.ssVerificationObj.isUserBlock = true;
             am.ssVerificationObj.emailattr = SSCommanVariables.DefaultMailAttr;
@@ -253,6 +255,24 @@ namespace Security.Tests
             common.BeforeResetOrUnlockInit("carol", Domain, "PC4", ClientInterface.Web, SSActions.Unlock, out int token, out State state, out bool selfService, Language, out string message);
             Assert.Equal(State.ENROLLMENT_FAILED, state);
             Assert.Equal("You have not enrolled: sign in and answer your security questions first.", message);
+            // another user's answers do not verify carol's request
+            Assert.True(portal.Enrol(portal.User("alice"), "alice", UserPortal.Answers, out message), message);
+            Assert.False(common.IsValidAnswer(token, "alice", Domain, UserPortal.Questions[0], UserPortal.Answers[0], Language, out message));
+
+            // the same with the questions alone (dave, once the help desk's group may use self-service)
+            AccountManagement am = portal.Settings();
+            am.ssVerificationObj.chkEmail = false;
+            am.ssSelfService.ListSelfService.Add("a0d1e5f0-0000-4000-8000-000000001201");
+            portal.WriteSettings(am);
+            try
+            {
+                common.BeforeResetOrUnlockInit("dave", Domain, "PC2", ClientInterface.Web, SSActions.Unlock, out token, out state, out selfService, Language, out message);
+                Assert.Equal(State.ENROLLMENT_FAILED, state);
+            }
+            finally
+            {
+                portal.WriteSettings(portal.Settings());
+            }
         }
 
         [Fact]
@@ -285,6 +305,7 @@ namespace Security.Tests
             for (int i = 0; i < 3; i++)
                 Assert.False(common.IsValidAnswer(token, "alice", Domain, UserPortal.Questions[i], "Nowhere", Language, out message));
             Assert.False(common.ResetPassword(token, "alice", false, false, false, "Alice#999999", AuditType.Modify, string.Empty, out message));
+            Assert.False(common.Unlock(token, "alice", AuditType.UnlockAccount, string.Empty, out message));
 
             common.BeforeResetOrUnlockInit("alice", Domain, "PC1", ClientInterface.Web, SSActions.Unlock, out token, out state, out selfService, Language, out message);
             Assert.Equal(State.USER_LOCKED, state);
@@ -300,6 +321,11 @@ namespace Security.Tests
                 bob.Properties["mail"].Value = "bob@gardalin.test";
                 bob.CommitChanges();
             }
+            Assert.False(common.CheckUserStatus("bob", portal.Passwords["bob"], Domain, out message));
+
+            // a reset only requested of the help desk leaves him locked out
+            int request = portal.Verify("bob", "bob@gardalin.test", SSActions.ResetPassword);
+            Assert.True(common.ResetPassword(request, "bob", false, false, true, "Bob#456789", AuditType.Reset_Password_Request, string.Empty, out message), message);
             Assert.False(common.CheckUserStatus("bob", portal.Passwords["bob"], Domain, out message));
 
             int token = portal.Verify("bob", "bob@gardalin.test", SSActions.Unlock);
@@ -335,6 +361,20 @@ namespace Security.Tests
             Assert.NotEmpty(portal.Audit("alice@gardalin.test=alice", SSActions.FindLogonName, SSStatus.Success));
 
             Assert.False(common.FindUserLogonName(Domain, "nobody@gardalin.test", ClientInterface.Web, "PC3", Language, out message));
+
+            // found by name, carol has no mail address to send it to
+            AccountManagement am = portal.Settings();
+            am.ulogonSettings.ldabAttr = "displayName";
+            portal.WriteSettings(am);
+            try
+            {
+                Assert.False(common.FindUserLogonName(Domain, "Carol Clark", ClientInterface.Web, "PC3", Language, out message));
+                Assert.StartsWith("Your logon name was not sent", message);
+            }
+            finally
+            {
+                portal.WriteSettings(portal.Settings());
+            }
         }
 
         [Fact]

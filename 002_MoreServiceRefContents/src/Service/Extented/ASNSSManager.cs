@@ -259,7 +259,8 @@ namespace CalneVan
                             result = AuthorizationManager.IsLogin(userName, password, scope, out message);
                         }
                     }
-                    message = Properties.Resources.NoAdminRight;
+                    if (string.IsNullOrEmpty(scopeManagement))
+                        message = Properties.Resources.NoAdminRight;
                 }
             }
             catch { }

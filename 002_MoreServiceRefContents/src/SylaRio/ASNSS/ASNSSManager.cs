@@ -108,8 +108,9 @@ namespace CalneVan
                 if (enable)
                     ADCommonMethods.EnableDisableAcc(userDN, enable, ss, out outMessage);
             }
-            catch
+            catch (Exception ex)
             {
+                message = ex.Message;
             }
 
             return result;
@@ -357,8 +358,9 @@ namespace CalneVan
                         , tokenManagement.Token, false, string.Empty);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                message = ex.Message;
             }
 
             return result;
@@ -400,17 +402,18 @@ namespace CalneVan
 
                     if (unlock)
                     {
-                        ADCommonMethods.Unlock(userDN, ss, out message);
+                        ADCommonMethods.Unlock(userDN, ss, out _);
                     }
 
                     if (enable)
                     {
-                        ADCommonMethods.EnableDisableAcc(userDN, true, ss, out message);
+                        ADCommonMethods.EnableDisableAcc(userDN, true, ss, out _);
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                message = ex.Message;
             }
 
             return status;

@@ -54,14 +54,14 @@ namespace CalneVan
 
                 ServiceHelperUtil.MailNotifications(tokObj.UserName, tokObj.ComputerName, tokObj.DomainName, auditType == AuditType.Modify ? EmailAction.PasswordReset : EmailAction.PasswordResetRequest, tokObj.Interface, SelfServiceComman.SSActions.ResetPassword, token, auditType == AuditType.Modify, password);
 
-                if (unlock)
+                if (unlock && status == SSStatus.Success)
                 {
-                    ADCommonMethods.Unlock(upn, scopeObj, out message);
+                    ADCommonMethods.Unlock(upn, scopeObj, out _);
                 }
 
-                if (enable)
+                if (enable && status == SSStatus.Success)
                 {
-                    ADCommonMethods.EnableDisableAcc(upn, enable, scopeObj, out message);
+                    ADCommonMethods.EnableDisableAcc(upn, enable, scopeObj, out _);
                 }
             }
             catch
@@ -79,7 +79,7 @@ namespace CalneVan
             try
             {
                 var tokObj = (TokenManagement)TokenManagement.GetTokenObjectByToken(token);
-                if (tokObj.UserName != username)
+                if (tokObj.UserName != username || tokObj.Status != SSStatus.Verified)
                 {
                     message = Resources.SSMNoAccessToManagerOnScope;
                     return false;
@@ -126,6 +126,11 @@ namespace CalneVan
             try
             {
                 var tokObj = (TokenManagement)TokenManagement.GetTokenObjectByToken(token);
+                if (tokObj.UserName != username || !string.Equals(tokObj.DomainName, domain, StringComparison.InvariantCultureIgnoreCase))
+                {
+                    message = Resources.SSMNoAccessToManagerOnScope;
+                    return false;
+                }
                 AccountManagement accObj = (AccountManagement)AccountManagement.Load(domain);
 
                 bool flag2 = string.Equals(EnrollManagement.GetAnswer(username, domain, question), answer, StringComparison.InvariantCultureIgnoreCase) && (!accObj.ssVerificationObj.isCaseSensitve || EnrollManagement.GetAnswer(username, domain, question) == answer);
@@ -142,7 +147,7 @@ namespace CalneVan
 
                 AuditManagement.CreateLog(username, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, AuditType.ValidateInformation_SSPAdminHasVerifiedEmployeeWithASuccessfulAttempt, tokObj.Action, SSStatus.Success, string.Empty, token, domain);
 
-                if (AuditManagement.GetSucceedQuestionCount(token) == accObj.ssVerificationObj.noofAnsNeeded)
+                if (AuditManagement.GetSucceedQuestionCount(token) == (accObj.ssVerificationObj.chkAnsAllRegQue ? accObj.ssRegObj.noofAnswersToReg : accObj.ssVerificationObj.noofAnsNeeded))
                 {
                     if (!accObj.ssVerificationObj.chkEmail || AuditManagement.IsMailVerifiedToken(token))
                     {

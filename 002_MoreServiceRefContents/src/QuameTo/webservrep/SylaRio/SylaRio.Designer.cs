@@ -151,6 +151,7 @@ namespace CalneVan
                     {
                         message = GeneralLib.ExceptionHandlingUtil.GetAsnExceptionMessage(ex);
                     }
+                    result = status == SelfServiceComman.SSStatus.GET_LOGONINFO_SUCCESS;
                     SydaVan.AuditManagement.CreateLog(auditText, computername, DateTime.Now, clinetinterface, SelfServiceComman.AuditType.SELFSERVICE, SelfServiceComman.SSActions.GET_LOGON_INFORMATION, status, message, 0, scopeDn);
                 }
                 else

@@ -112,6 +112,7 @@ namespace CalneVan
                 }
                 catch
                 {
+                    return false;
                 }
                 status = StorageUtil.XmlUtil.XmlSerialize(XmlUtil.Serialize(objRoleManagement), Path.Combine(domain, SSCommanVariables.RoleSettingsFileName));
             }

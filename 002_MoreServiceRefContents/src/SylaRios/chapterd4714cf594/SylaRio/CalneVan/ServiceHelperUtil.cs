@@ -345,10 +345,11 @@ namespace CalneVan
             }
 
             List<string> toMail = new List<string>();
+            ScopeManagement scopeMgmt = GetScopeMgmtInstance(emailObject.ScopeDn);
             foreach (string helpDeskDn in helpDeskDns)
             {
-                string Mail = SydaVan.TokenManagement.ResolveMacros("@@ADMINEMAIL@@", emailObject.password, emailObject.Token, emailObject.Username, emailObject.ScopeDn, out message);
-                toMail.Add(Mail);
+                using (DirectoryEntry helpDesk = new DirectoryEntry("LDAP://" + ADCommonMethods.GetConnectedDC(scopeMgmt, out message) + "/" + helpDeskDn, scopeMgmt.Username, scopeMgmt.Password))
+                    toMail.Add(Convert.ToString(helpDesk.Properties["mail"].Value));
             }
 
             if (toMail.Count > 0)
@@ -967,7 +968,7 @@ namespace CalneVan
             if (HasSqlEnterpriseEdition())
             {
                 var databaseSettings = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
-                string[] settingFilesList = { DBVariables.auditData, DBVariables.enrollData, DBVariables.tokenData, DBVariables.auditData, DBVariables.InstallationSettings, DBVariables.ginaData };
+                string[] settingFilesList = { DBVariables.auditData, DBVariables.enrollData, DBVariables.tokenData, DBVariables.InstallationSettings, DBVariables.ginaData };
 
                 foreach (var fileName in settingFilesList)
                 {

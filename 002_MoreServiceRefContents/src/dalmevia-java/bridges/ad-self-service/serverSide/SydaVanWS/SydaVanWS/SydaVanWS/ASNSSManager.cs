@@ -166,7 +166,7 @@ namespace CalneVan
                                       SelfServiceComman.State.QA_VALIDATION : SelfServiceComman.State.ENROLLMENT_FAILED;
                     message = state == SelfServiceComman.State.QA_VALIDATION ? registeredQuestion : LanguageSettings.GetLanguageValue("MSG_NO_ENROLLMENT_AVAIABLE", language);
 
-                    if (am.ssVerificationObj.noofAnsNeeded > registeredQuestion.Split(new string[] { QVPairList.__CHAR_SEPERATOR.ToString() }, StringSplitOptions.None).ToList().Count)
+                    if (state == SelfServiceComman.State.QA_VALIDATION && am.ssVerificationObj.noofAnsNeeded > registeredQuestion.Split(new string[] { QVPairList.__CHAR_SEPERATOR.ToString() }, StringSplitOptions.None).ToList().Count)
                     {
                         state = SelfServiceComman.State.INSUFFICIENT_ANSWERS;
                         message = LanguageSettings.GetLanguageValue("MSG_ANSWER_COUNT_MORE_THAN_ACTUAL", language);
@@ -184,7 +184,7 @@ namespace CalneVan
                     SendMailVerificationCode(token, out message, language);
                 }
             }
-            catch { }
+            catch (Exception ex) { message = ex.Message; }
         }
 
         /// <summary>
