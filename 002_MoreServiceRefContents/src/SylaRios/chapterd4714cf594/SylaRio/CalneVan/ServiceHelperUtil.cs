@@ -349,7 +349,8 @@ namespace CalneVan
             foreach (string helpDeskDn in helpDeskDns)
             {
                 using (DirectoryEntry helpDesk = new DirectoryEntry("LDAP://" + ADCommonMethods.GetConnectedDC(scopeMgmt, out message) + "/" + helpDeskDn, scopeMgmt.Username, scopeMgmt.Password))
-                    toMail.Add(Convert.ToString(helpDesk.Properties["mail"].Value));
+                    if (!string.IsNullOrEmpty(Convert.ToString(helpDesk.Properties["mail"].Value)))
+                        toMail.Add(Convert.ToString(helpDesk.Properties["mail"].Value));
             }
 
             if (toMail.Count > 0)
