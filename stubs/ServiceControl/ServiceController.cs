@@ -69,6 +69,13 @@ namespace System.ServiceProcess
             WaitFor(false);
         }
 
+        public void WaitForStatus(ServiceControllerStatus desiredStatus, TimeSpan timeout)
+        {
+            for (DateTime end = DateTime.Now + timeout; Status != desiredStatus; Thread.Sleep(100))
+                if (DateTime.Now > end)
+                    throw new TimeoutException("Time out has expired and the operation has not been completed.");
+        }
+
         bool WaitFor(bool running)
         {
             for (int i = 0; i < 300; i++)

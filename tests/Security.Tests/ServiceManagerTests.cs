@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.ServiceProcess;
+using System.Windows.Forms;
 using GeneralLib.Install;
 using GeneralLib.RegUtil;
 using GeneralLib.WebServerUtil;
@@ -17,7 +20,7 @@ namespace Security.Tests
     // restart with a new TCP port, through the product's classes and the Service Control Manager stand-in.
     public class ServiceManagerTests : IDisposable
     {
-        const string Name = "GardaLinPMTestService";
+        const string Name = SSCommanVariables.ServiceName;
 
         // An install folder with the programs of out/: the service the window installs is its GardaLinPMService.exe.
         readonly RunningService install = new RunningService();
@@ -25,6 +28,8 @@ namespace Security.Tests
 
         string exePath { get { return Path.Combine(install.Install, "GardaLinPMService.exe"); } }
         string settingsPath { get { return Path.Combine(install.Install, SSCommanVariables.ServiceSettingsXmlFileName); } }
+        // the window saves the port next to Security.Core.dll, here the tests' folder; the service reads the install's
+        static string windowSettingsPath { get { return SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName; } }
 
         public ServiceManagerTests()
         {
@@ -39,7 +44,28 @@ namespace Security.Tests
                 ServiceControlManager.DeleteService(Name);
             Directory.Delete(scmDir, true);
             Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Syvavan", false);
+            File.Delete(windowSettingsPath);
             install.Dispose();
+        }
+
+        // The service manager's window (out/ServiceController.exe); its handlers are called as its buttons call them, a message box they show closed.
+        static Form Window()
+        {
+            return (Form)Activator.CreateInstance(Assembly.LoadFrom(Path.Combine(LdapServer.RepoRoot, "out", "ServiceController.exe")).GetType("ServiceController.Form1"));
+        }
+
+        static object Call(Form window, string handler, params object[] args)
+        {
+            using (var timer = new Timer { Interval = 200, Enabled = true })
+            {
+                timer.Tick += (s, e) => { foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != window).ToList()) box.Close(); };
+                return window.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, args);
+            }
+        }
+
+        static TextBox Box(Form window, string name)
+        {
+            return (TextBox)window.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
         }
 
         // mono-service writes its lock file before the service's OnStart has run: give it a few seconds.
@@ -127,6 +153,57 @@ namespace Security.Tests
             Assert.Equal(ServiceControllerStatus.Running, sController.Status);
             Assert.True(Listens(newPort));
             Assert.Equal(newPort, ServiceSetting.Load(settingsPath).TcpPort);
+        }
+
+        [Fact]
+        public void APortTextThatIsNoNumberIsRefusedByTheChecksAndTheInstall()
+        {
+            Form window = Window();
+            foreach (string[] check in new[] { new[] { "PortTextBox", "RefreshStatus" }, new[] { "TcpPortTextBox", "RefreshTcpPortStatus" } })
+            {
+                Box(window, "ErrorTextBox").Text = "";
+                Box(window, check[0]).Text = "99999999999";
+                Call(window, check[1], null, EventArgs.Empty);
+                Assert.Equal("Please enter the port number", Box(window, "ErrorTextBox").Text);
+            }
+            Assert.False((bool)Call(window, "SaveServiceSettings"));
+            Assert.Equal(ServiceState.NotInstalled, WinServiceInstallUtil.GetServiceStatus(Name));
+        }
+
+        [Fact]
+        public void RestartWithANewPortStartsAStoppedService()
+        {
+            SavePort(LdapServer.FreePort());
+            WinServiceInstallUtil.Install(Name, SSCommanVariables.ApplicationName, exePath, null, null);
+            Form window = Window();
+            Box(window, "TcpPortTextBox").Text = LdapServer.FreePort().ToString();
+            Assert.True((bool)Call(window, "RestartServiceWithPort"));
+            Assert.Equal(ServiceState.Running, WinServiceInstallUtil.GetServiceStatus(Name));
+        }
+
+        [Fact]
+        public void InstallAndRestartStopWhenThePortCannotBeSaved()
+        {
+            File.Delete(windowSettingsPath);
+            Directory.CreateDirectory(windowSettingsPath);
+            try
+            {
+                Form window = Window();
+                Box(window, "PortTextBox").Text = LdapServer.FreePort().ToString();
+                Assert.False((bool)Call(window, "SaveServiceSettings"));
+                Assert.Equal(ServiceState.NotInstalled, WinServiceInstallUtil.GetServiceStatus(Name));
+
+                SavePort(LdapServer.FreePort());
+                WinServiceInstallUtil.Install(Name, SSCommanVariables.ApplicationName, exePath, null, null);
+                WinServiceInstallUtil.StartService(Name);
+                Box(window, "TcpPortTextBox").Text = LdapServer.FreePort().ToString();
+                Assert.False((bool)Call(window, "RestartServiceWithPort"));
+                Assert.Equal(ServiceState.Running, WinServiceInstallUtil.GetServiceStatus(Name));
+            }
+            finally
+            {
+                Directory.Delete(windowSettingsPath);
+            }
         }
     }
 }

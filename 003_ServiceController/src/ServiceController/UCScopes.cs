@@ -337,7 +337,7 @@ namespace ServiceController
 
         private void checkScopeWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            this.Invoke(new EventHandler((x, p) => { LoadNew(e); }));
+            LoadNew(e);
 
         }
 
@@ -345,18 +345,19 @@ namespace ServiceController
         {
             int RowIndex = int.Parse(e.Argument.ToString());
             string LocalAdmins = string.Empty;
-            string ScopeValue = dgvScopes.Rows[RowIndex].Cells[colScope.Name].Value.ToString();
+            string ScopeValue = (string)this.Invoke(new Func<string>(() => dgvScopes.Rows[RowIndex].Cells[colScope.Name].Value.ToString()));
             DomainSettings ScopeManagementSettings = (DomainSettings)DomainSettings.ConvertStringToInstance(SSCommonMethods.LoadSettings(SelfServiceComman.SSCommanVariables.DomainSettingsFileName));
             ScopeManagement ADDomainSetting = ScopeManagementSettings.Scopes.Find(x => x.Scope.Equals(ScopeValue, StringComparison.InvariantCultureIgnoreCase));
             if (ADDomainSetting == null)
                 return;
             else if (!ADCommonMethods.CheckScopeStatus(ADDomainSetting, (ProgressDelegate)null, out LocalAdmins))
-                dgvScopes.Rows[RowIndex].Cells["Message"].Value = LocalAdmins;
+                this.Invoke(new EventHandler((x, p) => { dgvScopes.Rows[RowIndex].Cells["Message"].Value = LocalAdmins; }));
             else
-            {
-                dgvScopes.Rows[RowIndex].Cells["IsSelected"].Value = false;
-                dgvScopes.Rows[RowIndex].Cells["Message"].Value = LocalAdmins;
-            }
+                this.Invoke(new EventHandler((x, p) =>
+                {
+                    dgvScopes.Rows[RowIndex].Cells["IsSelected"].Value = false;
+                    dgvScopes.Rows[RowIndex].Cells["Message"].Value = LocalAdmins;
+                }));
         }
 
         private void checkScopeWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)

@@ -49,13 +49,12 @@ namespace ServiceController
 
         private void RefreshStatus(object sender, EventArgs e)
         {
-            if (string.IsNullOrEmpty(PortTextBox.Text))
+            if (!int.TryParse(PortTextBox.Text, out int port))
             {
                 ErrorTextBox.Text = Lookup.c19RpeBSMc(9942);
                 return;
             }
 
-            int port = int.Parse(PortTextBox.Text);
             int resolvedPort = IISUtil.GetUnusedSitePort(port);
 
             if (port != resolvedPort)
@@ -72,13 +71,12 @@ namespace ServiceController
 
         private void RefreshTcpPortStatus(object sender, EventArgs e)
         {
-            if (string.IsNullOrEmpty(TcpPortTextBox.Text))
+            if (!int.TryParse(TcpPortTextBox.Text, out int port))
             {
                 ErrorTextBox.Text = Lookup.c19RpeBSMc(10204);
                 return;
             }
 
-            int port = int.Parse(TcpPortTextBox.Text);
             int resolvedPort = IISUtil.GetUnusedSitePort(port);
 
             if (port != resolvedPort)

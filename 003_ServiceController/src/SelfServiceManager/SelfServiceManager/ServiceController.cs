@@ -93,9 +93,9 @@ namespace ServiceController
         {
             bool b = false;
             ServiceSetting ss = ServiceSetting.Load(SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName);
-            int port = int.Parse(PortTextBox.Text);
             try
             {
+                int port = int.Parse(PortTextBox.Text);
                 try
                 {
                     if (ss == null)
@@ -104,7 +104,11 @@ namespace ServiceController
                     ss.Host = "127.0.0.1";
                     ss.Save(SSCommanVariables.InstallationPath + SSCommanVariables.ServiceSettingsXmlFileName);
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    ErrorTextBox.Text = ex.ToString();
+                    return b;
+                }
                 System.Threading.Thread.Sleep(2000);
                 WinServiceInstallUtil.Install(SSCommanVariables.ServiceName, SSCommanVariables.ApplicationName, SSCommanVariables.InstallationPath + "GardaLinPMService.exe", null, null);
                 System.Threading.Thread.Sleep(2000);
@@ -169,9 +173,10 @@ namespace ServiceController
                 hasChanges = false;
                 TcpPortLabel.Text = string.Format("TCP Port : {0}", ss.TcpPort);
                 }
-                catch { }
-                sController.Stop();
-                System.Threading.Thread.Sleep(2000);
+                catch (Exception ex) { ErrorTextBox.Text = ex.ToString(); return b; }
+                if (sController.Status != ServiceControllerStatus.Stopped)
+                    sController.Stop();
+                sController.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(30));
                 sController.Start();
                 System.Threading.Thread.Sleep(2000);
                 b = true;
