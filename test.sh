@@ -7,5 +7,14 @@ dotnet build Security.sln -nologo -v q
 export MONO_REGISTRY_PATH="$PWD/tests/Security.Tests/bin/Debug/net48/registry"
 # the controls' tests draw on an X display: Xvfb's when none is set
 x=(); [ -n "${DISPLAY:-}" ] || x=(xvfb-run -a)
-"${x[@]}" mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
-  tests/Security.Tests/bin/Debug/net48/Security.Tests.dll -noappdomain "$@"
+# Mono's net.tcp listener can miss a new connection at random (about 1 run in 5), and the client then waits
+# for ever in Open: a run still going after 10 minutes is ended (its directory stand-ins with it) and run again
+for try in 1 2 3 4; do
+  rc=0
+  timeout -k 10 600 "${x[@]}" mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
+    tests/Security.Tests/bin/Debug/net48/Security.Tests.dll -noappdomain "$@" || rc=$?
+  [ "$rc" -eq 124 ] || exit "$rc"
+  echo "test run $try stopped after 10 minutes: run again" >&2
+  pkill -f "slapd -f ${TMPDIR:-/tmp}/gardalin-ldap-" || true
+done
+exit 124
