@@ -13,7 +13,7 @@ for try in 1 2 3 4; do
   rc=0
   timeout -k 10 600 "${x[@]}" mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
     tests/Security.Tests/bin/Debug/net48/Security.Tests.dll -noappdomain "$@" || rc=$?
-  [ "$rc" -eq 124 ] || exit "$rc"
+  [ "$rc" -eq 124 ] || [ "$rc" -eq 137 ] || exit "$rc"  # 137: ended by the KILL that -k sends
   echo "test run $try stopped after 10 minutes: run again" >&2
   pkill -f "slapd -f ${TMPDIR:-/tmp}/gardalin-ldap-" || true
 done
