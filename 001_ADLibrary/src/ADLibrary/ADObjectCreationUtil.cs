@@ -70,8 +70,8 @@ namespace ADLibrary
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        static bool UpdateAttribute(Object objEntry, Object attributeName,
-                                    Object attributeValue, ADUtil.AttributeUpdationMode updationMode, Object scopeMgmt, AuditType audittype, out bool success, Object language, out String message)
+        static bool UpdateAttribute(DirectoryEntry objEntry, string attributeName,
+                                    Object attributeValue, ADUtil.AttributeUpdationMode updationMode, ScopeManagement scopeMgmt, AuditType audittype, out bool success, string language, out String message)
         {
             bool result = false;
             bool status = true;
@@ -83,7 +83,7 @@ namespace ADLibrary
                 const string strRootLdap = "LDAP://{0}/{1}";
                 const string strDefaultDLdap = "LDAP://{0}";
                 string strAuditMsg=string.Empty;
-                switch (((string)attributeName).ToLower())
+                switch (attributeName.ToLower())
                 {
                     case "member":
                         string[] strMembers = attributeValue.ToString().Split(';');
@@ -95,17 +95,17 @@ namespace ADLibrary
                             {
                                 if (strMember.Trim().StartsWith("+"))
                                 {
-                                    strAddDel = ((string)strMember.Trim()).TrimStart('+');
-                                    if (scopeMgmt != null) mem = new DirectoryEntry(String.Format(strRootLdap, ((ScopeManagement)scopeMgmt).ConnectedDC, strAddDel), ((ScopeManagement)scopeMgmt).Username, ((ScopeManagement)scopeMgmt).Password);
+                                    strAddDel = strMember.Trim().TrimStart('+');
+                                    if (scopeMgmt != null) mem = new DirectoryEntry(String.Format(strRootLdap, scopeMgmt.ConnectedDC, strAddDel), scopeMgmt.Username, scopeMgmt.Password);
                                     else mem = new DirectoryEntry((String.Format(strDefaultDLdap, strAddDel)));
-                                    mem.Properties["member"].Add(((DirectoryEntry)objEntry).Properties["distinguishedName"][0].ToString());
+                                    mem.Properties["member"].Add(objEntry.Properties["distinguishedName"][0].ToString());
                                 }
                                 else
                                 {
-                                    strAddDel = ((string)strMember.Trim()).TrimStart('-');
-                                    if (scopeMgmt != null) mem = new DirectoryEntry(String.Format(strRootLdap, ((ScopeManagement)scopeMgmt).ConnectedDC, strAddDel), ((ScopeManagement)scopeMgmt).Username, ((ScopeManagement)scopeMgmt).Password);
+                                    strAddDel = strMember.Trim().TrimStart('-');
+                                    if (scopeMgmt != null) mem = new DirectoryEntry(String.Format(strRootLdap, scopeMgmt.ConnectedDC, strAddDel), scopeMgmt.Username, scopeMgmt.Password);
                                     else mem = new DirectoryEntry((String.Format(strDefaultDLdap, strAddDel)));
-                                    mem.Properties["member"].Remove(((DirectoryEntry)objEntry).Properties["distinguishedName"][0].ToString());
+                                    mem.Properties["member"].Remove(objEntry.Properties["distinguishedName"][0].ToString());
                                 }
                                 mem.CommitChanges();
                             }
@@ -128,12 +128,12 @@ namespace ADLibrary
                         int enableVal;
                         if (attributeValue == null || (attributeValue != null && String.IsNullOrWhiteSpace(attributeValue.ToString())))
                         {
-                            ((DirectoryEntry)objEntry).Properties[(string)attributeName].Value = null;
+                            objEntry.Properties[attributeName].Value = null;
                             break;
                         }
                         enableVal = int.TryParse(attributeValue.ToString(), out enableVal) ? enableVal : 2;
-                        if (((DirectoryEntry)objEntry).Properties.Contains((string)attributeName)) ((DirectoryEntry)objEntry).Properties[(string)attributeName].Value = enableVal;
-                        else ((DirectoryEntry)objEntry).Properties[(string)attributeName].Add(enableVal);
+                        if (objEntry.Properties.Contains(attributeName)) objEntry.Properties[attributeName].Value = enableVal;
+                        else objEntry.Properties[attributeName].Add(enableVal);
                         break;
                     case "jpegphoto":
                     case "msexchpublicdelegatesbl":
@@ -143,7 +143,7 @@ namespace ADLibrary
                         if (attributeValue == null || (attributeValue != null && String.IsNullOrEmpty(attributeValue.ToString()))) break;
                         if (attributeValue.ToString() == "deleteallvalues")
                         {
-                            ((DirectoryEntry)objEntry).Properties[(string)attributeName].Value = null;
+                            objEntry.Properties[attributeName].Value = null;
                             break;
                         }
                         if (File.Exists(attributeValue.ToString()))
@@ -162,7 +162,7 @@ namespace ADLibrary
                         }
                         else
                             buf = Convert.FromBase64String(attributeValue.ToString());
-                        ((DirectoryEntry)objEntry).Properties[(string)attributeName].Value = buf;
+                        objEntry.Properties[attributeName].Value = buf;
                         break;
                     case "memberof":
                     case "homeclaimtypelink":
@@ -183,12 +183,12 @@ namespace ADLibrary
                                 if (value.Trim().StartsWith("add:"))
                                 {
                                     strTemp = value.Trim().Replace("add:", string.Empty);
-                                    ((DirectoryEntry)objEntry).Properties[(string)attributeName].Add(strTemp);
+                                    objEntry.Properties[attributeName].Add(strTemp);
                                 }
                                 else
                                 {
                                     strTemp = value.Trim().Replace("delete:", string.Empty);
-                                    ((DirectoryEntry)objEntry).Properties[(string)attributeName].Remove(strTemp);
+                                    objEntry.Properties[attributeName].Remove(strTemp);
                                 }
                             }
                             catch (Exception exp)
@@ -201,24 +201,24 @@ namespace ADLibrary
                         result = true;
                         if (attributeValue == null || (attributeValue != null && String.IsNullOrWhiteSpace (attributeValue.ToString())))
                         {
-                            ((DirectoryEntry)objEntry).Properties[(string)attributeName].Value = null;
+                            objEntry.Properties[attributeName].Value = null;
                             break;
                         }
-                        if (((DirectoryEntry)objEntry).Properties.Contains((string)attributeName))
+                        if (objEntry.Properties.Contains(attributeName))
                         {
-                            ((DirectoryEntry)objEntry).Properties[(string)attributeName].Value = attributeValue;
+                            objEntry.Properties[attributeName].Value = attributeValue;
                             break;
                         }
-                        ((DirectoryEntry)objEntry).Properties[(string)attributeName].Add(attributeValue);
+                        objEntry.Properties[attributeName].Add(attributeValue);
                         break;
                 }
                 if (result && updationMode == ADUtil.AttributeUpdationMode.IgnoreAttrbMissing)
                 {
-                    ((DirectoryEntry)objEntry).CommitChanges();
+                    objEntry.CommitChanges();
                     success = true;
-		    if (audittype == AuditType.CreateObject && !string.IsNullOrEmpty((string)language))
+		    if (audittype == AuditType.CreateObject && !string.IsNullOrEmpty(language))
                     {
-                        message = String.Format(LanguageSettings.GetLanguageValue(RKeys.LANGUAGEKEY_AD_STATUS_SUCCESS_ATTRB_UPDATE, (string)language),
+                        message = String.Format(LanguageSettings.GetLanguageValue(RKeys.LANGUAGEKEY_AD_STATUS_SUCCESS_ATTRB_UPDATE, language),
                             String.IsNullOrEmpty(strAuditMsg) ? attributeName : strAuditMsg, Environment.NewLine);
                     }else
                         message = String.Format(AdsResources.ADDirectMgmt_UpdateAttributeTemplate,
@@ -227,9 +227,9 @@ namespace ADLibrary
             }
             catch (Exception exception)
             {
-                if (audittype == AuditType.CreateObject && !string.IsNullOrEmpty((string)language))
+                if (audittype == AuditType.CreateObject && !string.IsNullOrEmpty(language))
                 {
-                    message = string.Format(LanguageSettings.GetLanguageValue(RKeys.LANGUAGEKEY_AD_STATUS_FAILURE_ATTRB_UPDATE, (string)language), attributeName, exception.Message, Environment.NewLine);
+                    message = string.Format(LanguageSettings.GetLanguageValue(RKeys.LANGUAGEKEY_AD_STATUS_FAILURE_ATTRB_UPDATE, language), attributeName, exception.Message, Environment.NewLine);
                 }
                 else
                     message = string.Format(AdsResources.ADDirectMgmt_UpdateAttributeError, attributeName, exception.Message, Environment.NewLine);

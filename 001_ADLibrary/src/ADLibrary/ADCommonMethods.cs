@@ -47,12 +47,12 @@ namespace ADLibrary
 
         public static string GetConnectedDC(ScopeManagement scope, out string message)
         {
-            string domainControler = string.Empty;
+            string domainController = string.Empty;
             message = string.Empty;
 
             if (ScopesWithConnectedDC.ContainsKey(scope.Scope.ToLower()))
             {
-                domainControler = ScopesWithConnectedDC[scope.Scope.ToLower()];
+                domainController = ScopesWithConnectedDC[scope.Scope.ToLower()];
             }
             else
             {
@@ -65,8 +65,8 @@ namespace ADLibrary
                             string path = string.Format("LDAP://{0}/{1}", dC, scope.Scope);
                             using (DirectoryEntry entry = new DirectoryEntry(path, scope.Username, scope.Password))
                             {
-                                object dE = entry.NativeObject;
-                                domainControler = dC;
+                                object nativeObject = entry.NativeObject;
+                                domainController = dC;
                                 ScopesWithConnectedDC[scope.Scope.ToLower()] = dC;
                                 break;
                             }
@@ -78,7 +78,7 @@ namespace ADLibrary
                     }
                 }
             }
-            return domainControler;
+            return domainController;
         }
 
         public static bool CheckScopeStatus(ScopeManagement scope, ProgressDelegate progress, out string message)
@@ -165,21 +165,18 @@ namespace ADLibrary
         public static DirectoryEntry GetDirectoryEntry(ScopeManagement scopeManagement, out string message)
         {
             DirectoryEntry entry = null;
-            DirectoryEntry rEntry = null;
             message = string.Empty;
 
             try
             {
                 string path = string.Format("LDAP://{0}/{1}", GetConnectedDC(scopeManagement, out message), scopeManagement.Scope);
                 entry = new DirectoryEntry(path, scopeManagement.Username, scopeManagement.Password);
-                rEntry = entry;
             }
             catch (Exception ex)
             {
                 message = ex.Message;
-                rEntry = entry;
             }
-            return rEntry;
+            return entry;
         }
 
 
@@ -644,7 +641,6 @@ namespace ADLibrary
             attributesReq[3] = "distinguishedName";
             attributesReq[4] = "objectGUID";
             DataTable result = new DataTable("computers");
-            string[] reqAttribList = attributesReq;
             try
             {
                 string message;
@@ -652,7 +648,7 @@ namespace ADLibrary
                 DirectoryEntry obj = new DirectoryEntry(bindingPath, scopeMgmt.Username, scopeMgmt.Password);
                 using (obj)
                 {
-                    DirectorySearcher searcher = new DirectorySearcher(obj, "(&(objectClass=Computer))", reqAttribList);
+                    DirectorySearcher searcher = new DirectorySearcher(obj, "(&(objectClass=Computer))", attributesReq);
                     using (searcher)
                     {
                         searcher.PageSize = 1000;
@@ -663,7 +659,7 @@ namespace ADLibrary
                             foreach (SearchResult item in src)
                             {
                                 List<string> rowValues = new List<string>();
-                                foreach (string attribute in reqAttribList)
+                                foreach (string attribute in attributesReq)
                                     rowValues.Add(GeneralLib.ADUtil.LDAPUtil.GetPropertyValue(item, attribute).ToString());
                                 result.Rows.Add(rowValues.ToArray());
                             }
@@ -746,7 +742,7 @@ namespace ADLibrary
                             rootSearcher.PropertyNamesOnly = true;
                             using (SearchResultCollection objCols = rootSearcher.FindAll())
                             {
-                                foreach (SearchResult object1 in objCols)
+                                foreach (SearchResult found in objCols)
                                     count++;
                             }
                         }
@@ -773,15 +769,15 @@ namespace ADLibrary
             {
                 try
                 {
-                    int exp = (int)usrObj.Properties["userAccountControl"].Value;
+                    int accountControl = (int)usrObj.Properties["userAccountControl"].Value;
                     if (enable)
                     {
-                        usrObj.Properties["userAccountControl"].Value = exp & ~0x0002;
+                        usrObj.Properties["userAccountControl"].Value = accountControl & ~0x0002;
                         message = "Account is enabled.";
                     }
                     else
                     {
-                        usrObj.Properties["userAccountControl"].Value = exp | 0x0002;
+                        usrObj.Properties["userAccountControl"].Value = accountControl | 0x0002;
                         message = "Account is disabled.";
                     }
                     usrObj.CommitChanges();
@@ -1008,20 +1004,20 @@ namespace ADLibrary
 
         public static string GetDNFromCN(string userDn, ScopeManagement scopeMgmt, out string message)
         {
-            string requestN = string.Empty;
+            string adsPath = string.Empty;
             try
             {
                 DirectoryEntry entry = new DirectoryEntry(string.Format("LDAP://{0}/{1}", GetConnectedDC(scopeMgmt, out message), scopeMgmt.Scope),
                 scopeMgmt.Username, scopeMgmt.Password);
                 DirectorySearcher searcher = new DirectorySearcher(entry, string.Format("(distinguishedName={0})", EscapeLdapFilterValue(userDn)));
                 using (searcher)
-                    requestN = searcher.FindOne().Properties["adspath"][0].ToString();
+                    adsPath = searcher.FindOne().Properties["adspath"][0].ToString();
             }
             catch (Exception ex)
             {
                 message = ex.Message;
             }
-            return requestN;
+            return adsPath;
         }
         #endregion
 
