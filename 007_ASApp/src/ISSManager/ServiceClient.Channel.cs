@@ -28,13 +28,13 @@ namespace ISSManager
         /// <returns>Returns an instance of the service interface</returns>
         public T GetInterface<T>(string domainName, string userName, string password, Uri uri)
         {
-            T Tinterface;
+            T serviceInterface;
 
             NetTcpBinding tcpBinding = new NetTcpBinding();
             tcpBinding.MaxReceivedMessageSize =
-                    2147483647;
+                    int.MaxValue;
             tcpBinding.MaxBufferPoolSize =
-                    2147483647;
+                    int.MaxValue;
             if (tcpBinding.ReliableSession != null) tcpBinding.ReliableSession.Enabled = true;
             if (tcpBinding.ReliableSession != null) tcpBinding.ReliableSession.InactivityTimeout = TimeSpan.MaxValue;
             tcpBinding.ReceiveTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
@@ -56,11 +56,11 @@ namespace ISSManager
             channelFactory.Credentials.SupportInteractive = false;
 
 
-            Tinterface = channelFactory.CreateChannel();
+            serviceInterface = channelFactory.CreateChannel();
             
             try
             {
-                ((IClientChannel)Tinterface).Open(new System.TimeSpan(0, 0, 0, 10));
+                ((IClientChannel)serviceInterface).Open(new System.TimeSpan(0, 0, 0, 10));
                 this.communicationState = CommunicationState.Opened;
 
             }
@@ -69,8 +69,8 @@ namespace ISSManager
                 this.communicationState = CommunicationState.Faulted;
                 this.message = ex.Message;
             }
-            ((IContextChannel)Tinterface).OperationTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
-            return Tinterface;
+            ((IContextChannel)serviceInterface).OperationTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
+            return serviceInterface;
 
             
         }
