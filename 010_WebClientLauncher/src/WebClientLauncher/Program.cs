@@ -27,16 +27,16 @@ namespace WebClientLauncher
                     return;
                 ws.Save(settingPath);
 
-                string barginInfo = string.Empty;
-                string port = string.Empty;
-                var portal = GetPortal(out barginInfo);
-                var url = string.Format("{0}://{1}", portal, barginInfo);
+                string bindingInfo = string.Empty;
+                string page = string.Empty;
+                var protocol = GetProtocol(out bindingInfo);
+                var url = string.Format("{0}://{1}", protocol, bindingInfo);
 
-                if (args.Count() > 0)
+                if (args.Length > 0)
                 {
-                    port = args[0];
+                    page = args[0];
                 }
-                switch (port)
+                switch (page)
                 {
                     case "a":
                         OpenUrl(url + "/admin.aspx");
@@ -67,9 +67,9 @@ namespace WebClientLauncher
                 System.Diagnostics.Process.Start(url);
         }
 
-        static string GetPortal(out string bindingInfo)
+        static string GetProtocol(out string bindingInfo)
         {
-            string portal = string.Empty;
+            string protocol = string.Empty;
             bindingInfo = string.Empty;
             ProgramInfo pInfo = ProgramInfo.GetProductInfo("GardaLin Password Manager Web Components");
             if (!string.IsNullOrEmpty(pInfo.installationPath))
@@ -83,16 +83,16 @@ namespace WebClientLauncher
                     int id = IISUtil.GetSiteId(webSite, out applicationpool);
                     Site site = IISUtil.GetSiteDetail(id.ToString());
 
-                    portal = site.Bindings[0].GetAttributeValue("protocol").ToString();
+                    protocol = site.Bindings[0].GetAttributeValue("protocol").ToString();
                     bindingInfo = site.Bindings[0].GetAttributeValue("bindingInformation").ToString();
-                    var strings = bindingInfo.Split(':').ToArray();
-                    if (strings[0].Equals("*") || string.IsNullOrEmpty(strings[0]))
+                    var bindingParts = bindingInfo.Split(':');
+                    if (bindingParts[0].Equals("*") || string.IsNullOrEmpty(bindingParts[0]))
                     {
-                        bindingInfo = string.Format("localhost:{0}", strings[1]);
+                        bindingInfo = string.Format("localhost:{0}", bindingParts[1]);
                     }
                     else
                     {
-                        bindingInfo = string.Format("{0}:{1}", strings[0], strings[1]);
+                        bindingInfo = string.Format("{0}:{1}", bindingParts[0], bindingParts[1]);
                     }
                 }
                 else
@@ -100,7 +100,7 @@ namespace WebClientLauncher
                     MessageBox.Show("Kindly configure website before open.", SSCommanVariables.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
             }
-            return portal;
+            return protocol;
         }
     }
 }
