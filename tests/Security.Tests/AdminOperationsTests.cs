@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    // Issue 10: the admin portal's jobs, through ServiceClient.GetAdminClient / GetCommonClient against the running service.
+    // The admin portal's jobs, through ServiceClient.GetAdminClient / GetCommonClient against the running service.
     public class AdminOperationsTests : IClassFixture<RunningService>, IDisposable
     {
         const string Domain = LdapServer.Domain;

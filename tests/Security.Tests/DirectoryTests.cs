@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    // Issue 4: the directory calls the product makes, against the LDAP stand-in's seed.
+    // The directory calls the product makes, against the LDAP stand-in's seed.
     public class DirectoryTests : IClassFixture<LdapServer>
     {
         const string Alice = "CN=Alice Able,OU=Staff," + LdapServer.Domain;

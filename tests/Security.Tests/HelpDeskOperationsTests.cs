@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    // Issue 9: the help desk's operations, reached as the help-desk portal reaches them (ServiceClient.GetHDClient),
+    // The help desk's operations, reached as the help-desk portal reaches them (ServiceClient.GetHDClient),
     // with one help-desk role: the group "Help Desk" (dave) serves the members of "Self Service Users" (alice, bob, carol).
     public class HelpDeskOperationsTests : IClassFixture<HelpDeskOperationsTests.HelpDeskService>
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    // Issue 11: WebClientLauncher.exe opens the portal page of the installed Web Components' IIS site.
+    // WebClientLauncher.exe opens the portal page of the installed Web Components' IIS site.
     public class LauncherTests : IDisposable
     {
         readonly string temp = Path.Combine(Path.GetTempPath(), "launcher-" + Guid.NewGuid().ToString("N"));

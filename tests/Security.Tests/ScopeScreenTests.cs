@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    // Issue 7: the service manager's scope and database screens, through the product's classes as the screens join them.
+    // The service manager's scope and database screens, through the product's classes as the screens join them.
     public class ScopeScreenTests : IClassFixture<RunningService>
     {
         readonly RunningService service;

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    // Issue 6: the service manager's jobs under its window: the port check, install and start, stop,
+    // The service manager's jobs under its window: the port check, install and start, stop,
     // restart with a new TCP port, through the product's classes and the Service Control Manager stand-in.
     public class ServiceManagerTests : IDisposable
     {

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    // Issue 5: GardaLinPMService.exe under mono-service, reached as the portal reaches it (ISSManager.ServiceClient).
+    // GardaLinPMService.exe under mono-service, reached as the portal reaches it (ISSManager.ServiceClient).
     public class ServiceTests : IDisposable
     {
         readonly RunningService service = new RunningService();

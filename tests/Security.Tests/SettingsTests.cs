@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    // Issue 2: the settings files the programs share, written and read back through the product's classes.
+    // The settings files the programs share, written and read back through the product's classes.
     public class SettingsTests
     {
         public SettingsTests()

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    // Issue 3: the records in file mode (DatabaseSettings.xml edition "FILE"), through the SydaVan classes.
+    // The records in file mode (DatabaseSettings.xml edition "FILE"), through the SydaVan classes.
     public class StorageTests : IDisposable
     {
         const string Domain = "DC=gardalin,DC=test";

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    // Issue 8: the service with the scope's self-service settings (written through the product's own classes
+    // The service with the scope's self-service settings (written through the product's own classes
     // under the names the service reads), reached as the user portal reaches it (ISSManager.ServiceClient).
     public sealed class UserPortal : IDisposable
     {
