@@ -272,7 +272,6 @@ namespace StorageUtil
         /// </summary>
         public static bool InsertCommon(string fileName, Dictionary<string, string> tableData, out string message)
         {
-            SqlConnection connection;
             bool flag = false;
 
             try
@@ -315,13 +314,12 @@ namespace StorageUtil
         /// <remarks>This is applicable only for node insert, device insert
         /// in other tables the first key is not Identity</remarks>
         /// <param name="message"></param>
-        /// <param name="fileNmae">target file name</param>
+        /// <param name="fileName">target file name</param>
         /// <param name="tableData">dictionary list</param>
         /// <returns>The new identity if success; otherwise -1.</returns>
-        public static object InsertAndReturnIdentity(string fileNmae, Dictionary<string, string> tableData, out string message)
+        public static object InsertAndReturnIdentity(string fileName, Dictionary<string, string> tableData, out string message)
         {
-            SqlConnection connection;
-            object flag = -1;
+            object identity = -1;
 
             try
             {
@@ -335,7 +333,7 @@ namespace StorageUtil
                         tableData[DBVariables.ApprovalTime] = string.Empty;
                     }
 
-                    if (true == DMUtil.InsertFileSystem(fileNmae, tableData, out message))
+                    if (true == DMUtil.InsertFileSystem(fileName, tableData, out message))
                     {
                         return token;
                     }
@@ -353,33 +351,31 @@ namespace StorageUtil
                     command.ExecuteNonQuery();
 
                     command.CommandText = @"SELECT @@IDENTITY";
-                    flag = command.ExecuteScalar() ?? 0;
+                    identity = command.ExecuteScalar() ?? 0;
                 }
                 message = "Insert Count Success";
             }
             catch (Exception exceptionObj)
             {
                 message = exceptionObj.Message;
-                flag = -1;
+                identity = -1;
             }
-            return flag;
+            return identity;
         }
 
         /// <summary>
         /// Updates the common.
         /// </summary>
         /// <param name="fileName">Name of the file.</param>
-        /// <param name="dictn">The dictionary</param>
+        /// <param name="tableData">The dictionary</param>
         /// <param name="columnname">The column name</param>
-        /// <param name="specifedval">The specifed value</param>
+        /// <param name="specifiedValue">The specified value</param>
         /// <param name="message">Message</param>
         /// <param name="columnname2">A second column the rows must match, if any</param>
-        /// <param name="specifedval2">Its value</param>
+        /// <param name="specifiedValue2">Its value</param>
         /// <returns>True, if data updated successfully; otherwise returns false.</returns>
-        public static bool UpdateCommon(string fileName, Dictionary<string, string> dictn, string columnname, string specifedval, out string message, string columnname2 = null, string specifedval2 = null)
+        public static bool UpdateCommon(string fileName, Dictionary<string, string> tableData, string columnname, string specifiedValue, out string message, string columnname2 = null, string specifiedValue2 = null)
         {
-            SqlConnection connection;
-
             message = string.Empty;
             bool flag = false;
 
@@ -387,7 +383,7 @@ namespace StorageUtil
             {
                 if (DatabaseInstance.Edition == "FILE")
                 {
-                    if (true == DMUtil.UpdateFileSystem(fileName, dictn, columnname, specifedval, out message, columnname2, specifedval2))
+                    if (true == DMUtil.UpdateFileSystem(fileName, tableData, columnname, specifiedValue, out message, columnname2, specifiedValue2))
                     {
                         message = "Updated";
                         return true;
@@ -401,7 +397,7 @@ namespace StorageUtil
                 lock (sqlLock)
                 {
                     sqlConnection = GetDBConnection();
-                    SqlCommand command = new SqlCommand(DMUtil.GetDBUpdateQuery(dictn, columnname, specifedval, columnname2, specifedval2), sqlConnection);
+                    SqlCommand command = new SqlCommand(DMUtil.GetDBUpdateQuery(tableData, columnname, specifiedValue, columnname2, specifiedValue2), sqlConnection);
 
                     command.ExecuteNonQuery();
                 }
@@ -425,14 +421,10 @@ namespace StorageUtil
         /// <returns> Return the datatable </returns>
         public static DataTable GetDatabetweenDate(string query, DateTime startDate, DateTime endDate)
         {
-            DataTable dataTable = null;
-            DateTime start = startDate.Date;
-            startDate = start.AddMinutes(1);
-            DateTime end = endDate.Date;
-            DateTime endTime = end.AddHours(23);
-            endDate = endTime.AddMinutes(59);
+            startDate = startDate.Date.AddMinutes(1);
+            endDate = endDate.Date.AddHours(23).AddMinutes(59);
 
-            dataTable = new DataTable("Local");
+            DataTable dataTable = new DataTable("Local");
             lock (sqlLock)
             {
                 sqlConnection = GetDBConnection();
@@ -460,8 +452,7 @@ namespace StorageUtil
         /// <returns>The data on start date</returns>
         public static DataTable GetDataByDate(string query, DateTime startDate)
         {
-            DataTable dataTable = null;
-            dataTable = new DataTable("Local");
+            DataTable dataTable = new DataTable("Local");
 
             lock (sqlLock)
             {
@@ -516,12 +507,12 @@ namespace StorageUtil
             {
                 dbCon = new SqlConnection(@"Data Source = LOCALHOST; Integrated Security=True;");
                 strQuery = @"SELECT count(*) FROM master.dbo.sysdatabases where name=@name";
-                using (SqlCommand Command = new SqlCommand(strQuery, (SqlConnection)dbCon))
+                using (SqlCommand command = new SqlCommand(strQuery, (SqlConnection)dbCon))
                 {
-                    Command.Parameters.AddWithValue("@name", Convert.ToString(connstr));
+                    command.Parameters.AddWithValue("@name", Convert.ToString(connstr));
 
                     ((SqlConnection)dbCon).Open();
-                    int count = (int)Command.ExecuteScalar();
+                    int count = (int)command.ExecuteScalar();
 
                     if (true == count > 0)
                     {

@@ -16,7 +16,7 @@ namespace StorageUtil
             DataTable dt = DMUtil.GetDataFromFile(3578, out message);
             if (dt.Rows.Count <= 0)
                 return 0;
-            return dt.Select(string.Format("{0}={1} and {2}={3} and {4}='{5}'", DBVariables.Token, token, DBVariables.AuditType, 4, DBVariables.Status, SSStatus.Succeed)).Length;
+            return dt.Select(string.Format("{0}={1} and {2}={3} and {4}='{5}'", DBVariables.Token, token, DBVariables.AuditType, (int)AuditType.QuestionAnswer, DBVariables.Status, SSStatus.Succeed)).Length;
         }
         public static bool IsMailVerifiedToken(int token)
         {
@@ -39,7 +39,7 @@ namespace StorageUtil
                     DataTable dt = DMUtil.GetDataFromFile(3806, out message);
                     if (dt.Rows.Count > 0)
                     {
-                        DataRow[] drs = dt.Select(string.Format("{0}={1} and {2}={3} and {4}='{5}'", DBVariables.Token, token, DBVariables.AuditType, 23, DBVariables.Status, SSStatus.Succeed));
+                        DataRow[] drs = dt.Select(string.Format("{0}={1} and {2}={3} and {4}='{5}'", DBVariables.Token, token, DBVariables.AuditType, (int)AuditType.VerifyMailbox, DBVariables.Status, SSStatus.Succeed));
                         for (int i = 0;i<drs.Length;i++)
                         {
                             dt.Rows.Remove(drs[i]);
@@ -330,14 +330,14 @@ namespace StorageUtil
             return dtResult;
         }
 
-        public static DataTable GetHelpDeskNotification(DateTime lastNotifyTIme, string domain)
+        public static DataTable GetHelpDeskNotification(DateTime lastNotifyTime, string domain)
         {
             string temp = string.Empty;
             DataTable dtResult = new DataTable("dt");
             DataTable dt = DMUtil.GetDataFromFile(5432, out temp);
             if (dt.Rows.Count <= 0)
                 return dtResult;
-            DataRow[] drs = dt.Select(string.Format("{0}='{1}' and {2}='{3}' and {4}>'{5}'", DBVariables.DomainName, domain, DBVariables.Status, SSStatus.Start, DBVariables.Time, lastNotifyTIme.ToString(CultureInfo.InvariantCulture)));
+            DataRow[] drs = dt.Select(string.Format("{0}='{1}' and {2}='{3}' and {4}>'{5}'", DBVariables.DomainName, domain, DBVariables.Status, SSStatus.Start, DBVariables.Time, lastNotifyTime.ToString(CultureInfo.InvariantCulture)));
             if (drs.Length <= 0)
                 return dtResult;
             foreach (DataColumn dc in dt.Columns)

@@ -21,16 +21,16 @@ namespace StorageUtil
         public static bool IsRegistered(string userName,string domain)
         {
             DataTable dtCompleteData = new DataTable();
-            DataRow[] isThere;
+            DataRow[] userRows;
             // Get Data from the file
             dtCompleteData =  DMUtil.GetDataFromFile(DBVariables.enrollData, out string strMessage);
             if (dtCompleteData.Rows.Count > 0)
             {
                 // Select data from the Loaded File
-                isThere = dtCompleteData.Select(string.Format("{0}='{1}' and {2}='{3}'",
+                userRows = dtCompleteData.Select(string.Format("{0}='{1}' and {2}='{3}'",
                                                 DBVariables.UserName, EscapeFilterValue(userName),
                                                 DBVariables.DomainName, EscapeFilterValue(domain)));
-                if (isThere.Count() > 0)
+                if (userRows.Count() > 0)
                     return true;
             }
             return false;

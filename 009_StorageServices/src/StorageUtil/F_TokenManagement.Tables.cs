@@ -8,9 +8,9 @@ namespace StorageUtil
         private static readonly string SharedTokenTableName = DBVariables.tokenData;
 
         /// <summary>The audit trail the home statistics count.</summary>
-        private static readonly string HomeTableName = DBVariables.auditData;
+        private static readonly string HomeAuditTableName = DBVariables.auditData;
 
         /// <summary>The requests the home statistics count with the audit trail.</summary>
-        private static readonly string BackupMachineSettingsTableName = DBVariables.tokenData;
+        private static readonly string HomeRequestTableName = DBVariables.tokenData;
     }
 }

@@ -78,10 +78,9 @@ namespace StorageUtil
                     notAvailableTokens.Columns.Add(column.ColumnName, column.DataType);
                 }
 
-                DataRow[] availRows = availableRows;
-                for (int i = 0; i < availRows.Length; i++)
+                for (int i = 0; i < availableRows.Length; i++)
                 {
-                    DataRow row = availRows[i];
+                    DataRow row = availableRows[i];
                     notAvailableTokens.ImportRow(row);
                 }
             }
@@ -188,7 +187,7 @@ namespace StorageUtil
                 DataTable tokenTable;
                 DataRow[] tokenRows;
                 string message = string.Empty;
-                tokenTable = DMUtil.GetDataFromFile(HomeTableName, out message);
+                tokenTable = DMUtil.GetDataFromFile(HomeAuditTableName, out message);
                 if (tokenTable.Rows.Count > 0)
                 {
                     tokenRows = tokenTable.Select(string.Format("{0}={1} AND {2}='{3}' AND {4}='{5}'", DBVariables.AuditType, (int)AuditType.LOCK,
@@ -269,10 +268,9 @@ namespace StorageUtil
                         DBVariables.DomainName, EscapeFilterValue(domain),
                         DBVariables.Action, action));
 
-                    DataRow[] dataRows = tokenRows;
-                    for (int i = 0; i < dataRows.Length; i++)
+                    for (int i = 0; i < tokenRows.Length; i++)
                     {
-                        var tokenRow = dataRows[i];
+                        var tokenRow = tokenRows[i];
                         returnedTable.ImportRow(tokenRow);
                     }
                 }
@@ -296,10 +294,9 @@ namespace StorageUtil
                         DBVariables.UserName, EscapeFilterValue(userName),
                         DBVariables.DomainName, EscapeFilterValue(domain)));
 
-                    DataRow[] dataRows = tokenRows;
-                    for (int i = 0; i < dataRows.Length; i++)
+                    for (int i = 0; i < tokenRows.Length; i++)
                     {
-                        var tokenRow = dataRows[i];
+                        var tokenRow = tokenRows[i];
                         returnedTable.ImportRow(tokenRow);
                     }
                 }
@@ -328,9 +325,9 @@ namespace StorageUtil
                 DateTime endTime;
                 DateTime startTime = DateTime.Now.AddDays(-10.0).Date;
                 endTime = DateTime.Now.Date;
-                DataTable home = DMUtil.GetDataFromFile(HomeTableName, out message);
-                DataTable settings = DMUtil.GetDataFromFile(BackupMachineSettingsTableName, out message);
-                home.Merge(settings);
+                DataTable home = DMUtil.GetDataFromFile(HomeAuditTableName, out message);
+                DataTable requests = DMUtil.GetDataFromFile(HomeRequestTableName, out message);
+                home.Merge(requests);
                 if (SSCommonClasses.HomeStatisticsHeadings.Keys.ToList()[0].Equals(action)
                     || SSCommonClasses.HomeStatisticsHeadings.Keys.ToList()[1].Equals(action))
                 {
