@@ -19,7 +19,7 @@ namespace SydaVan
             ClientInterface interfaceType, AuditType auditType, SSActions action, SSStatus status, string message, int token, string domainName)
         {
             Dictionary<string, string> dic = new Dictionary<string, string>();
-            dic["TableName"] = DBVariables.auditData;
+            dic[DBVariables.TableName] = DBVariables.auditData;
             dic[DBVariables.UserName] = userName;
             dic[DBVariables.ComputerName] = computerName;
             dic[DBVariables.Time] = time.ToString(CultureInfo.InvariantCulture);
@@ -81,25 +81,25 @@ namespace SydaVan
         }
         public static AuditManagement GetAuditObjectByToken(int token)
         {
-            AuditManagement am = null;
+            AuditManagement audit = null;
             string sql = string.Format("SELECT * FROM {0} WHERE {1}={2}", DBVariables.auditData, DBVariables.Token, token);
             DataTable dt = StorageUtil.DMUtil.GetDataTable(sql);
             if (dt.Rows.Count > 0)
             {
-                am = new AuditManagement();
-                am.Token = int.Parse(dt.Rows[0][DBVariables.Token].ToString());
-                am.UserName = dt.Rows[0][DBVariables.UserName].ToString();
-                am.DomainName = dt.Rows[0][DBVariables.DomainName].ToString();
-                am.Interface = (ClientInterface)Enum.Parse(typeof(ClientInterface), dt.Rows[0][DBVariables.Interface].ToString());
-                am.ComputerName = dt.Rows[0][DBVariables.ComputerName].ToString();
-                am.Action = (SSActions)Enum.Parse(typeof(SSActions), dt.Rows[0][DBVariables.Action].ToString());
-                am.Status = (SSStatus)Enum.Parse(typeof(SSStatus), dt.Rows[0][DBVariables.Status].ToString());
-                am.AuditType = (AuditType)Enum.Parse(typeof(AuditType), dt.Rows[0][DBVariables.AuditType].ToString());
-                am.Message = dt.Rows[0][DBVariables.Message].ToString();
-                am.Time = Convert.ToDateTime(dt.Rows[0][DBVariables.Time], CultureInfo.InvariantCulture);
+                audit = new AuditManagement();
+                audit.Token = int.Parse(dt.Rows[0][DBVariables.Token].ToString());
+                audit.UserName = dt.Rows[0][DBVariables.UserName].ToString();
+                audit.DomainName = dt.Rows[0][DBVariables.DomainName].ToString();
+                audit.Interface = (ClientInterface)Enum.Parse(typeof(ClientInterface), dt.Rows[0][DBVariables.Interface].ToString());
+                audit.ComputerName = dt.Rows[0][DBVariables.ComputerName].ToString();
+                audit.Action = (SSActions)Enum.Parse(typeof(SSActions), dt.Rows[0][DBVariables.Action].ToString());
+                audit.Status = (SSStatus)Enum.Parse(typeof(SSStatus), dt.Rows[0][DBVariables.Status].ToString());
+                audit.AuditType = (AuditType)Enum.Parse(typeof(AuditType), dt.Rows[0][DBVariables.AuditType].ToString());
+                audit.Message = dt.Rows[0][DBVariables.Message].ToString();
+                audit.Time = Convert.ToDateTime(dt.Rows[0][DBVariables.Time], CultureInfo.InvariantCulture);
             }
 
-            return am;
+            return audit;
         }
         public static DataTable GetDataByAuditType(AuditType auditType)
         {
@@ -144,8 +144,8 @@ namespace SydaVan
            
             if (dbm.Edition != "FILE")
             {
-                string sql1 = string.Format("SELECT * FROM {0} WHERE {1}={2} and {3}={4} and {5}='{6}'", DBVariables.auditData, DBVariables.Token, token, DBVariables.AuditType, (int)AuditType.QuestionAnswer, DBVariables.Status, SSStatus.Succeed);
-                DataTable dt = StorageUtil.DMUtil.GetDataTable(sql1);
+                string sql = string.Format("SELECT * FROM {0} WHERE {1}={2} and {3}={4} and {5}='{6}'", DBVariables.auditData, DBVariables.Token, token, DBVariables.AuditType, (int)AuditType.QuestionAnswer, DBVariables.Status, SSStatus.Succeed);
+                DataTable dt = StorageUtil.DMUtil.GetDataTable(sql);
                 return dt.Rows.Count;
             }
             else
@@ -161,7 +161,7 @@ namespace SydaVan
             if (dbm.Edition != "FILE")
             {
                 string sql = string.Format("SELECT * FROM {0} WHERE {1}={2} and {3}={4} and {5}='{6}'", DBVariables.auditData, DBVariables.Token, token, DBVariables.AuditType, (int)AuditType.VerifyMailbox, DBVariables.Status, SSStatus.Succeed);
-                return StorageUtil.DMUtil.GetDataTable(sql).Rows.Count > 0 ? true : false;
+                return StorageUtil.DMUtil.GetDataTable(sql).Rows.Count > 0;
             }
             else
             {
@@ -206,7 +206,7 @@ namespace SydaVan
             return tryTime;
         }
         #endregion
-        #region ADMIN REPOTRS
+        #region ADMIN REPORTS
         public static DataTable GetAdminReports(SSActions action, SSStatus status, DateTime? dateFrom, DateTime? dateTo, string domain, Features feature)
         {
             DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
@@ -214,20 +214,20 @@ namespace SydaVan
             {
                 domain = EscapeSqlValue(domain);
                 string sql = string.Empty;
-                string cs = string.Empty;
-                string scc = StorageUtil.F_AuditManagement.GetAuditCondition(feature, action);
-                string actionSCC = (feature == 0 && (action == SSActions.ChangePasswordInPortalPage 
+                string condition = string.Empty;
+                string auditCondition = StorageUtil.F_AuditManagement.GetAuditCondition(feature, action);
+                string actionCondition = (feature == 0 && (action == SSActions.ChangePasswordInPortalPage 
                     || action == SSActions.UnlockAccountInPortalPage 
                     || action == SSActions.CheckConditionInPortalPage)) ? string.Format(
                     " AND (( {1}.{0} IS NULL) OR ({2} = '{3}' AND {4} = '{5}')) ",
-                    DBVariables.Token, DBVariables.auditData, DBVariables.DomainName, domain, DBVariables.Action, action, scc) : "";
+                    DBVariables.Token, DBVariables.auditData, DBVariables.DomainName, domain, DBVariables.Action, action, auditCondition) : "";
                 if (action != SSActions.NullValue)
                 {
-                    cs += string.Format(" and {0}='{1}'", DBVariables.Action, action);
+                    condition += string.Format(" and {0}='{1}'", DBVariables.Action, action);
                 }
                 if (status != SSStatus.NullValue)
                 {
-                    cs += string.Format(" and {0}='{1}'", DBVariables.Status, status);
+                    condition += string.Format(" and {0}='{1}'", DBVariables.Status, status);
                 }
                 if (action == SSActions.NullValue && status == SSStatus.NullValue && dateFrom == null && dateTo == null)
                 {
@@ -243,7 +243,7 @@ namespace SydaVan
                         sql = "select " + DBVariables.Token + "," + DBVariables.UserName + "," + DBVariables.Time + "," + DBVariables.Action + "," + DBVariables.Status + "," + DBVariables.ApprovalBy 
                             + "," + DBVariables.ApprovalTime + "," + DBVariables.auditData + "." + DBVariables.AuditType + "," + DBVariables.ComputerName + "," + DBVariables.Interface + "," 
                             + DBVariables.ApprovalComp + "," + DBVariables.ApprovalInterface + "," + DBVariables.Message + " from " + DBVariables.auditData + "," + DBVariables.tokenData + " where " + DBVariables.DomainName + "='" + domain 
-                            + "'" + actionSCC + " and " + DBVariables.auditData + "." + DBVariables.Token + "=" + DBVariables.tokenData + "." + DBVariables.Token + cs + scc;
+                            + "'" + actionCondition + " and " + DBVariables.auditData + "." + DBVariables.Token + "=" + DBVariables.tokenData + "." + DBVariables.Token + condition + auditCondition;
                         return StorageUtil.DMUtil.GetDataTable(sql);
                     }
                 }
@@ -251,11 +251,10 @@ namespace SydaVan
                 {
                     sql = "select " + DBVariables.Token + "," + DBVariables.UserName + "," + DBVariables.Time + "," + DBVariables.Action + "," + DBVariables.Status + "," + DBVariables.ApprovalBy + "," + DBVariables.ApprovalTime + "," 
                         + DBVariables.auditData + "." + DBVariables.AuditType + "," + DBVariables.ComputerName + "," + DBVariables.Interface + "," + DBVariables.ApprovalComp + "," + DBVariables.ApprovalInterface 
-                        + "," + DBVariables.Message + " from " + DBVariables.auditData + "," + DBVariables.tokenData + " where " + DBVariables.DomainName + "='" + domain + "'" + actionSCC + " and " + DBVariables.auditData 
-                        + "." + DBVariables.Token + "=" + DBVariables.tokenData + "." + DBVariables.Token + cs + scc
+                        + "," + DBVariables.Message + " from " + DBVariables.auditData + "," + DBVariables.tokenData + " where " + DBVariables.DomainName + "='" + domain + "'" + actionCondition + " and " + DBVariables.auditData 
+                        + "." + DBVariables.Token + "=" + DBVariables.tokenData + "." + DBVariables.Token + condition + auditCondition
                         + " and " + DBVariables.auditData + "." + DBVariables.Time + " BETWEEN @startDate AND @endDate";
-                    DataTable doubledt = StorageUtil.DbUtil.GetDatabetweenDate(sql, (DateTime)dateFrom, (DateTime)dateTo);
-                    return doubledt;
+                    return StorageUtil.DbUtil.GetDatabetweenDate(sql, (DateTime)dateFrom, (DateTime)dateTo);
                 }
                 return StorageUtil.DMUtil.GetDataTable(sql);
             }
@@ -272,10 +271,10 @@ namespace SydaVan
             {
                 domain = EscapeSqlValue(domain);
                 string sql = string.Empty;
-                string cs = string.Empty;
+                string condition = string.Empty;
                 if (action != SSActions.NullValue)
                 {
-                    cs = string.Format(" and {0}='{1}'", DBVariables.Action, action);
+                    condition = string.Format(" and {0}='{1}'", DBVariables.Action, action);
                 }
                 if (action == SSActions.NullValue && dateFrom == null && dateTo == null)
                 {
@@ -287,13 +286,13 @@ namespace SydaVan
                     if (action != SSActions.NullValue && dateFrom == null && dateTo == null)
                     {
                         sql = string.Format("select * from {0} where {1}='{2}' {3} and {4} in ('{5}','{6}')",
-                            DBVariables.tokenData, DBVariables.DomainName, domain, cs, DBVariables.Status, SSStatus.Fail, SSStatus.ProgressAndFail);
+                            DBVariables.tokenData, DBVariables.DomainName, domain, condition, DBVariables.Status, SSStatus.Fail, SSStatus.ProgressAndFail);
                     }
                     else if (dateFrom != null && dateTo != null)
                     {
 
                         sql = string.Format("select * from {0} where {1}='{2}' {3} and {4} in ('{5}','{6}') and {7} BETWEEN @startDate AND @endDate",
-                            DBVariables.tokenData, DBVariables.DomainName, domain, cs, DBVariables.Status, SSStatus.Fail, SSStatus.ProgressAndFail, DBVariables.Time);
+                            DBVariables.tokenData, DBVariables.DomainName, domain, condition, DBVariables.Status, SSStatus.Fail, SSStatus.ProgressAndFail, DBVariables.Time);
                         return StorageUtil.DbUtil.GetDatabetweenDate(sql, (DateTime)dateFrom, (DateTime)dateTo);
                     }
                 }
@@ -311,14 +310,14 @@ namespace SydaVan
             {
                 domain = EscapeSqlValue(domain);
                 string sql = string.Empty;
-                string cs = string.Empty;
+                string condition = string.Empty;
                 if (action != SSActions.NullValue)
                 {
-                    cs += string.Format(" and {0}='{1}'", DBVariables.Action, action);
+                    condition += string.Format(" and {0}='{1}'", DBVariables.Action, action);
                 }
                 if (status != SSStatus.NullValue)
                 {
-                    cs += string.Format(" and {0}='{1}'", DBVariables.Status, status);
+                    condition += string.Format(" and {0}='{1}'", DBVariables.Status, status);
                 }
                 if (action == SSActions.NullValue && status == SSStatus.NullValue && dateFrom == null && dateTo == null)
                 {
@@ -328,11 +327,11 @@ namespace SydaVan
                 {
                     if (dateFrom == null && dateTo == null)
                     {
-                        sql = string.Format("select * from {0} where {1}='{2}' {3} ", DBVariables.tokenData, DBVariables.DomainName, domain, cs);
+                        sql = string.Format("select * from {0} where {1}='{2}' {3} ", DBVariables.tokenData, DBVariables.DomainName, domain, condition);
                     }
                     else if (dateFrom != null && dateTo != null)
                     {
-                        sql = string.Format("select * from {0} where {1}='{2}' {3} and {4} BETWEEN @startDate AND @endDate", DBVariables.tokenData, DBVariables.DomainName, domain, cs, DBVariables.Time);
+                        sql = string.Format("select * from {0} where {1}='{2}' {3} and {4} BETWEEN @startDate AND @endDate", DBVariables.tokenData, DBVariables.DomainName, domain, condition, DBVariables.Time);
                         return StorageUtil.DbUtil.GetDatabetweenDate(sql, (DateTime)dateFrom, (DateTime)dateTo);
                     }
                 }
@@ -341,7 +340,7 @@ namespace SydaVan
             return StorageUtil.F_AuditManagement.GetHelpDeskProcessReprts(action, status, dateFrom, dateTo, domain);
         }   
 
-        public static DataTable GetHelpDeskNotification(DateTime lastNotifyTIme, string domain)
+        public static DataTable GetHelpDeskNotification(DateTime lastNotifyTime, string domain)
         {
             DBManagement dbm = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
            
@@ -349,10 +348,10 @@ namespace SydaVan
             {
                 string sql = string.Format("select * from {0} where {1}='{2}' and {3}='{4}' and {5} > @startDate",
                            DBVariables.tokenData, DBVariables.DomainName, EscapeSqlValue(domain), DBVariables.Status, SSStatus.Fail, DBVariables.Time);
-                return StorageUtil.DbUtil.GetDataByDate(sql, lastNotifyTIme);
+                return StorageUtil.DbUtil.GetDataByDate(sql, lastNotifyTime);
             }
 
-            return StorageUtil.F_AuditManagement.GetHelpDeskNotification(lastNotifyTIme, domain);
+            return StorageUtil.F_AuditManagement.GetHelpDeskNotification(lastNotifyTime, domain);
         }
 
         public static DataTable GetStatisticsReports(SSActions action, SSStatus status, DateTime? dateFrom, DateTime? dateTo, string scopeDn, out string message)
@@ -370,15 +369,15 @@ namespace SydaVan
                     message = string.Empty;
                     scopeDn = EscapeSqlValue(scopeDn);
                     string sql = string.Empty;
-                    string cs = string.Empty;
+                    string condition = string.Empty;
 
                     if (action != SSActions.NullValue)
                     {
-                        cs += string.Format(" and {0}='{1}'", DBVariables.Action, action);
+                        condition += string.Format(" and {0}='{1}'", DBVariables.Action, action);
                     }
                     if (status != SSStatus.NullValue)
                     {
-                        cs += string.Format(" and {0}='{1}'", DBVariables.Status, status);
+                        condition += string.Format(" and {0}='{1}'", DBVariables.Status, status);
                     }
                     if (action == SSActions.NullValue && status == SSStatus.NullValue && dateFrom == null && dateTo == null)
                     {
@@ -392,13 +391,13 @@ namespace SydaVan
                         {
                             sql = string.Format("select {0}, {1}, {2}, {3}, {4} from {5}, {6} where {7} = '{8}' and {5}.{0}= {6}.{0} {9}"
                             , DBVariables.Token, DBVariables.UserName, DBVariables.Time, DBVariables.Action, DBVariables.Status, DBVariables.auditData
-                            , DBVariables.tokenData, DBVariables.DomainName, scopeDn, cs);
+                            , DBVariables.tokenData, DBVariables.DomainName, scopeDn, condition);
                         }
                         else if (dateFrom != null && dateTo != null)
                         {
                             sql = string.Format("select {0}, {1}, {2}, {3}, {4} from {5}, {6} where {7} = '{8}' and {5}.{0}= {6}.{0} {9} and {5}.{2} BETWEEN @startDate AND @endDate"
                             , DBVariables.Token, DBVariables.UserName, DBVariables.Time, DBVariables.Action, DBVariables.Status, DBVariables.auditData
-                            , DBVariables.tokenData, DBVariables.DomainName, scopeDn, cs);
+                            , DBVariables.tokenData, DBVariables.DomainName, scopeDn, condition);
                             return StorageUtil.DbUtil.GetDatabetweenDate(sql, (DateTime)dateFrom, (DateTime)dateTo);
                         }
                     }

@@ -38,10 +38,10 @@ namespace SydaVan
             string dc = ADCommonMethods.GetConnectedDC(scopeManagement, out message);
 
             // find the user in the provided scope
-            string LdapPath = string.Format(@"LDAP://{0}{1}", (string.IsNullOrEmpty(dc) ? string.Empty : (dc + @"/")), scopeManagement.Scope);
+            string ldapPath = string.Format(@"LDAP://{0}{1}", (string.IsNullOrEmpty(dc) ? string.Empty : (dc + @"/")), scopeManagement.Scope);
             try
             {
-                using (DirectoryEntry dirEntry = new DirectoryEntry(LdapPath, scopeManagement.Username, scopeManagement.Password))
+                using (DirectoryEntry dirEntry = new DirectoryEntry(ldapPath, scopeManagement.Username, scopeManagement.Password))
                 {
                     DirectorySearcher dirSearcher = new DirectorySearcher(dirEntry);
 
@@ -377,13 +377,13 @@ namespace SydaVan
             string dc = ADCommonMethods.GetConnectedDC(scopeManagement, out message);
 
             // construct the ldap path to search all properties of the user object
-            string LdapPath = string.Format(@"LDAP://{0}{1}", (string.IsNullOrEmpty(dc) ? string.Empty : (dc + @"/")), scopeManagement.Scope);
+            string ldapPath = string.Format(@"LDAP://{0}{1}", (string.IsNullOrEmpty(dc) ? string.Empty : (dc + @"/")), scopeManagement.Scope);
             SearchResult sr = null;
 
             try
             {
                 // get the ldap connection
-                using (DirectoryEntry dirEntry = new DirectoryEntry(LdapPath, userName, password))
+                using (DirectoryEntry dirEntry = new DirectoryEntry(ldapPath, userName, password))
                 {
                     DirectorySearcher dirSearcher = new DirectorySearcher(dirEntry);
 
@@ -392,8 +392,8 @@ namespace SydaVan
                     sr = dirSearcher.FindOne();
                     if (sr != null)
                     {
-                        Guid gui = new Guid(sr.Properties["objectguid"][0] as byte[]);
-                        gui.ToString();
+                        Guid objectGuid = new Guid(sr.Properties["objectguid"][0] as byte[]);
+                        objectGuid.ToString();
                         login = true;
                     }
                 }
@@ -431,14 +431,12 @@ namespace SydaVan
             {
 
                 List<string> listHelpdeskNames = item.Key.Split(';').ToList();
-                List<string> listHelpdeskNamesOriginal = listHelpdeskNames;
-                List<string> listHelpdeskNames2 = listHelpdeskNamesOriginal.ConvertAll(p => p.ToLower());
-                if (listHelpdeskNames2.Intersect(userHelpDeskRole.ConvertAll(p => p.ToLower())).Count() <= 0)
+                List<string> lowerHelpdeskNames = listHelpdeskNames.ConvertAll(p => p.ToLower());
+                if (lowerHelpdeskNames.Intersect(userHelpDeskRole.ConvertAll(p => p.ToLower())).Count() <= 0)
                     continue;
                 List<string> listRequestMembers = item.Value.Split(';').ToList();
-                List<string> listRequestMembersOriginal = listRequestMembers;
-                List<string> listRequestMember2 = listRequestMembersOriginal.ConvertAll(p => p.ToLower());
-                if (listRequestMember2.Intersect(userAllOccurances.ConvertAll(p => p.ToLower())).Count() <= 0)
+                List<string> lowerRequestMembers = listRequestMembers.ConvertAll(p => p.ToLower());
+                if (lowerRequestMembers.Intersect(userAllOccurances.ConvertAll(p => p.ToLower())).Count() <= 0)
                     continue;
                 valid = true;
                 break;
@@ -492,8 +490,7 @@ namespace SydaVan
         public static List<string> GetPossibleHelpDeskOccurances(string helpDeskName, ScopeManagement scopeMgmt, bool dirGroups)
         {
             string message = string.Empty;
-            List<string> helpDeskUsers = dirGroups ? GetDirectMembersOfGroup(helpDeskName, scopeMgmt, true, out message) : GetTokenGroupsOfGroup(helpDeskName, scopeMgmt, true, out message);
-            return helpDeskUsers;
+            return dirGroups ? GetDirectMembersOfGroup(helpDeskName, scopeMgmt, true, out message) : GetTokenGroupsOfGroup(helpDeskName, scopeMgmt, true, out message);
         }
 
         /// <summary>
@@ -559,7 +556,7 @@ namespace SydaVan
             if (parts.Count <= 0)
                 return container;
             parts.Add(accountsDc);
-            int count = loadDirParent == true ? 1 : parts.Count;
+            int count = loadDirParent ? 1 : parts.Count;
             for (int i = 0; i < count; i++)
             {
                 parts.RemoveAt(0);

@@ -12,7 +12,7 @@ namespace SydaVan
     public class EnrollManagement
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool SaveEnroll(string userName, string computerName, DateTime time, string data, ClientInterface interfaceType, AuthorizationType entrollType, bool isRegistered, string domainName, out string message)
+        public static bool SaveEnroll(string userName, string computerName, DateTime time, string data, ClientInterface interfaceType, AuthorizationType enrollType, bool isRegistered, string domainName, out string message)
         {
             message = string.Empty;
             var dictionary = new Dictionary<string, string>();
@@ -22,7 +22,7 @@ namespace SydaVan
             dictionary[DBVariables.Data] = data;
             dictionary[DBVariables.Interface] = interfaceType.ToString();
             dictionary[DBVariables.Time] = time.ToString(CultureInfo.InvariantCulture);
-            dictionary[DBVariables.EnrollType] = entrollType.ToString();
+            dictionary[DBVariables.EnrollType] = enrollType.ToString();
             dictionary[DBVariables.DomainName] = domainName;
             if (isRegistered)
             {
@@ -76,8 +76,8 @@ namespace SydaVan
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static DataTable GetEnrollByDuration(DateTime startDate, DateTime endDate)
         {
-            string text = string.Format(XMLNodeName.GetQuestionByDatetimeRangeForAdmin, DBVariables.enrollData, DBVariables.Time);
-            return DbUtil.GetDatabetweenDate(text, startDate, endDate);
+            string query = string.Format(XMLNodeName.GetQuestionByDatetimeRangeForAdmin, DBVariables.enrollData, DBVariables.Time);
+            return DbUtil.GetDatabetweenDate(query, startDate, endDate);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetAnswer(string username, string domain, string question)
@@ -88,8 +88,8 @@ namespace SydaVan
                 return F_EnrollManagemnet.GetAnswer(username, domain, question);
             }
 
-            string text = string.Format(XMLNodeName.CheckEnrollmentQuestionStatusForUser, DBVariables.Data, DBVariables.enrollData, DBVariables.UserName, EscapeSqlValue(username), DBVariables.DomainName, EscapeSqlValue(domain));
-            var dataTable = DMUtil.GetDataTable(text);
+            string query = string.Format(XMLNodeName.CheckEnrollmentQuestionStatusForUser, DBVariables.Data, DBVariables.enrollData, DBVariables.UserName, EscapeSqlValue(username), DBVariables.DomainName, EscapeSqlValue(domain));
+            var dataTable = DMUtil.GetDataTable(query);
             if (dataTable.Rows.Count <= 0)
             {
                 return string.Empty;

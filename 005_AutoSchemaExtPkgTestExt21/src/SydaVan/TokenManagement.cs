@@ -110,62 +110,62 @@ namespace SydaVan
             SSActions action, SSStatus status, ClientInterface approvalInterface, DateTime? approvalTime,
             string approvalComputer, string approvalBy, string data, string message,string domainName)
         {
-                Dictionary<string, string> _upOpts;
-                _upOpts = new Dictionary<string, string>();
-                _upOpts[DBVariables.TableName] = DBVariables.tokenData;
-                _upOpts[DBVariables.UserName] = userName;
-                _upOpts[DBVariables.Message] = message;
-                _upOpts[DBVariables.ComputerName] = computerName == null ? string.Empty : computerName;
-                _upOpts[DBVariables.Time] = time.ToString(CultureInfo.InvariantCulture);
+                Dictionary<string, string> columns;
+                columns = new Dictionary<string, string>();
+                columns[DBVariables.TableName] = DBVariables.tokenData;
+                columns[DBVariables.UserName] = userName;
+                columns[DBVariables.Message] = message;
+                columns[DBVariables.ComputerName] = computerName == null ? string.Empty : computerName;
+                columns[DBVariables.Time] = time.ToString(CultureInfo.InvariantCulture);
 
-                _upOpts[DBVariables.Interface] = interfaceType == ClientInterface.UNKNOWN ? string.Empty
+                columns[DBVariables.Interface] = interfaceType == ClientInterface.UNKNOWN ? string.Empty
                     : interfaceType.ToString();
-                _upOpts[DBVariables.Action] = action == SSActions.UNKNOWN ? string.Empty : action.ToString();
-                _upOpts[DBVariables.Status] = status == SSStatus.UNKNOWN ? string.Empty : status.ToString();
+                columns[DBVariables.Action] = action == SSActions.UNKNOWN ? string.Empty : action.ToString();
+                columns[DBVariables.Status] = status == SSStatus.UNKNOWN ? string.Empty : status.ToString();
                 if (approvalTime != null)
                 {
-                    _upOpts[DBVariables.ApprovalTime] = ((DateTime)approvalTime).ToString(CultureInfo.InvariantCulture);
+                    columns[DBVariables.ApprovalTime] = ((DateTime)approvalTime).ToString(CultureInfo.InvariantCulture);
                 }
-                _upOpts[DBVariables.ApprovalInterface] = approvalInterface == ClientInterface.UNKNOWN ? string.Empty
+                columns[DBVariables.ApprovalInterface] = approvalInterface == ClientInterface.UNKNOWN ? string.Empty
                     : approvalInterface.ToString();
-                _upOpts[DBVariables.ApprovalComp] = approvalComputer == null ? string.Empty : approvalComputer;
-                _upOpts[DBVariables.ApprovalBy] = approvalBy == null ? string.Empty : approvalBy;
-                _upOpts[DBVariables.Data] = data == null ? string.Empty : data;
-                _upOpts[DBVariables.DomainName] = domainName;
-                return int.Parse(DbUtil.InsertAndReturnIdentity(SSCommonMethods.TableNames("TOKENDATA"), _upOpts, out message).ToString());
+                columns[DBVariables.ApprovalComp] = approvalComputer == null ? string.Empty : approvalComputer;
+                columns[DBVariables.ApprovalBy] = approvalBy == null ? string.Empty : approvalBy;
+                columns[DBVariables.Data] = data == null ? string.Empty : data;
+                columns[DBVariables.DomainName] = domainName;
+                return int.Parse(DbUtil.InsertAndReturnIdentity(SSCommonMethods.TableNames("TOKENDATA"), columns, out message).ToString());
         }
 
         public static bool UpdateToken(int token, SSStatus status, ClientInterface approvalInterface, string data, DateTime? approvalTime,
             string approvalComputer, string approvalBy, string message)
         {
-                Dictionary<string, string> _upOpts;
-                _upOpts = new Dictionary<string, string>();
-                _upOpts[DBVariables.TableName] = DBVariables.tokenData;
-                _upOpts[DBVariables.Message] = message;
+                Dictionary<string, string> columns;
+                columns = new Dictionary<string, string>();
+                columns[DBVariables.TableName] = DBVariables.tokenData;
+                columns[DBVariables.Message] = message;
                 if (status != SSStatus.UNKNOWN)
                 {
-                    _upOpts[DBVariables.Status] = status.ToString();
+                    columns[DBVariables.Status] = status.ToString();
                 }
                 if (approvalTime != null)
                 {
-                    _upOpts[DBVariables.ApprovalTime] = ((DateTime)approvalTime).ToString(CultureInfo.InvariantCulture);
+                    columns[DBVariables.ApprovalTime] = ((DateTime)approvalTime).ToString(CultureInfo.InvariantCulture);
                 }
                 if (approvalInterface != ClientInterface.UNKNOWN)
-                    _upOpts[DBVariables.ApprovalInterface] = approvalInterface.ToString();
+                    columns[DBVariables.ApprovalInterface] = approvalInterface.ToString();
                 if (!string.IsNullOrEmpty(approvalComputer))
-                    _upOpts[DBVariables.ApprovalComp] = approvalComputer;
-                _upOpts[DBVariables.ApprovalBy] = approvalBy;
+                    columns[DBVariables.ApprovalComp] = approvalComputer;
+                columns[DBVariables.ApprovalBy] = approvalBy;
                 if (!string.IsNullOrEmpty(data))
-                    _upOpts[DBVariables.Data] = data;
+                    columns[DBVariables.Data] = data;
                 return DbUtil.UpdateCommon(SSCommonMethods.TableNames("TOKENDATA"),
-                    _upOpts, DBVariables.Token, token.ToString(), out message);
+                    columns, DBVariables.Token, token.ToString(), out message);
         }
 
         public static int CloseOpenTokens(string username, string domainname, AuditType auditType)
         {
                 int rowsAffected = 0;
                 DataTable dt = null;
-                    DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
+                    DBManagement dbMg = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
                     if (dbMg.Edition != "FILE")
                     {
                         string query;
@@ -217,15 +217,14 @@ namespace SydaVan
         {
             string query = string.Format(SSCommonMethods.TableNames("SELECTWHERE"),
                 DBVariables.tokenData, DBVariables.Token, token);
-            DataTable dt = DMUtil.GetDataTable(query);
-            return dt;
+            return DMUtil.GetDataTable(query);
         }
 
         public static TokenManagement GetTokenObjectByToken(int token)
         {
             TokenManagement tokenObj;
             DataTable tokenList;
-            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
+            DBManagement dbMg = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
             if (dbMg.Edition == "FILE")
             {
                 tokenList = F_TokenManagement.GetTokenObjectByToken(token);
@@ -318,19 +317,19 @@ namespace SydaVan
 
         public static DataTable GetDataByUser(string userName, string domain)
         {
-            DataTable dtDoamin;
-            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
+            DataTable userTokens;
+            DBManagement dbMg = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
             if (dbMg.Edition != "FILE")
             {
                 string query = string.Format(SSCommonMethods.TableNames("TOKENSIGNLE"),
                     DBVariables.tokenData, DBVariables.UserName, SqlValue(userName), DBVariables.DomainName, SqlValue(domain));
-                dtDoamin = DMUtil.GetDataTable(query);
+                userTokens = DMUtil.GetDataTable(query);
             }
             else
             {
-                dtDoamin = F_TokenManagement.GetDataByUser(userName, domain);
+                userTokens = F_TokenManagement.GetDataByUser(userName, domain);
             }
-            return dtDoamin;
+            return userTokens;
         }
         public static DataTable GetDataByDuration(DateTime startDate, DateTime endDate)
         {
@@ -365,7 +364,7 @@ namespace SydaVan
         {
             string query;
             bool isUserLocked = false;
-            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
+            DBManagement dbMg = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
             if (dbMg.Edition != "FILE")
             {
                 AccountManagement acMg = AccountManagement.Load(domain);
@@ -404,7 +403,7 @@ namespace SydaVan
         {
             string query;
             bool hasRequest;
-            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
+            DBManagement dbMg = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
             if (dbMg.Edition != "FILE")
             {
                 query = string.Format(SSCommonMethods.TableNames("QUERYFOREXPIREDREQUEST"),
@@ -430,7 +429,7 @@ namespace SydaVan
         public static DataTable GetUserRequests(string userName, DateTime startDate, DateTime endDate, SSActions action, string domain)
         {
             string query = string.Empty;
-            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
+            DBManagement dbMg = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
             if (dbMg.Edition != "FILE")
             {
                 if (SSActions.UNKNOWN == action)
@@ -457,66 +456,65 @@ namespace SydaVan
 
         public static string ResolveMacros(string macroVal, string password, int token, string username, string domainName, out string message)
         {
-            string verCode, pattern, question;
-            TokenManagement tMg;
-            List<int> StartIndex, EndIndex;
+            string verCode, pattern, resolvedValue;
+            TokenManagement tokenObj;
+            List<int> startIndexes, endIndexes;
             MatchCollection matches;
             string outputStr;
             message = string.Empty;
             verCode = VerificationManagement.GetVerificationCode(token);
-            tMg = GetTokenObjectByToken(token);
+            tokenObj = GetTokenObjectByToken(token);
             outputStr = macroVal;
             if (macroVal.Contains("<<") && macroVal.Contains(">>"))
             {
                 #region Questions Resolving
                 pattern = "<<";
-                StartIndex = new List<int>();
+                startIndexes = new List<int>();
                 matches = Regex.Matches(macroVal, pattern);
                 foreach (Match m in matches)
                 {
-                    StartIndex.Add(m.Index);
+                    startIndexes.Add(m.Index);
                 }
                 pattern = ">>";
                 #endregion
 
-                EndIndex = new List<int>();
+                endIndexes = new List<int>();
                 matches = Regex.Matches(macroVal, pattern);
                 foreach (Match m in matches)
                 {
-                    EndIndex.Add(m.Index);
+                    endIndexes.Add(m.Index);
                 }
 
-                if (StartIndex.Count > 0 && StartIndex.Count == EndIndex.Count)
+                if (startIndexes.Count > 0 && startIndexes.Count == endIndexes.Count)
                 {
                     int i = 0;
-                    string macroCmd, resolvedValue;
-                    foreach (int startIndex in StartIndex)
+                    string macroCmd, macroName;
+                    foreach (int startIndex in startIndexes)
                     {
-                        macroCmd = macroVal.Substring(startIndex, EndIndex[i] + 2 - startIndex);
-                        resolvedValue = macroCmd.TrimStart(new char[] { '<' }).TrimEnd(new char[] { '>' });
-                        switch (resolvedValue)
+                        macroCmd = macroVal.Substring(startIndex, endIndexes[i] + 2 - startIndex);
+                        macroName = macroCmd.TrimStart(new char[] { '<' }).TrimEnd(new char[] { '>' });
+                        switch (macroName)
                         {
                             case "_computerName":
-                                question = tMg.ComputerName ?? string.Empty;
+                                resolvedValue = tokenObj.ComputerName ?? string.Empty;
                                 break;
                             case "_SSP_DATE":
-                                question = DateTime.Now.ToShortDateString();
+                                resolvedValue = DateTime.Now.ToShortDateString();
                                 break;
                             case "_SSP_TIME":
-                                DateTime dt = DateTime.Now;
-                                question = dt.ToShortTimeString();
+                                resolvedValue = DateTime.Now.ToShortTimeString();
                                 break;
                             case "_verificationCode":
-                                question = verCode;
+                                resolvedValue = verCode;
                                 break;
                             case "_password":
-                                question = password;
+                                resolvedValue = password;
                                 break;
                             default:
-                                question = ADLibrary.ADCommonMethods.GetAttributeValue(username, domainName, resolvedValue, out message).ToString();
+                                resolvedValue = ADLibrary.ADCommonMethods.GetAttributeValue(username, domainName, macroName, out message).ToString();
                                 break;
                         }
-                        outputStr = outputStr.Replace(macroCmd, question);
+                        outputStr = outputStr.Replace(macroCmd, resolvedValue);
                         i++;
                     }
                 }
@@ -533,12 +531,12 @@ namespace SydaVan
         public static DataTable GetStaticData(string domainName,string action, out string message)
         {
 
-            DBManagement dbMg = (DBManagement)DBManagement.GetInstanceFromXmlString((string)SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
+            DBManagement dbMg = DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
             DateTime fromDate;
             string joinQuery=string.Empty;
             DateTime toDate=DateTime.Now;
             string selectCond;
-            string outString=string.Empty;
+            string query=string.Empty;
             DataTable tokenList = new DataTable();
             fromDate = DateTime.Now.AddDays(-10);
             message = string.Empty;
@@ -564,17 +562,17 @@ namespace SydaVan
                     DBVariables.Action, SSActions.AUTHENTICATE, SSActions.UNSETUP, SSActions.UPDATE);
                 if (SSCommonClasses.HomeStatisticsHeadings.Keys.ToList()[0].Equals(action) || SSCommonClasses.HomeStatisticsHeadings.Keys.ToList()[1].Equals(action))
                 {
-                    outString = string.Format(SSCommonMethods.TableNames("WITHACTIONSSAUDIT"),
+                    query = string.Format(SSCommonMethods.TableNames("WITHACTIONSSAUDIT"),
                      DBVariables.UserName, DBVariables.ComputerName, DBVariables.DomainName, DBVariables.Action, DBVariables.Time, DBVariables.auditData, SqlValue(domainName), selectCond, DBVariables.tokenData, SSActions.PASSWORDCHANGE, joinQuery);
                 }
                 else
                 {
                     joinQuery = string.Format(SSCommonMethods.TableNames("WITHAUTHONLYSSAUDIT"),
                         DBVariables.Action, SSActions.AUTHENTICATE, SSActions.UNSETUP, SSActions.UPDATE, SSActions.SETUP);
-                    outString = string.Format(SSCommonMethods.TableNames("WITHAUTHONLY1"),
+                    query = string.Format(SSCommonMethods.TableNames("WITHAUTHONLY1"),
                             DBVariables.UserName, DBVariables.ComputerName, DBVariables.DomainName, DBVariables.Action, DBVariables.Time, DBVariables.auditData, SqlValue(domainName), selectCond, joinQuery);
                 }
-                tokenList = DbUtil.GetDatabetweenDate(outString, fromDate, toDate);
+                tokenList = DbUtil.GetDatabetweenDate(query, fromDate, toDate);
             }
             catch (Exception ex)
             {

@@ -36,8 +36,7 @@ namespace SydaVan
             SelfServiceComman.DBManagement dBManagement = SelfServiceComman.DBManagement.GetInstanceFromXmlString(SSCommonMethods.LoadSettings(SSCommanVariables.DatabaseSettingsFileName));
             if (dBManagement.Edition == "FILE")
             {
-                string toReturn = F_VerificationManagement.GetVerificationCode(token);
-                return toReturn;
+                return F_VerificationManagement.GetVerificationCode(token);
             }
 
 
@@ -97,32 +96,32 @@ namespace SydaVan
 
         public static GinaManagement GetGinaObjectByComputer(string domainName, string computerName)
         {
-            GinaManagement g;
+            GinaManagement gina;
 
             string sqlString = string.Format("Select * from {0} where {1} = '{2}' and {3} = '{4}'", DBVariables.ginaData, DBVariables.DomainName, EscapeSql(domainName), DBVariables.ComputerName, EscapeSql(computerName));
             DataTable dt = DMUtil.GetDataTable(sqlString);
             if (dt.Rows.Count > 0)
             {
-                g = new GinaManagement();
-                g.DomainName = dt.Rows[0][DBVariables.DomainName].ToString();
-                g.ComputerName = dt.Rows[0][DBVariables.ComputerName].ToString();
-                g.InstalledBy = dt.Rows[0][DBVariables.InstalledBy].ToString();
-                g.InstalledFrom = dt.Rows[0][DBVariables.InstalledFrom].ToString();
+                gina = new GinaManagement();
+                gina.DomainName = dt.Rows[0][DBVariables.DomainName].ToString();
+                gina.ComputerName = dt.Rows[0][DBVariables.ComputerName].ToString();
+                gina.InstalledBy = dt.Rows[0][DBVariables.InstalledBy].ToString();
+                gina.InstalledFrom = dt.Rows[0][DBVariables.InstalledFrom].ToString();
                 if (dt.Rows[0][DBVariables.Time] != DBNull.Value)
                 {
-                    g.Time = Convert.ToDateTime(dt.Rows[0][DBVariables.Time], CultureInfo.InvariantCulture);
+                    gina.Time = Convert.ToDateTime(dt.Rows[0][DBVariables.Time], CultureInfo.InvariantCulture);
                 }
-                g.Message =  dt.Rows[0][DBVariables.Message].ToString();
-                g.Status = dt.Rows[0][DBVariables.Status].ToString();
-                g.Action = dt.Rows[0][DBVariables.Action].ToString();
-                g.Version = dt.Rows[0][DBVariables.Version].ToString();
+                gina.Message =  dt.Rows[0][DBVariables.Message].ToString();
+                gina.Status = dt.Rows[0][DBVariables.Status].ToString();
+                gina.Action = dt.Rows[0][DBVariables.Action].ToString();
+                gina.Version = dt.Rows[0][DBVariables.Version].ToString();
             }
             else
             {
-                g = null;
+                gina = null;
             }
 
-            return g;
+            return gina;
         }
 
         public static DataTable GetAllGinaDataByDomain(string domainName)
@@ -134,8 +133,7 @@ namespace SydaVan
             }
 
             string sql = string.Format("Select * from {0} where {1} = '{2}'", DBVariables.ginaData, DBVariables.DomainName , EscapeSql(domainName));
-            DataTable dt = DMUtil.GetDataTable(sql);
-            return dt;
+            return DMUtil.GetDataTable(sql);
         }
 
         public static List<GinaManagement> ConvertGinaListFromDataTable(DataTable dt)

@@ -27,18 +27,18 @@ namespace SydaVan
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static GinaManagement CheckGinaStatus(string computerName, ScopeManagement scope, out string message)
         {
-            GinaManagement box;
+            GinaManagement gina;
             string path, windowDir;
             FileVersionInfo info;
             FileInfo fi;
             string line;
-            int i, start;
+            int i;
 
-            box = new GinaManagement();
+            gina = new GinaManagement();
             message = string.Empty;
-            box.ComputerName = computerName;
-            box.DomainName = scope.Scope;
-            box.Action = "MsiInstalled-{0}";
+            gina.ComputerName = computerName;
+            gina.DomainName = scope.Scope;
+            gina.Action = "MsiInstalled-{0}";
             windowDir = WindowsDirectory(computerName, scope, out message);
 
             path = System.IO.Path.Combine(windowDir, string.Format(@"Installer\{0}", string.Empty));
@@ -47,16 +47,16 @@ namespace SydaVan
 
             if (!File.Exists(path))
             {
-                return box;
+                return gina;
             }
 
-            box.Action = string.Empty;
+            gina.Action = string.Empty;
             info = FileVersionInfo.GetVersionInfo(path);
-            box.Version = info.ProductVersion;
+            gina.Version = info.ProductVersion;
 
             fi = new FileInfo(path);
-            box.Time = fi.CreationTime;
-            box.Status = string.Empty;
+            gina.Time = fi.CreationTime;
+            gina.Status = string.Empty;
 
             path = System.IO.Path.Combine(windowDir, @"Installer\");
             path = path.Replace(@":", @"$");
@@ -64,7 +64,7 @@ namespace SydaVan
 
             if (!File.Exists(path))
             {
-                return box;
+                return gina;
             }
 
             using (StreamReader sr = new StreamReader(path))
@@ -74,19 +74,18 @@ namespace SydaVan
 
                 while ((line = sr.ReadLine()) != null)
                 {
-                    start = i;
-                    switch (start)
+                    switch (i)
                     {
                         case 0:
                             if (line.Contains(""))
                             {
                                 line = line.Split('?')[0];
                             }
-                            box.Link = line;
+                            gina.Link = line;
                             break;
 
                         case 1:
-                            box.LinkText = line;
+                            gina.LinkText = line;
                             break;
                     }
 
@@ -94,9 +93,9 @@ namespace SydaVan
                 }
             }
 
-            box.Status = "OK";
+            gina.Status = "OK";
 
-            return box;
+            return gina;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -107,7 +106,7 @@ namespace SydaVan
             string path, dir, productName, clientType, windowDir, linkFile, dirMessage;
             ushort type;
             RegistryKey reg;
-            string[] params2;
+            string[] linkLines;
 
             RemoteMSIInstallationUtil msiUtil;
 
@@ -235,15 +234,15 @@ namespace SydaVan
             if (change)
             {
                 dirMessage = string.Empty;
-                params2 = new string[2];
-                params2[0] = clientUrl;
-                params2[1] = customText;
+                linkLines = new string[2];
+                linkLines[0] = clientUrl;
+                linkLines[1] = customText;
 
                 windowDir = WindowsDirectory(computerName, scope, out dirMessage);
                 linkFile = Path.Combine(windowDir, "").Replace(@":", @"$");
                 linkFile = string.Format(@"\\{0}\{1}", computerName, linkFile);
 
-                File.WriteAllLines(linkFile, params2, Encoding.Unicode);
+                File.WriteAllLines(linkFile, linkLines, Encoding.Unicode);
             }
 
             return change;
@@ -289,17 +288,17 @@ namespace SydaVan
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void CopyFileFromBaseDirectoryToRemote(object targetFolder, object fileName)
+        private static void CopyFileFromBaseDirectoryToRemote(string targetFolder, string fileName)
         {
             string sourceFile;
 
             try
             {
-                if (new FileInfo(Path.Combine(SSCommanVariables.GetExeDirectory, Path.GetFileName((string)fileName))).Exists)
+                if (new FileInfo(Path.Combine(SSCommanVariables.GetExeDirectory, Path.GetFileName(fileName))).Exists)
                 {
-                    sourceFile = Path.Combine(SSCommanVariables.GetExeDirectory, (string)fileName);
+                    sourceFile = Path.Combine(SSCommanVariables.GetExeDirectory, fileName);
 
-                    File.Copy(sourceFile, Path.Combine((string)targetFolder, (string)fileName), true); 
+                    File.Copy(sourceFile, Path.Combine(targetFolder, fileName), true); 
                 }
             }
             catch
@@ -346,20 +345,20 @@ namespace SydaVan
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static bool CurrentMachineInstallation(bool isInst, object msiPath, object productName, out string message)
+        private static bool CurrentMachineInstallation(bool isInst, string msiPath, string productName, out string message)
         {
             ProgramInfo result;
             string path;
             string action;
-            bool flag;
+            bool installed;
             try
             {
                 Process instClient = new Process();
                 instClient.StartInfo.FileName = "msiexec";
-                result = ProgramInfo.GetProductInfo((string)productName);
+                result = ProgramInfo.GetProductInfo(productName);
                 if(!isInst.Equals(false))
                 {
-                    path = (string)msiPath;
+                    path = msiPath;
                 }
                 else
                 {
@@ -381,14 +380,14 @@ namespace SydaVan
                 instClient.WaitForExit();
                 instClient.Close();
                 message = string.Format("", isInst ? "" : "");
-                flag = true;
+                installed = true;
             }
             catch(Exception e)
             {
                 message = e.Message;
-                flag = false;
+                installed = false;
             }
-            return flag;
+            return installed;
         }
     }
 }
