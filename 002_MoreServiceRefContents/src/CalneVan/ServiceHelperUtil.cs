@@ -52,10 +52,10 @@ namespace CalneVan
                     string[] clientFiles = new string[]{ClientInstUtil.GardaLinSSLogonProvider32Msi,
                                                         ClientInstUtil.GardaLinSSLogonProvider64Msi};
 
-                    foreach (var clientFiel in clientFiles)
+                    foreach (var clientFile in clientFiles)
                     {
-                        File.Copy(Path.Combine(pgmInfo.installationPath, Path.GetFileName(clientFiel)),
-                                    Path.Combine(SSCommanVariables.GetExeDirectory, Path.GetFileName(clientFiel)), true);
+                        File.Copy(Path.Combine(pgmInfo.installationPath, Path.GetFileName(clientFile)),
+                                    Path.Combine(SSCommanVariables.GetExeDirectory, Path.GetFileName(clientFile)), true);
                     }
                 }
             }
@@ -81,8 +81,8 @@ namespace CalneVan
                     {
                         foreach (var file in Directory.GetFiles(SSCommanVariables.GetConfigDirectory, "*.*", SearchOption.TopDirectoryOnly))
                         {
-                            string file1 = Path.GetFileName(file).Replace(SSCommanVariables.GetConfigDirectory, string.Empty);
-                            string copyFilePath = Path.Combine(scopeConfigDir, file1);
+                            string fileName = Path.GetFileName(file).Replace(SSCommanVariables.GetConfigDirectory, string.Empty);
+                            string copyFilePath = Path.Combine(scopeConfigDir, fileName);
                             if (!File.Exists(copyFilePath))
                             {
                                 File.Copy(file, copyFilePath);
@@ -326,13 +326,13 @@ namespace CalneVan
             bool roleFound = false;
             List<string> helpDeskDns = new List<string>();
 
-            foreach (KeyValuePair<string, string> objList in acntMgmt.hdMgrObj.helpdeskRolesDic)
+            foreach (KeyValuePair<string, string> helpDeskRole in acntMgmt.hdMgrObj.helpdeskRolesDic)
             {
-                foreach (string dn in ADCommonMethods.GetDNFromObjectGuid(objList.Value.Split(';').ToList(), emailObject.ScopeDn).Values)
+                foreach (string dn in ADCommonMethods.GetDNFromObjectGuid(helpDeskRole.Value.Split(';').ToList(), emailObject.ScopeDn).Values)
                 {
                     if (userDn.Contains(dn) || dn.Equals(userDn, StringComparison.InvariantCultureIgnoreCase))
                     {
-                        helpDeskDns = ADCommonMethods.GetDNFromObjectGuid(objList.Key.Split(';').ToList(), emailObject.ScopeDn).Values.ToList<string>();
+                        helpDeskDns = ADCommonMethods.GetDNFromObjectGuid(helpDeskRole.Key.Split(';').ToList(), emailObject.ScopeDn).Values.ToList<string>();
                         roleFound = true;
                         break;
                     }
@@ -457,10 +457,9 @@ namespace CalneVan
         #endregion
 
         #region Check
-        private static Dictionary<string, string> GetQuestionAnswerDic(object data)
+        private static Dictionary<string, string> GetQuestionAnswerDic(string questionAnswer)
         {
             Dictionary<string, string> questAnsDic = new Dictionary<string, string>();
-            string questionAnswer = (string)data;
             XElement xEle = XElement.Parse(questionAnswer);
             foreach (XElement ele in xEle.Elements("uidata"))
             {
@@ -624,7 +623,7 @@ namespace CalneVan
             return flag;
         }
 
-        public static List<string> GetNetworkMechines()
+        public static List<string> GetNetworkMachines()
         {
             List<string> lstMachine = new List<string>();
             using (var domainEntry = new DirectoryEntry("WinNT:"))
@@ -766,15 +765,15 @@ namespace CalneVan
         public static List<StatisticsData> GetAllStatisticsData(string scopeDn, out string message)
         {
             message = string.Empty;
-            List<StatisticsData> staticsDataList = new List<StatisticsData>();
+            List<StatisticsData> statisticsDataList = new List<StatisticsData>();
 
             foreach (KeyValuePair<string, string> heading in SSCommonClasses.HomeStatisticsHeadings)
             {
-                StatisticsData staticData = new StatisticsData();
+                StatisticsData statisticsData = new StatisticsData();
                 DataTable auditDataTable = SydaVan.TokenManagement.GetStaticData(scopeDn, heading.Key, out message);
-                staticData.Name = heading.Key;
-                staticData.Title = heading.Value;
-                staticData.UpdatedTime = DateTime.Now.ToString();
+                statisticsData.Name = heading.Key;
+                statisticsData.Title = heading.Value;
+                statisticsData.UpdatedTime = DateTime.Now.ToString();
 
                 if (heading.Key.Equals(SSCommonClasses.HomeStatisticsHeadings.Keys.ToList()[1])
                                     || heading.Key.Equals(SSCommonClasses.HomeStatisticsHeadings.Keys.ToList()[3]))
@@ -788,18 +787,18 @@ namespace CalneVan
                             case SSActions.ResetPassword:
                             case SSActions.UnlockUser:
                             case SSActions.EnrollSelfService:
-                                staticData.Values[sSAction.ToString()] = StatisticsData.GetActionsCount(auditDataTable, sSAction);
+                                statisticsData.Values[sSAction.ToString()] = StatisticsData.GetActionsCount(auditDataTable, sSAction);
                                 break;
                             case SSActions.ChangePassword:
                                 if (heading.Key.Equals(SSCommonClasses.HomeStatisticsHeadings.Keys.ToList()[1]))
                                 {
-                                    staticData.Values[sSAction.ToString()] = StatisticsData.GetActionsCount(auditDataTable, sSAction);
+                                    statisticsData.Values[sSAction.ToString()] = StatisticsData.GetActionsCount(auditDataTable, sSAction);
                                 }
                                 break;
                             case SSActions.SynchronizePasswords:
                                 if (heading.Key.Equals(SSCommonClasses.HomeStatisticsHeadings.Keys.ToList()[3]))
                                 {
-                                    staticData.Values["Change Password"] = StatisticsData.GetActionsCount(auditDataTable, sSAction);
+                                    statisticsData.Values["Change Password"] = StatisticsData.GetActionsCount(auditDataTable, sSAction);
                                 }
 
                                 break;
@@ -813,14 +812,14 @@ namespace CalneVan
                     for (int i = -9; i <= 0; i++)
                     {
                         DateTime date = DateTime.Now.AddDays(i);
-                        staticData.Values[date.ToShortDateString()] = StatisticsData.GetDateCount(auditDataTable, date);
+                        statisticsData.Values[date.ToShortDateString()] = StatisticsData.GetDateCount(auditDataTable, date);
                     }
                 }
 
-                staticsDataList.Add(staticData);
+                statisticsDataList.Add(statisticsData);
             }
 
-            return staticsDataList;
+            return statisticsDataList;
         }
 
 

@@ -21,30 +21,30 @@ namespace HelpDeskReports
     static class HelpDeskReportFilter
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static DataTable GetHelpDeskReport(object userName, object scope, SSActions action, HDReqData requestData, SSStatus status, Nullable<System.DateTime> from, Nullable<System.DateTime> to, out string error)
+        public static DataTable GetHelpDeskReport(string userName, ScopeManagement scope, SSActions action, HDReqData requestData, SSStatus status, Nullable<System.DateTime> from, Nullable<System.DateTime> to, out string error)
         {
-            ADCommonMethods.GetUserDn((string)userName, ADCommonMethods.GetDirectoryEntry((ScopeManagement)scope, out error), out error);
-            AccountManagement accountConfig = AccountManagement.Load(((ScopeManagement)scope).Scope);
+            ADCommonMethods.GetUserDn(userName, ADCommonMethods.GetDirectoryEntry(scope, out error), out error);
+            AccountManagement accountConfig = AccountManagement.Load(scope.Scope);
             error = string.Empty;
-            DataTable tabel = new DataTable(ResourceStrings.StringResources.GetString(7326));
+            DataTable table = new DataTable(ResourceStrings.StringResources.GetString(7326));
             switch (requestData)
             {
                 case HDReqData.Requests:
-                    tabel = AuditManagement.GetHelpDeskRequests(action, (from.HasValue ? from.Value : (Nullable<System.DateTime>)null), (to.HasValue ? to.Value : (Nullable<System.DateTime>)null), ((ScopeManagement)scope).Scope);
+                    table = AuditManagement.GetHelpDeskRequests(action, (from.HasValue ? from.Value : (Nullable<System.DateTime>)null), (to.HasValue ? to.Value : (Nullable<System.DateTime>)null), scope.Scope);
                     break;
                 case HDReqData.ProcessReports:
-                    tabel = AuditManagement.GetHelpDeskProcessReprts(action, status, (from.HasValue ? from.Value : (Nullable<System.DateTime>)null), (to.HasValue ? to.Value : (Nullable<System.DateTime>)null), ((ScopeManagement)scope).Scope);
+                    table = AuditManagement.GetHelpDeskProcessReprts(action, status, (from.HasValue ? from.Value : (Nullable<System.DateTime>)null), (to.HasValue ? to.Value : (Nullable<System.DateTime>)null), scope.Scope);
                     break;
                 case HDReqData.Notification:
-                    tabel = AuditManagement.GetHelpDeskNotification(from.Value, ((ScopeManagement)scope).Scope);
+                    table = AuditManagement.GetHelpDeskNotification(from.Value, scope.Scope);
                     break;
                 default:
                     break;
             }
 
-            List<string> possibleHelpdeskOccurances = AuthorizationManager.GetPossibleHelpDeskOccurances((string)userName, (ScopeManagement)scope, accountConfig.hdMgrObj.allowDirectMembersToAccessHD);
+            List<string> possibleHelpdeskOccurances = AuthorizationManager.GetPossibleHelpDeskOccurances(userName, scope, accountConfig.hdMgrObj.allowDirectMembersToAccessHD);
             List<string> possbleOccurances = new List<string>();
-            foreach (System.Collections.Generic.KeyValuePair<string, string> item in AuthorizationManager.GetDnDicFromGuidDic(accountConfig.hdMgrObj.helpdeskRolesDic, (ScopeManagement)scope))
+            foreach (System.Collections.Generic.KeyValuePair<string, string> item in AuthorizationManager.GetDnDicFromGuidDic(accountConfig.hdMgrObj.helpdeskRolesDic, scope))
             {
                 if (item.Key.Split(';').Intersect(possibleHelpdeskOccurances, new ExtendedStringComparer(false)).Count() > 0)
                 {
@@ -52,30 +52,29 @@ namespace HelpDeskReports
                 }
             }
 
-            for (int i = tabel.Rows.Count - 1; i >= 0; i--)
+            for (int i = table.Rows.Count - 1; i >= 0; i--)
             {
-                DataRow dr = tabel.Rows[i];
+                DataRow dr = table.Rows[i];
                 string requestedForUser = dr[ResourceStrings.StringResources.GetString(7342)].ToString();
                 possbleOccurances = possbleOccurances.ConvertAll(new Converter<string, string>(delegate(string s) { return s.ToLower(); }));
-                List<string> allowedOccurances = AuthorizationManager.GetPossibleUserOccurances(requestedForUser, (ScopeManagement)scope, (!accountConfig.hdMgrObj.allowAllChildToHDRequest), accountConfig.hdMgrObj.allowDirectMembersToHDRequest).ConvertAll(new Converter<string, string>(delegate(string s) { return s.ToLower(); }));
-                bool flag = allowedOccurances.Intersect(possbleOccurances).Count() > 0;
-                if (!flag)
+                List<string> allowedOccurances = AuthorizationManager.GetPossibleUserOccurances(requestedForUser, scope, (!accountConfig.hdMgrObj.allowAllChildToHDRequest), accountConfig.hdMgrObj.allowDirectMembersToHDRequest).ConvertAll(new Converter<string, string>(delegate(string s) { return s.ToLower(); }));
+                bool allowed = allowedOccurances.Intersect(possbleOccurances).Count() > 0;
+                if (!allowed)
                 {
-                    tabel.Rows.RemoveAt(i);
+                    table.Rows.RemoveAt(i);
                 }
             }
 
-            return tabel;
+            return table;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static DataTable FilterRowsByRole(object scope, object table, out string error)
+        public static DataTable FilterRowsByRole(ScopeManagement scope, DataTable dataTable, out string error)
         {
-            DataTable dataTable = (DataTable)table;
-            AccountManagement accountConfig = AccountManagement.Load(((ScopeManagement)scope).Scope);
+            AccountManagement accountConfig = AccountManagement.Load(scope.Scope);
             error = string.Empty;
             List<string> possibleRoleOccurances = new List<string>();
-            foreach (System.Collections.Generic.KeyValuePair<string, string> item in ADCommonMethods.GetDNFromObjectGuid(accountConfig.ssSelfService.ListSelfService, ((ScopeManagement)scope).Scope))
+            foreach (System.Collections.Generic.KeyValuePair<string, string> item in ADCommonMethods.GetDNFromObjectGuid(accountConfig.ssSelfService.ListSelfService, scope.Scope))
             {
                 possibleRoleOccurances = possibleRoleOccurances.Union(item.Value.Split(';')).ToList();
             }
@@ -84,15 +83,15 @@ namespace HelpDeskReports
             {
                 DataRow dr = dataTable.Rows[i];
                 string requestor = dr[ResourceStrings.StringResources.GetString(7362)].ToString();
-                bool flag = false;
+                bool allowed = false;
                 if (!string.IsNullOrEmpty(requestor))
                 {
                     possibleRoleOccurances = possibleRoleOccurances.ConvertAll(new Converter<string, string>(delegate(string s) { return s.ToLower(); }));
-                    List<string> possibleUserOccurances = AuthorizationManager.GetPossibleUserOccurances(requestor, (ScopeManagement)scope, false, true).ConvertAll(new Converter<string, string>(delegate(string s) { return s.ToLower(); }));
-                    flag = possibleUserOccurances.Intersect(possibleRoleOccurances).Count() > 0;
+                    List<string> possibleUserOccurances = AuthorizationManager.GetPossibleUserOccurances(requestor, scope, false, true).ConvertAll(new Converter<string, string>(delegate(string s) { return s.ToLower(); }));
+                    allowed = possibleUserOccurances.Intersect(possibleRoleOccurances).Count() > 0;
                 }
 
-                if (!flag)
+                if (!allowed)
                 {
                     if (!dataTable.Columns.Contains(DBVariables.Action) || dr[DBVariables.Action].ToString() != SSActions.HelpDeskRequest.ToString())
                     {
@@ -105,13 +104,12 @@ namespace HelpDeskReports
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static DataTable FilterRowsByHelpDeskRoles(object scope, object table, out string error)
+        public static DataTable FilterRowsByHelpDeskRoles(ScopeManagement scope, DataTable dataTable, out string error)
         {
-            DataTable dataTable = (DataTable)table;
-            AccountManagement accountConfig = AccountManagement.Load(((ScopeManagement)scope).Scope);
+            AccountManagement accountConfig = AccountManagement.Load(scope.Scope);
             error = string.Empty;
             List<string> possibleHelpdeskOccurances = new List<string>();
-            foreach (System.Collections.Generic.KeyValuePair<string, string> item in AuthorizationManager.GetDnDicFromGuidDic(accountConfig.hdMgrObj.helpdeskRolesDic, (ScopeManagement)scope))
+            foreach (System.Collections.Generic.KeyValuePair<string, string> item in AuthorizationManager.GetDnDicFromGuidDic(accountConfig.hdMgrObj.helpdeskRolesDic, scope))
             {
                 possibleHelpdeskOccurances = possibleHelpdeskOccurances.Union(item.Value.Split(';')).ToList();
             }
@@ -120,15 +118,15 @@ namespace HelpDeskReports
             {
                 DataRow dr = dataTable.Rows[i];
                 string requestor = dr[ResourceStrings.StringResources.GetString(7382)].ToString();
-                bool flag = false;
+                bool allowed = false;
                 if (!string.IsNullOrEmpty(requestor))
                 {
                     possibleHelpdeskOccurances = possibleHelpdeskOccurances.ConvertAll(new Converter<string, string>(delegate(string s) { return s.ToLower(); }));
-                    List<string> allowedHelpdeskUserOccurances = AuthorizationManager.GetPossibleUserOccurances(requestor, (ScopeManagement)scope, (!accountConfig.hdMgrObj.allowAllChildToHDRequest), accountConfig.hdMgrObj.allowDirectMembersToHDRequest).ConvertAll(new Converter<string, string>(delegate(string s) { return s.ToLower(); }));
-                    flag = allowedHelpdeskUserOccurances.Intersect(possibleHelpdeskOccurances).Count() > 0;
+                    List<string> allowedHelpdeskUserOccurances = AuthorizationManager.GetPossibleUserOccurances(requestor, scope, (!accountConfig.hdMgrObj.allowAllChildToHDRequest), accountConfig.hdMgrObj.allowDirectMembersToHDRequest).ConvertAll(new Converter<string, string>(delegate(string s) { return s.ToLower(); }));
+                    allowed = allowedHelpdeskUserOccurances.Intersect(possibleHelpdeskOccurances).Count() > 0;
                 }
 
-                if (!flag)
+                if (!allowed)
                 {
                     if (!dataTable.Columns.Contains(DBVariables.Action) || dr[DBVariables.Action].ToString() != SSActions.HelpDeskRequest.ToString())
                     {
@@ -147,8 +145,8 @@ namespace HelpDeskReports
             ScopeManagement scopeMgmt = (ScopeManagement)scope;
             AccountManagement.Load(scopeMgmt.Scope);
             error = string.Empty;
-            string roleXml = (string)SSCommonMethods.LoadSettings(Path.Combine(scopeMgmt.Scope, ResourceStrings.StringResources.GetString(7402)));
-            SelfServiceComman.RoleManagement role = (RoleManagement)RoleManagement.GetInstanceFromXmlString(roleXml);
+            string roleXml = SSCommonMethods.LoadSettings(Path.Combine(scopeMgmt.Scope, ResourceStrings.StringResources.GetString(7402)));
+            SelfServiceComman.RoleManagement role = RoleManagement.GetInstanceFromXmlString(roleXml);
             List<string> possibleReviewerOccurances = ADCommonMethods.GetDNFromObjectGuid(role.Users, scopeMgmt.Scope).Values.ToList();
             possibleReviewerOccurances = possibleReviewerOccurances.ConvertAll(new Converter<string, string>(delegate(string s) { return s.ToLower(); }));
             foreach (System.Collections.Generic.KeyValuePair<string, string> admin in AuthorizationManager.GetDomainAdmins(scopeMgmt, out error))
@@ -163,15 +161,15 @@ namespace HelpDeskReports
             {
                 DataRow dr = dataTable.Rows[i];
                 string requestor = dr[ResourceStrings.StringResources.GetString(7438)].ToString();
-                bool flag = false;
+                bool allowed = false;
                 if (!string.IsNullOrEmpty(requestor))
                 {
-                    string reviewerUserDn = ADCommonMethods.GetUserDn(requestor, ADCommonMethods.GetDirectoryEntry((ScopeManagement)CalneVan.ServiceHelperUtil.GetScopeMgmtInstance(scopeMgmt.Scope), out error), out error);
+                    string reviewerUserDn = ADCommonMethods.GetUserDn(requestor, ADCommonMethods.GetDirectoryEntry(CalneVan.ServiceHelperUtil.GetScopeMgmtInstance(scopeMgmt.Scope), out error), out error);
                     possibleReviewerOccurances = possibleReviewerOccurances.ConvertAll(new Converter<string, string>(delegate(string s) { return s.ToLower(); }));
-                    flag = possibleReviewerOccurances.Contains(reviewerUserDn.ToLower());
+                    allowed = possibleReviewerOccurances.Contains(reviewerUserDn.ToLower());
                 }
 
-                if (!flag)
+                if (!allowed)
                 {
                     if (!dataTable.Columns.Contains(DBVariables.Action) || dr[DBVariables.Action].ToString() != SSActions.HelpDeskRequest.ToString())
                     {

@@ -10,10 +10,10 @@ namespace SelfServiceHost
 
     internal class TcpHostService : ServiceBase
     {
-        private ServiceHost HostnoLoggingOn;
-        private ServiceHost HostAnonymousLogon;
-        private ServiceHost HostThisOrganization;
-        private ServiceHost HostCrossOrganizationLogon;
+        private ServiceHost HostCommon;
+        private ServiceHost HostUser;
+        private ServiceHost HostHelpDesk;
+        private ServiceHost HostAdmin;
         private System.ComponentModel.Container components = null;
 
         public TcpHostService()
@@ -34,21 +34,21 @@ namespace SelfServiceHost
 
         private void CloseHosts()
         {
-            if (this.HostnoLoggingOn != null)
+            if (this.HostCommon != null)
             {
-                this.HostnoLoggingOn.Close();
+                this.HostCommon.Close();
             }
-            if (this.HostAnonymousLogon != null)
+            if (this.HostUser != null)
             {
-                this.HostAnonymousLogon.Close();
+                this.HostUser.Close();
             }
-            if (this.HostThisOrganization != null)
+            if (this.HostHelpDesk != null)
             {
-                this.HostThisOrganization.Close();
+                this.HostHelpDesk.Close();
             }
-            if (this.HostCrossOrganizationLogon != null)
+            if (this.HostAdmin != null)
             {
-                this.HostCrossOrganizationLogon.Close();
+                this.HostAdmin.Close();
             }
         }
 
@@ -61,19 +61,19 @@ namespace SelfServiceHost
             {
                 Uri[] uriArray = new Uri[] { new Uri(string.Format("net.tcp://localhost:{0}/{1}", port, type)) };
                 ServiceThrottlingBehavior throttle = new ServiceThrottlingBehavior();
-                throttle.MaxConcurrentCalls = 0x7fffffff;
-                throttle.MaxConcurrentSessions = 0x7fffffff;
-                throttle.MaxConcurrentInstances = 0x7fffffff;
+                throttle.MaxConcurrentCalls = int.MaxValue;
+                throttle.MaxConcurrentSessions = int.MaxValue;
+                throttle.MaxConcurrentInstances = int.MaxValue;
                 myService.Description.Behaviors.Remove<ServiceThrottlingBehavior>();
                 myService.Description.Behaviors.Add(throttle);
                 binding.ReceiveTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
                 binding.SendTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
-                binding.MaxReceivedMessageSize = 0x7fffffffL;
-                binding.MaxBufferPoolSize = 0x7fffffffL;
+                binding.MaxReceivedMessageSize = int.MaxValue;
+                binding.MaxBufferPoolSize = int.MaxValue;
                 binding.ReaderQuotas.MaxDepth = 100;
-                binding.ReaderQuotas.MaxStringContentLength = 0x7fffffff;
-                binding.ReaderQuotas.MaxArrayLength = 0x7fffffff;
-                binding.ReaderQuotas.MaxBytesPerRead = 0x7fffffff;
+                binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
+                binding.ReaderQuotas.MaxArrayLength = int.MaxValue;
+                binding.ReaderQuotas.MaxBytesPerRead = int.MaxValue;
                 if (binding.ReliableSession != null) binding.ReliableSession.InactivityTimeout = TimeSpan.MaxValue;
                 if (binding.ReliableSession != null) binding.ReliableSession.Enabled = true;
                 binding.Security.Transport.ClientCredentialType = TcpClientCredentialType.Windows;
@@ -82,22 +82,22 @@ namespace SelfServiceHost
                 {
                     case AuthorizationType.Common:
                         myService.AddServiceEndpoint(typeof(ISSManager.ICommonClient), binding, uriArray[0]);
-                        this.HostnoLoggingOn = myService;
+                        this.HostCommon = myService;
                         break;
 
                     case AuthorizationType.User:
                         myService.AddServiceEndpoint(typeof(ISSManager.IUserClient), binding, uriArray[0]);
-                        this.HostAnonymousLogon = myService;
+                        this.HostUser = myService;
                         break;
 
                     case AuthorizationType.HelpDesk:
                         myService.AddServiceEndpoint(typeof(ISSManager.IHDClient), binding, uriArray[0]);
-                        this.HostThisOrganization = myService;
+                        this.HostHelpDesk = myService;
                         break;
 
                     case AuthorizationType.Admin:
                         myService.AddServiceEndpoint(typeof(ISSManager.IAdminClient), binding, uriArray[0]);
-                        this.HostCrossOrganizationLogon = myService;
+                        this.HostAdmin = myService;
                         break;
                 }
                 myService.OpenTimeout = TimeSpan.FromMinutes(3.0);
