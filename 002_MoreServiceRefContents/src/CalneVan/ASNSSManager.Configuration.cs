@@ -25,15 +25,15 @@ namespace CalneVan
             reset = unlock = changepassword = updateprofile = history = findlogonname = checkrequest = true;
             try
             {
-                AccountManagement scopeMgmt = (AccountManagement)AccountManagement.Load(scopeDn);
+                AccountManagement accountMgmt = AccountManagement.Load(scopeDn);
 
-                reset = scopeMgmt.ssSelfService.ShowReset || scopeMgmt.hdMgrObj.ShowReset;
-                unlock = scopeMgmt.ssSelfService.ShowUnlock || scopeMgmt.hdMgrObj.ShowUnlock;
-                findlogonname = scopeMgmt.ssSelfService.ShowFinLogOnName || scopeMgmt.hdMgrObj.ShowFinLogOnName;
-                changepassword = scopeMgmt.ssSelfService.ShowChangePassword || scopeMgmt.hdMgrObj.ShowChangePassword;
-                updateprofile = scopeMgmt.ssSelfService.ShowProfileUpdation || scopeMgmt.hdMgrObj.ShowProfileUpdation;
-                history = scopeMgmt.ssSelfService.ShowMyRequest || scopeMgmt.hdMgrObj.ShowMyRequest;
-                checkrequest = scopeMgmt.hdMgrObj.ShowCheckRequestStatus;
+                reset = accountMgmt.ssSelfService.ShowReset || accountMgmt.hdMgrObj.ShowReset;
+                unlock = accountMgmt.ssSelfService.ShowUnlock || accountMgmt.hdMgrObj.ShowUnlock;
+                findlogonname = accountMgmt.ssSelfService.ShowFinLogOnName || accountMgmt.hdMgrObj.ShowFinLogOnName;
+                changepassword = accountMgmt.ssSelfService.ShowChangePassword || accountMgmt.hdMgrObj.ShowChangePassword;
+                updateprofile = accountMgmt.ssSelfService.ShowProfileUpdation || accountMgmt.hdMgrObj.ShowProfileUpdation;
+                history = accountMgmt.ssSelfService.ShowMyRequest || accountMgmt.hdMgrObj.ShowMyRequest;
+                checkrequest = accountMgmt.hdMgrObj.ShowCheckRequestStatus;
             }
             catch { }
         }
@@ -48,12 +48,12 @@ namespace CalneVan
             reset = unlock = updateprofile = other = false;
             try
             {
-                AccountManagement scopeMgmt = (AccountManagement)AccountManagement.Load(scopeDn);
+                AccountManagement accountMgmt = AccountManagement.Load(scopeDn);
 
-                reset = scopeMgmt.hdMgrObj.ShowReset;
-                unlock = scopeMgmt.hdMgrObj.ShowUnlock;
-                updateprofile = scopeMgmt.hdMgrObj.ShowProfileUpdation;
-                other = scopeMgmt.hdMgrObj.ShowMyRequest;
+                reset = accountMgmt.hdMgrObj.ShowReset;
+                unlock = accountMgmt.hdMgrObj.ShowUnlock;
+                updateprofile = accountMgmt.hdMgrObj.ShowProfileUpdation;
+                other = accountMgmt.hdMgrObj.ShowMyRequest;
             }
             catch { }
         }
@@ -71,8 +71,8 @@ namespace CalneVan
             value = true;
             try
             {
-                DomainSettings scope = (DomainSettings)DomainSettings.Load();
-                if (scope.Scopes.Count == 0)
+                DomainSettings domainSettings = DomainSettings.Load();
+                if (domainSettings.Scopes.Count == 0)
                 {
                     value = false;
                     missingConfig = MissingConfiguration.Scope;
@@ -114,27 +114,27 @@ namespace CalneVan
             status = SSStatus.Null;
             try
             {
-                SydaVan.TokenManagement BlackTokenMgmt = (SydaVan.TokenManagement)SydaVan.TokenManagement.GetTokenObjectByToken(tokenid);
+                SydaVan.TokenManagement tokenMgmt = SydaVan.TokenManagement.GetTokenObjectByToken(tokenid);
 
-                if (BlackTokenMgmt == null)
+                if (tokenMgmt == null)
                 {
                     message = LanguageSettings.GetLanguageValue(SSCommanVariables.StsChangedtoConfiguredLang, language);
                     return false;
                 }
 
-                if (BlackTokenMgmt.DomainName != scopeDn)
+                if (tokenMgmt.DomainName != scopeDn)
                 {
                     message = LanguageSettings.GetLanguageValue(SSCommanVariables.StsChangedtoConfiguredLang, language);
                     return false;
                 }
-                if (BlackTokenMgmt.UserName != username)
+                if (tokenMgmt.UserName != username)
                 {
                     message = LanguageSettings.GetLanguageValue(SSCommanVariables.StsChangedtoConfiguredLang, language);
                     return false;
                 }
-                action = BlackTokenMgmt.Action;
-                status = BlackTokenMgmt.Status;
-                message = BlackTokenMgmt.Message;
+                action = tokenMgmt.Action;
+                status = tokenMgmt.Status;
+                message = tokenMgmt.Message;
                 value = true;
             }
             catch { }
@@ -179,7 +179,7 @@ namespace CalneVan
         {
             try
             {
-                ScopeManagement scopeMgmt = (ScopeManagement)ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
+                ScopeManagement scopeMgmt = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 return ADCommonMethods.GetAllComputers(scopeMgmt, scope);
             }
             catch { }
@@ -192,12 +192,12 @@ namespace CalneVan
         public bool GinaInstallation(string machineName, string clientUrl, string customTxt, string scopeDn, string installedBy, string installedFrom, bool isInstallation, out string message)
         {
             bool result = false;
-            string path = string.Empty, targetFolderPath = string.Empty, srcPath = string.Empty, backupPath = string.Empty, status = string.Empty;
+            string path = string.Empty, targetFolderPath = string.Empty, srcPath = string.Empty, clientVersion = string.Empty, status = string.Empty;
             message = string.Empty;
             result = false;
             try
             {
-                ScopeManagement scopeMgmt = (ScopeManagement)ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
+                ScopeManagement scopeMgmt = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
 
                 path = SydaVan.ClientInstUtil.WindowsDirectory(machineName, scopeMgmt, out message);
                 targetFolderPath = Path.Combine(path, SSCommanVariables.ClientTargetFolder).Replace(SSCommanVariables.DriveToken, SSCommanVariables.ShareToken);
@@ -218,9 +218,9 @@ namespace CalneVan
                 {
                     status = SSStatus.Failed.ToString();
                 }
-                backupPath = SydaVan.ClientInstUtil.GetClientVersion(srcPath);
+                clientVersion = SydaVan.ClientInstUtil.GetClientVersion(srcPath);
 
-                SydaVan.VerificationManagement.SaveGinaInstallDetail(machineName, installedFrom, installedBy, status, message, scopeDn, isInstallation ? SSCommanVariables.RequestInstall : SSCommanVariables.RequestUninstall, backupPath, clientUrl, customTxt);
+                SydaVan.VerificationManagement.SaveGinaInstallDetail(machineName, installedFrom, installedBy, status, message, scopeDn, isInstallation ? SSCommanVariables.RequestInstall : SSCommanVariables.RequestUninstall, clientVersion, clientUrl, customTxt);
             }
             catch { }
             return result;
@@ -263,7 +263,7 @@ namespace CalneVan
         {
             try
             {
-                return ADCommonMethods.GetADObjProperties(scope, objectType, keyword, (ScopeManagement)ServiceHelperUtil.GetScopeMgmtInstance(scopeDn));
+                return ADCommonMethods.GetADObjProperties(scope, objectType, keyword, ServiceHelperUtil.GetScopeMgmtInstance(scopeDn));
             }
             catch { }
             return new DataTable();
@@ -280,7 +280,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                ds = ADCommonMethods.GetADObjProperties(scopeDN, objectType, keyword, (ScopeManagement)ServiceHelperUtil.GetScopeMgmtInstance(managedScope));
+                ds = ADCommonMethods.GetADObjProperties(scopeDN, objectType, keyword, ServiceHelperUtil.GetScopeMgmtInstance(managedScope));
                 message = LanguageSettings.GetLanguageValue(SSCommanVariables.NoObjFound, language) + (ds.Rows.Count > 0 ? ds.Rows.Count.ToString() : LanguageSettings.GetLanguageValue(SSCommanVariables.NoResultFound, language));
             }
             catch { }
@@ -311,7 +311,7 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                return ADCommonMethods.GetConnectedDC((ScopeManagement)ServiceHelperUtil.GetScopeMgmtInstance(scopeDn), out message);
+                return ADCommonMethods.GetConnectedDC(ServiceHelperUtil.GetScopeMgmtInstance(scopeDn), out message);
             }
             catch { }
             return string.Empty;

@@ -35,11 +35,11 @@ namespace CalneVan
 
             try
             {
-                ScopeManagement ss = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
-                if (SydaVan.AuthorizationManager.IsLogin(userName, password, ss, out message))
+                ScopeManagement scopeMgmt = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
+                if (SydaVan.AuthorizationManager.IsLogin(userName, password, scopeMgmt, out message))
                 {
                     licStatus = LicenceUtil.IsValidTrialorLicensedVersion(scopeDn, out message);
-                    result = SydaVan.AuthorizationManager.IsValidHelpDesk(userName, ss, out message);
+                    result = SydaVan.AuthorizationManager.IsValidHelpDesk(userName, scopeMgmt, out message);
                 }
 
                 AuditManagement.CreateLog(userName, clientMachine, DateTime.Now, clientUI
@@ -74,15 +74,15 @@ namespace CalneVan
             try
             {
                 SSStatus status = SSStatus.Failed;
-                ScopeManagement ss = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
+                ScopeManagement scopeMgmt = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 TokenManagement tokenInfo = null;
                 string userDN = string.Empty;
                 string outMessage = string.Empty;
 
                 tokenInfo = SydaVan.TokenManagement.GetTokenObjectByToken(token);
 
-                userDN = ADCommonMethods.GetUserDn(userName, ADCommonMethods.GetDirectoryEntry(ss, out message), out message);
-                if (ADCommonMethods.ResetPassword(userDN, password, ss, passwordOption, out message))
+                userDN = ADCommonMethods.GetUserDn(userName, ADCommonMethods.GetDirectoryEntry(scopeMgmt, out message), out message);
+                if (ADCommonMethods.ResetPassword(userDN, password, scopeMgmt, passwordOption, out message))
                 {
                     result = true;
                     ServiceHelperUtil.MailNotifications(userName, tokenInfo.ComputerName
@@ -103,10 +103,10 @@ namespace CalneVan
                 }
 
                 if (unlock)
-                    ADCommonMethods.Unlock(userDN, ss, out outMessage);
+                    ADCommonMethods.Unlock(userDN, scopeMgmt, out outMessage);
 
                 if (enable)
-                    ADCommonMethods.EnableDisableAcc(userDN, enable, ss, out outMessage);
+                    ADCommonMethods.EnableDisableAcc(userDN, enable, scopeMgmt, out outMessage);
             }
             catch (Exception ex)
             {
@@ -129,15 +129,15 @@ namespace CalneVan
 
             try
             {
-                ScopeManagement ss = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
+                ScopeManagement scopeMgmt = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
 
-                string hostname = ADCommonMethods.GetConnectedDC(ss, out message);
+                string hostname = ADCommonMethods.GetConnectedDC(scopeMgmt, out message);
                 string adPath = string.IsNullOrEmpty(hostname) ? "LDAP://" + userDn : "LDAP://" + hostname + "/" + userDn;
                 try
                 {
-                    using (DirectoryEntry tmp = new System.DirectoryServices.DirectoryEntry(adPath, ss.Username, ss.Password))
+                    using (DirectoryEntry userEntry = new System.DirectoryServices.DirectoryEntry(adPath, scopeMgmt.Username, scopeMgmt.Password))
                     {
-                        result = tmp.Properties["sAMAccountName"][0].ToString();
+                        result = userEntry.Properties["sAMAccountName"][0].ToString();
                     }
                 }
                 catch (Exception ex)
@@ -177,20 +177,20 @@ namespace CalneVan
         /// <returns>Return both att name and att values as a dictionary</returns>
         public Dictionary<string, string> GetOtherRequestData(int token)
         {
-            Dictionary<string, string> dtInfo = new Dictionary<string, string>();
+            Dictionary<string, string> otherData = new Dictionary<string, string>();
 
             try
             {
                 string[] attInfo = SydaVan.TokenManagement.GetTokenObjectByToken(token).Data.Split(new string[] { "|" }, StringSplitOptions.None);
 
                 if (attInfo.Length > 1)
-                    dtInfo[attInfo[0]] = attInfo[1];
+                    otherData[attInfo[0]] = attInfo[1];
             }
             catch
             {
             }
 
-            return dtInfo;
+            return otherData;
         }
 
         /// <summary>
@@ -246,33 +246,33 @@ namespace CalneVan
 
             try
             {
-                ScopeManagement ss = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
+                ScopeManagement scopeMgmt = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
 
-                if (SydaVan.AuthorizationManager.IsValidUser(userName, ss, out message))
+                if (SydaVan.AuthorizationManager.IsValidUser(userName, scopeMgmt, out message))
                 {
-                    string userDN = ADCommonMethods.GetUserDn(userName, ADCommonMethods.GetDirectoryEntry(ss, out message), out message);
+                    string userDN = ADCommonMethods.GetUserDn(userName, ADCommonMethods.GetDirectoryEntry(scopeMgmt, out message), out message);
 
-                    List<PasswordPolicyInfo> policyNames = ADCommonMethods.GetPolicies(ss);
-                    PasswordPolicyInfo ppi = null;
+                    List<PasswordPolicyInfo> policies = ADCommonMethods.GetPolicies(scopeMgmt);
+                    PasswordPolicyInfo policy = null;
 
-                    string policyName = ADCommonMethods.GetResolvedPolicy(userDN, ss);
-                    if (policyName != Msg.Default && policyNames.Count > 0)
+                    string policyName = ADCommonMethods.GetResolvedPolicy(userDN, scopeMgmt);
+                    if (policyName != Msg.Default && policies.Count > 0)
                     {
                         try
                         {
-                            ppi = policyNames.Single(x => x.PolicyName == policyName);
+                            policy = policies.Single(x => x.PolicyName == policyName);
                         }
                         catch
                         {
-                            ppi = null;
+                            policy = null;
                         }
                     }
                     else
-                        ppi = ADCommonMethods.GetLocalPasswordPolicy(ss);
+                        policy = ADCommonMethods.GetLocalPasswordPolicy(scopeMgmt);
 
-                    passwordInfo = ppi == null ? string.Empty : Msg.PasswordInfo + ppi.GetDescription();
+                    passwordInfo = policy == null ? string.Empty : Msg.PasswordInfo + policy.GetDescription();
 
-                    if (SydaVan.AuthorizationManager.HavePermission(helpDesk, userName, ss, out message))
+                    if (SydaVan.AuthorizationManager.HavePermission(helpDesk, userName, scopeMgmt, out message))
                     {
                         result = TokenManagement.CreateToken(userName, clientMachine, DateTime.Now, clientUI
                                     , SSActions.ResetPassword, SSStatus.Initiated, clientUI
@@ -373,20 +373,20 @@ namespace CalneVan
 
             try
             {
-                ScopeManagement ss = ServiceHelperUtil.GetScopeMgmtInstance(tokenManagement.DomainName);
+                ScopeManagement scopeMgmt = ServiceHelperUtil.GetScopeMgmtInstance(tokenManagement.DomainName);
 
                 string userDN = string.Empty;
 
                 userDN = ServiceHelperUtil.GetUserDn(tokenManagement.UserName, tokenManagement.DomainName, out message);
-                if (ss != null)
+                if (scopeMgmt != null)
                 {
-                    status = ADCommonMethods.ResetPassword(userDN, password, ss, isChangeNextlogon ? PasswordChangeOptions.ChangeNextLogon : PasswordChangeOptions.NoChange, out message);
+                    status = ADCommonMethods.ResetPassword(userDN, password, scopeMgmt, isChangeNextlogon ? PasswordChangeOptions.ChangeNextLogon : PasswordChangeOptions.NoChange, out message);
 
-                    SSStatus ststus = status ? SSStatus.Success : SSStatus.Failed;
-                    SydaVan.TokenManagement.UpdateToken(tokenManagement.Token, ststus, ClientInterface.HelpDesk, tokenManagement.Data
+                    SSStatus tokenStatus = status ? SSStatus.Success : SSStatus.Failed;
+                    SydaVan.TokenManagement.UpdateToken(tokenManagement.Token, tokenStatus, ClientInterface.HelpDesk, tokenManagement.Data
                         , tokenManagement.ApprovalTime, tokenManagement.ApprovalComputer, tokenManagement.ApprovalBy, message);
 
-                    if (ststus == SSStatus.Success)
+                    if (tokenStatus == SSStatus.Success)
                     {
                         ServiceHelperUtil.CheckTrailLimitation(tokenManagement.DomainName);
                         ServiceHelperUtil.MailNotifications(tokenManagement.UserName, tokenManagement.ComputerName
@@ -397,17 +397,17 @@ namespace CalneVan
                     {
                         AuditManagement.CreateLog(tokenManagement.UserName, tokenManagement.ComputerName
                                                 , DateTime.Now, tokenManagement.Interface
-                                                , AuditType.HDResetPassword, SSActions.ResetPassword, ststus, message, tokenManagement.Token, tokenManagement.DomainName);
+                                                , AuditType.HDResetPassword, SSActions.ResetPassword, tokenStatus, message, tokenManagement.Token, tokenManagement.DomainName);
                     }
 
                     if (unlock)
                     {
-                        ADCommonMethods.Unlock(userDN, ss, out _);
+                        ADCommonMethods.Unlock(userDN, scopeMgmt, out _);
                     }
 
                     if (enable)
                     {
-                        ADCommonMethods.EnableDisableAcc(userDN, true, ss, out _);
+                        ADCommonMethods.EnableDisableAcc(userDN, true, scopeMgmt, out _);
                     }
                 }
             }

@@ -27,8 +27,8 @@ namespace CalneVan
             Dictionary<string, string> scopes = new Dictionary<string, string>();
             try
             {
-                List<ScopeManagement> Scopes = DomainSettings.Load().Scopes;
-                foreach (ScopeManagement scopeManagement in Scopes)
+                List<ScopeManagement> configuredScopes = DomainSettings.Load().Scopes;
+                foreach (ScopeManagement scopeManagement in configuredScopes)
                 {
                     scopes[scopeManagement.Scope] = scopeManagement.ScopeName;
                 }
@@ -87,18 +87,18 @@ namespace CalneVan
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public bool CheckUserStatus(string userName, string password, string scopeDn, out string message)
         {
-            bool reslt = false;
+            bool result = false;
             message = string.Empty;
             try
             {
                 ScopeManagement scopeManagement = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
-                reslt = AuthorizationManager.IsLogin(userName, password, scopeManagement, out message);
+                result = AuthorizationManager.IsLogin(userName, password, scopeManagement, out message);
             }
             catch
             {
 
             }
-            return reslt;
+            return result;
         }
 
 
@@ -281,10 +281,10 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                TokenManagement tokenManagmentObj = (TokenManagement)TokenManagement.GetTokenObjectByToken(token);
-                if (((string)tokenManagmentObj.UserName).Equals(username))
+                TokenManagement tokenManagement = TokenManagement.GetTokenObjectByToken(token);
+                if (tokenManagement.UserName.Equals(username))
                 {
-                    result = EnrollManagement.GetRegisteredQuestins((string)tokenManagmentObj.UserName, (string)tokenManagmentObj.DomainName, out message);
+                    result = EnrollManagement.GetRegisteredQuestins(tokenManagement.UserName, tokenManagement.DomainName, out message);
                 }
                 else
                     message = Properties.Resources.QueNotFoundMessage;
@@ -309,24 +309,24 @@ namespace CalneVan
 
                 VerificationManagement.SaveVerificationCode(token, DateTime.Now, code, out message);
 
-                TokenManagement tokenManagement = (TokenManagement)TokenManagement.GetTokenObjectByToken(token);
-                AccountManagement accountManagementObj = (AccountManagement)AccountManagement.Load(tokenManagement.DomainName);
+                TokenManagement tokenManagement = TokenManagement.GetTokenObjectByToken(token);
+                AccountManagement accountManagementObj = AccountManagement.Load(tokenManagement.DomainName);
 
-                string strEmailAddr = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.emailattr, string.Empty, token, (string)tokenManagement.UserName, (string)tokenManagement.DomainName, out message);
+                string emailAddress = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.emailattr, string.Empty, token, tokenManagement.UserName, tokenManagement.DomainName, out message);
 
-                string strEmailSubject = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.subject, string.Empty, token, (string)tokenManagement.UserName, (string)tokenManagement.DomainName, out message);
+                string emailSubject = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.subject, string.Empty, token, tokenManagement.UserName, tokenManagement.DomainName, out message);
 
-                string strEmailBody = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.content, string.Empty, token, (string)tokenManagement.UserName, (string)tokenManagement.DomainName, out message);
+                string emailBody = TokenManagement.ResolveMacros(accountManagementObj.ssVerificationObj.content, string.Empty, token, tokenManagement.UserName, tokenManagement.DomainName, out message);
 
                 message = string.Empty;
 
-                if (string.IsNullOrEmpty(strEmailAddr))
+                if (string.IsNullOrEmpty(emailAddress))
                 {
                     message = GetLocalizedMessage(Properties.Resources.VCodeNotSendMessage, language);
                 }
                 else
                 {
-                    SSCommonMethods.Sendmail((string)tokenManagement.DomainName, strEmailSubject, strEmailBody, new List<string> { strEmailAddr }, out message);
+                    SSCommonMethods.Sendmail(tokenManagement.DomainName, emailSubject, emailBody, new List<string> { emailAddress }, out message);
 
                     if (message == string.Empty)
                     {

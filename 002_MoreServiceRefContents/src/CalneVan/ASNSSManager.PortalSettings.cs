@@ -75,14 +75,14 @@ namespace CalneVan
         {
             bool result = false;
             message = string.Empty;
-            string text = string.Empty;
+            string messageKey = string.Empty;
             try
             {
                 string auditText = string.Empty;
-                string text2 = string.Empty;
+                string mailAddress = string.Empty;
                 SelfServiceComman.SSStatus status = SelfServiceComman.SSStatus.ATTRIBUTE_NOT_FOUND;
-                string text3 = SelfServiceComman.SSCommonMethods.LoadSettings(scopeDn + SelfServiceComman.SSCommanVariables.AccountManagementFile);
-                if (string.IsNullOrEmpty(text3))
+                string accountSettings = SelfServiceComman.SSCommonMethods.LoadSettings(scopeDn + SelfServiceComman.SSCommanVariables.AccountManagementFile);
+                if (string.IsNullOrEmpty(accountSettings))
                 {
                     message = SelfServiceComman.LanguageSettings.GetLanguageValue("CONFIGURATION_LOADING_ERR", language);
                     return false;
@@ -94,57 +94,57 @@ namespace CalneVan
                     {
                         SelfServiceComman.AccountManagement accountManagement = SelfServiceComman.AccountManagement.Load(scopeDn);
                         GeneralLib.ScopeManagement scopeMgmtInstance = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
-                        List<string> list = ADLibrary.ADCommonMethods.LogOnName(scopeMgmtInstance, accountManagement.ulogonSettings.ldabAttr, attrValue, out message);
-                        result = list.Count == 1;
+                        List<string> logonNames = ADLibrary.ADCommonMethods.LogOnName(scopeMgmtInstance, accountManagement.ulogonSettings.ldabAttr, attrValue, out message);
+                        result = logonNames.Count == 1;
                         if (result)
                         {
-                            text2 = SydaVan.TokenManagement.ResolveMacros(accountManagement.ulogonSettings.emailattr, string.Empty, 0, list[0], scopeDn, out message);
-                            bool hasSelfService = SydaVan.AuthorizationManager.HasSelfService(list[0], scopeMgmtInstance, out message);
-                            bool hasHelpDesk = SydaVan.AuthorizationManager.HasHelpDesk(list[0], scopeMgmtInstance, out message);
+                            mailAddress = SydaVan.TokenManagement.ResolveMacros(accountManagement.ulogonSettings.emailattr, string.Empty, 0, logonNames[0], scopeDn, out message);
+                            bool hasSelfService = SydaVan.AuthorizationManager.HasSelfService(logonNames[0], scopeMgmtInstance, out message);
+                            bool hasHelpDesk = SydaVan.AuthorizationManager.HasHelpDesk(logonNames[0], scopeMgmtInstance, out message);
                             if (!hasSelfService && !hasHelpDesk)
                             {
-                                text = "AUTH_ERROR";
-                                message = string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue(text, language), new object[0]);
+                                messageKey = "AUTH_ERROR";
+                                message = string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue(messageKey, language), new object[0]);
                             }
                             else if (!((hasHelpDesk && accountManagement.hdMgrObj.ShowFinLogOnName) || (hasSelfService && accountManagement.ssSelfService.ShowFinLogOnName)))
                             {
-                                text = "INVALID_USER_INPUT";
-                                message = string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue(text, language), new object[0]);
+                                messageKey = "INVALID_USER_INPUT";
+                                message = string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue(messageKey, language), new object[0]);
                             }
                             else
                             {
-                                string subject = SydaVan.TokenManagement.ResolveMacros(accountManagement.ulogonSettings.subject, string.Empty, 0, list[0], scopeDn, out message);
-                                string body = SydaVan.TokenManagement.ResolveMacros(accountManagement.ulogonSettings.content, string.Empty, 0, list[0], scopeDn, out message);
-                                if (string.IsNullOrEmpty(text2))
+                                string subject = SydaVan.TokenManagement.ResolveMacros(accountManagement.ulogonSettings.subject, string.Empty, 0, logonNames[0], scopeDn, out message);
+                                string body = SydaVan.TokenManagement.ResolveMacros(accountManagement.ulogonSettings.content, string.Empty, 0, logonNames[0], scopeDn, out message);
+                                if (string.IsNullOrEmpty(mailAddress))
                                 {
-                                    text = "SELFSERVICENOTENABLE";
-                                    message = SelfServiceComman.LanguageSettings.GetLanguageValue(text, language) + accountManagement.ulogonSettings.emailattr;
+                                    messageKey = "SELFSERVICENOTENABLE";
+                                    message = SelfServiceComman.LanguageSettings.GetLanguageValue(messageKey, language) + accountManagement.ulogonSettings.emailattr;
                                 }
                                 else
                                 {
-                                    List<string> list2 = new List<string>();
-                                    list2.Add(text2);
-                                    SelfServiceComman.SSCommonMethods.Sendmail(scopeDn, subject, body, list2, out message);
+                                    List<string> recipients = new List<string>();
+                                    recipients.Add(mailAddress);
+                                    SelfServiceComman.SSCommonMethods.Sendmail(scopeDn, subject, body, recipients, out message);
                                     if (message == string.Empty)
                                     {
                                         status = SelfServiceComman.SSStatus.GET_LOGONINFO_SUCCESS;
-                                        auditText = string.Format("{0}={1}", attrValue, list[0]);
-                                        text = "LOGONINFORMATION";
-                                        message = SelfServiceComman.LanguageSettings.GetLanguageValue(text, language) + text2;
+                                        auditText = string.Format("{0}={1}", attrValue, logonNames[0]);
+                                        messageKey = "LOGONINFORMATION";
+                                        message = SelfServiceComman.LanguageSettings.GetLanguageValue(messageKey, language) + mailAddress;
                                     }
                                 }
                             }
                         }
-                        else if (list.Count > 1)
+                        else if (logonNames.Count > 1)
                         {
-                            text = "MULTIPLE_USERS_FOUND";
-                            auditText = string.Format("{0} {1} {2}", attrValue, list[0], list[1]);
-                            message = string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue(text, language), new object[0]);
+                            messageKey = "MULTIPLE_USERS_FOUND";
+                            auditText = string.Format("{0} {1} {2}", attrValue, logonNames[0], logonNames[1]);
+                            message = string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue(messageKey, language), new object[0]);
                         }
                         else
                         {
-                            text = "USER_NOT_FOUND";
-                            message = SelfServiceComman.LanguageSettings.GetLanguageValue(text, language) + attrValue;
+                            messageKey = "USER_NOT_FOUND";
+                            message = SelfServiceComman.LanguageSettings.GetLanguageValue(messageKey, language) + attrValue;
                         }
                     }
                     catch (Exception ex)
@@ -156,8 +156,8 @@ namespace CalneVan
                 }
                 else
                 {
-                    text = "LICENSE_INVALID";
-                    message = SelfServiceComman.LanguageSettings.GetLanguageValue(text, language);
+                    messageKey = "LICENSE_INVALID";
+                    message = SelfServiceComman.LanguageSettings.GetLanguageValue(messageKey, language);
                 }
             }
             catch
@@ -169,53 +169,53 @@ namespace CalneVan
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string SearchLdapName(string domain)
         {
-            string empty;
+            string displayName;
             try
             {
                 SelfServiceComman.AccountManagement accountManagement = SelfServiceComman.AccountManagement.Load(domain);
-                empty = accountManagement.ulogonSettings.displayName;
+                displayName = accountManagement.ulogonSettings.displayName;
             }
             catch
             {
-                empty = string.Empty;
+                displayName = string.Empty;
             }
-            return empty;
+            return displayName;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<string> GetEntrollInfo(string username, string scopeDn, string language, out string regMessage)
         {
-            List<string> list = new List<string>();
+            List<string> rules = new List<string>();
             regMessage = string.Empty;
             try
             {
-                bool flag = SydaVan.EnrollManagement.IsRegistered(username, scopeDn);
+                bool isRegistered = SydaVan.EnrollManagement.IsRegistered(username, scopeDn);
                 ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 SelfServiceComman.AccountManagement accountManagement = SelfServiceComman.AccountManagement.Load(scopeDn);
                 SelfServiceComman.SSRegistration ssRegObj = accountManagement.ssRegObj;
-                regMessage = ((!flag) ? SelfServiceComman.LanguageSettings.GetLanguageValue("NOT_REGISTERED", language) : SelfServiceComman.LanguageSettings.GetLanguageValue("ALREADY_REGISTERED", language));
-                list.Add((ssRegObj.noofUserQuestn <= 0) ? SelfServiceComman.LanguageSettings.GetLanguageValue("NO_OF_QUESTIONS_ENABLED", language) : string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue("NO_OF_QUESTIONS_VALUE_ENABLED", language), ssRegObj.noofUserQuestn));
+                regMessage = ((!isRegistered) ? SelfServiceComman.LanguageSettings.GetLanguageValue("NOT_REGISTERED", language) : SelfServiceComman.LanguageSettings.GetLanguageValue("ALREADY_REGISTERED", language));
+                rules.Add((ssRegObj.noofUserQuestn <= 0) ? SelfServiceComman.LanguageSettings.GetLanguageValue("NO_OF_QUESTIONS_ENABLED", language) : string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue("NO_OF_QUESTIONS_VALUE_ENABLED", language), ssRegObj.noofUserQuestn));
                 if (ssRegObj.noofCharinQue > 0 && ssRegObj.noofUserQuestn > 0)
                 {
-                    list.Add(string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue("CHARACTER_IN_QUESTIONS_VALUE_ENABLED", language), ssRegObj.noofCharinQue));
+                    rules.Add(string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue("CHARACTER_IN_QUESTIONS_VALUE_ENABLED", language), ssRegObj.noofCharinQue));
                 }
                 if (ssRegObj.minAnsLength > 0)
                 {
-                    list.Add(string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue("ANSWER_MIN_CHARACTER_VALUE_ENABLED", language), ssRegObj.minAnsLength));
+                    rules.Add(string.Format(SelfServiceComman.LanguageSettings.GetLanguageValue("ANSWER_MIN_CHARACTER_VALUE_ENABLED", language), ssRegObj.minAnsLength));
                 }
                 if (ssRegObj.ansNotExistinQue)
                 {
-                    list.Add(SelfServiceComman.LanguageSettings.GetLanguageValue("ANSWER_CANNOT_IN_QUESTIONS_ENABLED", language));
+                    rules.Add(SelfServiceComman.LanguageSettings.GetLanguageValue("ANSWER_CANNOT_IN_QUESTIONS_ENABLED", language));
                 }
                 if (!ssRegObj.sameAnsForQue)
                 {
-                    list.Add(SelfServiceComman.LanguageSettings.GetLanguageValue("UNIQUE_ANSWER_FOR_QUESTIONS_ENABLED", language));
+                    rules.Add(SelfServiceComman.LanguageSettings.GetLanguageValue("UNIQUE_ANSWER_FOR_QUESTIONS_ENABLED", language));
                 }
             }
             catch
             {
             }
-            return list;
+            return rules;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -258,7 +258,7 @@ namespace CalneVan
             {
                 SelfServiceComman.AccountManagement accountMgmtInstance = SelfServiceComman.AccountManagement.Load(scopeDn);
                 GeneralLib.ScopeManagement scopeMgmtInstance = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
-                bool userType = SydaVan.AuthorizationManager.HasSelfService(userName, scopeMgmtInstance, out message);
+                bool hasSelfService = SydaVan.AuthorizationManager.HasSelfService(userName, scopeMgmtInstance, out message);
                 string userDn = ADLibrary.ADCommonMethods.GetUserDn(userName, ADLibrary.ADCommonMethods.GetDirectoryEntry(scopeMgmtInstance, out message), out message);
                 List<SelfServiceComman.PasswordPolicyInfo> policies = ADLibrary.ADCommonMethods.GetPolicies(scopeMgmtInstance);
                 SelfServiceComman.PasswordPolicyInfo passwordPolicyInfo = null;
@@ -283,7 +283,7 @@ namespace CalneVan
                 message = ((passwordPolicyInfo == null) ? string.Empty : (SelfServiceComman.LanguageSettings.GetLanguageValue("PWD_MIN_POLICY_SETT", language) + passwordPolicyInfo.MinPasswordLength));
                 if (accountMgmtInstance != null)
                 {
-                    if (userType)
+                    if (hasSelfService)
                     {
                         return accountMgmtInstance.ssSelfService.ssPasswordResetSettings;
                     }
@@ -317,7 +317,7 @@ namespace CalneVan
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool ActionVisibilty(string scopeDn, SelfServiceComman.SSActions action, string language, out string message)
         {
-            bool flag = false;
+            bool visible = false;
             try
             {
                 SelfServiceComman.AccountManagement accountMgmtInstance = SelfServiceComman.AccountManagement.Load(scopeDn);
@@ -327,19 +327,19 @@ namespace CalneVan
                     message = SelfServiceComman.LanguageSettings.GetLanguageValue("LICENSE_VALID", language);
                     if (action == SelfServiceComman.SSActions.GET_UNLOCK_AUTH)
                     {
-                        flag = (accountMgmtInstance.ssSelfService.ShowUnlock || accountMgmtInstance.hdMgrObj.ShowUnlock);
+                        visible = (accountMgmtInstance.ssSelfService.ShowUnlock || accountMgmtInstance.hdMgrObj.ShowUnlock);
                     }
                     else if (action == SelfServiceComman.SSActions.GET_RESETPASSWORD_AUTH)
                     {
-                        flag = (accountMgmtInstance.ssSelfService.ShowReset || accountMgmtInstance.hdMgrObj.ShowReset);
+                        visible = (accountMgmtInstance.ssSelfService.ShowReset || accountMgmtInstance.hdMgrObj.ShowReset);
                     }
                     else if (action == SelfServiceComman.SSActions.GET_LOGON_INFORMATION)
                     {
-                        flag = (accountMgmtInstance.ssSelfService.ShowFinLogOnName || accountMgmtInstance.hdMgrObj.ShowFinLogOnName);
+                        visible = (accountMgmtInstance.ssSelfService.ShowFinLogOnName || accountMgmtInstance.hdMgrObj.ShowFinLogOnName);
                     }
                     else if (action == SelfServiceComman.SSActions.GET_CHECK_REQUEST_STATUS)
                     {
-                        flag = accountMgmtInstance.hdMgrObj.ShowCheckRequestStatus;
+                        visible = accountMgmtInstance.hdMgrObj.ShowCheckRequestStatus;
                     }
                 }
                 else
@@ -351,7 +351,7 @@ namespace CalneVan
             {
                 message = GeneralLib.ExceptionHandlingUtil.GetAsnExceptionMessage(ex);
             }
-            return flag;
+            return visible;
         }
     }
 }

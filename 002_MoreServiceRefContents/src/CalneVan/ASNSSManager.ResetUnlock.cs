@@ -19,15 +19,15 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                var tokObj = (TokenManagement)TokenManagement.GetTokenObjectByToken(token);
+                var tokObj = TokenManagement.GetTokenObjectByToken(token);
                 if (tokObj.UserName != username || tokObj.Status != SSStatus.Verified)
                 {
                     message = Resources.SSMNoAccessToManagerOnScope;
                     return false;
                 }
 
-                var scopeObj = (ScopeManagement)ServiceHelperUtil.GetScopeMgmtInstance(tokObj.DomainName);
-                string upn = ServiceHelperUtil.GetUserDn(tokObj.UserName, tokObj.DomainName, out message);
+                var scopeObj = ServiceHelperUtil.GetScopeMgmtInstance(tokObj.DomainName);
+                string userDn = ServiceHelperUtil.GetUserDn(tokObj.UserName, tokObj.DomainName, out message);
                 if (scopeObj == null)
                 {
                     return false;
@@ -36,7 +36,7 @@ namespace CalneVan
                 SSStatus status;
                 if (auditType == AuditType.Modify)
                 {
-                    result = ADCommonMethods.ResetPassword(upn, password, scopeObj, isChangeNextlogon ? PasswordChangeOptions.CHANGE_NEXT_LOGON : PasswordChangeOptions.DEFAULT, out message);
+                    result = ADCommonMethods.ResetPassword(userDn, password, scopeObj, isChangeNextlogon ? PasswordChangeOptions.CHANGE_NEXT_LOGON : PasswordChangeOptions.DEFAULT, out message);
                     status = result ? SSStatus.Success : SSStatus.Failed;
                 }
                 else
@@ -56,12 +56,12 @@ namespace CalneVan
 
                 if (unlock && status == SSStatus.Success)
                 {
-                    ADCommonMethods.Unlock(upn, scopeObj, out _);
+                    ADCommonMethods.Unlock(userDn, scopeObj, out _);
                 }
 
                 if (enable && status == SSStatus.Success)
                 {
-                    ADCommonMethods.EnableDisableAcc(upn, enable, scopeObj, out _);
+                    ADCommonMethods.EnableDisableAcc(userDn, enable, scopeObj, out _);
                 }
             }
             catch
@@ -74,19 +74,19 @@ namespace CalneVan
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool Unlock(int token, string username, AuditType auditType, string data, out string message)
         {
-            bool flag = false;
+            bool result = false;
             message = string.Empty;
             try
             {
-                var tokObj = (TokenManagement)TokenManagement.GetTokenObjectByToken(token);
+                var tokObj = TokenManagement.GetTokenObjectByToken(token);
                 if (tokObj.UserName != username || tokObj.Status != SSStatus.Verified)
                 {
                     message = Resources.SSMNoAccessToManagerOnScope;
                     return false;
                 }
 
-                var scopeObj = (ScopeManagement)ServiceHelperUtil.GetScopeMgmtInstance(tokObj.DomainName);
-                var upn = ServiceHelperUtil.GetUserDn(tokObj.UserName, tokObj.DomainName, out message);
+                var scopeObj = ServiceHelperUtil.GetScopeMgmtInstance(tokObj.DomainName);
+                var userDn = ServiceHelperUtil.GetUserDn(tokObj.UserName, tokObj.DomainName, out message);
                 if (scopeObj == null)
                 {
                     return false;
@@ -95,12 +95,12 @@ namespace CalneVan
                 SSStatus status;
                 if (auditType == AuditType.UnlockAccount)
                 {
-                    flag = ADCommonMethods.Unlock(upn, scopeObj, out message);
-                    status = flag ? SSStatus.Success : SSStatus.Failed;
+                    result = ADCommonMethods.Unlock(userDn, scopeObj, out message);
+                    status = result ? SSStatus.Success : SSStatus.Failed;
                 }
                 else
                 {
-                    flag = true;
+                    result = true;
                     status = SSStatus.Pending;
                 }
 
@@ -116,7 +116,7 @@ namespace CalneVan
             catch
             {
             }
-            return flag;
+            return result;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -125,23 +125,23 @@ namespace CalneVan
             message = string.Empty;
             try
             {
-                var tokObj = (TokenManagement)TokenManagement.GetTokenObjectByToken(token);
+                var tokObj = TokenManagement.GetTokenObjectByToken(token);
                 if (tokObj.UserName != username || !string.Equals(tokObj.DomainName, domain, StringComparison.InvariantCultureIgnoreCase))
                 {
                     message = Resources.SSMNoAccessToManagerOnScope;
                     return false;
                 }
-                AccountManagement accObj = (AccountManagement)AccountManagement.Load(domain);
+                AccountManagement accObj = AccountManagement.Load(domain);
 
-                bool flag2 = string.Equals(EnrollManagement.GetAnswer(username, domain, question), answer, StringComparison.InvariantCultureIgnoreCase) && (!accObj.ssVerificationObj.isCaseSensitve || EnrollManagement.GetAnswer(username, domain, question) == answer);
+                bool isCorrect = string.Equals(EnrollManagement.GetAnswer(username, domain, question), answer, StringComparison.InvariantCultureIgnoreCase) && (!accObj.ssVerificationObj.isCaseSensitve || EnrollManagement.GetAnswer(username, domain, question) == answer);
 
-                if (!flag2)
+                if (!isCorrect)
                 {
                     message = Resources.SSMWrongAnswer;
-                    AuditType aud = AuditManagement.GetTryTime(token) >= (accObj.ssVerificationObj.noofInvAttempt - 1)
+                    AuditType failureAuditType = AuditManagement.GetTryTime(token) >= (accObj.ssVerificationObj.noofInvAttempt - 1)
                         ? AuditType.ValidateInformation_SSPAdminCouldNotValidateEmployeeBecauseOfTooMuchWrongAttempts
                         : AuditType.ValidateInformation_SSPAdminHasVerifiedEmployeeWithAnInvalidAttempt;
-                    AuditManagement.CreateLog(username, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, aud, tokObj.Action, SSStatus.Failed, message, token, domain);
+                    AuditManagement.CreateLog(username, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, failureAuditType, tokObj.Action, SSStatus.Failed, message, token, domain);
                     return false;
                 }
 
@@ -173,7 +173,7 @@ namespace CalneVan
         {
             try
             {
-                var tokObj = (TokenManagement)TokenManagement.GetTokenObjectByToken(token);
+                var tokObj = TokenManagement.GetTokenObjectByToken(token);
                 if (VerificationManagement.GetVerificationCode(token) != code)
                 {
                     AuditManagement.CreateLog(tokObj.UserName, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, AuditType.ValidateInformation_VerifyMailCode, tokObj.Action, SSStatus.Failed, Resources.SSMCodeMismatch, token, tokObj.DomainName);
@@ -182,7 +182,7 @@ namespace CalneVan
 
                 AuditManagement.CreateLog(tokObj.UserName, tokObj.ComputerName, DateTime.UtcNow, tokObj.Interface, AuditType.ValidateInformation_VerifyMailCode, tokObj.Action, SSStatus.Success, string.Empty, token, tokObj.DomainName);
 
-                AccountManagement accObj = (AccountManagement)AccountManagement.Load(tokObj.DomainName);
+                AccountManagement accObj = AccountManagement.Load(tokObj.DomainName);
                 if (!accObj.ssVerificationObj.chkAnsQue)
                 {
                     TokenManagement.UpdateToken(token, SSStatus.Verified, ClientInterface.WEBC, string.Empty, null, string.Empty, string.Empty, string.Empty);
@@ -209,25 +209,25 @@ namespace CalneVan
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetLanguageSettings()
         {
-            string str = string.Empty;
+            string languageSettings = string.Empty;
             try
             {
-                str = LanguageSettings.LoadLanuageSettings();
+                languageSettings = LanguageSettings.LoadLanuageSettings();
             }
             catch
             {
             }
-            return str;
+            return languageSettings;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetLanguageValue(string key, string language)
         {
-            string str = string.Empty;
+            string result = string.Empty;
             try
             {
-                string sSLanguageFileFullName = LanguageSettings.LoadLanuageSettings();
-                foreach (LanguageSettings settings in LanguageSettings.GetListLanguageSetting(sSLanguageFileFullName))
+                string languageSettingsXml = LanguageSettings.LoadLanuageSettings();
+                foreach (LanguageSettings settings in LanguageSettings.GetListLanguageSetting(languageSettingsXml))
                 {
                     if (settings.Language == language)
                     {
@@ -244,21 +244,21 @@ namespace CalneVan
             catch
             {
             }
-            return str;
+            return result;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SaveAudit(string userName, string computerName, DateTime time, ClientInterface interfaceType, AuditType auditType, SelfServiceComman.SSActions action, SSStatus status, int token, string domainName, string message)
         {
-            bool flag = false;
+            bool result = false;
             try
             {
-                flag = AuditManagement.CreateLog(userName, computerName, time, interfaceType, auditType, action, status, message, token, domainName);
+                result = AuditManagement.CreateLog(userName, computerName, time, interfaceType, auditType, action, status, message, token, domainName);
             }
             catch
             {
             }
-            return flag;
+            return result;
         }
     }
 }

@@ -21,11 +21,11 @@ namespace CalneVan
         public void BeforeResetOrUnlockInit(string username, string scopeDn, string computerName, ClientInterface interfaceType,
             SSActions action, out int token, out SelfServiceComman.State state, out bool hasSelfsevice, string language, out string message)
         {
-            int isLocked = 0;
+            int remainingMinutes = 0;
             
             ScopeManagement scopeInfo = null;
             LicStatus status = LicStatus.None;
-            bool isAdmin = false;
+            bool isHelpDesk = false;
             AuditType auditType;
             string questionRes = string.Empty;
             string registeredQuestion = string.Empty;
@@ -37,7 +37,7 @@ namespace CalneVan
 
             try
             {
-                AccountManagement am = (AccountManagement)AccountManagement.Load(scopeDn);
+                AccountManagement accountMgmt = AccountManagement.Load(scopeDn);
                 ServiceHelperUtil.GetUserDn(username, scopeDn, out message);
 
                 scopeInfo = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
@@ -45,9 +45,9 @@ namespace CalneVan
                 if (status == LicStatus.EXPIRED || status == LicStatus.OVERLIMIT)
                 {
                     message = LanguageSettings.GetLanguageValue("LICENSE_" + status.ToString(), language);
-                    AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
+                    AuditType failureAuditType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
                     AuditManagement.CreateLog(username, computerName, DateTime.Now,
-                        interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
+                        interfaceType, failureAuditType, action, SSStatus.FAILURE, message, token, scopeDn);
                     state = SelfServiceComman.State.LICENSE_EXCEPTION;
                     return;
                 }
@@ -56,44 +56,44 @@ namespace CalneVan
                 {
                     state = SelfServiceComman.State.NO_SELF_SERVICE;
                     message = LanguageSettings.GetLanguageValue("MSG_INVALID_USER", language);
-                    AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
+                    AuditType failureAuditType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
                     AuditManagement.CreateLog(username, computerName, DateTime.Now,
-                        interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
+                        interfaceType, failureAuditType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
 
                 hasSelfsevice = AuthorizationManager.HasSelfService(username, scopeInfo, out message);
-                isAdmin = AuthorizationManager.HasHelpDesk(username, scopeInfo, out message);
+                isHelpDesk = AuthorizationManager.HasHelpDesk(username, scopeInfo, out message);
 
-                if (!hasSelfsevice && !isAdmin)
+                if (!hasSelfsevice && !isHelpDesk)
                 {
                     state = SelfServiceComman.State.NO_SELF_SERVICE;
                     message = LanguageSettings.GetLanguageValue("NO_SELF_SERVICE_FOR_USER", language);
-                    AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
+                    AuditType failureAuditType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
                     AuditManagement.CreateLog(username, computerName, DateTime.Now,
-                        interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
+                        interfaceType, failureAuditType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
 
-                bool allow = (isAdmin && (action == SSActions.RESET ? am.hdMgrObj.ShowReset : am.hdMgrObj.ShowUnlock))
-                    || (hasSelfsevice && (action == SSActions.RESET ? am.ssSelfService.ShowReset : am.ssSelfService.ShowUnlock));
+                bool allow = (isHelpDesk && (action == SSActions.RESET ? accountMgmt.hdMgrObj.ShowReset : accountMgmt.hdMgrObj.ShowUnlock))
+                    || (hasSelfsevice && (action == SSActions.RESET ? accountMgmt.ssSelfService.ShowReset : accountMgmt.ssSelfService.ShowUnlock));
                 if (!allow)
                 {
                     state = SelfServiceComman.State.NO_SELF_SERVICE;
                     message = LanguageSettings.GetLanguageValue("MSG_ACTION_NOT_ALLOWED", language);
-                    AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
+                    AuditType failureAuditType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
                     AuditManagement.CreateLog(username, computerName, DateTime.Now,
-                        interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
+                        interfaceType, failureAuditType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
 
-                if (TokenManagement.IsLockedUser(username, scopeDn, action.ToString(), out isLocked))
+                if (TokenManagement.IsLockedUser(username, scopeDn, action.ToString(), out remainingMinutes))
                 {
                     state = SelfServiceComman.State.USER_LOCKED;
-                    message = string.Format(LanguageSettings.GetLanguageValue("MSG_INVALID_USERNO_OF_TIMES", language), isLocked);
-                    AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
+                    message = string.Format(LanguageSettings.GetLanguageValue("MSG_INVALID_USERNO_OF_TIMES", language), remainingMinutes);
+                    AuditType failureAuditType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
                     AuditManagement.CreateLog(username, computerName, DateTime.Now,
-                        interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
+                        interfaceType, failureAuditType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
 
@@ -101,9 +101,9 @@ namespace CalneVan
                 {
                     state = SelfServiceComman.State.REQUEST_PENDING;
                     message = LanguageSettings.GetLanguageValue("MSG_REQUEST_PENDING", language);
-                    AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
+                    AuditType failureAuditType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
                     AuditManagement.CreateLog(username, computerName, DateTime.Now,
-                        interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
+                        interfaceType, failureAuditType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
 
@@ -116,13 +116,13 @@ namespace CalneVan
                 else
                     auditType = AuditType.HelpDesk_Unlock_User;
 
-                if (!am.ssVerificationObj.chkAnsQue && !am.ssVerificationObj.chkEmail)
+                if (!accountMgmt.ssVerificationObj.chkAnsQue && !accountMgmt.ssVerificationObj.chkEmail)
                 {
                     state = SelfServiceComman.State.NO_SELF_SERVICE;
                     message = LanguageSettings.GetLanguageValue("MSG_NO_VERIFICATION_CONFIGURED", language);
-                    AuditType aType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
+                    AuditType failureAuditType = (action == SSActions.UNLOCK ? AuditType.Unlock_User_Failure : AuditType.Reset_Password_Failure);
                     AuditManagement.CreateLog(username, computerName, DateTime.Now,
-                        interfaceType, aType, action, SSStatus.FAILURE, message, token, scopeDn);
+                        interfaceType, failureAuditType, action, SSStatus.FAILURE, message, token, scopeDn);
                     return;
                 }
 
@@ -130,12 +130,12 @@ namespace CalneVan
 
                 int tokenId = TokenManagement.CreateToken(username, computerName, DateTime.Now, interfaceType, action,
                     SSStatus.PENDING, ClientInterface.None, null, null, null, null, null, scopeDn);
-                token = Convert.ToInt32(tokenId.ToString());
+                token = tokenId;
 
-                if (am.ssVerificationObj.chkAnsQue && am.ssVerificationObj.chkEmail)
+                if (accountMgmt.ssVerificationObj.chkAnsQue && accountMgmt.ssVerificationObj.chkEmail)
                 {
-                    state = am.isMailFirst ? SelfServiceComman.State.EMAIL_CODE_VALIDATION : SelfServiceComman.State.QA_VALIDATION;
-                    if (am.isMailFirst)
+                    state = accountMgmt.isMailFirst ? SelfServiceComman.State.EMAIL_CODE_VALIDATION : SelfServiceComman.State.QA_VALIDATION;
+                    if (accountMgmt.isMailFirst)
                     {
                         if (String.IsNullOrEmpty(Convert.ToString(MailServerConfiguration.Load(scopeDn)?.HostName)))
                         {
@@ -155,18 +155,18 @@ namespace CalneVan
                         return;
                     }
 
-                    state = am.ssVerificationObj.noofAnsNeeded <= questionRes.Split(new string[] { QVPairList.__CHAR_SEPERATOR.ToString() }, StringSplitOptions.None).ToList().Count ?
+                    state = accountMgmt.ssVerificationObj.noofAnsNeeded <= questionRes.Split(new string[] { QVPairList.__CHAR_SEPERATOR }, StringSplitOptions.None).ToList().Count ?
                                       SelfServiceComman.State.QA_VALIDATION : SelfServiceComman.State.INSUFFICIENT_ANSWERS;
                     message = state == SelfServiceComman.State.INSUFFICIENT_ANSWERS ? LanguageSettings.GetLanguageValue("MSG_ANSWER_COUNT_MORE_THAN_ACTUAL", language) : questionRes;
                 }
-                else if (am.ssVerificationObj.chkAnsQue)
+                else if (accountMgmt.ssVerificationObj.chkAnsQue)
                 {
                     registeredQuestion = EnrollManagement.GetRegisteredQuestins(username, scopeDn, out message);
                     state = EnrollManagement.IsRegistered(username, scopeDn) ?
                                       SelfServiceComman.State.QA_VALIDATION : SelfServiceComman.State.ENROLLMENT_FAILED;
                     message = state == SelfServiceComman.State.QA_VALIDATION ? registeredQuestion : LanguageSettings.GetLanguageValue("MSG_NO_ENROLLMENT_AVAIABLE", language);
 
-                    if (state == SelfServiceComman.State.QA_VALIDATION && am.ssVerificationObj.noofAnsNeeded > registeredQuestion.Split(new string[] { QVPairList.__CHAR_SEPERATOR.ToString() }, StringSplitOptions.None).ToList().Count)
+                    if (state == SelfServiceComman.State.QA_VALIDATION && accountMgmt.ssVerificationObj.noofAnsNeeded > registeredQuestion.Split(new string[] { QVPairList.__CHAR_SEPERATOR }, StringSplitOptions.None).ToList().Count)
                     {
                         state = SelfServiceComman.State.INSUFFICIENT_ANSWERS;
                         message = LanguageSettings.GetLanguageValue("MSG_ANSWER_COUNT_MORE_THAN_ACTUAL", language);
@@ -198,24 +198,24 @@ namespace CalneVan
             trytime = locktime = 0;
             try
             {
-                AccountManagement am = (AccountManagement)AccountManagement.Load(domain);
+                AccountManagement accountMgmt = AccountManagement.Load(domain);
 
-                if (am.ssVerificationObj.chkAnsQue && am.ssVerificationObj.chkEmail)
+                if (accountMgmt.ssVerificationObj.chkAnsQue && accountMgmt.ssVerificationObj.chkEmail)
                 {
                     state = SelfServiceComman.State.EMAIL_CQ_VALIDATION;
                 }
-                else if (am.ssVerificationObj.chkAnsQue)
+                else if (accountMgmt.ssVerificationObj.chkAnsQue)
                 {
                     state = SelfServiceComman.State.QA_VALIDATION;
                 }
-                else if (am.ssVerificationObj.chkEmail)
+                else if (accountMgmt.ssVerificationObj.chkEmail)
                 {
                     state = SelfServiceComman.State.EMAIL_CODE_VALIDATION;
                 }
-                trytime = am.ssVerificationObj.isUserBlock ? am.ssVerificationObj.noofInvAttempt : 0;
-                locktime = am.ssVerificationObj.isUserBlock ? am.ssVerificationObj.blocktime : 0;
+                trytime = accountMgmt.ssVerificationObj.isUserBlock ? accountMgmt.ssVerificationObj.noofInvAttempt : 0;
+                locktime = accountMgmt.ssVerificationObj.isUserBlock ? accountMgmt.ssVerificationObj.blocktime : 0;
 
-                reqOfSteps = am.ssVerificationObj.chkAnsAllRegQue ? am.ssRegObj.noofAnswersToReg : am.ssVerificationObj.noofAnsNeeded;
+                reqOfSteps = accountMgmt.ssVerificationObj.chkAnsAllRegQue ? accountMgmt.ssRegObj.noofAnswersToReg : accountMgmt.ssVerificationObj.noofAnsNeeded;
             }
             catch { }
             return (state == SelfServiceComman.State.EMAIL_CQ_VALIDATION || state == SelfServiceComman.State.QA_VALIDATION) ? reqOfSteps : 0;
@@ -234,7 +234,7 @@ namespace CalneVan
                 if (DomainSettings.UseDefaultScope)
                     scopeInfo = DomainSettings.CurrentScope;
                     
-                domain = (string)scopeInfo.DomainName;
+                domain = scopeInfo.DomainName;
             }
             catch { }
             return domain;

@@ -48,34 +48,34 @@ namespace CalneVan
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Dictionary<string, string> GetDNFromObjectGuidForHD(List<string> moList, List<string> hdList, out Dictionary<string, string> hdDictn, string domain)
         {
-            Dictionary<string, string> moguidDict = new Dictionary<string, string>();
+            Dictionary<string, string> moDnDict = new Dictionary<string, string>();
             hdDictn = new Dictionary<string, string>();
             try
             {
                 hdDictn = ADCommonMethods.GetDNFromObjectGuid(hdList, domain);
-                moguidDict = ADCommonMethods.GetDNFromObjectGuid(moList, domain);
+                moDnDict = ADCommonMethods.GetDNFromObjectGuid(moList, domain);
             }
             catch
             {
             }
-            return moguidDict;
+            return moDnDict;
 
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Dictionary<string, string> GetObjectGuidFromDnForHD(List<string> moList, List<string> hdList, out Dictionary<string, string> hdDictn, string domain)
         {
-            Dictionary<string, string> moDndict = new Dictionary<string, string>();
+            Dictionary<string, string> moGuidDict = new Dictionary<string, string>();
             hdDictn = new Dictionary<string, string>();
             try
             {
                 hdDictn = ADCommonMethods.GetObjectGuidFromDn(hdList, domain);
-                moDndict = ADCommonMethods.GetObjectGuidFromDn(moList, domain);
+                moGuidDict = ADCommonMethods.GetObjectGuidFromDn(moList, domain);
             }
             catch
             {
             }
-            return moDndict;
+            return moGuidDict;
 
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -83,9 +83,8 @@ namespace CalneVan
         {
             try
             {
-                bool isCulture = System.Globalization.CultureInfo.GetCultures(System.Globalization.CultureTypes.SpecificCultures)
-                               .Any(culture => String.Equals(culture.Name, language, StringComparison.InvariantCultureIgnoreCase)); 
-                return isCulture;
+                return System.Globalization.CultureInfo.GetCultures(System.Globalization.CultureTypes.SpecificCultures)
+                               .Any(culture => String.Equals(culture.Name, language, StringComparison.InvariantCultureIgnoreCase));
             }
             catch
             {
@@ -126,14 +125,13 @@ namespace CalneVan
         public string LoadRoleSettings(string scopeDn)
         {
             RoleManagement roleManagement;
-            string xml;
-            string message = string.Empty;
+            string rolesXml = string.Empty;
             try
             {
-                message = StorageUtil.XmlUtil.XmlDeserialize(Path.Combine(scopeDn, SSCommanVariables.RoleSettingsFileName));
-                if (!string.IsNullOrEmpty(message))
+                rolesXml = StorageUtil.XmlUtil.XmlDeserialize(Path.Combine(scopeDn, SSCommanVariables.RoleSettingsFileName));
+                if (!string.IsNullOrEmpty(rolesXml))
                 {
-                    roleManagement = (RoleManagement)XmlUtil.Deserialize(message);
+                    roleManagement = (RoleManagement)XmlUtil.Deserialize(rolesXml);
                     try
                     {
                         foreach (var role in roleManagement.RoleList)
@@ -147,14 +145,13 @@ namespace CalneVan
                     catch
                     {
                     }
-                    xml = XmlUtil.Serialize(roleManagement);
-                    return xml.ToString();
+                    return XmlUtil.Serialize(roleManagement);
                 }
             }
             catch
             {
             }
-            return message;
+            return rolesXml;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -163,13 +160,13 @@ namespace CalneVan
             domainWithRoleManagementSettings = new Dictionary<string, string>();
             try
             {
-                DomainSettings domain = (DomainSettings)StorageUtil.XmlUtil.Deserialize(StorageUtil.XmlUtil.XmlDeserialize(SSCommanVariables.DomainSettingsFileName));
-                foreach (ScopeManagement scopeMgmt in domain.Scopes)
+                DomainSettings domainSettings = (DomainSettings)StorageUtil.XmlUtil.Deserialize(StorageUtil.XmlUtil.XmlDeserialize(SSCommanVariables.DomainSettingsFileName));
+                foreach (ScopeManagement scopeMgmt in domainSettings.Scopes)
                 {
                     DomainSettings.ConfiguredScopes[scopeMgmt.Scope] = scopeMgmt;
                     domainWithRoleManagementSettings[scopeMgmt.Scope] = this.LoadRoleSettings(scopeMgmt.Scope);
                 }
-                return StorageUtil.XmlUtil.Serialize(domain);
+                return StorageUtil.XmlUtil.Serialize(domainSettings);
             }
             catch
             {
@@ -439,10 +436,10 @@ namespace CalneVan
             {
                 GeneralLib.ScopeManagement scopeMgmt = ServiceHelperUtil.GetScopeMgmtInstance(scopeDn);
                 string connectedDC = ADCommonMethods.GetConnectedDC(scopeMgmt, out message);
-                string server = string.IsNullOrEmpty(connectedDC) ? "LDAP://" + compuerDn : "LDAP://" + connectedDC + "/" + compuerDn;
-                using (System.DirectoryServices.DirectoryEntry obDirEntry = new System.DirectoryServices.DirectoryEntry(server, scopeMgmt.Username, scopeMgmt.Password))
+                string adPath = string.IsNullOrEmpty(connectedDC) ? "LDAP://" + compuerDn : "LDAP://" + connectedDC + "/" + compuerDn;
+                using (System.DirectoryServices.DirectoryEntry computerEntry = new System.DirectoryServices.DirectoryEntry(adPath, scopeMgmt.Username, scopeMgmt.Password))
                 {
-                    value = obDirEntry.Properties["sAMAccountName"][0].ToString();
+                    value = computerEntry.Properties["sAMAccountName"][0].ToString();
                 }
             }
             catch (Exception e)

@@ -80,8 +80,8 @@ namespace CalneVan
                 {
                     if (tokenObj.Action == SSActions.ForgotPassword || tokenObj.Action == SSActions.UnlockAccount || tokenObj.Action == SSActions.UpdateProperties)
                     {
-                        EmailAction eAction = (tokenObj.Action == SSActions.ForgotPassword) ? EmailAction.ApprovalUpdationForForgotPassword : ((tokenObj.Action == SSActions.UnlockAccount) ? EmailAction.ApprovalUpdation : EmailAction.ApprovalUpdationForProfileEdit);
-                        ServiceHelperUtil.MailNotifications(tokenObj.UserName, tokenObj.ComputerName, tokenObj.DomainName, eAction, tokenObj.Interface, tokenObj.Action, token);
+                        EmailAction emailAction = (tokenObj.Action == SSActions.ForgotPassword) ? EmailAction.ApprovalUpdationForForgotPassword : ((tokenObj.Action == SSActions.UnlockAccount) ? EmailAction.ApprovalUpdation : EmailAction.ApprovalUpdationForProfileEdit);
+                        ServiceHelperUtil.MailNotifications(tokenObj.UserName, tokenObj.ComputerName, tokenObj.DomainName, emailAction, tokenObj.Interface, tokenObj.Action, token);
                     }
                 }
                 return TokenManagement.UpdateToken(token, status, approvalInterface, data, approvalTime, approvalComputer, approvalBy, message);
@@ -149,10 +149,10 @@ namespace CalneVan
                 {
                     if (AuthorizationManager.HavePermission(helpdesk, username, scope, out message))
                     {
-                        AccountManagement accountObj = (AccountManagement)AccountManagement.Load(scopeDn);
-                        ADPropertiesTemplate tempalte = accountObj.propertiesObj;
-                        tempalte = ADCommonMethods.LoadTemplateWithValues(username, scopeDn, tempalte, out message);
-                        return tempalte.GetXmlFromInstance().ToString();
+                        AccountManagement accountObj = AccountManagement.Load(scopeDn);
+                        ADPropertiesTemplate template = accountObj.propertiesObj;
+                        template = ADCommonMethods.LoadTemplateWithValues(username, scopeDn, template, out message);
+                        return template.GetXmlFromInstance().ToString();
                     }
                     else
                     {
@@ -182,7 +182,7 @@ namespace CalneVan
                 string sAccountDN = ServiceHelperUtil.GetUserDn(username, domainName, out message);
                 sResult = ADObjectCreationUtil.UpdateObject(sAccountDN, objData, (AttributeUpdationMode)Enum.Parse(typeof(AttributeUpdationMode), updateMode), domainName, out retValue, AuditType.HelpDeskUpdates, string.Empty, out message);
                 SSStatus status = (sResult == AdsResources.ADObjectCreationUtil_UpdateObjects_Updation_Success || sResult.Contains(EN.PROPERTIES_UPDATE_SENT_APPROVER)) ? SSStatus.Success : SSStatus.Failed;
-                token = int.Parse(TokenManagement.CreateToken(username, computerName, DateTime.Now, interfaceType, SSActions.UpdateProperties, status, ClientInterface.Server, DateTime.Now, computerName, helpdesk, ServiceHelperUtil.GetProfileUpdateXmlData(objData, username, domainName), message, domainName).ToString());
+                token = TokenManagement.CreateToken(username, computerName, DateTime.Now, interfaceType, SSActions.UpdateProperties, status, ClientInterface.Server, DateTime.Now, computerName, helpdesk, ServiceHelperUtil.GetProfileUpdateXmlData(objData, username, domainName), message, domainName);
                 if (status != SSStatus.Success)
                 {
                     AuditManagement.CreateLog(username, computerName, DateTime.Now, interfaceType, AuditType.PropertiesUpdation, SSActions.UpdateProperties, status, message, token, domainName);
@@ -232,15 +232,15 @@ namespace CalneVan
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string LoadTemplateWithValues(string username, string scopeDn, out string message)
         {
-            ADPropertiesTemplate tempalte = null;
+            ADPropertiesTemplate template = null;
             string result = string.Empty;
             message = string.Empty;
             try
             {
-                AccountManagement accountObj = (AccountManagement)AccountManagement.Load(scopeDn);
-                tempalte = accountObj.propertiesObj;
-                tempalte = ADCommonMethods.LoadTemplateWithValues(username, scopeDn, tempalte, out message);
-                result = tempalte.GetXmlFromInstance().ToString();
+                AccountManagement accountObj = AccountManagement.Load(scopeDn);
+                template = accountObj.propertiesObj;
+                template = ADCommonMethods.LoadTemplateWithValues(username, scopeDn, template, out message);
+                result = template.GetXmlFromInstance().ToString();
             }
             catch (Exception ex)
             {
@@ -254,7 +254,7 @@ namespace CalneVan
         public string UpdateObject(string username, Dictionary<string, object> objData, string updateMode, string scopeDn, out string message, AuditType auditType, string computerName, ClientInterface interfaceType, SSActions action, DateTime time, out bool success, string language)
         {
             string sResult = string.Empty;
-            string temp = message = string.Empty;
+            string messageKey = message = string.Empty;
             AuditType ticketAudit = auditType;
             success = false;
             int token;
@@ -269,18 +269,18 @@ namespace CalneVan
                     {
                         ServiceHelperUtil.CheckTrailLimitation(scopeDn);
                     }
-                    temp = EN.SELF_PROPERTIES_UPDATE_AUDIT_MSG;
+                    messageKey = EN.SELF_PROPERTIES_UPDATE_AUDIT_MSG;
                 }
                 SSStatus status = success ? ((action == SSActions.UpdateProperties) ? SSStatus.Success : SSStatus.None) : (string.IsNullOrEmpty(sResult) ? SSStatus.None : SSStatus.Failed);
-                token = int.Parse(TokenManagement.CreateToken(username, computerName, time, interfaceType, action, status, ClientInterface.Server, null, string.Empty, string.Empty, ServiceHelperUtil.GetProfileUpdateXmlData(objData, username, scopeDn), message, scopeDn).ToString());
+                token = TokenManagement.CreateToken(username, computerName, time, interfaceType, action, status, ClientInterface.Server, null, string.Empty, string.Empty, ServiceHelperUtil.GetProfileUpdateXmlData(objData, username, scopeDn), message, scopeDn);
                 if ((ticketAudit == AuditType.ForgotPassword) && token > 0)
                 {
                     success = true;
-                    temp = EN.PROPERTIES_UPDATE_SENT_APPROVER;
+                    messageKey = EN.PROPERTIES_UPDATE_SENT_APPROVER;
                 }
-                if (!string.IsNullOrEmpty(temp))
+                if (!string.IsNullOrEmpty(messageKey))
                 {
-                    message = LanguageSettings.GetLanguageValue(temp, language);
+                    message = LanguageSettings.GetLanguageValue(messageKey, language);
                 }
                 AuditManagement.CreateLog(username, computerName, time, interfaceType, auditType, action, status, message, token, scopeDn);
                 ServiceHelperUtil.MailNotifications(username, computerName, scopeDn, (auditType == AuditType.UpdateOrResetProperties) ? EmailAction.ProfilePassword : EmailAction.ForgotPassword, interfaceType, action, token, auditType == AuditType.UpdateOrResetProperties, string.Empty);
@@ -328,12 +328,12 @@ namespace CalneVan
             try
             {
                 string settings = SSCommonMethods.LoadSettings(SSCommanVariables.LanguageSettingsFileName);
-                List<LanguageSettings> list = LanguageSettings.GetListLanguageSetting(settings);
-                foreach (LanguageSettings obj in list)
+                List<LanguageSettings> languages = LanguageSettings.GetListLanguageSetting(settings);
+                foreach (LanguageSettings languageSettings in languages)
                 {
-                    if (obj.Language == language)
+                    if (languageSettings.Language == language)
                     {
-                        foreach (LKeysValues keyValue in obj.KeysValues)
+                        foreach (LKeysValues keyValue in languageSettings.KeysValues)
                         {
                             retValue[keyValue.Key] = keyValue.Value;
                         }
