@@ -276,15 +276,15 @@ namespace CalneVan
         /// <param name="message"></param> - obj Count
         public DataTable GetADobjProperties(string scopeDN, ObjectType objectType, string keyword, string managedScope, string language, out string message)
         {
-            DataTable ds = new DataTable();
+            DataTable table = new DataTable();
             message = string.Empty;
             try
             {
-                ds = ADCommonMethods.GetADObjProperties(scopeDN, objectType, keyword, ServiceHelperUtil.GetScopeMgmtInstance(managedScope));
-                message = LanguageSettings.GetLanguageValue(SSCommanVariables.NoObjFound, language) + (ds.Rows.Count > 0 ? ds.Rows.Count.ToString() : LanguageSettings.GetLanguageValue(SSCommanVariables.NoResultFound, language));
+                table = ADCommonMethods.GetADObjProperties(scopeDN, objectType, keyword, ServiceHelperUtil.GetScopeMgmtInstance(managedScope));
+                message = LanguageSettings.GetLanguageValue(SSCommanVariables.NoObjFound, language) + (table.Rows.Count > 0 ? table.Rows.Count.ToString() : LanguageSettings.GetLanguageValue(SSCommanVariables.NoResultFound, language));
             }
             catch { }
-            return ds;
+            return table;
         }
 
         /// <summary>

@@ -30,9 +30,7 @@ namespace CalneVan
 
         public static ScopeManagement GetScopeMgmtInstance(string scopeDn)
         {
-            ScopeManagement scopeMgmt = (!DomainSettings.ConfiguredScopes.ContainsKey(scopeDn.ToLower())) ? null : DomainSettings.ConfiguredScopes[scopeDn.ToLower()];
-
-            return scopeMgmt;
+            return (!DomainSettings.ConfiguredScopes.ContainsKey(scopeDn.ToLower())) ? null : DomainSettings.ConfiguredScopes[scopeDn.ToLower()];
         }
 
         public static void ServiceStartupConfiguration()
@@ -780,25 +778,25 @@ namespace CalneVan
                 {
                     foreach (string action in Enum.GetNames(typeof(SSActions)))
                     {
-                        SSActions sSAction = (SSActions)Enum.Parse(typeof(SSActions), action);
+                        SSActions ssAction = (SSActions)Enum.Parse(typeof(SSActions), action);
 
-                        switch (sSAction)
+                        switch (ssAction)
                         {
                             case SSActions.ResetPassword:
                             case SSActions.UnlockUser:
                             case SSActions.EnrollSelfService:
-                                statisticsData.Values[sSAction.ToString()] = StatisticsData.GetActionsCount(auditDataTable, sSAction);
+                                statisticsData.Values[ssAction.ToString()] = StatisticsData.GetActionsCount(auditDataTable, ssAction);
                                 break;
                             case SSActions.ChangePassword:
                                 if (heading.Key.Equals(SSCommonClasses.HomeStatisticsHeadings.Keys.ToList()[1]))
                                 {
-                                    statisticsData.Values[sSAction.ToString()] = StatisticsData.GetActionsCount(auditDataTable, sSAction);
+                                    statisticsData.Values[ssAction.ToString()] = StatisticsData.GetActionsCount(auditDataTable, ssAction);
                                 }
                                 break;
                             case SSActions.SynchronizePasswords:
                                 if (heading.Key.Equals(SSCommonClasses.HomeStatisticsHeadings.Keys.ToList()[3]))
                                 {
-                                    statisticsData.Values["Change Password"] = StatisticsData.GetActionsCount(auditDataTable, sSAction);
+                                    statisticsData.Values["Change Password"] = StatisticsData.GetActionsCount(auditDataTable, ssAction);
                                 }
 
                                 break;
@@ -843,18 +841,18 @@ namespace CalneVan
             {
                 foreach (string name in Enum.GetNames(typeof(SSActions)))
                 {
-                    SSActions sSAction = (SSActions)Enum.Parse(typeof(SSActions), name);
-                    switch (sSAction)
+                    SSActions ssAction = (SSActions)Enum.Parse(typeof(SSActions), name);
+                    switch (ssAction)
                     {
                         case SSActions.EmailNotificationSend:
                         case SSActions.UnEnrollSelfService:
                         case SSActions.All:
                             break;
                         case SSActions.SynchronizePasswords:
-                            dataList["Change Password"] = StatisticsData.GetActionsCount(actionDataTable, sSAction);
+                            dataList["Change Password"] = StatisticsData.GetActionsCount(actionDataTable, ssAction);
                             break;
                         default:
-                            dataList[sSAction.ToString()] = StatisticsData.GetActionsCount(actionDataTable, sSAction);
+                            dataList[ssAction.ToString()] = StatisticsData.GetActionsCount(actionDataTable, ssAction);
                             break;
                     }
                 }
@@ -865,23 +863,23 @@ namespace CalneVan
                 string[] statusList = Enum.GetNames(typeof(SSStatus));
                 foreach (string currentStatus in statusList)
                 {
-                    SSStatus sSStatus = (SSStatus)Enum.Parse(typeof(SSStatus), currentStatus);
+                    SSStatus ssStatus = (SSStatus)Enum.Parse(typeof(SSStatus), currentStatus);
                     switch (action)
                     {
                         case SSActions.SynchronizePasswords:
                         case SSActions.UnSynchronizePasswords:
-                            if (sSStatus == SSStatus.Success || sSStatus == SSStatus.ActionFailed)
+                            if (ssStatus == SSStatus.Success || ssStatus == SSStatus.ActionFailed)
                             {
-                                dataList[sSStatus.ToString()] = StatisticsData.GetStatusCount(actionDataTable, sSStatus);
+                                dataList[ssStatus.ToString()] = StatisticsData.GetStatusCount(actionDataTable, ssStatus);
                             }
                             break;
                         case SSActions.ResetPassword:
                         case SSActions.UnlockUser:
                         case SSActions.EnrollSelfService:
                         case SSActions.ChangePassword:
-                            if (sSStatus != SSStatus.All && sSStatus != SSStatus.CreationSuccess && sSStatus != SSStatus.ResetSuccess && sSStatus != SSStatus.SetSuccess)
+                            if (ssStatus != SSStatus.All && ssStatus != SSStatus.CreationSuccess && ssStatus != SSStatus.ResetSuccess && ssStatus != SSStatus.SetSuccess)
                             {
-                                dataList[sSStatus.ToString()] = StatisticsData.GetStatusCount(actionDataTable, sSStatus);
+                                dataList[ssStatus.ToString()] = StatisticsData.GetStatusCount(actionDataTable, ssStatus);
                             }
                             break;
                         default:

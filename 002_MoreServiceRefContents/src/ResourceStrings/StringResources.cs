@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace ResourceStrings
 {
     /// <summary>
-    /// The obfuscator's string pool of the service (HelpDeskReportFilter): id -> string.
+    /// The service's string table (HelpDeskReportFilter): id -> string.
     /// </summary>
     internal static class StringResources
     {
