@@ -303,8 +303,8 @@ namespace CalneVan
                 if (scope != null && ADCommonMethods.ChangePassword(userName, scope, currentPassword, newPassword, out message))
                 {
                     retValue = true;
-                    string rule = string.Empty;
-                    selfService = AuthorizationManager.HasSelfService(userName, scope, out rule);
+                    string selfServiceMessage = string.Empty;
+                    selfService = AuthorizationManager.HasSelfService(userName, scope, out selfServiceMessage);
                     // Mail Notifications
                     ServiceHelperUtil.MailNotifications(userName, computerName, scopeDn, EmailAction.PasswordChange, intrefaceType, SSActions.UnlockAccount, 0, selfService, newPassword);
                     if (!selfService)
