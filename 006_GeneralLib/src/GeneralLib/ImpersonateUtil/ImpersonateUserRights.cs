@@ -1,36 +1,64 @@
-using System;
 using System.Runtime.CompilerServices;
-using System.Security.Permissions;
-using Microsoft.Win32.SafeHandles;
 
 namespace GeneralLib.ImpersonateUtil
 {
-    /// <summary>
-    /// Impersonate another user for current application
-    /// </summary>
+    using System;
+    using System.Runtime.InteropServices;
+    using System.Security.Permissions;
+    using System.Security.Principal;
+
+#pragma warning disable CA1416
+
     [PermissionSetAttribute(SecurityAction.Demand, Name = "FullTrust")]
     public partial class ImpersonateUserRights : IDisposable
     {
-        /// <summary>
-        /// A System.Runtime.InteropServices.SafeHandle class for critical Windows
-        /// token handles.
-        /// </summary>
-        public sealed class SafeTokenHandle : SafeHandleZeroOrMinusOneIsInvalid
+        //constructor
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ImpersonateUserRights(string domain, string username, string password)
         {
-            private SafeTokenHandle()
-                : base(true)
-            {
-            }
+            bool LoggedOn = false;
+            int error = 0;
 
-            /// <summary>
-            /// Releases the handle.
-            /// </summary>
-            /// <returns>Returns true if handle is released successfully, false otherwise.</returns>
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            protected override bool ReleaseHandle()
+            // attempt to log user in
+            LoggedOn = ymVStlsqhf(
+                username,
+                domain,
+                password,
+                LOGON32_LOGON_NEW_CREDENTIALS,
+                LOGON32_PROVIDER_DEFAULT,
+                out qYJSeoAC3f
+            );
+
+            if (LoggedOn)
             {
-                return SpG0ZPvs5u(handle);
+                // get windows id of new token from user
+                _windowsImpersonationContext = WindowsIdentity.Impersonate(qYJSeoAC3f.DangerousGetHandle());
             }
+            else
+            {
+                error = Marshal.GetLastWin32Error();
+
+                throw new ApplicationException(string.Format(IFXBxOF4LIpRf0rIua.Ol9ds4mPwwVucMmD1n.GlXlOr3XkF(14736), error));
+            }
+            return;
         }
+
+        public void Dispose()
+        {
+            // must be called first 
+            _windowsImpersonationContext.Dispose();
+            // must be called second
+            qYJSeoAC3f.Dispose();
+        }
+      
+		#region using
+        // constants for logon system
+        private const int LOGON32_LOGON_NEW_CREDENTIALS = 9;
+        private const int LOGON32_PROVIDER_DEFAULT = 0;
+
+        private readonly global::System.Security.Principal.WindowsImpersonationContext _windowsImpersonationContext;
+		#endregion
     }
+
+#pragma warning restore CA1416
 }
