@@ -101,7 +101,7 @@ namespace NativeInterop
             message.LParam = lParam;
             message.WParam = wParam;
             message.Msg = msg;
-            MethodInfo method = control.GetType().GetMethod(nF2NRyXHPj3MaQfgGP.StringTable.fMgCQdkJIM(14718), BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy | BindingFlags.InvokeMethod);
+            MethodInfo method = control.GetType().GetMethod(ResourceStrings.StringTable.GetString(14718), BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy | BindingFlags.InvokeMethod);
             object[] args = new object[1];
             args[0] = message;
             method.Invoke(control, args);

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 namespace ResourceStrings
 {
     /// <summary>
-    /// The obfuscator's string pool of GeneralLib (OperatingSystemDetector, NativeWindowHelper): id -> string.
+    /// The string table of GeneralLib (OperatingSystemDetector, NativeWindowHelper, ControlMessageRelay, ThemeColors,
+    /// ExceptionHandlerIsland.Interop): id -> string.
     /// </summary>
     internal static class StringTable
     {
@@ -17,10 +18,13 @@ namespace ResourceStrings
             { 1558, "Windows Server 2008" },
             { 1600, "Windows Server 2003" },
             { 1642, "Windows Vista" },
-            { 14718, "WndProc" }
+            { 14718, "WndProc" },
+            { 15438, "NormalColor" },
+            { 15464, "HomeStead" },
+            { 15486, "Metallic" }
         };
 
-        public static string akYsV8ApK0(int id)
+        public static string GetString(int id)
         {
             return Strings[id];
         }

@@ -11,40 +11,40 @@ namespace SystemInfo
         {
             var osName = GeneralLib.OSUtil.OSName.Unknown;
             var caption = string.Empty;
-            var searcher = new ManagementObjectSearcher(ResourceStrings.StringTable.akYsV8ApK0(1386));
+            var searcher = new ManagementObjectSearcher(ResourceStrings.StringTable.GetString(1386));
             using (var enumerator = searcher.Get().GetEnumerator())
             {
                 if (enumerator.MoveNext())
                 {
                     var managementObject = (ManagementObject)enumerator.Current;
-                    caption = managementObject[ResourceStrings.StringTable.akYsV8ApK0(1472)].ToString();
+                    caption = managementObject[ResourceStrings.StringTable.GetString(1472)].ToString();
                 }
             }
 
-            if (caption.Contains(ResourceStrings.StringTable.akYsV8ApK0(1490)))
+            if (caption.Contains(ResourceStrings.StringTable.GetString(1490)))
             {
                 osName = GeneralLib.OSUtil.OSName.Windows7;
             }
-            else if (caption.Contains(ResourceStrings.StringTable.akYsV8ApK0(1512)))
+            else if (caption.Contains(ResourceStrings.StringTable.GetString(1512)))
             {
                 osName = GeneralLib.OSUtil.OSName.Windows8;
             }
-            else if (caption.Contains(ResourceStrings.StringTable.akYsV8ApK0(1534)))
+            else if (caption.Contains(ResourceStrings.StringTable.GetString(1534)))
             {
                 osName = GeneralLib.OSUtil.OSName.WindowsXp;
             }
 
-            if (caption.Contains(ResourceStrings.StringTable.akYsV8ApK0(1558)))
+            if (caption.Contains(ResourceStrings.StringTable.GetString(1558)))
             {
                 osName = GeneralLib.OSUtil.OSName.Server2008;
             }
 
-            if (caption.Contains(ResourceStrings.StringTable.akYsV8ApK0(1600)))
+            if (caption.Contains(ResourceStrings.StringTable.GetString(1600)))
             {
                 osName = GeneralLib.OSUtil.OSName.Server2003;
             }
 
-            if (caption.Contains(ResourceStrings.StringTable.akYsV8ApK0(1642)))
+            if (caption.Contains(ResourceStrings.StringTable.GetString(1642)))
             {
                 osName = GeneralLib.OSUtil.OSName.Vista;
             }

@@ -59,15 +59,15 @@ namespace VisualThemes
             {
                 return ColorSchemeKind.NoTheme;
             }
-            if (schemeName == nF2NRyXHPj3MaQfgGP.StringTable.fMgCQdkJIM(15438))
+            if (schemeName == ResourceStrings.StringTable.GetString(15438))
             {
                 return ColorSchemeKind.NormalColor;
             }
-            if (schemeName == nF2NRyXHPj3MaQfgGP.StringTable.fMgCQdkJIM(15464))
+            if (schemeName == ResourceStrings.StringTable.GetString(15464))
             {
                 return ColorSchemeKind.HomeStead;
             }
-            if (schemeName == nF2NRyXHPj3MaQfgGP.StringTable.fMgCQdkJIM(15486))
+            if (schemeName == ResourceStrings.StringTable.GetString(15486))
             {
                 return ColorSchemeKind.Metallic;
             }

@@ -60,7 +60,7 @@ namespace WindowInterop
             message.LParam = lParam;
             message.WParam = wParam;
             message.Msg = msg;
-            MethodInfo windowProcedure = control.GetType().GetMethod(ResourceStrings.StringTable.akYsV8ApK0(14718),
+            MethodInfo windowProcedure = control.GetType().GetMethod(ResourceStrings.StringTable.GetString(14718),
                 BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy |
                 BindingFlags.InvokeMethod);
             object[] arguments = new object[1];

@@ -45,7 +45,7 @@ namespace GeneralLib.ExceptionHandlerIsland
             message.Msg = msg;
 
             MethodInfo method = control.GetType().GetMethod(
-                IFXBxOF4LIpRf0rIua.Ol9ds4mPwwVucMmD1n.GlXlOr3XkF(14718),
+                ResourceStrings.StringTable.GetString(14718),
                 BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy | BindingFlags.InvokeMethod);
             object[] args = new object[] { message };
             method.Invoke(control, args);

@@ -38,7 +38,7 @@ namespace GeneralLib.ImpersonateUtil
             {
                 error = Marshal.GetLastWin32Error();
 
-                throw new ApplicationException(string.Format(IFXBxOF4LIpRf0rIua.Ol9ds4mPwwVucMmD1n.GlXlOr3XkF(14736), error));
+                throw new ApplicationException(string.Format(ResourceStrings.StringTable.GetString(14736), error));
             }
             return;
         }
