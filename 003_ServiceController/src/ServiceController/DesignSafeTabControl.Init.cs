@@ -3,7 +3,7 @@ namespace DesignSafeControls
     internal partial class DesignSafeTabControl
     {
         /// <summary>The obfuscator's per-instance init call: nothing to do.</summary>
-        internal static void XU2raecck5Znvlebwb4(object e)
+        internal static void InitializeInstance(object e)
         {
         }
     }

@@ -25,7 +25,7 @@ namespace DesignSafeControls
         public DesignSafeTabControl()
         {
             InitializeHost();
-            XU2raecck5Znvlebwb4(this);
+            InitializeInstance(this);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -43,7 +43,7 @@ namespace DesignSafeControls
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void InitializeHost()
         {
-            InitializerHost.VAyFEUTUAYB5fu7SOt.ldHtrdEzW3Jjq();
+            InitializerHost.ModuleInitializer.Initialize();
         }
     }
 }

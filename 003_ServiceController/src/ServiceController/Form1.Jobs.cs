@@ -97,7 +97,7 @@ namespace ServiceController
         private void HandleSaveClick(object sender, EventArgs e)
         {
             progressForm = new FormProgress("Restarting the service...", false);
-            installWorker2.RunWorkerAsync();
+            restartWorker.RunWorkerAsync();
             FormBase.ShowChildDialog(this, progressForm);
         }
 

@@ -3,7 +3,7 @@ namespace ServiceController
     public partial class FormInitialize
     {
         /// <summary>The obfuscator's per-instance init call: nothing to do.</summary>
-        internal static void xetHFkcnvGPK486cMy4(object e)
+        internal static void InitializeInstance(object e)
         {
         }
     }

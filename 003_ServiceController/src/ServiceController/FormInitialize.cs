@@ -91,7 +91,7 @@ namespace ServiceController
             InitializeRuntime();
             components = null;
             mainForm = null;
-            xetHFkcnvGPK486cMy4(this);
+            InitializeInstance(this);
             InitializeComponent();
         }
 
@@ -301,7 +301,7 @@ namespace ServiceController
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void InitializeRuntime()
         {
-            InitializerHost.VAyFEUTUAYB5fu7SOt.ldHtrdEzW3Jjq();
+            InitializerHost.ModuleInitializer.Initialize();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

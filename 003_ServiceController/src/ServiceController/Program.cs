@@ -17,7 +17,7 @@ namespace Bootstrap
 
             Application.SetCompatibleTextRenderingDefault(false);
 
-            InitializerHost.VAyFEUTUAYB5fu7SOt.ldHtrdEzW3Jjq();
+            InitializerHost.ModuleInitializer.Initialize();
 
             FormBase.FormIco = ServiceController.Properties.Resources.apm;
 

@@ -308,20 +308,20 @@ namespace ServiceController
                 if (ADDomainSetting == null)
                     return;
                 bool IsSelected;
-                FormNewScopeManagement ScopeManagementSettings2 = new FormNewScopeManagement();
-                ScopeManagementSettings2.ShowHelp = false;
-                ScopeManagementSettings2.SetToUI(ADDomainSetting);
+                FormNewScopeManagement ScopeEditor = new FormNewScopeManagement();
+                ScopeEditor.ShowHelp = false;
+                ScopeEditor.SetToUI(ADDomainSetting);
                 Form FormWindowSettings = new FormBase();
                 FormWindowSettings.Name = "FormNewScope";
-                FormWindowSettings.Size = ScopeManagementSettings2.Size;
+                FormWindowSettings.Size = ScopeEditor.Size;
                 FormWindowSettings.Height = 450;
                 FormWindowSettings.FormBorderStyle = FormBorderStyle.None;
 
-                ScopeManagementSettings2.Dock = DockStyle.Fill;
-                ScopeManagementSettings2.HeaderText = string.Format("Scope settings - {0}", ScopeValue);
-                FormWindowSettings.Controls.Add(ScopeManagementSettings2);
+                ScopeEditor.Dock = DockStyle.Fill;
+                ScopeEditor.HeaderText = string.Format("Scope settings - {0}", ScopeValue);
+                FormWindowSettings.Controls.Add(ScopeEditor);
                 FormWindowSettings.ShowInTaskbar = false;
-                ScopeManagementSettings2.Show();
+                ScopeEditor.Show();
                 IsSelected = FormBase.ShowChildDialog(this.ParentForm, FormWindowSettings) == DialogResult.OK;
                 if (!IsSelected)
                     return;

@@ -3,9 +3,9 @@ namespace InitializerHost
     /// <summary>
     /// The obfuscator's module initializer: nothing to set up here.
     /// </summary>
-    internal static class VAyFEUTUAYB5fu7SOt
+    internal static class ModuleInitializer
     {
-        public static void ldHtrdEzW3Jjq()
+        public static void Initialize()
         {
         }
     }

@@ -126,7 +126,7 @@ namespace ServiceController
 
 		private System.ComponentModel.BackgroundWorker dependencyWorker;
 
-		private System.ComponentModel.BackgroundWorker installWorker2;
+		private System.ComponentModel.BackgroundWorker restartWorker;
 
 		private GeneralLib.FormUtil.ASNTabControl MainTabControl;
 

@@ -60,7 +60,7 @@ namespace ServiceController
             this.ManualModeRadio = new System.Windows.Forms.RadioButton();
             this.GeneralModeRadio = new System.Windows.Forms.RadioButton();
             this.MessageLabel = new System.Windows.Forms.Label();
-            this.installWorker2 = new System.ComponentModel.BackgroundWorker();
+            this.restartWorker = new System.ComponentModel.BackgroundWorker();
             this.removeWorker = new System.ComponentModel.BackgroundWorker();
             this.dependencyWorker = new System.ComponentModel.BackgroundWorker();
             this.MainTableLayout.SuspendLayout();
@@ -613,10 +613,10 @@ namespace ServiceController
             this.MessageLabel.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.MessageLabel.Visible = false;
             // 
-            // installWorker2
+            // restartWorker
             // 
-            this.installWorker2.DoWork += new System.ComponentModel.DoWorkEventHandler(this.RunMainWork);
-            this.installWorker2.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.FinishProgress);
+            this.restartWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.RunMainWork);
+            this.restartWorker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.FinishProgress);
             // 
             // removeWorker
             // 
