@@ -136,20 +136,20 @@ namespace ValriRix
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void LoadAttribute(ADPropertyParameters attr) {
-            string[] strArray;
+            string[] parts;
             this.ChbUseHome.Visible = attr.Editable;
             this.LbDesciption.Text = attr.DisplayName;
             this.pictureBox1.Visible = !string.IsNullOrWhiteSpace(attr.HelpInfo);
             this.toolTip1.SetToolTip(this.pictureBox1, attr.HelpInfo);
             if (attr.Value != null && !string.IsNullOrEmpty(attr.Value.ToString())) {
-                strArray = attr.Value.ToString().Split(new string[] { "\t" }, StringSplitOptions.None);
-                if (strArray.Length <= 1) {
+                parts = attr.Value.ToString().Split(new string[] { "\t" }, StringSplitOptions.None);
+                if (parts.Length <= 1) {
                     this.RbUNC.Checked = true;
-                    this.TbShare.Text = strArray[0];
+                    this.TbShare.Text = parts[0];
                 } else {
                     this.RbLocal.Checked = true;
-                    this.TbPath.Text = strArray[1];
-                    this.CbDiskLetters.SelectedItem = strArray[0];
+                    this.TbPath.Text = parts[1];
+                    this.CbDiskLetters.SelectedItem = parts[0];
                 }
             }
             this.AttrPar = attr;
@@ -157,13 +157,13 @@ namespace ValriRix
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override KeyValuePair<string, object> GetAttribute() {
-            object obj2;
+            object homeFolder;
             if (this.RbUNC.Checked) {
-                obj2 = this.TbShare.Text;
+                homeFolder = this.TbShare.Text;
             } else {
-                obj2 = string.Format("{0}\\{1}", this.CbDiskLetters.SelectedItem, this.TbPath.Text);
+                homeFolder = string.Format("{0}\\{1}", this.CbDiskLetters.SelectedItem, this.TbPath.Text);
             }
-            return new KeyValuePair<string, object>(this.NeedUpdate() ? this.AttrPar.LdapName : string.Empty, obj2);
+            return new KeyValuePair<string, object>(this.NeedUpdate() ? this.AttrPar.LdapName : string.Empty, homeFolder);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

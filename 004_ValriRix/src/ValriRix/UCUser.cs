@@ -41,7 +41,7 @@ namespace ValriRix
 
         public override KeyValuePair<string, Object> GetAttribute()
         {
-            return new KeyValuePair<string, object>(NeedUpdate() ? AttrPar.LdapName : string.Empty, string.IsNullOrEmpty(txtValue.Text) ? iAEy41s1f15moKdNtv.nOBSpwcjlRRLg46FXu.HAqDs1SdDq(2958) : txtValue.Text);
+            return new KeyValuePair<string, object>(NeedUpdate() ? AttrPar.LdapName : string.Empty, string.IsNullOrEmpty(txtValue.Text) ? ResourceStrings.StringTable.GetString(2958) : txtValue.Text);
         }
 
         public override ADPropertyParameters GetAttributeAsTemp()
@@ -69,7 +69,7 @@ namespace ValriRix
             {
                 return;
             }
-            txtValue.Text = string.Join(iAEy41s1f15moKdNtv.nOBSpwcjlRRLg46FXu.HAqDs1SdDq(2972), picker.SelectedObjects.ToArray());
+            txtValue.Text = string.Join(ResourceStrings.StringTable.GetString(2972), picker.SelectedObjects.ToArray());
         }
 
         protected override void Dispose(bool disposing)
@@ -99,7 +99,7 @@ namespace ValriRix
             // 
             cbxNeedUpdate.AutoSize = true;
             cbxNeedUpdate.Location = new Point(474, 10);
-            cbxNeedUpdate.Name = iAEy41s1f15moKdNtv.nOBSpwcjlRRLg46FXu.HAqDs1SdDq(2980);
+            cbxNeedUpdate.Name = ResourceStrings.StringTable.GetString(2980);
             cbxNeedUpdate.Size = new Size(15, 14);
             cbxNeedUpdate.TabIndex = 7;
             cbxNeedUpdate.UseVisualStyleBackColor = true;
@@ -108,18 +108,18 @@ namespace ValriRix
             // lblHelp
             // 
             lblHelp.AutoSize = true;
-            lblHelp.Font = new Font(iAEy41s1f15moKdNtv.nOBSpwcjlRRLg46FXu.HAqDs1SdDq(2996), 8.25f, FontStyle.Italic, GraphicsUnit.Point, ((byte)(0)));
+            lblHelp.Font = new Font(ResourceStrings.StringTable.GetString(2996), 8.25f, FontStyle.Italic, GraphicsUnit.Point, ((byte)(0)));
             lblHelp.ForeColor = Color.RoyalBlue;
             lblHelp.Location = new Point(148, 66);
-            lblHelp.Name = iAEy41s1f15moKdNtv.nOBSpwcjlRRLg46FXu.HAqDs1SdDq(3040);
+            lblHelp.Name = ResourceStrings.StringTable.GetString(3040);
             lblHelp.Size = new Size(164, 13);
             lblHelp.TabIndex = 6;
-            lblHelp.Text = iAEy41s1f15moKdNtv.nOBSpwcjlRRLg46FXu.HAqDs1SdDq(3058);
+            lblHelp.Text = ResourceStrings.StringTable.GetString(3058);
             // 
             // txtValue
             // 
             txtValue.Location = new Point(151, 7);
-            txtValue.Name = iAEy41s1f15moKdNtv.nOBSpwcjlRRLg46FXu.HAqDs1SdDq(3140);
+            txtValue.Name = ResourceStrings.StringTable.GetString(3140);
             txtValue.ReadOnly = true;
             txtValue.Size = new Size(317, 20);
             txtValue.TabIndex = 5;
@@ -128,19 +128,19 @@ namespace ValriRix
             // 
             lblDisplayName.AutoEllipsis = true;
             lblDisplayName.Location = new Point(28, 9);
-            lblDisplayName.Name = iAEy41s1f15moKdNtv.nOBSpwcjlRRLg46FXu.HAqDs1SdDq(3158);
+            lblDisplayName.Name = ResourceStrings.StringTable.GetString(3158);
             lblDisplayName.Size = new Size(117, 13);
             lblDisplayName.TabIndex = 4;
-            lblDisplayName.Text = iAEy41s1f15moKdNtv.nOBSpwcjlRRLg46FXu.HAqDs1SdDq(3186);
+            lblDisplayName.Text = ResourceStrings.StringTable.GetString(3186);
             // 
             // btnSelect
             // 
             btnSelect.Enabled = false;
             btnSelect.Location = new Point(151, 33);
-            btnSelect.Name = iAEy41s1f15moKdNtv.nOBSpwcjlRRLg46FXu.HAqDs1SdDq(3208);
+            btnSelect.Name = ResourceStrings.StringTable.GetString(3208);
             btnSelect.Size = new Size(75, 23);
             btnSelect.TabIndex = 8;
-            btnSelect.Text = iAEy41s1f15moKdNtv.nOBSpwcjlRRLg46FXu.HAqDs1SdDq(3230);
+            btnSelect.Text = ResourceStrings.StringTable.GetString(3230);
             btnSelect.UseVisualStyleBackColor = true;
             btnSelect.Click += new EventHandler(this.btnSelect_Click);
             // 
@@ -148,18 +148,18 @@ namespace ValriRix
             // 
             btnClear.Enabled = false;
             btnClear.Location = new Point(232, 33);
-            btnClear.Name = iAEy41s1f15moKdNtv.nOBSpwcjlRRLg46FXu.HAqDs1SdDq(3252);
+            btnClear.Name = ResourceStrings.StringTable.GetString(3252);
             btnClear.Size = new Size(75, 23);
             btnClear.TabIndex = 9;
-            btnClear.Text = iAEy41s1f15moKdNtv.nOBSpwcjlRRLg46FXu.HAqDs1SdDq(3272);
+            btnClear.Text = ResourceStrings.StringTable.GetString(3272);
             btnClear.UseVisualStyleBackColor = true;
             btnClear.Click += new EventHandler(this.btnClear_Click);
             // 
             // pbHelp
             // 
-            pbHelp.Image = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream(iAEy41s1f15moKdNtv.nOBSpwcjlRRLg46FXu.HAqDs1SdDq(3286)));
+            pbHelp.Image = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream(ResourceStrings.StringTable.GetString(3286)));
             pbHelp.Location = new Point(3, 7);
-            pbHelp.Name = iAEy41s1f15moKdNtv.nOBSpwcjlRRLg46FXu.HAqDs1SdDq(3350);
+            pbHelp.Name = ResourceStrings.StringTable.GetString(3350);
             pbHelp.Size = new Size(19, 20);
             pbHelp.SizeMode = PictureBoxSizeMode.StretchImage;
             pbHelp.TabIndex = 10;
@@ -182,7 +182,7 @@ namespace ValriRix
             Controls.Add(lblHelp);
             Controls.Add(txtValue);
             Controls.Add(lblDisplayName);
-            Name = iAEy41s1f15moKdNtv.nOBSpwcjlRRLg46FXu.HAqDs1SdDq(3366);
+            Name = ResourceStrings.StringTable.GetString(3366);
             Size = new Size(499, 87);
             ((ISupportInitialize)pbHelp).EndInit();
             ResumeLayout(false);
