@@ -29,7 +29,7 @@ namespace GeneralLib.ImpersonateUtil
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected override bool ReleaseHandle()
             {
-                return SpG0ZPvs5u(handle);
+                return CloseHandle(handle);
             }
         }
     }

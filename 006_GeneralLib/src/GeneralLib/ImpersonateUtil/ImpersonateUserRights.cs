@@ -20,19 +20,19 @@ namespace GeneralLib.ImpersonateUtil
             int error = 0;
 
             // attempt to log user in
-            LoggedOn = ymVStlsqhf(
+            LoggedOn = LogonUser(
                 username,
                 domain,
                 password,
                 LOGON32_LOGON_NEW_CREDENTIALS,
                 LOGON32_PROVIDER_DEFAULT,
-                out qYJSeoAC3f
+                out safeTokenHandle
             );
 
             if (LoggedOn)
             {
                 // get windows id of new token from user
-                _windowsImpersonationContext = WindowsIdentity.Impersonate(qYJSeoAC3f.DangerousGetHandle());
+                _windowsImpersonationContext = WindowsIdentity.Impersonate(safeTokenHandle.DangerousGetHandle());
             }
             else
             {
@@ -48,7 +48,7 @@ namespace GeneralLib.ImpersonateUtil
             // must be called first 
             _windowsImpersonationContext.Dispose();
             // must be called second
-            qYJSeoAC3f.Dispose();
+            safeTokenHandle.Dispose();
         }
       
 		#region using

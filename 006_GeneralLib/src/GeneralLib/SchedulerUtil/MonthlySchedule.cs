@@ -287,27 +287,27 @@ namespace GeneralLib.SchedulerUtil
         public static MonthlySchedule GetInstanceFromString(string xmlStr)
         {
             MonthlySchedule schedule;
-            XElement schedule1 = XElement.Parse(xmlStr);
-            MonthlyScheduleType scheType = (MonthlyScheduleType)Enum.Parse(typeof(MonthlyScheduleType), (schedule1.Attribute("ScheType") ?? new XAttribute("ScheType", MonthlyScheduleType.ByDay)).Value);
-            object sttm1 = schedule1.Attribute("StartTime");
-            DateTime sttm = DateTime.Parse(((sttm1 == null) ? new XAttribute("StartTime", DateTime.MinValue.ToString(CultureInfo.InvariantCulture)) : schedule1.Attribute("StartTime")).Value, CultureInfo.InvariantCulture);
-            object etm1 = schedule1.Attribute("EndTime");
-            DateTime etm = DateTime.Parse(((etm1 == null) ? new XAttribute("EndTime", DateTime.MinValue.ToString(CultureInfo.InvariantCulture)) : schedule1.Attribute("EndTime")).Value, CultureInfo.InvariantCulture);
-            object obj2 = schedule1.Attribute("RunHour");
-            int rh = int.Parse(((obj2 == null) ? new XAttribute("RunHour", 17) : schedule1.Attribute("RunHour")).Value);
-            object obj3 = schedule1.Attribute("RunMinute");
-            int rm = int.Parse(((obj3 == null) ? new XAttribute("RunMinute", 30) : schedule1.Attribute("RunMinute")).Value);
-            XAttribute obj6 = schedule1.Attribute("MonthsVal");
-            if (obj6 == null)
+            XElement xmlElement = XElement.Parse(xmlStr);
+            MonthlyScheduleType scheType = (MonthlyScheduleType)Enum.Parse(typeof(MonthlyScheduleType), (xmlElement.Attribute("ScheType") ?? new XAttribute("ScheType", MonthlyScheduleType.ByDay)).Value);
+            object startTimeAttr = xmlElement.Attribute("StartTime");
+            DateTime sttm = DateTime.Parse(((startTimeAttr == null) ? new XAttribute("StartTime", DateTime.MinValue.ToString(CultureInfo.InvariantCulture)) : xmlElement.Attribute("StartTime")).Value, CultureInfo.InvariantCulture);
+            object endTimeAttr = xmlElement.Attribute("EndTime");
+            DateTime etm = DateTime.Parse(((endTimeAttr == null) ? new XAttribute("EndTime", DateTime.MinValue.ToString(CultureInfo.InvariantCulture)) : xmlElement.Attribute("EndTime")).Value, CultureInfo.InvariantCulture);
+            object runHourAttr = xmlElement.Attribute("RunHour");
+            int rh = int.Parse(((runHourAttr == null) ? new XAttribute("RunHour", 17) : xmlElement.Attribute("RunHour")).Value);
+            object runMinuteAttr = xmlElement.Attribute("RunMinute");
+            int rm = int.Parse(((runMinuteAttr == null) ? new XAttribute("RunMinute", 30) : xmlElement.Attribute("RunMinute")).Value);
+            XAttribute monthsValAttr = xmlElement.Attribute("MonthsVal");
+            if (monthsValAttr == null)
             {
-                obj6 = new XAttribute("MonthsVal", 1);
+                monthsValAttr = new XAttribute("MonthsVal", 1);
             }
-            int moVal = int.Parse(obj6.Value);
+            int moVal = int.Parse(monthsValAttr.Value);
 
             if (scheType != MonthlyScheduleType.ByDay)
             {
                 List<int> mds = new List<int>();
-                string[] strMds = ((schedule1.Attribute("MonthDates") ?? new XAttribute("MonthDates", 1)).Value).Split(',');
+                string[] strMds = ((xmlElement.Attribute("MonthDates") ?? new XAttribute("MonthDates", 1)).Value).Split(',');
                 for (int i = 0; i < strMds.Length; i++)
                 {
                     string mm = strMds[i];
@@ -317,18 +317,18 @@ namespace GeneralLib.SchedulerUtil
             }
             else
             {
-                XAttribute obj10 = schedule1.Attribute("MonthWeeks");
-                if (obj10 == null)
+                XAttribute monthWeeksAttr = xmlElement.Attribute("MonthWeeks");
+                if (monthWeeksAttr == null)
                 {
-                    obj10 = new XAttribute("MonthWeeks", 1);
+                    monthWeeksAttr = new XAttribute("MonthWeeks", 1);
                 }
-                int monthWeeks = int.Parse(obj10.Value);
-                XAttribute obj5 = schedule1.Attribute("WeekDaysCode");
-                if (obj5 == null)
+                int monthWeeks = int.Parse(monthWeeksAttr.Value);
+                XAttribute weekDaysCodeAttr = xmlElement.Attribute("WeekDaysCode");
+                if (weekDaysCodeAttr == null)
                 {
-                    obj5 = new XAttribute("WeekDaysCode", 1);
+                    weekDaysCodeAttr = new XAttribute("WeekDaysCode", 1);
                 }
-                int weekDaysCode = int.Parse(obj5.Value);
+                int weekDaysCode = int.Parse(weekDaysCodeAttr.Value);
 
                 schedule = new MonthlySchedule(moVal, monthWeeks, weekDaysCode, rh, rm, sttm, etm);
             }

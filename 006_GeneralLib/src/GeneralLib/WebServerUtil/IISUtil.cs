@@ -176,17 +176,17 @@ namespace GeneralLib.WebServerUtil
         {
             var ipGlobalProperties = IPGlobalProperties.GetIPGlobalProperties();
             var ipEndPoints = ipGlobalProperties.GetActiveTcpListeners();
-            var flag1 = false;
+            var portInUse = false;
             for (var index = 0; index < ipEndPoints.Length; ++index)
             {
                 var ep = ipEndPoints[index];
                 if (ep.Port == portNum)
                 {
-                    flag1 = true;
+                    portInUse = true;
                     break;
                 }
             }
-            return !flag1;
+            return !portInUse;
         }
         #endregion
 
