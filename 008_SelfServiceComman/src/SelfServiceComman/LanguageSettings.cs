@@ -44,16 +44,16 @@ namespace SelfServiceComman
                     LanguageSettings languageSetting = new LanguageSettings();
                     foreach (XElement tempItem in xmlElement.Elements("Data"))
                     {
-                        foreach (XElement item1 in tempItem.Elements("LAttribute"))
+                        foreach (XElement languageAttribute in tempItem.Elements("LAttribute"))
                         {
-                            if (item1.Attribute("Language").Value == item)
+                            if (languageAttribute.Attribute("Language").Value == item)
                             {
                                 LKeysValues lKeysValues = new LKeysValues();
-                                languageSetting.DisplayName = item1.Attribute("DisplayName").Value;
-                                languageSetting.Language = item1.Attribute("Language").Value;
+                                languageSetting.DisplayName = languageAttribute.Attribute("DisplayName").Value;
+                                languageSetting.Language = languageAttribute.Attribute("Language").Value;
                                 lKeysValues.Key = tempItem.Attribute("Key").Value;
-                                lKeysValues.Value = item1.Attribute("Value").Value;
-                                lKeysValues.DynamicValue = int.Parse(item1.Attribute("DynamicValue").Value);
+                                lKeysValues.Value = languageAttribute.Attribute("Value").Value;
+                                lKeysValues.DynamicValue = int.Parse(languageAttribute.Attribute("DynamicValue").Value);
                                 languageSetting.KeysValues.Add(lKeysValues);
                                 languageSetting.selectedLanguage = mainText.Attribute("Selected").Value.Split(';').ToList();
                                 break;
@@ -78,11 +78,11 @@ namespace SelfServiceComman
             foreach (var item in listLanguageSettings)
             {
 
-                foreach (var item1 in item.KeysValues)
+                foreach (var keyValue in item.KeysValues)
                 {
-                    if (!uniqueKeys.Contains(item1.Key))
+                    if (!uniqueKeys.Contains(keyValue.Key))
                     {
-                        uniqueKeys.Add(item1.Key);
+                        uniqueKeys.Add(keyValue.Key);
                     }
                 }
             }
@@ -92,15 +92,15 @@ namespace SelfServiceComman
                 xelement.Add(new XAttribute("Key", itemKey));
                 foreach (var item in listLanguageSettings)
                 {
-                    foreach (var item1 in item.KeysValues)
+                    foreach (var keyValue in item.KeysValues)
                     {
-                        if (item1.Key == itemKey)
+                        if (keyValue.Key == itemKey)
                         {
                             XElement xml = new XElement("LAttribute");
                             xml.Add(new XAttribute("Language", item.Language));
                             xml.Add(new XAttribute("DisplayName", item.DisplayName));
-                            xml.Add(new XAttribute("Value", item1.Value));
-                            xml.Add(new XAttribute("DynamicValue", item1.DynamicValue));
+                            xml.Add(new XAttribute("Value", keyValue.Value));
+                            xml.Add(new XAttribute("DynamicValue", keyValue.DynamicValue));
                             if (mainXelement.Attribute("Selected") == null)
                                 mainXelement.Add(new XAttribute("Selected", string.Join(";", item.selectedLanguage.Count > 0 ? item.selectedLanguage : new string[] { "English(United Kingdom)" }.ToList())));
                             xelement.Add(xml);
